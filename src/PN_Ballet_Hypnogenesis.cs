@@ -1,0 +1,91 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using UnityEngine;
+using FiveRocks;
+using ICSharpCode.SharpZipLib.Zip;
+
+/// <summary>
+/// 催眠
+/// 一番近い敵（ボス以外）を洗脳する
+/// </summary>
+public class PN_Ballet_Hypnogenesis : PN_Ballet {
+
+	enum eBalletState {
+		None,
+		Prepare,
+		Attack,
+		Finish,
+	}
+	
+	eBalletState	 mCurrentState;
+	
+	/******************************************************************************************************/
+	protected override void Initialize()
+	{
+		// Prepare immediately becomes Attack, which starts the coroutine.
+		SwitchState( eBalletState.Prepare );
+	}
+	
+	/******************************************************************************************************/
+	public override bool Action()
+	{
+		// Action never reports completion; the coroutine ends the effect.
+		return true;
+	}	
+	
+	void SwitchState ( eBalletState tNewState )
+	{
+		OnLeaveState ( mCurrentState );
+		
+		mCurrentState	 = tNewState;
+		
+		OnEnterState ( tNewState );
+	}
+	
+	
+	void OnLeaveState ( eBalletState tOldState )
+	{
+	}
+	
+	void OnEnterState ( eBalletState tNewState )
+	{
+		switch ( tNewState ) {
+		case eBalletState.Prepare :
+			SwitchState ( eBalletState.Attack );
+			break;
+		case eBalletState.Attack :
+			// Runs on the owner's root, so the coroutine does not depend on this object.
+			mOwner.mRoot.StartCoroutine( IE_BrainWashing() );
+			break;
+		case eBalletState.Finish :
+			rootView.SetActive( false );
+			break;
+		}
+	}
+	
+	/******************************************************************************************************/
+	IEnumerator	IE_BrainWashing()
+	{
+		// A fixed 2-second delay passes before anyone is affected.
+		yield return new WaitForSeconds( 2 );
+		
+		int	tCount	= 3;
+		// At most three attempts. Each asks for the nearest enemy again; a boss is skipped but
+		// still uses up an attempt.
+		for ( int i = 0 ; i < tCount ; i++ ) {
+			PN_UnitMonster	tMonster = (PN_UnitMonster)mOwner.GetNearestUnit( true );
+			if( tMonster == null ) {
+				break;
+			}
+
+			// ボスはＮＧ
+			if( tMonster.monster.master.boss_flg != 1 ) {
+				tMonster.BrainWashing();
+			}
+		}
+		
+		SwitchState( eBalletState.Finish );
+	}
+}

@@ -1,0 +1,5 @@
+#region public enum
+
+
+
+#endregion public enum

@@ -1,0 +1,242 @@
+using System;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+/// <summary>
+/// Profile entry form with fields for name, id and birth date. Closing the form checks the input.
+/// </summary>
+public class PN_Scene_1501_MyData : PN_SceneController
+{
+	private ZUITextField playerNameText;
+	private ZUITextField playerIdText;
+	private ZUITextField yearText;
+	private ZUITextField monthText;
+	private ZUITextField dayText;
+
+	protected override void OnAwake()
+	{
+		this.mPlayScreen = PN_SceneManager.GetPlayScreen();
+		this.CreateView();
+	}
+
+	private void LoadTexture()
+	{
+	}
+
+	private void CreateView()
+	{
+		this.mRoot = this.mPlayScreen.AddView<ZUIView>("Root");
+		this.mRoot.AlignmentCenter();
+		this.mRoot.AnchorCenter();
+		this.mRoot.SetSize(this.mPlayScreen.size);
+		ZUIImage zUIImage = this.mRoot.AddView<ZUIImage>("BGImage");
+		zUIImage.AlignmentCenter();
+		zUIImage.AnchorCenter();
+		zUIImage.depth = 10f;
+		zUIImage.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/bg/", "bg", typeof(Texture2D)) as Texture2D);
+		zUIImage.SetScale(1.1111112f, 1f);
+		ZUIImage zUIImage2 = this.mRoot.AddView<ZUIImage>("BGMaskImage");
+		zUIImage2.AlignmentCenter();
+		zUIImage2.AnchorCenter();
+		zUIImage2.depth = 9f;
+		zUIImage2.SetSize(this.mRoot.size);
+		zUIImage2.SetColor(2566914048u);
+		ZUIView zUIView = this.mRoot.AddView<ZUIView>("main");
+		zUIView.depth = 8f;
+		zUIView.SetSize(776f, 494f);
+		zUIView.AlignmentCenter();
+		zUIView.AnchorCenter();
+		ZUIImage zUIImage3 = this.AddImageView(zUIView, "Sprites/99_Common/", "status_base_4_1", Vector2.zero, new Vector2(776f, 494f), -1f);
+		zUIImage3.AlignmentCenter();
+		zUIImage3.AnchorCenter();
+		ZUIImage zUIImage4 = this.AddImageView(zUIView, "Textures/_Scene_15_Option", "text_mydata_01", new Vector2(0f, 10f), Vector2.zero, -10f);
+		zUIImage4.AlignmentCenterTop();
+		zUIImage4.AnchorCenterTop();
+		this.SetButton(zUIView, "Sprites/99_Common/", "btn_close", new Vector2(690f, 10f), new Vector2(76f, 68f), -3f, new ZUIInteraction.OnClickDelegate(this.clickTest));
+		// The sub-view starts just below the title image and takes the remaining height. For
+		// example, with a 60-pixel title it would sit at y = 60 and be 494 - 60 = 434 pixels high.
+		ZUIView zUIView2 = zUIView.AddView<ZUIView>("subView");
+		Vector2 location = new Vector2(0f, 0f);
+		location.y = zUIImage4.size.y;
+		Vector2 vector = zUIView.size;
+		vector -= new Vector2(0f, zUIImage4.size.y);
+		zUIView2.SetLocation(location);
+		zUIView2.SetSize(vector);
+		ZUIImage zUIImage5 = this.AddImageView(zUIView2, "Textures/_Scene_15_Option", "maydata", new Vector2(0f, 0f), new Vector2(648f, 226f), -3f);
+		zUIImage5.AlignmentCenter();
+		zUIImage5.AnchorCenter();
+		this.playerNameText = this.CreateTextField(zUIImage5, "playerName", new Vector2(400f, 40f), new Vector2(-15f, 5f), "ユーザー名入力");
+		this.playerNameText.AlignmentRightTop();
+		this.playerNameText.AnchorRightTop();
+		this.playerNameText.keyboardType = ZUITextField.ZUIKeyboardType.Default;
+		this.playerIdText = this.CreateTextField(zUIImage5, "playerId", new Vector2(400f, 40f), new Vector2(-15f, 0f), "プレイヤーId");
+		this.playerIdText.AlignmentRightCenter();
+		this.playerIdText.AnchorRightCenter();
+		this.playerIdText.keyboardType = ZUITextField.ZUIKeyboardType.NumberPad;
+		this.yearText = this.CreateTextField(zUIImage5, "yearText", new Vector2(100f, 40f), new Vector2(-305f, -3f), "1990");
+		this.yearText.AlignmentRightBottom();
+		this.yearText.AnchorRightBottom();
+		this.yearText.keyboardType = ZUITextField.ZUIKeyboardType.NumberPad;
+		this.monthText = this.CreateTextField(zUIImage5, "monthText", new Vector2(80f, 40f), new Vector2(-154f, -3f), "05");
+		this.monthText.AlignmentRightBottom();
+		this.monthText.AnchorRightBottom();
+		this.monthText.keyboardType = ZUITextField.ZUIKeyboardType.NumberPad;
+		this.dayText = this.CreateTextField(zUIImage5, "dayText", new Vector2(80f, 40f), new Vector2(-14f, -3f), "19");
+		this.dayText.AlignmentRightBottom();
+		this.dayText.AnchorRightBottom();
+		this.dayText.keyboardType = ZUITextField.ZUIKeyboardType.NumberPad;
+	}
+
+	/// <summary>
+	/// Placeholder and entered text share one font, size and colour, so the placeholder and real
+	/// input look the same apart from their content.
+	/// </summary>
+	private ZUITextField CreateTextField(ZUIView _rootView, string _name, Vector2 _size, Vector2 _location, string _placeholder)
+	{
+		ZUIFont zUIFont = PN_Resources.Load("Fonts/", "PNFont_Seura", typeof(ZUIFont)) as ZUIFont;
+
+		var zUITextField = _rootView.AddView<ZUITextField>(_name);
+		zUITextField.SetSize(_size);
+		zUITextField.SetLocation(_location);
+		zUITextField.placeholder.SetText(_placeholder);
+		zUITextField.placeholder.AlignmentCenter();
+		zUITextField.placeholder.AnchorCenter();
+		zUITextField.placeholder.SetFont(zUIFont);
+		zUITextField.placeholder.SetColor(4294967015u);
+		zUITextField.placeholder.SetFontSize(21f);
+		zUITextField.label.SetFontSize(21f);
+		zUITextField.label.SetColor(4294967015u);
+		zUITextField.label.AlignmentCenter();
+		zUITextField.label.AnchorCenter();
+		zUITextField.label.SetFont(zUIFont);
+		zUITextField.softwareKeyboardNoWait = true;
+		return zUITextField;
+	}
+
+	private PN_Button SetButton(ZUIView _rootView, string _path, string _name, Vector2 _location, Vector2 _size, float _depth, ZUIInteraction.OnClickDelegate clickEvent)
+	{
+		Texture2D texture = PN_Resources.Load(_path, _name, typeof(Texture2D)) as Texture2D;
+		PN_Button pN_Button = _rootView.AddView<PN_Button>();
+		pN_Button.depth = _depth;
+		pN_Button.SetTexture(texture);
+		pN_Button.SetOnClickDelegate(clickEvent);
+		pN_Button.SetSize(_size);
+		pN_Button.SetLocation(_location);
+		return pN_Button;
+	}
+
+	private ZUIImage AddImageView(ZUIView _rootView, string _path, string _name, Vector2 _location, Vector2 _size, float _depth)
+	{
+		ZUIImage zUIImage = _rootView.AddView<ZUIImage>(_name);
+		Texture2D texture = PN_Resources.Load(_path, _name, typeof(Texture2D)) as Texture2D;
+		zUIImage.AlignmentLeftTop();
+		zUIImage.AnchorLeftTop();
+		zUIImage.SetTexture(texture);
+		zUIImage.SetLocation(_location);
+		if (_size != Vector2.zero)
+		{
+			zUIImage.SetSize(_size);
+		}
+		zUIImage.SetDepth(_depth);
+		return zUIImage;
+	}
+
+	/// <summary>
+	/// Validation runs only when the pointer state is IN.
+	/// </summary>
+	private void clickTest(ZUIPointer p)
+	{
+		if (p.state != ZUIPointer.STATE.IN)
+		{
+			return;
+		}
+		if (this.TextCheck())
+		{
+			Debug.Log("end");
+		}
+	}
+
+	/// <summary>
+	/// Checks run in order and the first failure returns false. Name and id must not be null. The
+	/// id must be one or more ASCII letters or digits, so an empty string fails. The date must
+	/// parse.
+	/// </summary>
+	private bool TextCheck()
+	{
+		if (this.playerNameText.text == null)
+		{
+			return false;
+		}
+		if (this.playerIdText.text == null)
+		{
+			return false;
+		}
+		string text = this.playerIdText.text;
+		Regex regex = new Regex("^[a-zA-Z0-9]+$");
+		if (!regex.IsMatch(text))
+		{
+			return false;
+		}
+		Debug.Log(string.Concat(new string[]
+		{
+			"PlayerName : ",
+			this.playerNameText.text,
+			", PlayerId : ",
+			text
+		}));
+		if (!this.DateJudge(this.yearText.text, this.monthText.text, this.dayText.text))
+		{
+			Debug.LogError("DateParceError");
+			return false;
+		}
+		return true;
+	}
+
+	private bool DateJudge(string _year, string _month, string _day)
+	{
+		// A missing part fails before any parsing. For example, "1990", "05" and "19" are joined
+		// into "1990/05/19".
+		if (string.IsNullOrEmpty(_year) || string.IsNullOrEmpty(_month) || string.IsNullOrEmpty(_day))
+		{
+			return false;
+		}
+		string tDate = _year + "/" + _month + "/" + _day;
+		return this.DateJudge(tDate);
+	}
+
+	/// <summary>
+	/// Parsing follows DateTime.Parse with the current culture. Only a FormatException is turned
+	/// into false.
+	/// </summary>
+	private bool DateJudge(string _date)
+	{
+		try
+		{
+			DateTime dateTime = DateTime.Parse(_date);
+			Debug.Log(dateTime);
+		}
+		catch (FormatException)
+		{
+			return false;
+		}
+		return true;
+	}
+
+	private bool DateJudge(int _year, int _month, int _day)
+	{
+		try
+		{
+			DateTime dateTime = new DateTime(_year, _month, _day);
+			Debug.Log(dateTime);
+		}
+		catch (FormatException)
+		{
+			return false;
+		}
+		return true;
+	}
+
+	protected override void OnLateUpdate()
+	{
+	}
+}

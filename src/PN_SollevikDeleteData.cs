@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds only the deletion timestamp.
+/// </summary>
+public class PN_SollevikDeleteData
+{
+	public string delDate;	//!< 削除日時
+}

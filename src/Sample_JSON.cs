@@ -1,0 +1,9 @@
+using UnityEngine;
+using FiveRocks;
+
+/// <summary>
+/// Holds no scene code.
+/// </summary>
+public class Sample_JSON : MonoBehaviour {
+
+}

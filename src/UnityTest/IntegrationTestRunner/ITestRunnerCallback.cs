@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace UnityTest.IntegrationTestRunner
+{
+	public interface ITestRunnerCallback
+	{
+		void RunStarted(string platform, List<TestResult> testsToRun);
+		void RunFinished(List<TestResult> testResults);
+		void TestStarted(TestResult test);
+		void TestFinished(TestResult test);
+		/// <summary>
+		/// Receives the tests that were not run, not those already finished.
+		/// </summary>
+		void TestRunInterrupted(List<TestResult> testsNotRun);
+	}
+}

@@ -1,0 +1,1081 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ZUIGridEffect : ZUIRenderer
+{
+	[SerializeField]
+	[HideInInspector]
+	protected ZUIAtlas mAtlas;
+	[HideInInspector]
+	[SerializeField]
+	protected Texture mTexture;
+	[HideInInspector]
+	[SerializeField]
+	protected Shader mShader;
+	[SerializeField]
+	[HideInInspector]
+	protected ZUIRenderer.ZUIOperation mOperation;
+	[HideInInspector]
+	[SerializeField]
+	protected bool mGrayscale;
+	[HideInInspector]
+	[SerializeField]
+	protected bool mAdditiveShader;
+	[SerializeField]
+	[HideInInspector]
+	public int sourceIndex;
+	[SerializeField]
+	[HideInInspector]
+	protected bool mImagePreview = true;
+	[SerializeField]
+	[HideInInspector]
+	protected string mSourceName = string.Empty;
+	[HideInInspector]
+	[SerializeField]
+	protected Rect mRegion = new Rect(0f, 0f, 1f, 1f);
+	[SerializeField]
+	[HideInInspector]
+	protected bool mReverseX;
+	[SerializeField]
+	[HideInInspector]
+	protected bool mReverseY;
+	[SerializeField]
+	[HideInInspector]
+	protected Color32 mStartColor = new Color32(0, 0, 0, 255);
+	[HideInInspector]
+	[SerializeField]
+	protected Color32 mEndColor = new Color32(0, 0, 0, 0);
+	[SerializeField]
+	[HideInInspector]
+	protected ZUIGridEffect.ZUIType mType = ZUIGridEffect.ZUIType.Out;
+	[SerializeField]
+	[HideInInspector]
+	protected Vector2 mGrid = new Vector2(5f, 5f);
+	[HideInInspector]
+	[SerializeField]
+	protected float mInterpolationFactor = 1f;
+	[SerializeField]
+	[HideInInspector]
+	protected float mPhase = 0.1f;
+	[HideInInspector]
+	[SerializeField]
+	protected float mState = 0.5f;
+	[SerializeField]
+	[HideInInspector]
+	protected bool mExecute;
+	[SerializeField]
+	[HideInInspector]
+	protected float mDelay;
+	[SerializeField]
+	[HideInInspector]
+	protected float mDuration = 0.5f;
+	[HideInInspector]
+	[SerializeField]
+	protected float mStateStart;
+	[SerializeField]
+	[HideInInspector]
+	protected float mStateEnd = 1f;
+	private int mAnimeState;
+	private Vector2 mMeshSize = Vector2.zero;
+	private Vector2 mMeshCenter = Vector2.one;
+	private float mMeshAlpha = 1f;
+	private float mMeshGamma = 1f;
+	private float mMeshLerp = 1f;
+	private ZUITimer mTimer = new ZUITimer();
+	public ZUIAtlas atlas
+	{
+		get
+		{
+			return this.mAtlas;
+		}
+		set
+		{
+			// An atlas and a texture are mutually exclusive. Setting an atlas drops the texture,
+			// the source name and the region.
+			if (this.mAtlas != value)
+			{
+				this.mAtlas = value;
+				this.sourceName = string.Empty;
+				this.mTexture = null;
+				this.region = default(Rect);
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetAtlas(ZUIAtlas tAtlas)
+	{
+		this.atlas = tAtlas;
+	}
+	public void SetAtlas(ZUIAtlas tAtlas, string tSourceName)
+	{
+		this.atlas = tAtlas;
+		// The source name is only applied when an atlas was given, because the atlas setter has
+		// already cleared it.
+		if (tAtlas != null)
+		{
+			this.sourceName = tSourceName;
+		}
+	}
+	public Texture texture
+	{
+		get
+		{
+			return this.mTexture;
+		}
+		set
+		{
+			if (this.mTexture != value)
+			{
+				this.mTexture = value;
+				if (this.mTexture != null)
+				{
+					this.region = new Rect(0f, 0f, (float)this.mTexture.width, (float)this.mTexture.height);
+				}
+				// Setting a texture drops any atlas. When the texture is non-null, the region is
+				// reset to the full texture in pixels.
+				this.mAtlas = null;
+				this.sourceName = string.Empty;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetTexture(Texture tTexture)
+	{
+		this.SetTexture(tTexture, 0f, 0f);
+	}
+	/// <summary>
+	/// A width or height of zero or less falls back to the texture's own pixel size. A null texture
+	/// leaves size unchanged.
+	/// </summary>
+	public void SetTexture(Texture tTexture, float w, float h)
+	{
+		this.texture = tTexture;
+		if (tTexture == null)
+		{
+			return;
+		}
+		float x;
+		if (w > 0f)
+		{
+			x = w;
+		}
+		else
+		{
+			x = (float)this.mTexture.width;
+		}
+		float y;
+		if (h > 0f)
+		{
+			y = h;
+		}
+		else
+		{
+			y = (float)this.mTexture.height;
+		}
+		this.size = new Vector2(x, y);
+	}
+	public Shader shader
+	{
+		get
+		{
+			return this.mShader;
+		}
+		set
+		{
+			if (this.mShader != value)
+			{
+				this.mShader = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetShader(Shader tShader)
+	{
+		this.shader = tShader;
+	}
+	public bool SetShader(string tShaderPath)
+	{
+		if (string.IsNullOrEmpty(tShaderPath))
+		{
+			return false;
+		}
+		Shader shader = Shader.Find(tShaderPath);
+		if (shader == null)
+		{
+			return false;
+		}
+		this.shader = shader;
+		return true;
+	}
+	public ZUIRenderer.ZUIOperation operation
+	{
+		get
+		{
+			return this.mOperation;
+		}
+		set
+		{
+			if (this.mOperation != value)
+			{
+				this.mOperation = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetOperation(ZUIRenderer.ZUIOperation tOperation)
+	{
+		this.operation = tOperation;
+	}
+	public float interpolationFactor
+	{
+		get
+		{
+			return this.mInterpolationFactor;
+		}
+		set
+		{
+			if (this.mInterpolationFactor != value)
+			{
+				this.mInterpolationFactor = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetInterpolationFactor(float tFactor)
+	{
+		this.interpolationFactor = tFactor;
+	}
+	public bool grayscale
+	{
+		get
+		{
+			return this.mGrayscale;
+		}
+		set
+		{
+			if (this.mGrayscale != value)
+			{
+				this.mGrayscale = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public bool additiveShader
+	{
+		get
+		{
+			return this.mAdditiveShader;
+		}
+		set
+		{
+			if (this.mAdditiveShader != value)
+			{
+				this.mAdditiveShader = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public bool imagePreview
+	{
+		get
+		{
+			return this.mImagePreview;
+		}
+		set
+		{
+			this.mImagePreview = value;
+		}
+	}
+	public virtual string sourceName
+	{
+		get
+		{
+			return this.mSourceName;
+		}
+		// Null is stored as an empty string, so the comparison below never runs against null.
+		set
+		{
+			string text = value;
+			if (text == null)
+			{
+				text = string.Empty;
+			}
+			if (this.mSourceName == null)
+			{
+				this.mSourceName = string.Empty;
+			}
+			if (!this.mSourceName.Equals(text))
+			{
+				this.mSourceName = text;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetSourceName(string tSourceName)
+	{
+		this.sourceName = tSourceName;
+	}
+	public virtual Rect region
+	{
+		get
+		{
+			return this.mRegion;
+		}
+		set
+		{
+			if (this.mRegion != value)
+			{
+				this.mRegion = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public virtual bool reverseX
+	{
+		get
+		{
+			return this.mReverseX;
+		}
+		set
+		{
+			if (this.mReverseX != value)
+			{
+				this.mReverseX = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public virtual bool reverseY
+	{
+		get
+		{
+			return this.mReverseY;
+		}
+		set
+		{
+			if (this.mReverseY != value)
+			{
+				this.mReverseY = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public Color32 startColor
+	{
+		get
+		{
+			return this.mStartColor;
+		}
+		set
+		{
+			if (!this.mStartColor.Equals(value))
+			{
+				this.mStartColor = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public Color32 endColor
+	{
+		get
+		{
+			return this.mEndColor;
+		}
+		set
+		{
+			if (!this.mEndColor.Equals(value))
+			{
+				this.mEndColor = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetColor(float tR, float tG, float tB, float tA)
+	{
+		this.SetColor(new Color(tR, tG, tB, tA));
+	}
+	public void SetColor(uint tARGB)
+	{
+		// The value is read as 0xAARRGGBB: alpha in the top byte, then red, green and blue.
+		this.SetColor(new Color32((byte)(tARGB >> 16 & 255u), (byte)(tARGB >> 8 & 255u), (byte)(tARGB & 255u), (byte)(tARGB >> 24 & 255u)));
+	}
+	public void SetColor(Color tColor)
+	{
+		this.startColor = tColor;
+		this.endColor = tColor;
+	}
+	public void SetColor(float tRO, float tGO, float tBO, float tAO, float tRI, float tGI, float tBI, float tAI)
+	{
+		this.SetColor(new Color(tRO, tGO, tBO, tAO), new Color(tRI, tGI, tBI, tAI));
+	}
+	public void SetColor(uint tARGBO, uint tARGBI)
+	{
+		this.SetColor(new Color32((byte)(tARGBO >> 16 & 255u), (byte)(tARGBO >> 8 & 255u), (byte)(tARGBO & 255u), (byte)(tARGBO >> 24 & 255u)), new Color32((byte)(tARGBI >> 16 & 255u), (byte)(tARGBI >> 8 & 255u), (byte)(tARGBI & 255u), (byte)(tARGBI >> 24 & 255u)));
+	}
+	public void SetColor(Color tColorS, Color tColorE)
+	{
+		this.startColor = tColorS;
+		this.endColor = tColorE;
+	}
+	public Vector2 grid
+	{
+		get
+		{
+			return this.mGrid;
+		}
+		set
+		{
+			// Values below 1 on either axis are ignored, and fractions are truncated. For example,
+			// 5.9 becomes 5.
+			if (this.mGrid != value && value.x >= 1f && value.y >= 1f)
+			{
+				this.mGrid.x = (int)value.x;
+				this.mGrid.y = (int)value.y;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetGrid(float x, float y)
+	{
+		this.grid = new Vector2(x, y);
+	}
+	public ZUIGridEffect.ZUIType type
+	{
+		get
+		{
+			return this.mType;
+		}
+		set
+		{
+			if (this.mType != value)
+			{
+				this.mType = value;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetType(ZUIGridEffect.ZUIType tType)
+	{
+		this.type = tType;
+	}
+	public float phase
+	{
+		get
+		{
+			return this.mPhase;
+		}
+		set
+		{
+			// Phase is kept in 0..1. A larger phase gives a steeper, narrower fade band.
+			float num = value;
+			if (num < 0f)
+			{
+				num = 0f;
+			}
+			else if (num > 1f)
+			{
+				num = 1f;
+			}
+			if (this.mPhase != num)
+			{
+				this.mPhase = num;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public float state
+	{
+		get
+		{
+			return this.mState;
+		}
+		set
+		{
+			// State is kept in 0..1 and only triggers a rebuild when the clamped value changes.
+			float num = value;
+			if (num < 0f)
+			{
+				num = 0f;
+			}
+			else if (num > 1f)
+			{
+				num = 1f;
+			}
+			if (this.mState != num)
+			{
+				this.mState = num;
+				this.refreshMesh = true;
+			}
+		}
+	}
+	public void SetState(float tState)
+	{
+		this.state = tState;
+	}
+	public bool execute
+	{
+		get
+		{
+			return this.mExecute;
+		}
+		set
+		{
+			if (this.mExecute != value)
+			{
+				this.mExecute = value;
+				// Turning execute back on re-arms the animation, so the next update restarts it
+				// from stateStart.
+				if (this.mExecute)
+				{
+					this.mAnimeState = 0;
+				}
+			}
+		}
+	}
+	public float delay
+	{
+		get
+		{
+			return this.mDelay;
+		}
+		set
+		{
+			float num = value;
+			if (num < 0f)
+			{
+				num = 0f;
+			}
+			this.mDelay = num;
+		}
+	}
+	public void SetDelay(float tDelay)
+	{
+		this.delay = tDelay;
+	}
+	public float duration
+	{
+		get
+		{
+			return this.mDuration;
+		}
+		set
+		{
+			float num = value;
+			if (num < 0f)
+			{
+				num = 0f;
+			}
+			this.mDuration = num;
+		}
+	}
+	public void SetDuration(float tDuration)
+	{
+		this.duration = tDuration;
+	}
+	public float stateStart
+	{
+		get
+		{
+			return this.mStateStart;
+		}
+		set
+		{
+			float num = value;
+			if (num < 0f)
+			{
+				num = 0f;
+			}
+			else if (num > 1f)
+			{
+				num = 1f;
+			}
+			this.mStateStart = num;
+		}
+	}
+	public void SetStateStart(float tStateStart)
+	{
+		this.stateStart = tStateStart;
+	}
+	public float stateEnd
+	{
+		get
+		{
+			return this.mStateEnd;
+		}
+		set
+		{
+			float num = value;
+			if (num < 0f)
+			{
+				num = 0f;
+			}
+			else if (num > 1f)
+			{
+				num = 1f;
+			}
+			this.mStateEnd = num;
+		}
+	}
+	public void SetStateEnd(float tStateEnd)
+	{
+		this.stateEnd = tStateEnd;
+	}
+	/// <summary>
+	/// Rebuilds the whole mesh from the current settings. It is only called when refreshMesh is set
+	/// or the view parameters change.
+	/// </summary>
+	private void CreateMesh(Vector2 tSize, Vector2 tCenter, float tAlpha, float tGamma, float tLerp)
+	{
+		this.ClearMesh();
+		Texture activeTexture = this.GetActiveTexture();
+		if (!base.IsMaterial() || activeTexture == null)
+		{
+			return;
+		}
+		if (this.mSize.x <= 0f || this.mSize.y <= 0f)
+		{
+			return;
+		}
+		// A fully transparent view builds no mesh at all, and the ClearMesh above leaves nothing
+		// drawn.
+		if (tAlpha == 0f)
+		{
+			return;
+		}
+		if (!this.mVisible || this.mHideMesh)
+		{
+			return;
+		}
+		// The centre comes in as a fraction of the size and is turned into pixels, so the mesh
+		// spans -center to size-center.
+		tCenter.x = tCenter.x * tSize.x;
+		tCenter.y = tCenter.y * tSize.y;
+		List<Vector3> list = new List<Vector3>();
+		List<Color32> list2 = new List<Color32>();
+		List<Vector2> list3 = new List<Vector2>();
+		List<int> list4 = new List<int>();
+		Color32 color = this.mStartColor;
+		Color32 color2 = this.mEndColor;
+		if (tAlpha < 1f)
+		{
+			// Color32 channels are bytes, so scaling truncates. For example, 255 * 0.5 gives 127.
+			color.a = (byte)((float)color.a * tAlpha);
+			color2.a = (byte)((float)color2.a * tAlpha);
+		}
+		if (tGamma < 1f)
+		{
+			color.r = (byte)((float)color.r * tGamma);
+			color.g = (byte)((float)color.g * tGamma);
+			color.b = (byte)((float)color.b * tGamma);
+			color2.r = (byte)((float)color2.r * tGamma);
+			color2.g = (byte)((float)color2.g * tGamma);
+			color2.b = (byte)((float)color2.b * tGamma);
+		}
+		Rect rect = default(Rect);
+		this.GetActiveUV(ref rect);
+		float num = -tCenter.x;
+		float num2 = -tCenter.y;
+		float num3 = tSize.x - tCenter.x;
+		float num4 = tSize.y - tCenter.y;
+		float num5;
+		float num6;
+		float num7;
+		float num8;
+		float width = (float)activeTexture.width;
+		float height = (float)activeTexture.height;
+		if (!this.mReverseX)
+		{
+			// The reverse flags only swap which edge of the region maps to the first column or
+			// row, which mirrors the image without moving the vertices.
+			num5 = rect.xMin / width;
+			num7 = rect.xMax / width;
+		}
+		else
+		{
+			num7 = rect.xMin / width;
+			num5 = rect.xMax / width;
+		}
+		if (!this.mReverseY)
+		{
+			// V is flipped because the region's y counts down from the top while texture V counts
+			// up. Vertex y is also negated below for the same reason.
+			num6 = 1f - rect.yMin / height;
+			num8 = 1f - rect.yMax / height;
+		}
+		else
+		{
+			num8 = 1f - rect.yMin / height;
+			num6 = 1f - rect.yMax / height;
+		}
+		int num9 = (int)this.mGrid.x;
+		int num10 = (int)this.mGrid.y;
+		// The mesh has twice the grid count of cells per axis, giving (2x+1)*(2y+1) vertices. For
+		// example, a 5x5 grid gives 10x10 cells, 121 vertices and 600 indices.
+		int num11 = num9 * 2;
+		int num12 = num10 * 2;
+		float num13 = (num3 - num) / (float)num11;
+		float num14 = (num4 - num2) / (float)num12;
+		float num15 = (num7 - num5) / (float)num11;
+		float num16 = (num8 - num6) / (float)num12;
+		int i;
+		int j;
+		float num17;
+		float num18;
+		float num19;
+		float num20;
+		float num21;
+		if (this.mType == ZUIGridEffect.ZUIType.Left || this.mType == ZUIGridEffect.ZUIType.Right)
+		{
+			// The sweep runs over 1 + phase*cells units, and state picks how far along it is. For
+			// example, with phase 0.1 and 10 columns this gives 2; at state 0.5 the offset is 1,
+			// so for Right column i gets t = 0.1*i.
+			num17 = 1f + this.mPhase * (float)num11;
+			num18 = num17 * this.mState;
+			if (this.mType == ZUIGridEffect.ZUIType.Left)
+			{
+				num19 = num17;
+				num20 = -this.mPhase;
+			}
+			else
+			{
+				num19 = 1f;
+				num20 = this.mPhase;
+			}
+			// Every row shares the same column colours, so they are worked out once per column.
+			Color32[] array = new Color32[num11 + 1];
+			for (i = 0; i <= num11; i++)
+			{
+				num21 = num19 - num18;
+				if (num21 < 0f)
+				{
+					num21 = 0f;
+				}
+				else if (num21 > 1f)
+				{
+					num21 = 1f;
+				}
+				// At t = 1 the vertex takes the start colour and at t = 0 the end colour. Values
+				// in between blend, with a soft edge about 1/phase columns wide.
+				array[i] = Color32.Lerp(color, color2, 1f - num21);
+				num19 += num20;
+			}
+			for (j = 0; j <= num12; j++)
+			{
+				for (i = 0; i <= num11; i++)
+				{
+					list.Add(new Vector3(num + num13 * (float)i, -(num2 + num14 * (float)j), 0f));
+					list2.Add(array[i]);
+					list3.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
+				}
+			}
+		}
+		else if (this.mType == ZUIGridEffect.ZUIType.Up || this.mType == ZUIGridEffect.ZUIType.Down)
+		{
+			num17 = 1f + this.mPhase * (float)num12;
+			num18 = num17 * this.mState;
+			if (this.mType == ZUIGridEffect.ZUIType.Up)
+			{
+				num19 = num17;
+				num20 = -this.mPhase;
+			}
+			else
+			{
+				num19 = 1f;
+				num20 = this.mPhase;
+			}
+			for (j = 0; j <= num12; j++)
+			{
+				num21 = num19 - num18;
+				if (num21 < 0f)
+				{
+					num21 = 0f;
+				}
+				else if (num21 > 1f)
+				{
+					num21 = 1f;
+				}
+				Color32 color3 = Color32.Lerp(color, color2, 1f - num21);
+				for (i = 0; i <= num11; i++)
+				{
+					list.Add(new Vector3(num + num13 * (float)i, -(num2 + num14 * (float)j), 0f));
+					list2.Add(color3);
+					list3.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
+				}
+				num19 += num20;
+			}
+		}
+		else
+		{
+			float num22;
+			if (num9 >= num10)
+			{
+				// The radial span in cell units is scaled by the diagonal-to-side ratio of the
+				// larger grid axis, so the sweep reaches the corners as well as the edge
+				// midpoints.
+				num22 = (float)num9 * tSize.magnitude / tSize.x;
+			}
+			else
+			{
+				num22 = (float)num10 * tSize.magnitude / tSize.y;
+			}
+			num17 = 1f + this.mPhase * num22;
+			num18 = num17 * this.mState;
+			if (this.mType == ZUIGridEffect.ZUIType.In)
+			{
+				num19 = num17;
+				num20 = -this.mPhase;
+			}
+			else
+			{
+				num19 = 1f;
+				num20 = this.mPhase;
+			}
+			float num23 = (num + num3) * 0.5f;
+			float num24 = (num2 + num4) * 0.5f;
+			for (j = 0; j <= num12; j++)
+			{
+				for (i = 0; i <= num11; i++)
+				{
+					float num25 = num + num13 * (float)i;
+					float num26 = num2 + num14 * (float)j;
+					list.Add(new Vector3(num25, -num26, 0f));
+					Vector2 vector = new Vector2(num25 - num23, num26 - num24);
+					// The distance is measured in cell units, not pixels, so on non-square cells
+					// the rings follow the grid rather than forming circles.
+					vector.x /= num13;
+					vector.y /= num14;
+					float magnitude = vector.magnitude;
+					// With In, vertices further out get a smaller t. With Out, the sweep starts at
+					// 1 and grows with distance.
+					num21 = num19 + magnitude * num20 - num18;
+					if (num21 < 0f)
+					{
+						num21 = 0f;
+					}
+					else if (num21 > 1f)
+					{
+						num21 = 1f;
+					}
+					list2.Add(Color32.Lerp(color, color2, 1f - num21));
+					list3.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
+				}
+			}
+		}
+		int num27 = 0;
+		for (j = 0; j < num12; j++)
+		{
+			for (i = 0; i < num11; i++)
+			{
+				if ((i < num9 && j < num10) || (i >= num9 && j >= num10))
+				{
+					// Cells in the top-left and bottom-right quadrants are split along one
+					// diagonal and the other two quadrants along the other, so the triangle seams
+					// mirror around the grid centre.
+					list4.Add(num27);
+					list4.Add(num27 + 1);
+					list4.Add(num27 + num11 + 1);
+					list4.Add(num27 + 1);
+					list4.Add(num27 + num11 + 2);
+					list4.Add(num27 + num11 + 1);
+				}
+				else
+				{
+					list4.Add(num27);
+					list4.Add(num27 + 1);
+					list4.Add(num27 + num11 + 2);
+					list4.Add(num27);
+					list4.Add(num27 + num11 + 2);
+					list4.Add(num27 + num11 + 1);
+				}
+				num27++;
+			}
+			// Each row has one more vertex than it has cells, so this skips the last vertex of the
+			// row and the next cell starts at the left edge of the next row.
+			num27++;
+		}
+		this.UpdateMesh(list.ToArray(), list2.ToArray(), list3.ToArray(), list4.ToArray(), this.mOperation, this.mInterpolationFactor * tLerp);
+	}
+	protected internal override void SetDefault()
+	{
+		this.size = this.GetScreenSize();
+		this.AlignmentCenter();
+		this.AnchorCenter();
+		this.texture = (Resources.Load("Textures/ZUIBlank") as Texture);
+		// The default blank texture is sampled over a 4x4 pixel region.
+		this.region = new Rect(0f, 0f, 4f, 4f);
+	}
+	/// <summary>
+	/// In play mode with execute set, the wipe restarts from stateStart each time the view starts.
+	/// </summary>
+	protected internal override void OnViewStart()
+	{
+		if (Application.isPlaying && this.mExecute)
+		{
+			this.mAnimeState = 0;
+			this.state = this.stateStart;
+		}
+	}
+	protected internal override void OnViewLateUpdate(ZUIScreen tScreen, Vector2 tSize, Vector2 tCenter, float tAlpha, float tGamma, float tLerp)
+	{
+		int operation;
+		// Only Normal maps to material operation 0; every other operation maps to 1.
+		if (this.mOperation == ZUIRenderer.ZUIOperation.Normal)
+		{
+			operation = 0;
+		}
+		else
+		{
+			operation = 1;
+		}
+		base.UpdateMaterial(tScreen, this.GetActiveTexture(), this.mShader, operation, this.mGrayscale, this.mAdditiveShader, false);
+		if (Application.isPlaying && this.mExecute)
+		{
+			// State 0 means armed. The first update after Play or OnViewStart resets state to
+			// stateStart and starts the timer.
+			if (this.mAnimeState == 0)
+			{
+				this.mAnimeState = 1;
+				this.state = this.stateStart;
+				this.mTimer.Start();
+			}
+			if (this.mAnimeState == 1)
+			{
+				float num = this.mTimer.GetTotal();
+				if (num >= this.mDelay)
+				{
+					num -= this.mDelay;
+					if (this.mDuration > 0f)
+					{
+						if (num >= this.mDuration)
+						{
+							// Clamping to the duration makes the last frame land exactly on
+							// stateEnd before execution stops.
+							num = this.mDuration;
+							this.mExecute = false;
+						}
+						// This is a linear blend after the delay. For example, with delay 0.2,
+						// duration 0.5 and a total of 0.45, 0.25 of the 0.5 has passed, so state
+						// sits halfway between start and end.
+						this.state = (this.mStateEnd - this.mStateStart) * (num / this.mDuration) + this.mStateStart;
+					}
+					else
+					{
+						// A zero duration jumps straight to the end state once the delay has
+						// passed.
+						this.state = this.stateEnd;
+						this.mExecute = false;
+					}
+				}
+			}
+		}
+		// The view parameters are cached so that the mesh is rebuilt only when they differ from
+		// the last build.
+		if (this.mMeshSize != tSize || this.mMeshCenter != tCenter || this.mMeshAlpha != tAlpha || this.mMeshGamma != tGamma || this.mMeshLerp != tLerp)
+		{
+			this.refreshMesh = true;
+			this.mMeshSize = tSize;
+			this.mMeshCenter = tCenter;
+			this.mMeshAlpha = tAlpha;
+			this.mMeshGamma = tGamma;
+			this.mMeshLerp = tLerp;
+		}
+		if (this.refreshMesh)
+		{
+			this.CreateMesh(tSize, tCenter, tAlpha, tGamma, tLerp);
+			this.refreshMesh = false;
+		}
+	}
+	/// <summary>
+	/// A direct texture wins over the atlas texture. Null means nothing is drawn.
+	/// </summary>
+	private Texture GetActiveTexture()
+	{
+		Texture result = null;
+		if (this.mTexture != null)
+		{
+			result = this.mTexture;
+		}
+		else if (this.mAtlas != null)
+		{
+			if (this.mAtlas.texture != null)
+			{
+				result = this.mAtlas.texture;
+			}
+			else if (this.mTexture != null)
+			{
+				result = this.mTexture;
+			}
+		}
+		return result;
+	}
+	/// <summary>
+	/// Writes the pixel region to sample and returns false only when there is neither an atlas nor
+	/// a texture.
+	/// </summary>
+	private bool GetActiveUV(ref Rect rRegion)
+	{
+		if (this.mAtlas == null && this.mTexture == null)
+		{
+			return false;
+		}
+		if (this.mTexture != null)
+		{
+			rRegion = this.mRegion;
+		}
+		else
+		{
+			bool flag = false;
+			// "No Select" and unknown names fall back to mRegion. sourceIndex is passed by ref to
+			// the atlas lookup.
+			if (this.mSourceName != null && this.mSourceName != "No Select")
+			{
+				ZUIAtlas.ZUISource zUISource = this.mAtlas.Get(this.mSourceName, ref this.sourceIndex);
+				if (zUISource != null)
+				{
+					rRegion = zUISource.region;
+					flag = true;
+				}
+			}
+			if (!flag)
+			{
+				rRegion = this.mRegion;
+			}
+		}
+		return true;
+	}
+	public void Play(float tDelay, float tDuration, float tStateStart, float tStateEnd)
+	{
+		this.Play(tDelay, tDuration, tStateStart, tStateEnd, this.mType);
+	}
+	/// <summary>
+	/// The type is set before execute, so a type change rebuilds the mesh and the timed run starts
+	/// together.
+	/// </summary>
+	public void Play(float tDelay, float tDuration, float tStateStart, float tStateEnd, ZUIGridEffect.ZUIType tType)
+	{
+		this.delay = tDelay;
+		this.duration = tDuration;
+		this.stateStart = tStateStart;
+		this.stateEnd = tStateEnd;
+		this.type = tType;
+		this.execute = true;
+	}
+	public bool IsPlaying()
+	{
+		return this.mExecute;
+	}
+	public void Stop()
+	{
+		// Stopping leaves state where it is; it does not reset to start or end.
+		this.execute = false;
+	}
+	public enum ZUIType
+	{
+		Up,
+		Left,
+		Down,
+		Right,
+		In,
+		Out
+	}
+}
