@@ -3,7 +3,6 @@
 //  Project B
 //
 
-using FiveRocks;
 using UnityEngine;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using UnityEngine;
-using FiveRocks;
 using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>

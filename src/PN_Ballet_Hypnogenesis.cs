@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using UnityEngine;
-using FiveRocks;
 using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>

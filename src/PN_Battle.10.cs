@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
-using FiveRocks;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

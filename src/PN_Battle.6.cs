@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SgLib;
-using SgNet;
-using RaceOfGods;
 
 public partial class PN_Battle
 {

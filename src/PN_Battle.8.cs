@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ZTuning;
-using StageCommand;
 using System.Collections;
 using System;
 using System.Reflection;
-using ZTuning.UtilClass;
 
 //----------------------------------------------------------------
 // バトル処理

@@ -7,7 +7,6 @@ using UnityEngine;
 using ICSharpCode.SharpZipLib;
 using ICSharpCode.SharpZipLib.Zip;
 
-using fastJSON;
 
 // バトル
 [System.Serializable]

@@ -1,4 +1,3 @@
-using FiveRocks;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using ZUI;
 
 public class PN_ItemIcon : PN_MonsterIcon
 {

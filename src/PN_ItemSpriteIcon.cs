@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using CtlLibForTestCS;
 /// <summary>
 /// Icon for an item entry shown through the monster-icon interface; it draws the item texture
 /// instead of an animated sprite.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Fthis.Utils;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using CtlLibForTestCS;
 /// <summary>
 /// Monster icon that can be long-pressed to start a drag or tapped to open a scrolling detail
 /// window; the ProcessType decides which monsters the window pages through.

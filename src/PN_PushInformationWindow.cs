@@ -3,10 +3,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using ZUI;
-using ZUI.iOS;
-using ZUI.Android;
-using SsAnimator;
 
 
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Title scene state machine. Every step runs as a coroutine or window callback and ends by calling

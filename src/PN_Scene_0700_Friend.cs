@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using FiveRocks;
 
 // フレンドメインクラス
 public class PN_Scene_0700_Friend : PN_SceneController

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using PN_Battle;
 
 //
 //	シーン制御クラス

@@ -5,7 +5,6 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 
-using FiveRocks;
 
 /// <summary>
 /// Startup download scene. OnFixedUpdate runs a state machine keyed on mStep: wait for the cache,

@@ -1,9 +1,6 @@
 #define DEBUG_CONFIGURATION
 using System.Collections.Generic;
 
-using ZUI;
-using ZUI.iOS;
-using ZUI.Android;
 
 public class PN_UI_APAndBP
 {

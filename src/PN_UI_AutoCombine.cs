@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using ZenUnity;
 
 /// <summary>
 /// 自動合成UI.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZenUnity;
 
 public class PN_UI_AutoDestroy : MonoBehaviour {
 

@@ -1,4 +1,3 @@
-using PN_M;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PN_Battle;
 
 /// <summary>
 /// Movableなユニット基底クラス

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Scene that tints a 128x128 image on the magenta play screen by fading between two colours.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Scene where three numbered buttons can be dropped onto a box that then shows the dropped

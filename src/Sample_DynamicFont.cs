@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Scene that draws one text with two loaded fonts at two sizes and logs a glyph's data from each

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Scene that decorates a button named "Button" already in the scene, fades it in a loop and

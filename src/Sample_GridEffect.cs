@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Scene that runs a grid wipe over an icon and replays it on each single click.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Scene comparing padding on a plain image and on a button that share one 36x36 texture.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Scene showing mixed-script text and buttons that switch the text field's keyboard type.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Scene of an image that bounces in with a custom scale curve and a button sharing that curve; a

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks;
 
 /// <summary>
 /// Scene with four particle views: two from a texture, grey and coloured, and two from a prefab.

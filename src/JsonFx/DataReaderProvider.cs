@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SD=System.Diagnostics;
 
-using JsonFx.IO;
-using JsonFx.Serialization;
-using JsonFx.Serialization.Resolvers;
 
 namespace JsonFx
 {
