@@ -238,6 +238,15 @@ public enum eMonsterPossesionSkillType
 	Boost = 2,
 }
 
+/// <summary>
+/// Error-table numbers of the notices shown when a function is unlocked.
+/// </summary>
+public enum ePN_ERROR_CODE_MASTER
+{
+	PN_ERR_INFORMATION_UNLOCK_HELP = -1137,
+	PN_ERR_INFORMATION_UNLOCK_FUSION = -1138,
+}
+
 public enum ePlayerFriendStatus
 {
 	None = 0,

@@ -84,7 +84,7 @@ public class PN_Acceptable_Use_Policy
         // All three buttons share OnClicked and are told apart by identity, so the identity
         // strings must match the switch cases there.
         PN_Button tAgreeButton = SetButton(mMainView, "TextureNew/00.common/UI/btn/", "btn_default_sss", new Vector2(-64, 160), new Vector2(150, 80), -20, OnClicked);
-        tAgreeButton.SetTutorialThresold(PN_UI_Tutorial.eTutorialStatus.Start);
+        tAgreeButton.SetTutorialThresold(eTutorialStatus.Start);
         ZUILabel tPolicyLabel = tAgreeButton.AddLabel(PN_M_Label.Label("common_agreement"));
         tPolicyLabel.SetFontSize(24);
         tAgreeButton.name = "policyButton";
@@ -94,7 +94,7 @@ public class PN_Acceptable_Use_Policy
         tAgreeButton.identity = "policyButton";
 
         PN_Button tTransferButton = SetButton(mMainView, "TextureNew/00.common/UI/btn/", "btn_default_sss", new Vector2(64, -40), new Vector2(220, 98), -20, OnClicked);
-        tTransferButton.SetTutorialThresold(PN_UI_Tutorial.eTutorialStatus.Start);
+        tTransferButton.SetTutorialThresold(eTutorialStatus.Start);
         ZUILabel tTransferLabel = tTransferButton.AddLabel(PN_M_Label.Label("common_dataTransfer2"));
         tTransferLabel.SetFontSize(26);
         tTransferButton.name = "transferButton";
@@ -104,7 +104,7 @@ public class PN_Acceptable_Use_Policy
         tTransferButton.identity = "transferButton";
 
         PN_Button tAcquiesceButton = SetButton(mMainView, "TextureNew/00.common/UI/btn/", "btn_decision_sss", new Vector2(-64, -40), new Vector2(220, 98), -20, OnClicked);
-        tAcquiesceButton.SetTutorialThresold(PN_UI_Tutorial.eTutorialStatus.Start);
+        tAcquiesceButton.SetTutorialThresold(eTutorialStatus.Start);
         ZUILabel tPolicyCheckLabel = tAcquiesceButton.AddLabel(PN_M_Label.Label("common_gameStart"));
         tPolicyCheckLabel.SetFontSize(26);
         tAcquiesceButton.name = "acquiesceButton";
@@ -132,7 +132,7 @@ public class PN_Acceptable_Use_Policy
         // Two stacked buttons at the same spot stand in for one checkbox; exactly one is active at
         // a time, and the active one decides whether agreement is given.
         mEnableCheck = mMainView.AddView<PN_Button>();
-        mEnableCheck.SetTutorialThresold(PN_UI_Tutorial.eTutorialStatus.Start);
+        mEnableCheck.SetTutorialThresold(eTutorialStatus.Start);
         mEnableCheck.depth = -5f;
         mEnableCheck.SetOnClickDelegate(OnCheckBoxDelegete);
         mEnableCheck.SetTexture(checkTexture);
@@ -151,7 +151,7 @@ public class PN_Acceptable_Use_Policy
         Texture2D disableTexture = PN_Resources.Load("Textures/_Scene_41_CustomizeNotifyOverlay/", "icon_custom_input", typeof(Texture2D)) as Texture2D;
 
         mDisableCheck = mMainView.AddView<PN_Button>();
-        mDisableCheck.SetTutorialThresold(PN_UI_Tutorial.eTutorialStatus.Start);
+        mDisableCheck.SetTutorialThresold(eTutorialStatus.Start);
         mDisableCheck.depth = -5f;
         mDisableCheck.SetOnClickDelegate(OnCheckBoxDelegete);
         mDisableCheck.name = "Disable";
@@ -300,9 +300,9 @@ public class PN_Acceptable_Use_Policy
         PN_SollevikTermsAPI tAPI = new PN_SollevikTermsAPI();
         tAPI.Agree();
         
-        // Unknown and Continue both mean the request is still pending; any other result ends the
+        // Unknown and Doing both mean the request is still pending; any other result ends the
         // wait.
-        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Continue)
+        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing)
         {
             yield return null;
         }

@@ -76,7 +76,7 @@ public class PN_Ballet_BigLight : PN_Ballet
 
 		// Waits until the target is neither already giant nor in state -1, fetching a fresh
 		// nearest unit each frame. This loop has no timeout.
-		while ( tUnit.mUnitState == PN_Profile.GIANT || tUnit.mUnitState == -1 )
+		while ( tUnit.mUnitState == (int)GameSys.Unit.unitState.__STATE_BIG || tUnit.mUnitState == -1 )
 		{
 			tUnit = (PN_UnitMonster)mOwner.GetNearestUnit( false, true );
 			yield return null;

@@ -148,7 +148,7 @@ public class PN_Ballet_Bomb : PN_Ballet
 			{
 				continue;
 			}
-			if (tMob.mUnitState == PN_Profile.GIANT)
+			if (tMob.mUnitState == (int)GameSys.Unit.unitState.__STATE_BIG)
 			{
 				continue;
 			}

@@ -103,11 +103,11 @@ public class PN_Ballet_ElectricFan : PN_Ballet
 				continue;
 			}
 			// 死亡ならスルー
-			if( tMonster.mUnitState == PN_Unit.eUnitMonsterState.DEATH ) {
+			if( tMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_DEATH ) {
 				continue;
 			}
 			// 出撃予定ならスルー
-			if( tMonster.mUnitState == PN_Unit.eUnitMonsterState.STAND_BY ) {
+			if( tMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_APPEAR ) {
 				continue;
 			}
 			

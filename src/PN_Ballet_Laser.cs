@@ -191,14 +191,14 @@ public class PN_Ballet_Laser : PN_Ballet {
 		
 		for( int i = 0 ; i < mOwner.mUnitList.Count ; i ++ ) {
 			// 敵だけ処理
-			if( mOwner.mUnitList[i].site == PN_Unit.eSITE.FIRST ) continue;
+			if( mOwner.mUnitList[i].site == (int)GameSys.Game.site._PLAYER ) continue;
 			// 城は処理しない
 			if( mOwner.mUnitList[i] as PN_UnitFortress != null ) continue;
 			PN_UnitMonster			tMonster = mOwner.mUnitList[i] as PN_UnitMonster;
 			// 死亡していたら処理しない
-			if( tMonster.mUnitState == PN_Unit.eUnitMonsterState.DEATH ) continue;
+			if( tMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_DEATH ) continue;
 			// 出撃待機中は処理しない
-			if( tMonster.mUnitState == PN_Unit.eUnitMonsterState.STAND_BY ) continue;
+			if( tMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_APPEAR ) continue;
 			
 			// 自分のX座標をみて
 			float	fromX	= this.mPlayerFortress.GetCollisionCenterX();
@@ -209,7 +209,7 @@ public class PN_Ballet_Laser : PN_Ballet {
 			// Only the upper bound is checked, so enemies at negative distance are hit as well.
 			if( distanceX < 430 ) {
 				// 行動停止
-				if( tMonster.mUnitState != PN_Unit.eUnitMonsterState.DAMAGE_STANDING ) {
+				if( tMonster.mUnitState != (int)GameSys.Unit.unitState.__STATE_PARALYZED ) {
 					tMonster.ReceiveParalyzed( tParaSec );
 				}
 				// ダメージを与える

@@ -123,14 +123,14 @@ public class PN_Ballet_TransferMachine : PN_Ballet
 
 		for( int i = 0 ; i < mOwner.mUnitList.Count ; i ++ ) {
 			// 敵だけ処理
-			if( mOwner.mUnitList[i].site == PN_Unit.eSITE.FIRST ) continue;
+			if( mOwner.mUnitList[i].site == (int)GameSys.Game.site._PLAYER ) continue;
 			// 城は処理しない
 			if( mOwner.mUnitList[i] as PN_UnitFortress != null ) continue;
 			PN_UnitMonster			tMonster = (PN_UnitMonster)mOwner.mUnitList[i];
 			// 死亡処理中・出撃待機中は処理しない
-			if( tMonster.mUnitState > PN_Unit.eUnitMonsterState.BEFORE_DEATH || tMonster.mUnitState == PN_Unit.eUnitMonsterState.STAND_BY ) continue; 
+			if( tMonster.mUnitState > (int)GameSys.Unit.unitState.__STATE_ACTION || tMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_APPEAR ) continue; 
 			// 死亡していたら処理しない
-			if( tMonster.mUnitState == PN_UnitMonster.eUnitMonsterState.DEATH ) continue;
+			if( tMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_DEATH ) continue;
 
 			SsSprite tTargetSsAnm = tMonster.GetSsSpriteView();
 			if( this.mSpriteObj.IntersectsByBounds( tTargetSsAnm , true ) ) {
@@ -154,7 +154,7 @@ public class PN_Ballet_TransferMachine : PN_Ballet
 	{
 		for( int i = 0 ; i < mOwner.mUnitList.Count ; i ++ ) {
 			// 敵だけ処理
-			if( mOwner.mUnitList[i].site == PN_Unit.eSITE.FIRST ) continue;
+			if( mOwner.mUnitList[i].site == (int)GameSys.Game.site._PLAYER ) continue;
 			// 城は処理しない
 			if( mOwner.mUnitList[i] as PN_UnitFortress != null ) continue;
 			PN_UnitMonster			tMonster = (PN_UnitMonster)mOwner.mUnitList[i];

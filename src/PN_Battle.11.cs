@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 
 /// <summary>
 /// PN_Battle
@@ -120,6 +119,7 @@ public partial class PN_Battle
 	/// </summary>
 	private enum RESULTWIN_STATE
 	{
+		NONE = -1,
 		SERVER_ACCESS = 0,
 		INIT,
 		CAMEREA_IN,
@@ -182,6 +182,19 @@ public partial class PN_Battle
 		eGRID_OUT,
 		eGRID_OUT_WAIT,
 		eFINISH,
+	}
+
+	#endregion
+
+	#region アラート ========================================================
+
+	/// <summary>
+	/// アラートのボタン番号 (いいえ, はい の順)
+	/// </summary>
+	public enum eUI_AlertResult
+	{
+		Cancel = 0,			// いいえ
+		Ok,					// はい
 	}
 
 	#endregion

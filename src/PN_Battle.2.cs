@@ -10,13 +10,13 @@ public partial class PN_Battle
     //===============================================================
     public PN_UnitFortress ownFortress
     {
-        // Index 0..1 of mUnitFortress follows the SIDE enum, so both fortresses must exist before
+        // Index 0..1 of mUnitFortress follows GameSys.Game.site, so both fortresses must exist before
         // either property is read.
-        get { return mUnitFortress[(int)SIDE.OWN]; }
+        get { return mUnitFortress[(int)GameSys.Game.site._PLAYER]; }
     }
     public PN_UnitFortress enemyFortress
     {
-        get { return mUnitFortress[(int)SIDE.ENEMY]; }
+        get { return mUnitFortress[(int)GameSys.Game.site._ENEMY]; }
     }
 
     public PN_UI_BattleSkill battleSkill
@@ -44,7 +44,7 @@ public partial class PN_Battle
 
             // The debug boss is set as the enemy AI's boss data, so GenerateUnit below creates it
             // as the boss for the enemy side.
-            PN_BattlePlayerAI playerAI = this.player[(int)SIDE.ENEMY] as PN_BattlePlayerAI;
+            PN_BattlePlayerAI playerAI = this.player[(int)GameSys.Game.site._ENEMY] as PN_BattlePlayerAI;
             Debug.Log("Load DBG BOSS!!:" + mDbgBossID);
             PN_P_MonsterData monsterData = new PN_P_MonsterData();
             monsterData.masterId = mDbgBossID;
@@ -68,7 +68,7 @@ public partial class PN_Battle
 
                 // The boss sprite and effects must be loaded before the unit is generated, since
                 // the new unit uses them as soon as it appears.
-                mDbgBoss = GenerateUnit((int)SIDE.ENEMY, 0, true);
+                mDbgBoss = GenerateUnit((int)GameSys.Game.site._ENEMY, 0, true);
             }
             else
             {
@@ -113,27 +113,27 @@ public partial class PN_Battle
             {
                 // Each button generates the enemy from deck slot 0..5, which matches the button's
                 // label.
-                GenerateUnit((int)SIDE.ENEMY, 0);
+                GenerateUnit((int)GameSys.Game.site._ENEMY, 0);
             }
             if (p.identity == "1")
             {
-                GenerateUnit((int)SIDE.ENEMY, 1);
+                GenerateUnit((int)GameSys.Game.site._ENEMY, 1);
             }
             if (p.identity == "2")
             {
-                GenerateUnit((int)SIDE.ENEMY, 2);
+                GenerateUnit((int)GameSys.Game.site._ENEMY, 2);
             }
             if (p.identity == "3")
             {
-                GenerateUnit((int)SIDE.ENEMY, 3);
+                GenerateUnit((int)GameSys.Game.site._ENEMY, 3);
             }
             if (p.identity == "4")
             {
-                GenerateUnit((int)SIDE.ENEMY, 4);
+                GenerateUnit((int)GameSys.Game.site._ENEMY, 4);
             }
             if (p.identity == "5")
             {
-                GenerateUnit((int)SIDE.ENEMY, 5);
+                GenerateUnit((int)GameSys.Game.site._ENEMY, 5);
             }
         }
     }
@@ -185,7 +185,7 @@ public partial class PN_Battle
             switch (p.identity)
             {
                 case "C":
-                    if (mGameState == GameState.BATTLING)
+                    if (mGameState == (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING)
                     {
                         // Victory is only forced while the battle is running, so pressing this
                         // during the opening or result does nothing.
@@ -193,9 +193,9 @@ public partial class PN_Battle
                     }
                     break;
                 case "W":
-                    if (mGameState == GameState.BATTLING)
+                    if (mGameState == (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING)
                     {
-                        KillUnitAll((int)SIDE.ENEMY);
+                        KillUnitAll((int)GameSys.Game.site._ENEMY);
                     }
                     break;
                 case "T":
@@ -218,7 +218,7 @@ public partial class PN_Battle
             switch (p.identity)
             {
                 case "F":
-                    if (mGameState == GameState.BATTLING)
+                    if (mGameState == (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING)
                     {
                         // This sets a very large value so any flare soul cost can be paid while
                         // testing.
@@ -226,7 +226,7 @@ public partial class PN_Battle
                     }
                     break;
                 case "X":
-                    if (mGameState == GameState.BATTLING)
+                    if (mGameState == (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING)
                     {
                     }
                     break;
@@ -313,7 +313,7 @@ public partial class PN_Battle
         mCountDown = new PN_CountDown(this, rootOfRoot);
         // Create only prepares the battle; the OPENING state with step 0 runs the rest of the
         // setup.
-        mGameState = GameState.OPENING;
+        mGameState = (int)GameSys.Game.GameState.__GAME_STATE_NON;
         mStep = 0;
     }
     public void InitUI()
@@ -359,7 +359,7 @@ public partial class PN_Battle
             limitTime = limitTimeMax;
         }
         mUI_FlareSoulGauge = new PN_UI_FlareSoulGauge(this);
-        mUI_FlareSoulGauge.Create(mUIUpperView, player[(int)SIDE.OWN]);
+        mUI_FlareSoulGauge.Create(mUIUpperView, player[(int)GameSys.Game.site._PLAYER]);
         mUI_FlareSoulGauge.Refresh();
         mUI_BattleSkill = new PN_UI_BattleSkill();
         mUI_BattleSkill.Create(this, mUIUpperView, null);
@@ -381,10 +381,10 @@ public partial class PN_Battle
 
         this.mUIBottomView = mUIBottomView;
         mUI_FlareSoulLevel = new PN_UI_FlareSoulLevel(this);
-        mUI_FlareSoulLevel.Create(mUIBottomView, OnUI_FlareSoulLevel, player[(int)SIDE.OWN]);
+        mUI_FlareSoulLevel.Create(mUIBottomView, OnUI_FlareSoulLevel, player[(int)GameSys.Game.site._PLAYER]);
         mUI_FlareSoulLevel.Refresh();
         mUI_UnitProducerFrame = new PN_UI_UnitProducerFrame(this);
-        mUI_UnitProducerFrame.Create(mUIBottomView, OnUI_UnitProducer, player[(int)SIDE.OWN]);
+        mUI_UnitProducerFrame.Create(mUIBottomView, OnUI_UnitProducer, player[(int)GameSys.Game.site._PLAYER]);
         mUI_UnitProducerFrame.Refresh();
 
         bool isDebugMode = PN_Work.debugMode;

@@ -22,8 +22,8 @@ public partial class PN_Battle
 			}
 
 			SavePositionMonsterUnitAll(0);
-			SetVictoryMonsterUnitAll(5);
-			SetStateMonsterUnitAll(2);     // アイコン停止状態へ
+			SetVictoryMonsterUnitAll(5, 0);
+			SetStateMonsterUnitAll(2, 0);     // アイコン停止状態へ
 			KillMonsterUnitAll(1);
 
 			mBallonMan.DestoryAllBallon();
@@ -83,7 +83,7 @@ public partial class PN_Battle
 				mStartSprite.Play();
 				Debug.Log("mStartSprite = "+mStartSprite);
 				Debug.Log("mWave01ClearAnimation = "+mWave01ClearAnimation);
-				mUnitFortress[0].PlayAnimation((int)MonsterMotionType.RESULT_WIN,0,false);
+				mUnitFortress[0].PlayAnimation((int)GameSys.Fortress.fortressAnim.__WALK,0,false);
 				
 				PN_SoundADX.PlayCV(3);
 				PN_SoundADX.PlaySE(710);
@@ -112,7 +112,7 @@ public partial class PN_Battle
 			{
 			 	mTime = 0;
 				mStep++;
-				mUnitFortress[0].PlayAnimation((int)MonsterMotionType.RESULT_LOSE,1,false);
+				mUnitFortress[0].PlayAnimation((int)GameSys.Fortress.fortressAnim.__STOP,1,false);
 			}
 		}
 		else if(mStep==3)
@@ -191,7 +191,7 @@ public partial class PN_Battle
 			
 			if(t>=0.5f)
 			{
-				mUnitFortress[0].PlayAnimation((int)MonsterMotionType.RESULT_WIN,0,false);
+				mUnitFortress[0].PlayAnimation((int)GameSys.Fortress.fortressAnim.__WALK,0,false);
 				mStep++;
 				mTime = 0;
 				
@@ -266,7 +266,7 @@ public partial class PN_Battle
 				mTime = 0;
 				mWaveNumber++;
 				mWaveCursor=0;
-				SetVictoryMonsterUnitAll(0);  // モンスターにゲーム進行を指定
+				SetVictoryMonsterUnitAll(0, 0);  // モンスターにゲーム進行を指定
 				mRoot.StartCoroutine(LoadBackground());
 				// When the battle is a retry, initWaveStart is not called.
 				if(!retry)
@@ -335,7 +335,7 @@ public partial class PN_Battle
 					}
 				}
 				
-				mUnitFortress[0].PlayAnimation((int)MonsterMotionType.SUPPORT,0,false);
+				mUnitFortress[0].PlayAnimation((int)GameSys.Fortress.fortressAnim.__IDLE,0,false);
 				// Forces a collection while the screen has just changed waves, before play
 				// resumes.
 				System.GC.Collect();

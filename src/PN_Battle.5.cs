@@ -642,7 +642,7 @@ public partial class PN_Battle
 			PN_Work.tdNetReslt.SetDropData(null, null) ;
 		}
 		
-		PN_NetTDResult cData_tdNetResult = PN_Work.tdNetReslt;
+		CTDNetResult cData_tdNetResult = PN_Work.tdNetReslt;
 		int tRewardMax = cData_tdNetResult.GetRewardNum();
 		Debug.Log("tRewardMax = " + tRewardMax);
 		

@@ -26,24 +26,24 @@ public partial class PN_Battle
 	}
 	
 	/// <summary>
-	/// Returns 0 to keep playing, 1 for next wave, 2 for final win, Cleared when victory is set, or
+	/// Returns 0 to keep playing, 1 for next wave, 2 for final win, GameClear (2) when victory is set, or
 	/// -1/-2 for loss; also records the status sent to the server.
 	/// </summary>
 	private int GetResult()
 	{
 		if( victory )
 		{
-			mBattleResultStatus = ( int )eTDBattleStatus.Cleared;
-			return ( int )eTDBattleStatus.Cleared;
+			mBattleResultStatus = ( int )eBattleResultStatus.GameClear;
+			return ( int )eBattleResultStatus.GameClear;
 		}
 		else if( failed == 1 ) // 要塞撃破失敗
 		{
-			mBattleResultStatus = ( int )eTDBattleStatus.Failed;
+			mBattleResultStatus = ( int )eBattleResultStatus.FortressDie;
 			return -1;
 		}
 		else if( failed == 2 ) // 要塞撃破失敗
 		{
-			mBattleResultStatus = ( int )eTDBattleStatus.Failed;
+			mBattleResultStatus = ( int )eBattleResultStatus.FortressDie;
 			return -2;
 		}
 
@@ -51,7 +51,7 @@ public partial class PN_Battle
 		// running out of time.
 		if( limitTime <= 0 )							// 時間切れで失敗したかどうか
 		{
-			mBattleResultStatus = ( int )eTDBattleStatus.NoTime;
+			mBattleResultStatus = ( int )eBattleResultStatus.TimeUp;
 			return -1;
 		}
 		
@@ -66,7 +66,7 @@ public partial class PN_Battle
 			{
 				PN_UnitMovable		tUnit = mUnitList[ i ] as PN_UnitMovable;
 
-				if( tUnit.site == (int)PN_BattlePlayer.SIDE.PLAYER )			// 味方番号が１なら
+				if( tUnit.site == (int)GameSys.Game.site._PLAYER )			// 味方番号が１なら
 				{
 					if( tUnit is PN_UnitFortress )		// かつ要塞なら
 					{
@@ -77,7 +77,7 @@ public partial class PN_Battle
 					}
 				}
 
-				else if( tUnit.site == (int)PN_BattlePlayer.SIDE.ENEMY )			// 味方番号が２なら
+				else if( tUnit.site == (int)GameSys.Game.site._ENEMY )			// 味方番号が２なら
 				{
 					if( tUnit is PN_UnitFortress )		// かつ要塞なら
 					{
@@ -94,7 +94,7 @@ public partial class PN_Battle
 		// the result is a loss.
 		if( tMyKitadelGroundCount <= 0 )				// もし味方要塞がゼロなら
 		{
-			mBattleResultStatus = ( int )eTDBattleStatus.Failed;
+			mBattleResultStatus = ( int )eBattleResultStatus.FortressDie;
 			return -1;							// 負け
 		}
 		if( tEnemyKitadelGroundCount <= 0 )		// もしランカー要塞がゼロなら
@@ -103,7 +103,7 @@ public partial class PN_Battle
 			if( mWaveNumber + 1 < mWaveList.Length ){
 				return 1;						// 次のウェーブなら　次のウェーブ進行
 			}else{
-				mBattleResultStatus = ( int )eTDBattleStatus.Cleared;
+				mBattleResultStatus = ( int )eBattleResultStatus.GameClear;
 				return 2;							// 勝ち
 			}
 
@@ -248,10 +248,10 @@ public partial class PN_Battle
 				{
 					// Boss-flagged monsters take zero damage and are only knocked back; others
 					// take 999999 damage.
-					if( tUnit.monster.master.boss_flg != (int)PNUnitData.BossFlag.NO )
-						tUnit.ReceiveDamageAndForceKnockback( 0, PNUnitObject.InflictFlag.MAGIC, 1000, 0 );
+					if( tUnit.monster.master.boss_flg != (int)GameSys.Unit.unitBossType.__NONE )
+						tUnit.ReceiveDamageAndForceKnockback( 0, (int)GameSys.Unit.hitEffect.__NORMAL, 1000, 0 );
 					else
-						tUnit.ReceiveDamageAndForceKnockback( 999999, PNUnitObject.InflictFlag.MAGIC, 1000, 0 );
+						tUnit.ReceiveDamageAndForceKnockback( 999999, (int)GameSys.Unit.hitEffect.__NORMAL, 1000, 0 );
 				}
 			}
 		}
@@ -730,7 +730,7 @@ public partial class PN_Battle
 		// every wave.
 		int tWaveCleawrCount = mWaveNumber - 1;
 		
-		if( mBattleResultStatus == (int)eTDBattleStatus.Cleared )
+		if( mBattleResultStatus == (int)eBattleResultStatus.GameClear )
 			tWaveCleawrCount = mWaveList.Length;
 		
 		if(!PN_P_UnlockFactor.IsUnlocked(eUnlockFactorCategory.Mission)){
@@ -782,8 +782,8 @@ public partial class PN_Battle
 	/// <returns>The network start.</returns>
 	IEnumerator IE_CheckMasterUpdate(){
 		
-		// An interrupted battle skips the master data check.
-		if( mBattleResultStatus == ( int )eTDBattleStatus.Interrupt )
+		// A given-up battle skips the master data check.
+		if( mBattleResultStatus == ( int )eBattleResultStatus.GiveUp )
 		{
 			yield break;
 		}
@@ -904,7 +904,7 @@ public partial class PN_Battle
 	
 	private float GetAheadSign( int tSite )
 	{
-		if( tSite == (int)PN_BattlePlayer.SIDE.PLAYER )
+		if( tSite == (int)GameSys.Game.site._PLAYER )
 			return 1;
 		
 		return -1;
@@ -1060,26 +1060,26 @@ public partial class PN_Battle
 				// すでに情報が通知されている
 				if( mEnemyAIFlag[ i ] == true ){	continue;	}
 				// 独自条件、あるいは未知の条件の場合は読み飛ばす
-				if( mEventData[ i ].type != (int)PN_P_WaveData.EventData.TYPE.PRE_ENEMY ){	continue;	}
+				if( mEventData[ i ].type != (int)GameSys.Game.enemyAI.__AI_SUMMON_WAVE_START ){	continue;	}
 				
 				int tResult = CheckAiConditions( mEventData[ i ].type, mEventData[ i ].parameter );
 				if( tResult != 0 )
 				{
-					if( mEventData[ i ].kind == (int)PN_MonsterData.KIND.BOSS )
+					if( mEventData[ i ].kind == (int)GameSys.Unit.unitBossType.__BOSS )
 					{//ボス
-						GenerateUnit( (int)PN_BattlePlayer.SIDE.ENEMY, mEventData[ i ].monsterId, true ).SetBufParameter( mEventData[ i ].statusRate );
+						GenerateUnit( (int)GameSys.Game.site._ENEMY, mEventData[ i ].monsterId, true ).SetBufParameter( mEventData[ i ].statusRate );
 					}
-					else if( mEventData[ i ].kind == (int)PN_MonsterData.KIND.HELPER )
+					else if( mEventData[ i ].kind == (int)GameSys.Unit.unitBossType.__MIDDLE_BOSS )
 					{//サポートフレンド
 						// Non-boss monsterId values are 1-based; bosses pass the id unchanged.
-						PN_UnitMonster		tHelper = GenerateUnit( ( int )PN_BattlePlayer.SIDE.ENEMY, mEventData[ i ].monsterId - 1 );
+						PN_UnitMonster		tHelper = GenerateUnit( ( int )GameSys.Game.site._ENEMY, mEventData[ i ].monsterId - 1 );
 						tHelper.SetBufParameter( mEventData[ i ].statusRate );
 						tHelper.CreateHpBar();
 					}
 					else
 					{
 						//押し戻されないように生成位置を動かす
-						GenerateUnit( (int)PN_BattlePlayer.SIDE.ENEMY, mEventData[ i ].monsterId - 1 , false ,mEventData[i].parameter,true).SetBufParameter( mEventData[ i ].statusRate );
+						GenerateUnit( (int)GameSys.Game.site._ENEMY, mEventData[ i ].monsterId - 1 , false ,mEventData[i].parameter,true).SetBufParameter( mEventData[ i ].statusRate );
 					}
 					// 処理通知
 					mEnemyAIFlag[ i ] = true;
@@ -1101,24 +1101,24 @@ public partial class PN_Battle
 				int tResult = CheckAiConditions( mEventData[ i ].type, mEventData[ i ].parameter );
 				if( tResult != 0 )
 				{
-					if( mEventData[ i ].kind == (int)PN_MonsterData.KIND.BOSS )
+					if( mEventData[ i ].kind == (int)GameSys.Unit.unitBossType.__BOSS )
 					{//ボス
-						GenerateUnit( (int)PN_BattlePlayer.SIDE.ENEMY, mEventData[ i ].monsterId, true ).SetBufParameter( mEventData[ i ].statusRate );
+						GenerateUnit( (int)GameSys.Game.site._ENEMY, mEventData[ i ].monsterId, true ).SetBufParameter( mEventData[ i ].statusRate );
 					}
-					else if( mEventData[ i ].kind == (int)PN_MonsterData.KIND.HELPER )
+					else if( mEventData[ i ].kind == (int)GameSys.Unit.unitBossType.__MIDDLE_BOSS )
 					{//サポートフレンド
-						PN_UnitMonster		tHelper = GenerateUnit( ( int )PN_BattlePlayer.SIDE.ENEMY, mEventData[ i ].monsterId - 1 );
+						PN_UnitMonster		tHelper = GenerateUnit( ( int )GameSys.Game.site._ENEMY, mEventData[ i ].monsterId - 1 );
 						tHelper.SetBufParameter( mEventData[ i ].statusRate );
 						tHelper.CreateHpBar();
 					}
 					else
 					{
 						//ウェーブ開始前出現の条件が満たされた場合のユニット召喚用
-						if (tResult == ( int )PN_P_WaveData.EventData.TYPE.PRE_ENEMY ){
+						if (tResult == ( int )GameSys.Game.enemyAI.__AI_SUMMON_WAVE_START ){
 							//押し戻されないように生成位置を動かす
-							GenerateUnit( (int)PN_BattlePlayer.SIDE.ENEMY, mEventData[ i ].monsterId - 1 , false ,mEventData[i].parameter,true).SetBufParameter( mEventData[ i ].statusRate );
+							GenerateUnit( (int)GameSys.Game.site._ENEMY, mEventData[ i ].monsterId - 1 , false ,mEventData[i].parameter,true).SetBufParameter( mEventData[ i ].statusRate );
 						}else{
-							GenerateUnit( (int)PN_BattlePlayer.SIDE.ENEMY, mEventData[ i ].monsterId - 1 ).SetBufParameter( mEventData[ i ].statusRate );
+							GenerateUnit( (int)GameSys.Game.site._ENEMY, mEventData[ i ].monsterId - 1 ).SetBufParameter( mEventData[ i ].statusRate );
 						}
 					}
 					// 処理通知
@@ -1137,7 +1137,7 @@ public partial class PN_Battle
 				int tResult = CheckAiConditions( mAiSwitchData[ i ].type, mAiSwitchData[ i ].content );
 				if( tResult != 0 )
 				{
-					( ( PN_BattlePlayerAI )player[ (int)PN_BattlePlayer.SIDE.ENEMY ] ).SetAiInfoList( mAiSwitchData[ i ].aiStatusGroup );
+					( ( PN_BattlePlayerAI )player[ (int)GameSys.Game.site._ENEMY ] ).SetAiInfoList( mAiSwitchData[ i ].aiStatusGroup );
 					// 処理通知
 					mEnemyAISwitchFlag[ i ] = true;
 				}
@@ -1154,47 +1154,47 @@ public partial class PN_Battle
 	private int CheckAiConditions( int trigger, int c_value ){
 		switch( trigger ){
 			
-		case (int)PN_P_WaveData.EventData.TYPE.TIME:
+		case (int)GameSys.Game.enemyAI.__AI_TIME:
 			// Elapsed wave time is divided by MONSTER_SET_OFFSET_Y before it is compared with the
 			// threshold.
 			if( c_value <= ( limitWaveTime - limitTime ) / MONSTER_SET_OFFSET_Y)
 				return trigger;
 			break;
 		
-		case (int)PN_P_WaveData.EventData.TYPE.CAMP_TAKE_DAMEGEMAX:
-			if( mUnitFortress[ (int)PN_BattlePlayer.SIDE.ENEMY ] != null	// NULLチェック：拠点
-			&& mUnitFortress[ (int)PN_BattlePlayer.SIDE.ENEMY ].checkDamege() == true )
+		case (int)GameSys.Game.enemyAI.__AI_ATTACK_FORTRESS:
+			if( mUnitFortress[ (int)GameSys.Game.site._ENEMY ] != null	// NULLチェック：拠点
+			&& mUnitFortress[ (int)GameSys.Game.site._ENEMY ].checkDamege() == true )
 			{
 				return trigger;
 			}
 			break;
 		
-		case (int)PN_P_WaveData.EventData.TYPE.CAMP_LIFE:
-			if( mUnitFortress[ (int)PN_BattlePlayer.SIDE.ENEMY ] != null	// NULLチェック：拠点
-			&& mUnitFortress[ (int)PN_BattlePlayer.SIDE.ENEMY ].checkLife( c_value ) == true )
+		case (int)GameSys.Game.enemyAI.__AI_FORTRESS_HP:
+			if( mUnitFortress[ (int)GameSys.Game.site._ENEMY ] != null	// NULLチェック：拠点
+			&& mUnitFortress[ (int)GameSys.Game.site._ENEMY ].checkLife( c_value ) == true )
 			{
 				return trigger;
 			}
 			break;
 		
-		case (int)PN_P_WaveData.EventData.TYPE.KILL_NUM:
-			for( int i = 0; i < player[ (int)PN_BattlePlayer.SIDE.ENEMY ].mKillUnit.Length; ++i )
+		case (int)GameSys.Game.enemyAI.__AI_KILL_ENEMY:
+			for( int i = 0; i < player[ (int)GameSys.Game.site._ENEMY ].mKillUnit.Length; ++i )
 			{
-				if( player[ (int)PN_BattlePlayer.SIDE.ENEMY ].monsterData[i] == null)
+				if( player[ (int)GameSys.Game.site._ENEMY ].monsterData[i] == null)
 				   continue;
 				// Fires when any slot with this master id has at least one kill.
-				if(player[ (int)PN_BattlePlayer.SIDE.ENEMY ].monsterData[i].masterId == c_value
-				  && player[ (int)PN_BattlePlayer.SIDE.ENEMY ].mKillUnit[ i ] > 0 ){
+				if(player[ (int)GameSys.Game.site._ENEMY ].monsterData[i].masterId == c_value
+				  && player[ (int)GameSys.Game.site._ENEMY ].mKillUnit[ i ] > 0 ){
 					return trigger;
 				}
 			}
 			break;
 		
-		case (int)PN_P_WaveData.EventData.TYPE.ALL_KILL_NUM:
+		case (int)GameSys.Game.enemyAI.__AI_KILL_ENEMIES:
 			int		tKillUnitTotal = 0;
-			for( int i = 0; i < player[ (int)PN_BattlePlayer.SIDE.ENEMY ].mKillUnit.Length; ++i )	// プレイヤー敵キルの全総和を取る
+			for( int i = 0; i < player[ (int)GameSys.Game.site._ENEMY ].mKillUnit.Length; ++i )	// プレイヤー敵キルの全総和を取る
 			{
-				tKillUnitTotal += player[ (int)PN_BattlePlayer.SIDE.ENEMY ].mKillUnit[i];
+				tKillUnitTotal += player[ (int)GameSys.Game.site._ENEMY ].mKillUnit[i];
 			}
 			
 			if( c_value <= tKillUnitTotal )
@@ -1204,10 +1204,10 @@ public partial class PN_Battle
 			break;
 		
 		// This trigger never fires.
-		case (int)PN_P_WaveData.EventData.TYPE.SUCCESS_NUM:
+		case (int)GameSys.Game.enemyAI.__AI_BOSS_HP:
 			break;
 		
-		case (int)PN_P_WaveData.EventData.TYPE.ENEMY_WAVEFORWARD:
+		case (int)GameSys.Game.enemyAI.__AI_LINE:
 			//味方から一定の距離を達したら召喚してくるパターンにしたいので
 			for( int i = 0; i < mUnitList.Count; i++ )
 			{
@@ -1228,11 +1228,11 @@ public partial class PN_Battle
 			}
 			break;
 			
-		case (int)PN_P_WaveData.EventData.TYPE.ENEMY_SUMMON_NUM:
+		case (int)GameSys.Game.enemyAI.__AI_SUMMON_ENEMY_NUM:
 			//敵キャラの生成数が一定に達したら切り替え
 			int tEnemyAISummonNum = 0;
-			for( int i = 0; i < player[ (int)PN_BattlePlayer.SIDE.ENEMY ].mSummonUnit.Length; i++ ){
-				tEnemyAISummonNum += player[ (int)PN_BattlePlayer.SIDE.ENEMY ].mSummonUnit[i];
+			for( int i = 0; i < player[ (int)GameSys.Game.site._ENEMY ].mSummonUnit.Length; i++ ){
+				tEnemyAISummonNum += player[ (int)GameSys.Game.site._ENEMY ].mSummonUnit[i];
 			}
 			
 			if( tEnemyAISummonNum >= c_value ){
@@ -1241,11 +1241,11 @@ public partial class PN_Battle
 			
 			break;
 			
-		case (int)PN_P_WaveData.EventData.TYPE.PLAYER_SUMMON_NUM:
+		case (int)GameSys.Game.enemyAI.__AI_SUMMON_UNIT_NUM:
 			//味方キャラの生成数が一定に達したら切り替え
 			int tPlayerAISummonNum = 0;
-			for( int i = 0; i < player[ (int)PN_BattlePlayer.SIDE.PLAYER ].mSummonUnit.Length; i++ ){
-				tPlayerAISummonNum += player[ (int)PN_BattlePlayer.SIDE.PLAYER ].mSummonUnit[i];
+			for( int i = 0; i < player[ (int)GameSys.Game.site._PLAYER ].mSummonUnit.Length; i++ ){
+				tPlayerAISummonNum += player[ (int)GameSys.Game.site._PLAYER ].mSummonUnit[i];
 			}
 			
 			if( tPlayerAISummonNum >= c_value ){
@@ -1254,7 +1254,7 @@ public partial class PN_Battle
 			
 			break;
 		// Always fires when asked.
-		case (int)PN_P_WaveData.EventData.TYPE.PRE_ENEMY:
+		case (int)GameSys.Game.enemyAI.__AI_SUMMON_WAVE_START:
 			Debug.Log("__AI_SUMMON_WAVE_START");
 			return trigger;//Summonが終わってから行うため、本来はここではない。
 		}
@@ -1283,7 +1283,7 @@ public partial class PN_Battle
 			{
 				PN_UnitMonster		tUnit = mUnitList[ i ] as PN_UnitMonster;
 				
-				if( tUnit.site == 1 && tUnit.mUnitState <= PN_UnitMovable.__ACTION_WALK_FRONT )
+				if( tUnit.site == 1 && tUnit.mUnitState <= PN_UnitMovable.STATE_MOVE )
 				{
 					if(tUnit.IsAlive() && tUnit.position >= tRangeMin && tUnit.position <= tRangeMax){
 					}
@@ -1319,7 +1319,7 @@ public partial class PN_Battle
 		if(wave_appear){
 			Debug.Log("wave_appear = "+wave_appear+" offsetX = "+offsetX);
 		}
-		if( site == ( int )PN_BattlePlayer.SIDE.PLAYER ) 
+		if( site == ( int )GameSys.Game.site._PLAYER ) 
 		{
 			PN_P_MonsterData				tMonsterData = player[ site ].monsterData[ index ];
 			
@@ -1338,7 +1338,7 @@ public partial class PN_Battle
 			int tBossHp = 10000;//ボスHPを悠長な処理で上書き
 			int[]						tStateParameter = { tBossHp, 0, 0, 0 };
 			
-			PN_BattlePlayerAI 			tAi = ( PN_BattlePlayerAI )player[ ( int )PN_BattlePlayer.SIDE.ENEMY ];
+			PN_BattlePlayerAI 			tAi = ( PN_BattlePlayerAI )player[ ( int )GameSys.Game.site._ENEMY ];
 			
 			if( boss == true )
 			{
@@ -1358,8 +1358,8 @@ public partial class PN_Battle
 			{
 				PN_SoundADX.PlaySE( 310 );
 				// The enemy fortress is used without a null check here.
-				if(!mUnitFortress[ ( int )PN_BattlePlayer.SIDE.ENEMY ].mInvisibleFlg){
-					mUnitFortress[ ( int )PN_BattlePlayer.SIDE.ENEMY ].MakePotalEffect();
+				if(!mUnitFortress[ ( int )GameSys.Game.site._ENEMY ].mInvisibleFlg){
+					mUnitFortress[ ( int )GameSys.Game.site._ENEMY ].MakePotalEffect();
 				}
 				
 				

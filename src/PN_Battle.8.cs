@@ -136,7 +136,7 @@ public partial class PN_Battle
         // marks that it does not come from a deck.
         tUnit.Create(this, tBoss, tBG, tSite, GetArmSitePosition(tSite) + 1000, 5f, unitShadow, tAnimation, tScale, tDrop);
         tUnit.mDeckIndex = -1;
-        tUnit.SetUnitState(PN_UnitMonster.UnitState.None);
+        tUnit.SetUnitState(PN_UnitMonster.STATE_IDLE);
         
         return tUnit;
     }
@@ -575,7 +575,7 @@ public partial class PN_Battle
     }
     // チュートリアルで使われるピンチチェック
     public void OnFortressDamagedForTutorial(){
-        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.HomeDamage)
+        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.OnFortressDamaged)
         {
             SwitchStateByTutorial(eTutorialState.ShowTutorial);
         }
@@ -583,7 +583,7 @@ public partial class PN_Battle
     // チュートリアルで使われるソウルポイントチェック
     private void CheckFlareSoulPointForTutorial()
     {
-        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.FlareSoul)
+        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.FlareSoulPoint)
         {
             // The trigger fires once flare soul reaches the step parameter scaled by
             // __SAFETY_MARGIN.
@@ -595,7 +595,7 @@ public partial class PN_Battle
     }
     public void PrevSummonBoss()
     {
-        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.PrevBoss)
+        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.PrevSummonBoss)
         {
             SwitchStateByTutorial(eTutorialState.ShowTutorial);
         }
@@ -642,7 +642,7 @@ public partial class PN_Battle
         if (isTutorialCheckPermit == false)
             return;
 
-        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.WaveNumber)
+        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.WaveStart)
         {
             // 指定のWaveNumを押しているかどうかをチェックする
             if (mWaveNumber + 1 == (int)PN_TutorialManager.Instance.currentTutorialData.td_trigger_parameter ) 
@@ -697,7 +697,7 @@ public partial class PN_Battle
     {
         // This runs while the state is already PrepareShowTutorial, so the switch below returns
         // early because the state is unchanged.
-        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.WaveNumber && mWaveNumber + 1 == (int)PN_TutorialManager.Instance.currentTutorialData.td_trigger_parameter)
+        if (!PN_TutorialManager.Instance.isTutorialFinished && PN_TutorialManager.Instance.currentTutorialData.td_trigger == (int)eTDTrigger.WaveStart && mWaveNumber + 1 == (int)PN_TutorialManager.Instance.currentTutorialData.td_trigger_parameter)
         {
             SwitchStateByTutorial(eTutorialState.PrepareShowTutorial);
         }
@@ -903,7 +903,7 @@ public partial class PN_Battle
 	private IEnumerator IE_ForceFinishTutorial()
     {
         // 連打しないために・・・
-        mStep = (int)eBattleResultStep.Fail;
+        mStep = 999;
         
         // 親ビューを作る
         ZUIView tTutorialAnimView = mRoot.AddView<ZUIView>("TutorialAnim");

@@ -743,6 +743,7 @@ public partial class PN_Battle
             
             //モンスター名の上にNEWの演出を表示(logo/text_newmonster)
 
+            {
                 mNewRewardImage = mBigRewardImage.AddView<ZUIImage>( "mNewRewardImage" );
                 mNewRewardImage.SetAtlas( mAtlas, "text_newmonster", true );
                 mNewRewardImage.SetLocationY( 60 );
@@ -763,6 +764,7 @@ public partial class PN_Battle
                 zuiMotion.scale.place = ZUIPlace.AbsoluteAndReplace;
                 
                 mNewRewardImage.transition.Play(zuiMotion);
+            }
             mTrasureStep = 6;
             //再生時間の管理目処つけるために0に初期化 mTime
             mTime = 0;

@@ -189,7 +189,7 @@ public partial class PN_Battle
         List<PN_HelpInfo> mHelpHistory = new List<PN_HelpInfo>();
         List<int> mHelpUsedId = new List<int>();
         
-        eBattleHelpState mCurrentHelpState = eBattleHelpState.None;
+        eBattleHelpState mCurrentHelpState = eBattleHelpState.Wait;
         
         PN_HelpCanon mHelpCanon = null;
         
@@ -621,6 +621,8 @@ public partial class PN_Battle
 	private const float mNewMonsterDepth = -60.0f;
 	private const float mNewMonsterScaleTime = 0.4f;
     private const float mRewardItemTextureScale = 0.6f;
+    private const float mMagex10 = 10.0f;                   // 10倍率
+    private const float mSwingAmplitude = 20.0f;            // リザルト整列時の揺れ幅
     
     private const float __SCALE_MOVE_MAX   =1.0f;         // 縮小限界値
 	private const float __SCALE_MOVE_MIN   =0.67f;        // 拡大限界値
@@ -719,11 +721,11 @@ public partial class PN_Battle
     private PN_UI_Reinforcement mReinforcement = null;
     
 	// 大型ユニットの到着をコールしていい状態か
-	public bool[] mEnemyAIFlag = new bool[ ( int )eAreaType.__MAX__ ];
-	public bool[] mEnemyAISwitchFlag = new bool[ ( int )eAreaType.__MAX__ ];
+	public bool[] mEnemyAIFlag = new bool[ 0 ];
+	public bool[] mEnemyAISwitchFlag = new bool[ 0 ];
     
     // unit Kill Count
-    public int[] mKillEnemyList = new int[ DECK_UNITS ];
+    public int[] mKillEnemyList = new int[ GameSys.Game.DECK_NUM ];
 	
     private UnityEngine.Texture             mQuestResultTexture = null;
     private ZUIAtlas                        mQuestResultAtlas = null;

@@ -31,7 +31,7 @@ public class PN_BattlePlayer
             // For the player, an ability factor above 0 scales the cap. For example, a full of 10
             // with a ×1.5 factor gives 1500.
             int result = mFlareSoulTable[flareSoulLevel].full * 100;
-            if (side == (int)PN_BattleDefine.eSide.PLAYER)
+            if (side == (int)GameSys.Game.site._PLAYER)
             {
                 if (mOwner.specialAbilityFactor.maxFlareSoulUp > 0.0f)
                 {
@@ -60,7 +60,7 @@ public class PN_BattlePlayer
     }
     public void ResetFlareSoul()
     {
-        if (side == (int)PN_BattleDefine.eSide.PLAYER && mOwner.isResumeUsed)
+        if (side == (int)GameSys.Game.site._PLAYER && mOwner.isResumeUsed)
         {
             flareSoulLevel = mOwner.resumeData.flareSoulLevel;
             flareSoul = mOwner.resumeData.flareSoul;
@@ -146,13 +146,13 @@ public class PN_BattlePlayer
     public virtual void Action()
     {
         //フロー進行中は計算しない
-        if (PN_TutorialManager.Instance.currentStatus < PN_TutorialManager.eTutorialStatus.FORMATION)
+        if (PN_TutorialManager.Instance.currentStatus < eTutorialStatus.StartBattle)
         {
             return;
         }
 
         float rate = mFlareSoulTable[flareSoulLevel].gain;
-        if (side == (int)PN_BattleDefine.eSide.PLAYER)
+        if (side == (int)GameSys.Game.site._PLAYER)
         {
             rate *= mOwner.specialAbilityFactor.flareSoulGainSpeedUp;
         }
@@ -198,7 +198,7 @@ public class PN_BattlePlayer
     //! フレア魂獲得
     public void GainFlareSoul(float tGain)
     {
-        if (side == (int)PN_BattleDefine.eSide.PLAYER)
+        if (side == (int)GameSys.Game.site._PLAYER)
         {
             tGain = tGain * mOwner.specialAbilityFactor.gainFlareSoulByEnemyDieUp;
         }
@@ -267,7 +267,7 @@ public class PN_BattlePlayer
 
         //!味方のみ倍率をかける
 
-        if (side == (int)PN_BattleDefine.eSide.PLAYER)
+        if (side == (int)GameSys.Game.site._PLAYER)
         {
             b = mOwner.specialAbilityFactor.coolDownDown;
             b *= mOwner.unitSpecialAbilityInfoDict[mOwner.UnitSpecialAbilityKey(monsterData[tIndex])].coolDownDown;

@@ -185,7 +185,7 @@ public class PN_BattlePlayerAI : PN_BattlePlayer
 
                         mEnemySummonList.Add(index);
                         
-                        PN_UnitMonster enemyUnit = mOwner.GenerateUnit((int)PN_BattleDefine.eSide.ENEMY, index);
+                        PN_UnitMonster enemyUnit = mOwner.GenerateUnit((int)GameSys.Game.site._ENEMY, index);
                         enemyUnit.SetBufParameter(aiStatusData.statusRate);
                         UseFlareSoulByProduceMonster(index, (aiStatusData.statusRate.summonCostRate / 100.0f));
                         SetCoolDownTime(index, aiStatusData.statusRate.summonWaitRate / 100.0f);

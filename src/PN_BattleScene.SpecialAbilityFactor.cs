@@ -20,17 +20,17 @@ public partial class PN_Battle
 		public float speedUp = 1.0f;
 		public float knockbackDown = 1.0f;
 		/// <summary>
-		/// Per-element and per-unit-type arrays are indexed by eElementType and eUnitTypeDetail,
+		/// Per-element and per-unit-type arrays are indexed by unitElement and unitType,
 		/// and they start at 0, not at 1 like the scalar values.
 		/// </summary>
-		public float[] powerUpOnlyElementType = new float[eElementType.Num];
-		public float[] hpUpOnlyElementType = new float[eElementType.Num];
-		public float[] powerUpOnlyUnitType= new float[(int)eUnitTypeDetail.MAX];
-		public float[] coolDownDownOnlyUnitType= new float[(int)eUnitTypeDetail.MAX];
-		public float[] hpUpOnlyUnitType = new float[(int)eUnitTypeDetail.MAX];
-		public float[] criticalUpOnlyUnitType = new float[(int)eUnitTypeDetail.MAX];
-		public float[] speedUpOnlyUnitType = new float[(int)eUnitTypeDetail.MAX];
-		public float[] knockbackDownOnlyUnitType = new float[(int)eUnitTypeDetail.MAX];
+		public float[] powerUpOnlyElementType = new float[(int)GameSys.Unit.unitElement.__ELEMENT_MAX];
+		public float[] hpUpOnlyElementType = new float[(int)GameSys.Unit.unitElement.__ELEMENT_MAX];
+		public float[] powerUpOnlyUnitType= new float[(int)GameSys.Unit.unitType.__UNIT_TYPE_MAX];
+		public float[] coolDownDownOnlyUnitType= new float[(int)GameSys.Unit.unitType.__UNIT_TYPE_MAX];
+		public float[] hpUpOnlyUnitType = new float[(int)GameSys.Unit.unitType.__UNIT_TYPE_MAX];
+		public float[] criticalUpOnlyUnitType = new float[(int)GameSys.Unit.unitType.__UNIT_TYPE_MAX];
+		public float[] speedUpOnlyUnitType = new float[(int)GameSys.Unit.unitType.__UNIT_TYPE_MAX];
+		public float[] knockbackDownOnlyUnitType = new float[(int)GameSys.Unit.unitType.__UNIT_TYPE_MAX];
 		public float maxFlareSoulUp = 1.0f;
 		public float flareSoulGainSpeedUp = 1.0f;
 		public float timeSpeedDown = 1.0f;

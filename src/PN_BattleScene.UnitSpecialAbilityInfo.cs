@@ -19,12 +19,12 @@ public partial class PN_Battle
 		public float criticalUp = 1.0f;
 		public float powerUp = 1.0f;
 		public float coolDownDown = 1.0f;
-		public float[] powerUpByElement = new float[eElementType.Num];
-		public float[] powerUpByType = new float[(int)eUnitTypeDetail.MAX];
+		public float[] powerUpByElement = new float[(int)GameSys.Unit.unitElement.__ELEMENT_MAX];
+		public float[] powerUpByType = new float[(int)GameSys.Unit.unitType.__UNIT_TYPE_MAX];
 		/// <summary>
-		/// Indexed by element type, one entry per eElementType.Num.
+		/// Indexed by element type, one entry per unitElement up to __ELEMENT_MAX.
 		/// </summary>
-		public float[] preventDamageByElement = new float[(int)eElementType.Num];
+		public float[] preventDamageByElement = new float[(int)GameSys.Unit.unitElement.__ELEMENT_MAX];
 		public float powerUpByBoss = 1.0f;
 		public float hpUp = 1.0f;
 	}

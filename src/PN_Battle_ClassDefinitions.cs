@@ -132,15 +132,15 @@ public partial class PN_Battle
 		unitInfo.powerUpByBoss  = 1f;
 		unitInfo.hpUp           = 1f;
 		unitInfo.powerUp        = 1f;
-		unitInfo.powerUpByElement       = new float[(int)GameSys.ElementType.__MAX];
-		unitInfo.preventDamageByElement = new float[(int)GameSys.ElementType.__MAX];
-		unitInfo.powerUpByType  = new float[(int)GameSys.AttackType.__MAX];
-		for (int i=0; i<(int)GameSys.ElementType.__MAX;i++)
+		unitInfo.powerUpByElement       = new float[(int)GameSys.Unit.unitElement.__ELEMENT_MAX];
+		unitInfo.preventDamageByElement = new float[(int)GameSys.Unit.unitElement.__ELEMENT_MAX];
+		unitInfo.powerUpByType  = new float[(int)GameSys.Unit.unitType.__UNIT_TYPE_MAX];
+		for (int i=0; i<(int)GameSys.Unit.unitElement.__ELEMENT_MAX;i++)
 		{
 			unitInfo.powerUpByElement[i] = 1f;
 			unitInfo.preventDamageByElement[i] = 0f;
 		}
-		for (int i=0; i<(int)GameSys.AttackType.__MAX;i++)
+		for (int i=0; i<(int)GameSys.Unit.unitType.__UNIT_TYPE_MAX;i++)
 		{
 			unitInfo.powerUpByType[i] = 1f;
 		}
@@ -180,51 +180,51 @@ public partial class PN_Battle
 				}
 			case eUnitSpecialAbilityType.PowerUpByDeffence:
 				{
-					unitInfo.powerUpByType [(int)GameSys.AttackType.DEFENCE] *= param;
+					unitInfo.powerUpByType [(int)GameSys.Unit.unitType.__DEFENCE] *= param;
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByLongAttack:
 				{
-					unitInfo.powerUpByType [(int)GameSys.AttackType.LONG] *= param;
+					unitInfo.powerUpByType [(int)GameSys.Unit.unitType.__LONGATTACK] *= param;
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByFly:
 				{
-					unitInfo.powerUpByType [(int)GameSys.AttackType.FLY] *= param;
+					unitInfo.powerUpByType [(int)GameSys.Unit.unitType.__FLIGHT] *= param;
 					break;
 				}
 			// Non-flying covers the ATTACK, DEFENCE and LONG types, so all three are scaled and
 			// FLY is left alone.
 			case eUnitSpecialAbilityType.PowerUpByNonFly:
 				{
-					unitInfo.powerUpByType [(int)GameSys.AttackType.ATTACK] *= param;
-					unitInfo.powerUpByType [(int)GameSys.AttackType.DEFENCE] *= param;
-					unitInfo.powerUpByType [(int)GameSys.AttackType.LONG] *= param;
+					unitInfo.powerUpByType [(int)GameSys.Unit.unitType.__ATTACK] *= param;
+					unitInfo.powerUpByType [(int)GameSys.Unit.unitType.__DEFENCE] *= param;
+					unitInfo.powerUpByType [(int)GameSys.Unit.unitType.__LONGATTACK] *= param;
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByAttack:
 				{
-					unitInfo.powerUpByType [(int)GameSys.AttackType.ATTACK] *= param;
+					unitInfo.powerUpByType [(int)GameSys.Unit.unitType.__ATTACK] *= param;
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByFire:
 				{
-					unitInfo.powerUpByElement[(int)GameSys.ElementType.FIRE] *= param;
+					unitInfo.powerUpByElement[(int)GameSys.Unit.unitElement.__FIRE] *= param;
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByWater:
 				{
-					unitInfo.powerUpByElement[(int)GameSys.ElementType.WATER] *= param;
+					unitInfo.powerUpByElement[(int)GameSys.Unit.unitElement.__WATER] *= param;
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByWood:
 				{
-					unitInfo.powerUpByElement[(int)GameSys.ElementType.WOOD] *= param;
+					unitInfo.powerUpByElement[(int)GameSys.Unit.unitElement.__WOOD] *= param;
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByNormal:
 				{
-					unitInfo.powerUpByElement[(int)GameSys.ElementType.NORMAL] *= param;
+					unitInfo.powerUpByElement[(int)GameSys.Unit.unitElement.__NORMAL] *= param;
 					break;
 				}
 			case eUnitSpecialAbilityType.AttackSpeedUpAndMoveSpeed:
@@ -264,50 +264,50 @@ public partial class PN_Battle
 				}
 			case eUnitSpecialAbilityType.PowerUpByFireAndPreventDamageByFire:
 				{
-					unitInfo.powerUpByElement[(int)GameSys.ElementType.FIRE] *= param;
+					unitInfo.powerUpByElement[(int)GameSys.Unit.unitElement.__FIRE] *= param;
 					// Zero means no prevention has been set yet, so the first skill stores param
 					// directly; multiplying 0 would leave it at 0 forever.
-					if (unitInfo.preventDamageByElement[(int)GameSys.ElementType.FIRE] > 0)
+					if (unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__FIRE] > 0)
 					{
 						// A later skill folds in the inverse of param: with a stored 0.9 and param
 						// 0.8 the value becomes 0.9 * 1.2 = 1.08. This uses a different formula
 						// from the plain PreventDamageBy cases below.
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.FIRE] *= 1f + (1f - param);
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__FIRE] *= 1f + (1f - param);
 					}else{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.FIRE] = param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__FIRE] = param;
 					}
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByWaterAndPreventDamageByWater:
 				{
-					unitInfo.powerUpByElement[(int)GameSys.ElementType.WATER] *= param;
-					if (unitInfo.preventDamageByElement[(int)GameSys.ElementType.WATER] > 0)
+					unitInfo.powerUpByElement[(int)GameSys.Unit.unitElement.__WATER] *= param;
+					if (unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WATER] > 0)
 					{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.WATER] *= 1f + (1f - param);
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WATER] *= 1f + (1f - param);
 					}else{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.WATER] = param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WATER] = param;
 					}
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByWoodAndPreventDamageByWood:
 				{
-					unitInfo.powerUpByElement[(int)GameSys.ElementType.WOOD] *= param;
-					if (unitInfo.preventDamageByElement[(int)GameSys.ElementType.WOOD] > 0)
+					unitInfo.powerUpByElement[(int)GameSys.Unit.unitElement.__WOOD] *= param;
+					if (unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WOOD] > 0)
 					{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.WOOD] *= 1f + (1f - param);
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WOOD] *= 1f + (1f - param);
 					}else{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.WOOD] = param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WOOD] = param;
 					}
 					break;
 				}
 			case eUnitSpecialAbilityType.PowerUpByNormalAndPreventDamageByNormal:
 				{
-					unitInfo.powerUpByElement[(int)GameSys.ElementType.NORMAL] *= param;
-					if (unitInfo.preventDamageByElement[(int)GameSys.ElementType.NORMAL] > 0)
+					unitInfo.powerUpByElement[(int)GameSys.Unit.unitElement.__NORMAL] *= param;
+					if (unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__NORMAL] > 0)
 					{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.NORMAL] *= 1f + (1f - param);
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__NORMAL] *= 1f + (1f - param);
 					}else{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.NORMAL] = param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__NORMAL] = param;
 					}
 					break;
 				}
@@ -315,41 +315,41 @@ public partial class PN_Battle
 				{
 					// First prevention skill sets the value; later ones multiply it, e.g. 0.9 then
 					// 0.8 gives 0.72.
-					if (unitInfo.preventDamageByElement[(int)GameSys.ElementType.FIRE] > 0)
+					if (unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__FIRE] > 0)
 					{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.FIRE] *= param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__FIRE] *= param;
 					}else{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.FIRE] = param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__FIRE] = param;
 					}
 					break;
 				}
 			case eUnitSpecialAbilityType.PreventDamageByWater:
 				{
-					if (unitInfo.preventDamageByElement[(int)GameSys.ElementType.WATER] > 0)
+					if (unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WATER] > 0)
 					{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.WATER] *= param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WATER] *= param;
 					}else{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.WATER] = param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WATER] = param;
 					}
 					break;
 				}
 			case eUnitSpecialAbilityType.PreventDamageByWood:
 				{
-					if (unitInfo.preventDamageByElement[(int)GameSys.ElementType.WOOD] > 0)
+					if (unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WOOD] > 0)
 					{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.WOOD] *= param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WOOD] *= param;
 					}else{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.WOOD] = param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__WOOD] = param;
 					}
 					break;
 				}
 			case eUnitSpecialAbilityType.PreventDamageByNormal:
 				{
-					if (unitInfo.preventDamageByElement[(int)GameSys.ElementType.NORMAL] > 0)
+					if (unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__NORMAL] > 0)
 					{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.NORMAL] *= param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__NORMAL] *= param;
 					}else{
-						unitInfo.preventDamageByElement[(int)GameSys.ElementType.NORMAL] = param;
+						unitInfo.preventDamageByElement[(int)GameSys.Unit.unitElement.__NORMAL] = param;
 					}
 					break;
 				}
@@ -688,7 +688,7 @@ public partial class PN_Battle
 				return ;
 			}
 
-			if( tVictim.monster.master.boss_flg == (int)GameSys.BossFlag.BOSS 
+			if( tVictim.monster.master.boss_flg == (int)GameSys.Unit.unitBossType.__BOSS 
 			   && tMurdererInfo.isHelp )
 			{
 				OnMissionCleared();
@@ -920,7 +920,7 @@ public partial class PN_Battle
 				return ;
 			}
 
-			if( tVictim.monster.master.boss_flg == (int)GameSys.BossFlag.BOSS 
+			if( tVictim.monster.master.boss_flg == (int)GameSys.Unit.unitBossType.__BOSS 
 			   && tMurdererInfo.fortressSkillType != 0 )
 			{
 				OnMissionCleared();
@@ -1055,7 +1055,7 @@ public partial class PN_Battle
 		{
 			// The count is not filtered by skill type or site; any unit entering this state
 			// counts, and resets happen on each fortress skill.
-			if( tUnit.mUnitState == PN_UnitMonster.UNIT_STATE.FUCKED_UP )
+			if( tUnit.mUnitState == PN_UnitMonster.STATE_PARALYSIS )
 			{
 				mMissionCount++;
 				if ( mMissionCount >= currentMissionValue1 )
@@ -1088,7 +1088,7 @@ public partial class PN_Battle
 				return ;
 			}
 
-			if( tVictim.monster.master.boss_flg == (int)GameSys.BossFlag.BOSS  &&
+			if( tVictim.monster.master.boss_flg == (int)GameSys.Unit.unitBossType.__BOSS  &&
 				tMurdererInfo.isBig )
 			{
 				OnMissionCleared();

@@ -84,7 +84,7 @@ public class PN_Battle_Drop
             if (mOwner.netTDEndData.wave_clear_resources == null) return mGetWaveClearGold;
             foreach (PN_NetSaveResourceData resource_item in mOwner.netTDEndData.wave_clear_resources) 
             {
-                if (resource_item.resource_type == (int)RESOURCE_TYPE.GOLD)
+                if (resource_item.resource_type == (int)eSaveResourceType.Gold)
                 {
                     mGetWaveClearGold += resource_item.resource_value;
                 }
@@ -101,11 +101,10 @@ public class PN_Battle_Drop
             if (mWaveClearLapis != -1) return mWaveClearLapis;
             mWaveClearLapis = 0;
 
-            // This loop sums GOLD entries, so the result always equals get_wave_clear_gold.
             if (mOwner.netTDEndData.wave_clear_resources == null) return mWaveClearLapis;
             foreach (PN_NetSaveResourceData resource_item in mOwner.netTDEndData.wave_clear_resources)
             {
-                if (resource_item.resource_type == (int)RESOURCE_TYPE.GOLD)
+                if (resource_item.resource_type == (int)eSaveResourceType.Lapis)
                 {
                     mWaveClearLapis += resource_item.resource_value;
                 }
@@ -130,7 +129,7 @@ public class PN_Battle_Drop
             if (mOwner.netTDEndData.wave_clear_resources == null) return mGetQuestExp;
             foreach (PN_NetSaveResourceData resource_item in mOwner.netTDEndData.wave_clear_resources)
             {
-                if (resource_item.resource_type == (int)RESOURCE_TYPE.PLAYER_EXP)
+                if (resource_item.resource_type == (int)eSaveResourceType.Exp)
                 {
                     mGetQuestExp += resource_item.resource_value;
                 }

@@ -298,7 +298,7 @@ public partial class PN_Battle
 
         int tDeckMemberNum = /*デッキの数*/GetPlayerDeckMonsterNum();
 
-        ADXAudioSource tSource = PN_SoundADX.PlaySE( (int)SEADX.CUE_ID.RESULT_BONUS01 );
+        ADXAudioSource tSource = PN_SoundADX.PlaySE( (int)PN_SoundADX.CUE_ID.RESULT_BONUS01 );
 
         int tDecNumber = 1;//1足していく
 
@@ -461,7 +461,7 @@ public partial class PN_Battle
         yield return mRoot.StartCoroutine(
            PN_Battle_ResultSkipButton.IE_WaitForSecondByCheckSkip(0.3f, mSkipButton));
 
-        ADXAudioSource tSource = PN_SoundADX.PlaySE((int)SEADX.CUE_ID.RESULT_BONUS01);
+        ADXAudioSource tSource = PN_SoundADX.PlaySE((int)PN_SoundADX.CUE_ID.RESULT_BONUS01);
 
         int tDecNumber = 1;//1足していく
         Debug.Log("mExpParameta[(int)EXP_PARAM.GOLD]" + tGoldCount);

@@ -80,7 +80,7 @@ public class PN_CommonUtility
 		// suppressed.
 		if (PN_SceneManager.GetInstance ().currentScene == PN_SceneManager.SCENE.GameStart ||
 		    PN_SceneManager.GetInstance ().currentScene == PN_SceneManager.SCENE.Game ||
-		    PN_SceneManager.GetInstance ().currentScene == PN_SceneManager.SCENE.GameWithQuitFlg ||
+		    PN_SceneManager.GetInstance ().currentScene == PN_SceneManager.SCENE.Raid ||
 		    PN_SceneManager.GetInstance ().currentScene == PN_SceneManager.SCENE.Download || 
 		    PN_SceneManager.GetInstance ().currentScene == PN_SceneManager.SCENE.Logo)
 		{

@@ -371,7 +371,7 @@ public class PN_DeckListView
     private void ArrowDelegate(ZUIPointer p)
     {
         // Only presses count, so one tap moves exactly one page.
-        if (p.state != eTouchState.Press)
+        if (p.state != ZUIInteraction.CLICK)
         {
             return;
         }
@@ -992,12 +992,12 @@ public class PN_DeckView
     /// <param name="p"></param>
     private void ChangeDeckNameDelegate(ZUIPointer p) {
 
-        if (p.state != eTouchState.Press) {
+        if (p.state != ZUIInteraction.CLICK) {
             return;
         }
 
 		/// スクロールチュートリアル中は、入力できなくする。
-		if ( PN_TutorialManager.Instance.currentStatus < eTutorialStatus.ComeBackToMyPage ) return;
+		if ( PN_TutorialManager.Instance.currentStatus < eTutorialStatus.EditedTeam ) return;
 
         UpDateDeckName();
     }

@@ -257,7 +257,7 @@ public class PN_Effect_Cyclone : PN_Effect_SandStorm
 		int	lEffectTime	= 75 / (int)mOwner.gameSpeed;
 		for (int i = 0; i < mOwner.mUnitList.Count; i++)
 		{
-			if (mOwner.mUnitList [i].site == iPN_Const.BATTLE_USER) {
+			if (mOwner.mUnitList [i].site == (int)GameSys.Game.site._PLAYER) {
 				continue;
 			}
 
@@ -278,7 +278,7 @@ public class PN_Effect_Cyclone : PN_Effect_SandStorm
 			{
 				//ダメージを与える
 				PN_UnitMonster lMonster	= (PN_UnitMonster)(object)mOwner.mUnitList [i];
-				if (lMonster.mUnitState == iPN_Unit.US_NON)
+				if (lMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_APPEAR)
 				{
 					continue;
 				}
@@ -286,7 +286,7 @@ public class PN_Effect_Cyclone : PN_Effect_SandStorm
 				{
 					continue;
 				}
-				if (lMonster.mUnitState > iPN_Unit.US_TMAX)
+				if (lMonster.mUnitState > (int)GameSys.Unit.unitState.__STATE_ACTION)
 				{
 					continue;
 				}

@@ -135,7 +135,7 @@ public class PN_Effect_EarthQuake : PN_Effect
 			bool	unitHit		= true;
 
 			//来襲隊からのダメージはない
-			if (mOwner.mUnitList[i].site == iPN_Const.BATTLE_USER)
+			if (mOwner.mUnitList[i].site == (int)GameSys.Game.site._PLAYER)
 			{
 				// User-side units are not damaged, but they still go through the state checks and
 				// ReceiveQuake below.
@@ -155,14 +155,14 @@ public class PN_Effect_EarthQuake : PN_Effect
 			{
 				PN_UnitMonster	lMonster	= ((PN_UnitMonster)(object)mOwner.mUnitList[i]);
 				//自分じゃないとき
-				if (lMonster.mUnitState > iPN_Unit.US_TMAX)
+				if (lMonster.mUnitState > (int)GameSys.Unit.unitState.__STATE_ACTION)
 				{
 					continue;
 				}
 				if(lMonster.monster.battleType == 3){		// 攻撃ユニットでは操作できない
 					continue;
 				}
-				if (lMonster.mUnitState == 7 || lMonster.mUnitState == iPN_Unit.US_NON)
+				if (lMonster.mUnitState == 7 || lMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_APPEAR)
 				{
 					continue;
 				}

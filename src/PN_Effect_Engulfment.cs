@@ -19,7 +19,7 @@ public class PN_Effect_Engulfment : PN_Effect_FlameRadiation
 			for (int i = 0; i < mOwner.mUnitList.Count; i++)
 			{
 				//来襲隊からのダメージはない
-				if (mOwner.mUnitList[i].site == iPN_Const.BATTLE_USER)
+				if (mOwner.mUnitList[i].site == (int)GameSys.Game.site._PLAYER)
 				{
 					continue;
 				}
@@ -31,7 +31,7 @@ public class PN_Effect_Engulfment : PN_Effect_FlameRadiation
 				//兵士
 				PN_UnitMonster	lMonster	= ((PN_UnitMonster)(object)mOwner.mUnitList[i]);
 
-				if (lMonster.mUnitState > iPN_Unit.US_TMAX)
+				if (lMonster.mUnitState > (int)GameSys.Unit.unitState.__STATE_ACTION)
 				{
 					continue;
 				}

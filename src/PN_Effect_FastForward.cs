@@ -292,11 +292,11 @@ public class PN_Effect_FastForward : PN_Effect
 			//兵士
 			PN_UnitMonster	lMonster	= ((PN_UnitMonster)(object)mOwner.mUnitList[i]);
 
-			if (lMonster.mUnitState > iPN_Unit.US_TMAX)
+			if (lMonster.mUnitState > (int)GameSys.Unit.unitState.__STATE_ACTION)
 			{
 				continue;
 			}
-			if (lMonster.mUnitState == iPN_Unit.US_NON)
+			if (lMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_APPEAR)
 			{
 				continue;
 			}

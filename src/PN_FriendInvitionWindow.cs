@@ -281,7 +281,7 @@ public class PN_FriendInvitionWindow : PN_NewsDialogBase
 				return item_icon;
 			default:
 					//エラー回避
-					ZUIImage item_icon_error 	= PN_UI_Item.CreateIcon( tParent, ElementItem.MACANA);
+					ZUIImage item_icon_error 	= PN_UI_Item.CreateIcon( tParent, (int)eItemType.None);
 					item_icon_error.AlignmentCenter ();
 					item_icon_error.AnchorCenter    ();
 					return item_icon_error;

@@ -73,7 +73,7 @@ public class PN_GameStart
         // Both buttons use location (0,0) here and are repositioned below through their anchors
         // and offsets.
         PN_Button mStart = SetButton(mDialogFrame, "Sprites/99_Common/", "btn_brown/btn_M_brown", new Vector2(0, 0), new Vector2(200, 100), -4, OnClicked);
-        mStart.SetTutorialThresold(PN_UI_Tutorial.eTutorialStatus.Start);
+        mStart.SetTutorialThresold(eTutorialStatus.Start);
         mStart.AlignmentCenterBottom ();
         mStart.AnchorLeftBottom ();
         Vector2 offset = new Vector2 (10, -30);
@@ -84,7 +84,7 @@ public class PN_GameStart
         mStart.identity = "GameStartButton";
 
         PN_Button mMove = SetButton(mDialogFrame, "Sprites/99_Common/", "btn_brown/btn_M_brown", new Vector2(0, 0), new Vector2(200, 70), -4, OnClicked);
-        mMove.SetTutorialThresold(PN_UI_Tutorial.eTutorialStatus.Start);
+        mMove.SetTutorialThresold(eTutorialStatus.Start);
         mMove.AlignmentCenterBottom ();
         mMove.AnchorRightBottom ();
         offset = new Vector2 (-10, -30);

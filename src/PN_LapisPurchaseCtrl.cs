@@ -55,8 +55,8 @@ public class PN_LapisPurchaseCtrl
         // paired, or input stays locked after the wait.
         ZUIInputManager.abort = true;
         PN_UI_NetworkLoadingIcon.Show();
-        // Unknown and Loading both count as in flight; any other result ends the wait.
-        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Loading)
+        // Unknown and Doing both count as in flight; any other result ends the wait.
+        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing)
         {
             yield return null;
         }
@@ -109,7 +109,7 @@ public class PN_LapisPurchaseCtrl
 
         ZUIInputManager.abort = true;
         PN_UI_NetworkLoadingIcon.Show();
-        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Loading)
+        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing)
         {
             yield return null;
         }
@@ -151,7 +151,7 @@ public class PN_LapisPurchaseCtrl
 
         PN_UI_NetworkLoadingIcon.Show();
         ZUIInputManager.abort = true;
-        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Loading)
+        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing)
         {
             yield return null;
         }
@@ -191,7 +191,7 @@ public class PN_LapisPurchaseCtrl
     /// </summary>
     private PN_M_Lapis GetLapisData(string tProductId)
     {
-        PN_M_Lapis[] tLapisListData = PN_M_Lapis.list;
+        PN_M_Lapis[] tLapisListData = PN_M_Lapis.list.ToArray();
         foreach (PN_M_Lapis tLapisData in tLapisListData)
         {
             if (tLapisData.product_id != tProductId)
@@ -449,7 +449,7 @@ public class PN_LapisPurchaseCtrl
 
         PN_UI_NetworkLoadingIcon.Show();
         ZUIInputManager.abort = true;
-        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Loading)
+        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing)
         {
             yield return null;
         }

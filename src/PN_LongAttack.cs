@@ -101,7 +101,7 @@ public class PN_LongAttack
         int longattack_sprite = mUnitMonster.monster.longattack_sprite;
         // Both branches assign the same pooled animation; an id with no pool entry leaves the
         // sprite without an animation, but the shot still flies and can still hit.
-        if (tUnitMonster.site == (int)PN_BattleDefine.eSide.ENEMY)
+        if (tUnitMonster.site == (int)GameSys.Game.site._ENEMY)
         {
             if (mOwner.mLongAttackEffectPool.ContainsKey(longattack_sprite))
             {
@@ -424,7 +424,7 @@ public class PN_LongAttack
                 if ((mUnitTarget as PN_UnitMonster) != null)
                 {
                     PN_UnitMonster tTargetMonster = (PN_UnitMonster)mUnitTarget;
-                    if (tTargetMonster.monster.battleType == (int)PN_BattleDefine.eBattleType.FLYING)
+                    if (tTargetMonster.monster.battleType == (int)GameSys.Unit.unitType.__FLIGHT)
                     {
                         // The flying modifier checks the aimed-at target, not the unit actually
                         // hit.
@@ -433,7 +433,7 @@ public class PN_LongAttack
                 }
                 // A critical always knocks down; otherwise the shooter's own hit effect kind is
                 // used.
-                mCollisionTargetUnit.ReceiveDamage(mUnitMonster, mDamage, mCriticalFlg ? ((int)PN_BattleDefine.eBattleHitEffect.KNOCKDOWN) : mUnitMonster.GetHitEffectKind(), mKnockbackFlg, 0);
+                mCollisionTargetUnit.ReceiveDamage(mUnitMonster, mDamage, mCriticalFlg ? ((int)GameSys.Unit.hitEffect.__CRITICAL) : mUnitMonster.GetHitEffectKind(), mKnockbackFlg, 0);
             }
             mIsAttackFinished = true;
             rootView.StartCoroutine(IE_FadeOut());

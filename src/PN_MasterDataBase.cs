@@ -86,8 +86,8 @@ public class PN_MasterDataBase
 		{
 			// Header scan stops at the first empty cell, so columns after a blank header cell are
 			// never indexed; tIndex.Add throws on a repeated header name.
-			int a, t = tCSV.GetCount(0);
-			for(a=c; a<t; a++)
+			int a, n = tCSV.GetCount(0);
+			for(a=c; a<n; a++)
 			{
 				string	s = tCSV.GetString(0, a);
 				if (!String.IsNullOrEmpty(s))

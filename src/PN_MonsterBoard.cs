@@ -566,7 +566,7 @@ public class PN_MonsterBoard
         }
         // Presses are ignored while any drag is already in progress, so one board cannot start a
         // second drag icon on top of an existing one.
-        if (mDragScreen.dragStatus != PN_DragScreen.eDragStatus.NONE)
+        if (mDragScreen.dragStatus != PN_DragScreen.eDRAG_STATUS.eNon)
         {
             return;
         }
@@ -656,7 +656,7 @@ public class PN_MonsterBoard
         }
 
         // チュートリアルが詳細表示まで進んでいなければスルー
-        if(PN_TutorialManager.Instance.currentStatus < eTutorialStatus.ViewerMonsterDetail)
+        if(PN_TutorialManager.Instance.currentStatus < eTutorialStatus.EditedTeam)
         {
             return;
         }

@@ -792,9 +792,9 @@ public class PN_MonsterListView
     private void ButtonDelegate(ZUIPointer p)
     {
         // Only a release counts as a click, and nothing reacts until the tutorial has reached the
-        // monster touch step.
+        // gacha step.
         if (p.state != ZUIInteraction.UP) { return; }
-        if (PN_TutorialManager.Instance.currentStatus < TutorialStatus.MONSTER_TOUCH_TUTORIAL ) { return; }//モンスター合成説明が終わっていない場合は何もしない。
+        if (PN_TutorialManager.Instance.currentStatus < eTutorialStatus.PlayedGacha ) { return; }//モンスター合成説明が終わっていない場合は何もしない。
 
         // Buttons are told apart by their shown label, so two buttons with the same label text
         // would run the first matching branch.

@@ -140,11 +140,11 @@ public class PN_MonsterSpriteIcon
 	
 	void DragDelegate (ZUIPointer p)
 	{	
-		// Dragging is ignored until the tutorial reaches FUSION_2.
-		if(PN_TutorialManager.Instance.currentStatus < TUTORIALSTATUS.FUSION_2){ return; }//-------------チュートリアルから来てる場合
+		// Dragging is ignored until the tutorial reaches PlayedGacha.
+		if(PN_TutorialManager.Instance.currentStatus < eTutorialStatus.PlayedGacha){ return; }//-------------チュートリアルから来てる場合
 		
 		if (mDragScreen != null) {
-			if(mDragScreen.dragStatus != PN_DragScreen.DragStatus.Waiting){ return; }
+			if(mDragScreen.dragStatus != PN_DragScreen.eDRAG_STATUS.eNon){ return; }
 			
 			// State 1 records the press time; state 2 spawns a drag icon once held past dragTime
 			// and resets the timer so it spawns only once per press; any other state clears the
@@ -242,7 +242,7 @@ public class PN_MonsterSpriteIcon
 	{
 		// Reacts only to pointer state 0.
 		if(p.state != 0){ return; }
-		if(PN_TutorialManager.Instance.currentStatus < TUTORIALSTATUS.FUSION_2){ return; }
+		if(PN_TutorialManager.Instance.currentStatus < eTutorialStatus.PlayedGacha){ return; }
 		// When drag is enabled, a tap is skipped if mTouchTime is 0 or less, which is the case
 		// after a drag spawned, after a cancelled press, and before any press.
 		if (mDragInputEnable && mTouchTime <= 0) { return; }

@@ -31,6 +31,15 @@ public class PN_Network {
 	
 	public delegate void removeSceneDelegate ();
 
+	/// <summary>
+	/// クライアント側で出すエラーウィンドウの番号
+	/// </summary>
+	public static class eEntry {
+		public const int r1012 = -1012;
+		public const int r1015 = -1015;
+		public const int r1135 = -1135;
+	}
+
 	private Queue<PN_NetRequest> mRequestQueue;
 
 	private UnityEngine.WWW mWWW;

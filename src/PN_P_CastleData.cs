@@ -468,6 +468,12 @@ public class PN_P_CastleData : PN_PlayerDataBase
 		return categoryTable;
 	}
 
+	// 開放条件タイプ(Unlock.type)
+	public enum eUnlockType
+	{
+		GameMoney = 1,
+	}
+
 	public class Unlock
 	{
 		public int		type;			// ゴールド、フレアソウル、拠点ランク

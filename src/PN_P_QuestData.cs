@@ -220,6 +220,21 @@ public class PN_P_QuestData : PN_PlayerDataBase
 		};
 		return list;
 	}}
+	
+	// eggKindWeightList / eggRewardGroupList の添字
+	public enum QuestRewardEggListIndex
+	{
+		NORMAL = 0,
+		RARE,
+	}
+	// treasureKindWeightList / treasureRewardGroupList の添字
+	public enum QuestRewardListIndex
+	{
+		NORMAL = 0,
+		RARE,
+		HIGH_RARE,
+	}
+	
 	public float[] eggKindWeightList{get{
 		float[] list = {
 			master.normal_egg_drop_rate,	//map上のポイントは通常

@@ -9,6 +9,15 @@ public class PN_P_SoundADXData
     public int id;				//ID データベースの行を特定する為
 	public int masterId;		//MasterDataId
 
+	// マスターのサウンド種別(type)
+	public enum eSoundType
+	{
+		BGM = 1,
+		SE,
+		Jingle,
+		CV,
+	}
+
 	public static List<PN_P_SoundADXData> list;		//Sound list
 	public static Dictionary<int, PN_P_SoundADXData> bgm;
 	public static Dictionary<int, PN_P_SoundADXData> se;

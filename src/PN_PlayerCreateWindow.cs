@@ -136,7 +136,7 @@ public class PN_PlayerCreateWindow : ZUIScreen
         //  決定ボタンの設定
         Texture2D tDecisionButton = PN_Resources.Load("TextureNew/00.common/UI/btn/", "btn_decision_sss", typeof(Texture2D)) as Texture2D;
         PN_Button tOK = tDialogFrame.AddView<PN_Button>();
-        tOK.SetTutorialThresold(PN_UI_Tutorial.eTutorialStatus.Start);
+        tOK.SetTutorialThresold(eTutorialStatus.Start);
         tOK.depth = -12.0f;
         tOK.SetOnClickDelegate(OnClicked);
         tOK.name = "OK";
@@ -163,7 +163,7 @@ public class PN_PlayerCreateWindow : ZUIScreen
         //  名前入力ボタンの設定
         tDecisionButton = PN_Resources.Load("TextureNew/00.common/UI/btn/", "btn_default_sss", typeof(Texture2D)) as Texture2D;
         PN_Button tOpen = tDialogFrame.AddView<PN_Button>();
-        tOpen.SetTutorialThresold(PN_UI_Tutorial.eTutorialStatus.Start);
+        tOpen.SetTutorialThresold(eTutorialStatus.Start);
         tOpen.depth = -12.0f;
         tOpen.SetOnClickDelegate(OnClicked);
         tOpen.name = "Open";

@@ -38,7 +38,7 @@ public class PN_ReceivePresentWindow : PN_NewsDialogBase
 		tOkButton.AnchorRightBottom();
 		tOkButton.SetLocation(-45.0f,-38.0f);
 		tOkButton.name = "next scene btn";
-		tOkButton.se = PN_SE.ClickWindow_Close;
+		tOkButton.se = (int)PN_SoundADX.SE.Tap_button_cancel;
 		
 		tOkButton.AddLabel(" OK ");
 		// This overwrites the name set above; the close button is found by this name.

@@ -15,6 +15,14 @@ public class PN_ResourceList
 	/// bundle cache.
 	/// </summary>
 	public int location; 	// 0:assetBundle 1: LocalFileSystem 2: StreamingAssets
+
+	// 保存先(location)
+	public enum E_LOCATION_TYPE
+	{
+		DOWNLOAD = 0,	// assetBundle
+		CACHE = 1,		// LocalFileSystem
+	}
+
 	public string tag;		// 属性コード
 	public int size;		// 圧縮後のファイルサイズ
 	public uint crc;	  	// 圧縮後のCRC値

@@ -201,9 +201,9 @@ public class PN_Scene_0000_Title : PN_SceneController {
 	{
 		PN_SollevikTermsAPI	tAPI	= new PN_SollevikTermsAPI();
 		tAPI.GetStatus();
-		// Polls every frame until the terms API leaves both Unknown and Wait. Any result other
+		// Polls every frame until the terms API leaves both Unknown and Doing. Any result other
 		// than Succeed is handled as a communication failure.
-		while(tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Wait)
+		while(tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing)
 		{
 			yield return null;
 		}

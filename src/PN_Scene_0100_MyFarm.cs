@@ -1723,7 +1723,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 
 	private void ShowPlayerUnit()
 	{
-		if( PN_TutorialManager.Instance.currentStatus < eTutorialStatus.FirstLogin )
+		if( PN_TutorialManager.Instance.currentStatus < eTutorialStatus.StartBattle )
 		{
 			return;
 		}

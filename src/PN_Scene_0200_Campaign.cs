@@ -807,9 +807,9 @@ public class PN_Scene_0200_Campaign : PN_SceneController
     {
         if (PN_P_UnlockFactor.IsUnlocked(eUnlockFactorCategory.HelpMode) == true)
         {
-            if (PN_SaveManager.Instance.HasKey(eSaveType.UnlockInfomation, (int)eUnlockInfomation.HelpMode) == false)
+            if (PN_SaveManager.Instance.HasKey(eSaveType.UnlockInfomation, (int)eUnlockFactorCategory.HelpMode) == false)
             {
-                PN_SaveManager.Instance.SetData<int> (eSaveType.UnlockInfomation, (int)eUnlockInfomation.HelpMode, 1);
+                PN_SaveManager.Instance.SetData<int> (eSaveType.UnlockInfomation, (int)eUnlockFactorCategory.HelpMode, 1);
 
                 PN_UI_ErrorWindow errorWindow = PN_SceneManager.GetPlayScreen().AddView<PN_UI_ErrorWindow>("ErrorWindow");
                 errorWindow.Initialize((int)ePN_ERROR_CODE_MASTER.PN_ERR_INFORMATION_UNLOCK_HELP, string.Empty);
@@ -818,9 +818,9 @@ public class PN_Scene_0200_Campaign : PN_SceneController
 
         if (PN_P_UnlockFactor.IsUnlocked(eUnlockFactorCategory.ManualFusion) == true)
         {
-            if (PN_SaveManager.Instance.HasKey(eSaveType.UnlockInfomation, (int)eUnlockInfomation.ManualFusion) == false)
+            if (PN_SaveManager.Instance.HasKey(eSaveType.UnlockInfomation, (int)eUnlockFactorCategory.ManualFusion) == false)
             {
-                PN_SaveManager.Instance.SetData<int>(eSaveType.UnlockInfomation, (int)eUnlockInfomation.ManualFusion, 1);
+                PN_SaveManager.Instance.SetData<int>(eSaveType.UnlockInfomation, (int)eUnlockFactorCategory.ManualFusion, 1);
 
                 PN_UI_ErrorWindow errorWindow = PN_SceneManager.GetPlayScreen().AddView<PN_UI_ErrorWindow>("ErrorWindow");
                 errorWindow.Initialize((int)ePN_ERROR_CODE_MASTER.PN_ERR_INFORMATION_UNLOCK_FUSION, string.Empty);
@@ -869,14 +869,14 @@ public class PN_Scene_0200_Campaign : PN_SceneController
     }
 
     /// <summary>
-    /// The BGM is stopped before the movie and ScenarioReady starts after it, so the two never
+    /// The BGM is stopped before the movie and the home BGM starts after it, so the two never
     /// overlap.
     /// </summary>
     private IEnumerator IE_PlayManualGameOpFlash()
     {
         PN_SoundADX.StopBGM();
         yield return PN_SceneManager.GetInstance().StartCoroutine(PN_CommonUtility.IE_PlayFlash("Movie-OP.mp4", true));
-        PN_SoundADX.PlayBGM((int)ePN_SoundBgm.ScenarioReady, true);
+        PN_SoundADX.PlayBGM((int)PN_SoundADX.BGM.Home, true);
         SwitchState(eAreaAndStageState.ActiveStagePage);
     }
 
@@ -884,7 +884,7 @@ public class PN_Scene_0200_Campaign : PN_SceneController
     {
         yield return PN_SceneManager.GetInstance().StartCoroutine(PN_CommonUtility.IE_PlayFlash(tFileName, false));
 
-        PN_SoundADX.PlayBGM((int)ePN_SoundBgm.ScenarioReady, true);
+        PN_SoundADX.PlayBGM((int)PN_SoundADX.BGM.Home, true);
 
         SwitchState(eAreaAndStageState.ActiveQuestSelect);
     }

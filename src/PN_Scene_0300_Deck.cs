@@ -268,7 +268,7 @@ public class PN_Scene_0300_Deck : PN_SceneController {
             mRoot.StartCoroutine(IE_ShowCostOverBySet());
         }
 
-		if (PN_TutorialManager.Instance.currentStatus < eTutorialStatus.ModoruButton)
+		if (PN_TutorialManager.Instance.currentStatus < eTutorialStatus.EditedTeam)
 			return;
 		
 		if (p.name == "BackButton") {
@@ -444,7 +444,7 @@ public class PN_Scene_0300_Deck : PN_SceneController {
             PN_TutorialManager.Instance.OnMonsterDropFinished();
             PN_SoundADX.PlaySE(370);
 			return true;
-		} else if (PN_TutorialManager.Instance.currentStatus > eTutorialStatus.TeamSetting_1) {
+		} else if (PN_TutorialManager.Instance.currentStatus > eTutorialStatus.PlayedGacha) {
 			if (dragIconIdentity.StartsWith("Deck") == false)
 				return false;
 			

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 
 public class PN_Scene_0400_Fusion : PN_SceneController
 {

@@ -85,10 +85,12 @@ public class PN_Scene_0401_FusionResult : PN_SceneController
 		}
 
         // mob05 always shows the base monster.
+        {
         SsPart tSsPart	=	mSpriteAnimation.GetPart("mob05");
         Material tMaterial	=	tSsPart.GetMaterial();
         Texture2D tSetTexture	=	PN_MonsterSprite.LoadFullIconTexture(PN_Scene_04_Controller.GetInstance().mBaseData.masterId);
         tMaterial.SetTexture("_MainTex", tSetTexture);
+        }
 
 
 

@@ -67,11 +67,11 @@ public class PN_Scene_04_Controller : MonoBehaviour {
 		switch(tScene) {
         case SCENE.Fusion:
             tObject.AddComponent<PN_Scene_0400_Fusion>();
-            PN_SoundADX.PlayBGM(SOUND.BGM_132);
+            PN_SoundADX.PlayBGM((int)PN_SoundADX.BGM.Home);
             break;
 		case SCENE.Result:
 			tObject.AddComponent<PN_Scene_0401_FusionResult>();
-            PN_SoundADX.PlayBGM(SOUND.BGM_160);
+            PN_SoundADX.PlayBGM((int)PN_SoundADX.BGM.Gacha_Fusion);
             break;
 		}
 		mSceneController = tObject;

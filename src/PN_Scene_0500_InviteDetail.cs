@@ -254,7 +254,7 @@ public class PN_Scene_0500_Invitedetail : ZUIScreen
 		PN_Button tMailBtn = mContainer.AddView<PN_Button>("Mail");
 		tMailBtn.depth = -14.0f;
 		tMailBtn.SetOnClickDelegate(OnClicked);
-		tMailBtn.se 	= SOUND.SE_360;
+		tMailBtn.se 	= (int)PN_SoundADX.SE.Tap_button_cancel;
 		tMailBtn.SetScale(0.9f , 0.9f);
 		tMailBtn.name = "MailButton";
 		tMailBtn.AlignmentCenterTop();
@@ -267,7 +267,7 @@ public class PN_Scene_0500_Invitedetail : ZUIScreen
 		PN_Button tLineBtn = mContainer.AddView<PN_Button>("Line");
 		tLineBtn.depth = -14.0f;
 		tLineBtn.SetOnClickDelegate(OnClicked);
-		tLineBtn.se 	= SOUND.SE_360;
+		tLineBtn.se 	= (int)PN_SoundADX.SE.Tap_button_cancel;
 		tLineBtn.SetScale(0.9f , 0.9f);
 		tLineBtn.name = "LineButton";
 		tLineBtn.AlignmentCenterTop();
@@ -280,7 +280,7 @@ public class PN_Scene_0500_Invitedetail : ZUIScreen
 		PN_Button tTwitterBtn = mContainer.AddView<PN_Button>("Twitter");
 		tTwitterBtn.depth = -14.0f;
 		tTwitterBtn.SetOnClickDelegate(OnClicked);
-		tTwitterBtn.se 	= SOUND.SE_360;
+		tTwitterBtn.se 	= (int)PN_SoundADX.SE.Tap_button_cancel;
 		tTwitterBtn.SetScale(0.9f , 0.9f);
 		tTwitterBtn.name = "TwitterButton";
 		tTwitterBtn.AlignmentCenterTop();
@@ -293,7 +293,7 @@ public class PN_Scene_0500_Invitedetail : ZUIScreen
 		PN_Button tFacebookBtn = mContainer.AddView<PN_Button>("Facebook");
 		tFacebookBtn.depth = -14.0f;
 		tFacebookBtn.SetOnClickDelegate(OnClicked);
-		tFacebookBtn.se 	= SOUND.SE_360;
+		tFacebookBtn.se 	= (int)PN_SoundADX.SE.Tap_button_cancel;
 		tFacebookBtn.SetScale(0.9f , 0.9f);
 		tFacebookBtn.name = "FacebookButton";
 		tFacebookBtn.AlignmentCenterTop();
@@ -307,7 +307,7 @@ public class PN_Scene_0500_Invitedetail : ZUIScreen
 		PN_Button tEstimateBtn = mContainer.AddView<PN_Button>("Estimate Button");
 		tEstimateBtn.depth = -14.0f;
 		tEstimateBtn.SetOnClickDelegate(OnClicked);
-		tEstimateBtn.se 	= SOUND.SE_360;
+		tEstimateBtn.se 	= (int)PN_SoundADX.SE.Tap_button_cancel;
 		tEstimateBtn.SetScale(0.9f , 0.9f);
 		tEstimateBtn.name = "EstimateButton";
 		tEstimateBtn.AlignmentCenterBottom();

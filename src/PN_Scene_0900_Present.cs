@@ -996,7 +996,7 @@ public class PN_Scene_0900_Present : PN_SceneController
     {
         PN_NetSaveResourceData tItem = new PN_NetSaveResourceData();
         tItem.resource_content = 1;
-        tItem.resource_type = (int)PelratecCommonDefine.ResourceType.Item;
+        tItem.resource_type = (int)eSaveResourceType.Item;
         tItem.resource_value = 1;
 
         PN_FriendInvitionWindow tWindow = new PN_FriendInvitionWindow();

@@ -453,7 +453,7 @@ public class PN_Scene_1001_GachaResult : PN_SceneController
 
         Texture2D tMaskTex = PN_Resources.Load("Textures/_Scene_Common", "symbol", typeof(Texture2D)) as Texture2D;
         PN_UI_MaskFade mMaskFade = new PN_UI_MaskFade();
-        mMaskFade.CreateAndStartOut(mRoot, tMaskTex);
+        mMaskFade.CreateAndStartOut(mRoot, tMaskTex, -100.0f);
 
         while (mMaskFade.IsPlaying())
         {
@@ -590,7 +590,7 @@ public class PN_Scene_1001_GachaResult : PN_SceneController
 
         Texture2D tMaskTex = PN_Resources.Load("Textures/_Scene_Common", "symbol", typeof(Texture2D)) as Texture2D;
         PN_UI_MaskFade mMaskFade = new PN_UI_MaskFade();
-        mMaskFade.CreateAndStartOut(mRoot, tMaskTex);
+        mMaskFade.CreateAndStartOut(mRoot, tMaskTex, -100.0f);
 
         while (mMaskFade.IsPlaying())
         {

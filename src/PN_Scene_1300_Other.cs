@@ -285,7 +285,7 @@ public class PN_Scene_1300_Other : PN_SceneController
 		// ---------
 		// 待機状態
 		// ---------
-		while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Processing)
+		while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing)
 			yield return null;
 
 		// -----------------------------------

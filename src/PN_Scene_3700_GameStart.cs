@@ -107,8 +107,8 @@ public class PN_Scene_3700_GameStart : PN_SceneController
 		
 		PN_UI_NetworkLoadingIcon.Show();
 		
-		// The loop polls every frame until authorization leaves the Unknown and None states.
-		while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.None)
+		// The loop polls every frame until authorization leaves the Unknown and Doing states.
+		while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing)
 			yield return null;
 		
 		PN_UI_NetworkLoadingIcon.Hide();

@@ -100,7 +100,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 		zUIImage.SetSize(1136f, 640f);
 		// Overrides the 60 second field default for this scene.
 		mTimeOut = 30f;
-		PN_Resources.UnloadUnusedAssets(tGarbage: true);
+		PN_Resources.UnloadUnusedAssets(true);
 		// One timestamp per scene visit is appended to every item URL. The cache check after a
 		// location-0 download builds its URL without it.
 		mTimeStamp = "?time=" + DateTime.Now.Ticks;
@@ -210,7 +210,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 					string text = mWWW.text;
 					mWWW.Dispose();
 					mWWW = null;
-					mResourceList = PN_ResourceList.GetComplete("ResourceList", text, tUseChecksum: true, tUseLogData: true, "YOUR_LIST_KEY", "YOUR_LIST_SALT");
+					mResourceList = PN_ResourceList.GetComplete("ResourceList", text, true, true, "YOUR_LIST_KEY", "YOUR_LIST_SALT");
 					mResourceIndex = PN_ResourceList.GetNeedIndexArray(mResourceList, mTag, mInvalid);
 					// A null index array means nothing from this list is needed. The list is then
 					// not saved, and steps 170/180 skip its download loop.
@@ -220,7 +220,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 						// files give 5, shown as "(drop/5)".
 						mFull += mResourceIndex.Length;
 						Debug.Log("新方式で Resource リスト保存");
-						if (!PN_ResourceList.Save("ResourceList", mResourceList, mResourceIndex, tUseChecksum: true, "YOUR_LIST_KEY", "YOUR_LIST_SALT"))
+						if (!PN_ResourceList.Save("ResourceList", mResourceList, mResourceIndex, true, "YOUR_LIST_KEY", "YOUR_LIST_SALT"))
 						{
 							mRoot.StartCoroutine(IE_ShowMessageWindow(PN_Locale._w("storage_error"), PN_Locale._w("storage_full")));
 							mStep = -1;
@@ -288,13 +288,13 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 					string text2 = mWWW.text;
 					mWWW.Dispose();
 					mWWW = null;
-					mFileList = PN_FileList.GetComplete("FileList", text2, tUseChecksum: false, tUseLogData: true, "YOUR_LIST_KEY", "YOUR_LIST_SALT");
+					mFileList = PN_FileList.GetComplete("FileList", text2, false, true, "YOUR_LIST_KEY", "YOUR_LIST_SALT");
 					mFileIndex = PN_FileList.GetNeedIndexArray(mFileList, mTag, mInvalid);
 					if (mFileIndex != null)
 					{
 						mFull += mFileIndex.Length;
 						Debug.Log("新方式で File リスト保存");
-						if (!PN_FileList.Save("FileList", mFileList, mFileIndex, tUseChecksum: true, "YOUR_LIST_KEY", "YOUR_LIST_SALT"))
+						if (!PN_FileList.Save("FileList", mFileList, mFileIndex, true, "YOUR_LIST_KEY", "YOUR_LIST_SALT"))
 						{
 							mRoot.StartCoroutine(IE_ShowMessageWindow(PN_Locale._w("storage_error"), PN_Locale._w("storage_full")));
 							mStep = -1;

@@ -44,7 +44,7 @@ public class PN_Scene_9402_SollevikSDK : PN_SceneController
 	// Update is called once per frame
 	void Update ()
 	{
-		// The result is polled every frame. The reference is dropped once the result leaves Wait,
+		// The result is polled every frame. The reference is dropped once the result leaves Doing,
 		// so each outcome is logged only once.
 		if(mCommand != null){
 			if(mCommand.result == PN_SollevikResult.Succeed){
@@ -57,7 +57,7 @@ public class PN_Scene_9402_SollevikSDK : PN_SceneController
 				Debug.Log("失敗:" + mCommand.errorMessage);
 			}
 			
-			if(mCommand.result != PN_SollevikResult.Wait){
+			if(mCommand.result != PN_SollevikResult.Doing){
 				mCommand = null;
 			}
 		}

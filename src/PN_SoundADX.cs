@@ -196,6 +196,15 @@ public class PN_SoundADX
 		Gacha5 = 807
 	}
 
+	/// <summary>
+	/// リザルト演出で使うキュー番号
+	/// </summary>
+	public static class CUE_ID
+	{
+		public const int RESULT_BONUS01 = (int)SE.Score_count_up;
+		public const int RESULT_BONUS_BGM = (int)BGM.Lose;
+	}
+
 	public static int mBGMNumber = -1;
 
 	public const int Cancel = 360;

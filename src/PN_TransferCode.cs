@@ -229,15 +229,15 @@ public class PN_TransferCode : ZUIScreen
 	}
 
 	/// <summary>
-	/// Sends the code and password, waits until the result is neither Unknown nor Requesting, then
+	/// Sends the code and password, waits until the result is neither Unknown nor Doing, then
 	/// shows a message window and waits for it to be closed.
 	/// </summary>
 	private IEnumerator IE_NetInheritAPI()
 	{
 		PN_SollevikAuthorizationAPI tAuthorizationAPI = new PN_SollevikAuthorizationAPI();
 		tAuthorizationAPI.AuthorizeWithCode(mInviteNameBox.text, mPasswordNameBox.text);
-		// Polls once per frame; if the result stays Unknown or Requesting this loop never ends.
-		while (tAuthorizationAPI.result == PN_SollevikResult.Unknown || tAuthorizationAPI.result == PN_SollevikResult.Requesting)
+		// Polls once per frame; if the result stays Unknown or Doing this loop never ends.
+		while (tAuthorizationAPI.result == PN_SollevikResult.Unknown || tAuthorizationAPI.result == PN_SollevikResult.Doing)
 		{
 			yield return null;
 		}

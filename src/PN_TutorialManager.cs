@@ -271,7 +271,7 @@ public class PN_TutorialManager : MonoBehaviour
     {
         get
         {
-            if (Instance.tutorialUnlockStatus[(int)Constant.TutorialIndexWhenHasNoReward.FortressLevelUP])
+            if (Instance.tutorialUnlockStatus[(int)ePlayerTutorialCategory.FortressLvUp])
             {
                 return false;
             }
@@ -644,8 +644,8 @@ public class PN_TutorialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Inside battle the panel always fades in; outside it, the fortress level-up page in Phase1 is
-    /// shown without darkening, and a null page never darkens.
+    /// Inside battle the panel always fades in; outside it, the first fortress level-up page after the
+    /// tutorial is shown without darkening, and a null page never darkens.
     /// </summary>
     bool IsBlackPanelFade(PN_M_TutorialData tData)
     {
@@ -658,7 +658,7 @@ public class PN_TutorialManager : MonoBehaviour
             return false;
         }
 
-        if (tData.menu_type == (int)eTutorialMenuType.FortressLevelUP && currentStatus == eTutorialStatus.Phase1)
+        if (tData.menu_type == (int)eTutorialMenuType.LevelUpFortress1 && currentStatus == eTutorialStatus.Finish)
         {
             return false;
         }
@@ -1605,14 +1605,14 @@ public class PN_TutorialManager : MonoBehaviour
         {
             return;
         }
-        tutorialUnlockStatus[(int)Constant.TutorialIndexWhenHasNoReward.FlareSoulLevelUP] = true;
+        tutorialUnlockStatus[(int)ePlayerTutorialCategory.FlareSoulLvUp] = true;
         aBattle.oneOffTutorialFinished = true;
     }
 
     public void MsgOpenOneOffWindowByFortress2()
     {
         PN_OneOffTutorialManager.Instance.CreateOneOffTutorialWindow(OneOffTutorialOpenTiming.FORTRESS_LEVEL_UP_SECOND);
-        tutorialUnlockStatus[(int)Constant.TutorialIndexWhenHasNoReward.FortressLevelUP] = true;
+        tutorialUnlockStatus[(int)ePlayerTutorialCategory.FortressLvUp] = true;
     }
 
     PN_TutorialMoveFingerIcon mFingerIcon;

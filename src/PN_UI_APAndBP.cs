@@ -58,9 +58,9 @@ public class PN_UI_APAndBP
 	{
 		get
 		{
-			// AP and BP are drawn only once the tutorial has reached GetEvolutionMaterial; before
+			// AP and BP are drawn only once the tutorial has reached EditedTeam; before
 			// that every public method here returns early.
-			return PN_TutorialManager.Instance.currentStatus >= eTutorialStatus.GetEvolutionMaterial;
+			return PN_TutorialManager.Instance.currentStatus >= eTutorialStatus.EditedTeam;
 		}
 	}
 

@@ -50,7 +50,7 @@ public class PN_UI_APIReview : MonoBehaviour
 		}
 	}
 	
-	public static IEnumerator IE_CheckAPIReviewWindow(bool _tEnableCustomDlg)
+	public static IEnumerator IE_CheckAPIReviewWindow(bool _tEnableCustomDlg = false)
 	{
 		// When no review is due, the custom dialog may still be shown, so both paths can lead to
 		// it.

@@ -33,9 +33,9 @@ public class PN_UI_BattleSkill {
 	{
 		get
 		{
-			// Relies on the enum's declared order: every status from TutorialTask2_5 onward counts
+			// Relies on the enum's declared order: every status from UnlockConsumeFlareSoul onward counts
 			// as permitted.
-			return (int)PN_TutorialManager.Instance.currentStatus >= (int)eTutorialStatus.TutorialTask2_5;
+			return (int)PN_TutorialManager.Instance.currentStatus >= (int)eTutorialStatus.UnlockConsumeFlareSoul;
 		}
 	}
 
@@ -119,9 +119,9 @@ public class PN_UI_BattleSkill {
 		ssSprite.Animation = ssAnimation;
 		ssSprite.Play();
 		
-		// Stays built but hidden until TunealizerIntro1 unlocks; Update does nothing while root is
+		// Stays built but hidden until the fortress skill unlocks; Update does nothing while root is
 		// inactive.
-		if (!PN_TutorialManager.Instance.tutorialUnlockStatus[(int)eTutorialStatus.TunealizerIntro1])
+		if (!PN_TutorialManager.Instance.tutorialUnlockStatus[(int)ePlayerTutorialCategory.FortressSkill])
 		{
 			this.root.SetActive(false);
 		}

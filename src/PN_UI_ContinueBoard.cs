@@ -129,7 +129,7 @@ public class PN_UI_ContinueBoard {
 	
 		tObRootView.SetLocation(-16, -20);
 		
-		// During the tutorial, or before EndlessWave100 unlocks, the continue is free and a
+		// During the tutorial, or before the continue hint is done, the continue is free and a
 		// one-off tutorial explains it.
 		if (tMode == 1)
 		{
@@ -138,7 +138,7 @@ public class PN_UI_ContinueBoard {
 				PN_SceneManager.GetInstance().StartCoroutine(PN_TutorialManager.Instance.IE_ShowOneOffTutorial(eTutorialMenuType.ContinueByFortressDie));
 				PN_Battle.GetInstance().isFreeContinue = true;
 			}
-			else if (!PN_TutorialManager.Instance.tutorialUnlockStatus[(int)eTutorialStatus.EndlessWave100])
+			else if (!PN_TutorialManager.Instance.tutorialUnlockStatus[(int)ePlayerTutorialCategory.Continue])
 			{
 				PN_SceneManager.GetInstance().StartCoroutine(PN_TutorialManager.Instance.IE_ShowOneOffTutorial(eTutorialMenuType.ContinueByFortressDieForOneOff));
 				PN_Battle.GetInstance().isFreeContinue = true;
@@ -152,7 +152,7 @@ public class PN_UI_ContinueBoard {
 				PN_Battle.GetInstance().isFreeContinue = true;					
 				PN_SceneManager.GetInstance().StartCoroutine(PN_TutorialManager.Instance.IE_ShowOneOffTutorial(eTutorialMenuType.ContinueByTimeUp));
 			}
-			else if (!PN_TutorialManager.Instance.tutorialUnlockStatus[(int)eTutorialStatus.EndlessWave100])
+			else if (!PN_TutorialManager.Instance.tutorialUnlockStatus[(int)ePlayerTutorialCategory.Continue])
 			{
 				PN_Battle.GetInstance().isFreeContinue = true;
 				PN_SceneManager.GetInstance().StartCoroutine(PN_TutorialManager.Instance.IE_ShowOneOffTutorial(eTutorialMenuType.ContinueByTimeUpForOneOff));

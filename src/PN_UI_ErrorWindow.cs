@@ -199,7 +199,7 @@ public class PN_UI_ErrorWindow : ZUIScreen
 		ZUIScreen playScreen = PN_SceneManager.GetPlayScreen();
 		// The tutorial input block is lifted so the dialog's buttons can be pressed during a
 		// tutorial.
-		PN_TutorialManager.Instance.SetTutorialInputBlock(block: false);
+		PN_TutorialManager.Instance.SetTutorialInputBlock(false);
 		mRoot.AlignmentCenter();
 		mRoot.AnchorCenter();
 		mRoot.SetSize(playScreen.GetSize());

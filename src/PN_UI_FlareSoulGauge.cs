@@ -85,9 +85,9 @@ public class PN_UI_FlareSoulGauge
 
 		this.root = tRoot;
 		
-		// Before TunealizerIntro1 the counter starts off to the right; IE_ShowByTutorial later
+		// Before the gauge is unlocked the counter starts off to the right; IE_ShowByTutorial later
 		// slides it into place.
-		if ((int)PN_TutorialManager.Instance.currentStatus < (int)eTutorialStatus.TunealizerIntro1)
+		if ((int)PN_TutorialManager.Instance.currentStatus < (int)eTutorialStatus.UnlockCoolDownTimeAndFlareSoulGauge)
 		{
 			tRoot.SetLocation(260.0f, mcIconRightPadding);
 		}

@@ -100,7 +100,7 @@ public class PN_UI_FlareSoulLevel
         mButtonView.AlignmentRightBottom();
         mButtonView.AnchorCenter();
         // 解放済みなら通常位置、未解放なら画面外に設置
-        if (PN_TutorialManager.Instance.tutorialUnlockStatus[TUTORIAL.TUTORIAL_FLARE_SOUL])
+        if (PN_TutorialManager.Instance.tutorialUnlockStatus[(int)ePlayerTutorialCategory.FlareSoulLvUp])
         {
             this.mButtonView.SetLocation(DEFAULT_POSITION);
         }

@@ -147,7 +147,7 @@ public class PN_UI_HelpButton : PN_Button
 		
 		Vector2 tFrameCorrectOffset = new Vector2(0, 0);
 		ZUIImage tArrowFrame = tFrame.AddView<ZUIImage>("Arrow Frame");
-		tArrowFrame.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/contexthelp/", "base") as Texture2D);
+		tArrowFrame.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/contexthelp/", "base", typeof(Texture2D)) as Texture2D);
 		
 		// A full-screen layer one camera depth under the bubble catches any tap outside it and
 		// closes the bubble.
@@ -320,7 +320,7 @@ public class PN_UI_HelpButton : PN_Button
 
 		}
 
-		tFrame.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/contexthelp/", "point") as Texture2D);
+		tFrame.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/contexthelp/", "point", typeof(Texture2D)) as Texture2D);
 		// A 20-pixel nine-slice border lets the frame stretch to any text size without bending its
 		// corners.
 		tFrame.SetBorder(20, 20, 20, 20);
@@ -329,7 +329,7 @@ public class PN_UI_HelpButton : PN_Button
 		
 		
 		string tText = ChangeTag2Data(tHelpTable.help_text);
-		ZUIFont tFont = PN_Resources.Load("Fonts/", "PNFont_Seura") as ZUIFont;
+		ZUIFont tFont = PN_Resources.Load("Fonts/", "PNFont_Seura", typeof(ZUIFont)) as ZUIFont;
 		ZUILabel tLabel = tFrame.AddView<ZUILabel>("Help Label");
 		tLabel.SetColor(0xff390b00);
 		tLabel.SetLocation(tFrameOffset, tFrameOffset);
@@ -492,7 +492,7 @@ public class PN_UI_HelpButton : PN_Button
 		PN_UI_HelpButton tButton = tRoot.AddView<PN_UI_HelpButton>(tName);
 		tButton.AlignmentCenter();
 		tButton.AnchorCenter();
-		tButton.SetTexture(PN_Resources.Load("Sprites/99_Common/", "dummy") as Texture2D);
+		tButton.SetTexture(PN_Resources.Load("Sprites/99_Common/", "dummy", typeof(Texture2D)) as Texture2D);
 		tButton.depth = -30.0f;
 		tButton.SetLocation(0, 0);
 		tButton.SetSize(tRoot.size);

@@ -28,7 +28,7 @@ public class PN_UI_Item
      	};
 		// Ids outside the table fall back to index 0, "no_item"; e.g. -1 or 11 both show no_item.
 		if(tMasterId >= ITEM_ICON_NO.Length || tMasterId < 0)	tMasterId = 0;	// 範囲外ならno_itemを使う
-		return PN_Resources.Load("TextureNew/00.common/UI/item/", ITEM_ICON_NO[tMasterId]) as Texture2D;
+		return PN_Resources.Load("TextureNew/00.common/UI/item/", ITEM_ICON_NO[tMasterId], typeof(Texture2D)) as Texture2D;
 	}
 
 	/// <summary>
@@ -45,7 +45,7 @@ public class PN_UI_Item
 		// アイテムアイコン生成
 		ZUIImage tItemIcon = tParent.AddView<ZUIImage>("item base");
 		// Each icon is three layers, drawn in add order: base, item image, then frame on top.
-		tItemIcon.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/thumb_frame", "base") as Texture2D);
+		tItemIcon.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/thumb_frame", "base", typeof(Texture2D)) as Texture2D);
 
 		ZUIImage tImage = tItemIcon.AddView<ZUIImage>("item icon");
 		tImage.SetTexture(LoadIcon(tMasterId));
@@ -54,7 +54,7 @@ public class PN_UI_Item
 
 		// アイテムアイコンフレーム生成
 		ZUIImage tItemFrame = tItemIcon.AddView<ZUIImage>("item frame");
-		tItemFrame.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/thumb_frame", "frame") as Texture2D);
+		tItemFrame.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/thumb_frame", "frame", typeof(Texture2D)) as Texture2D);
 		tItemFrame.AlignmentCenter();
 		tItemFrame.AnchorCenter();
 
@@ -73,7 +73,7 @@ public class PN_UI_Item
 	{
 		// アイテムアイコン生成
 		ZUIImage tItemIcon = tParent.AddView<ZUIImage>("item base");
-		tItemIcon.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/thumb_frame", "base") as Texture2D);
+		tItemIcon.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/thumb_frame", "base", typeof(Texture2D)) as Texture2D);
 		
 		ZUIImage tImage = tItemIcon.AddView<ZUIImage>("item icon");
 		// The reward picture is scaled to 0.6 so the reward art fits inside the frame.
@@ -84,7 +84,7 @@ public class PN_UI_Item
 
 		// アイテムアイコンフレーム生成
 		ZUIImage tItemFrame = tItemIcon.AddView<ZUIImage>("item frame");
-		tItemFrame.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/thumb_frame", "frame") as Texture2D);
+		tItemFrame.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/thumb_frame", "frame", typeof(Texture2D)) as Texture2D);
 		tItemFrame.AlignmentCenter();
 		tItemFrame.AnchorCenter();
 		

@@ -40,7 +40,7 @@ public class PN_UI_Lapis
 	{
 		// The counter only appears once the tutorial has reached BattleVictoryPause; before that
 		// every public method returns without doing anything.
-		get { return eTutorialStatus.BattleVictoryPause <= PN_TutorialManager.Instance.currentStatus; }
+		get { return eTutorialStatus.BattleResult <= PN_TutorialManager.Instance.currentStatus; }
 	}
 
 	/// <summary>
@@ -98,7 +98,7 @@ public class PN_UI_Lapis
 		tIcon.SetLocation(-19, 0);
 		tIcon.SetSize(38.0f, 38.0f);
 		
-		SsAnimation ssAnimation = PN_Resources.Load("Animation/UI/Lapis", "lapis_r0_ssa") as SsAnimation;
+		SsAnimation ssAnimation = PN_Resources.Load("Animation/UI/Lapis", "lapis_r0_ssa", typeof(SsAnimation)) as SsAnimation;
 		
 		SsSprite ssSprite = tIcon.gameObject.AddComponent<SsSprite>();
 		// Animation is set to null before the real clip, so the clip is assigned fresh to the new
@@ -113,7 +113,7 @@ public class PN_UI_Lapis
 		PN_UI_HelpButton tButton = tBase.AddView<PN_UI_HelpButton>("pn_button");
 		tButton.AlignmentCenter();
 		tButton.AnchorCenter();
-		tButton.SetTexture(PN_Resources.Load("Sprites/99_Common/", "dummy") as Texture2D);
+		tButton.SetTexture(PN_Resources.Load("Sprites/99_Common/", "dummy", typeof(Texture2D)) as Texture2D);
 		tButton.depth = -1f;
 		tButton.SetLocation(0, 0);
 		tButton.SetSize(tBase.size);
@@ -208,7 +208,7 @@ public class PN_UI_Lapis
 		tIcon.SetLocation(-19, 0);
 		tIcon.SetSize(38.0f, 38.0f);
 		
-		SsAnimation ssAnimation = PN_Resources.Load("Animation/UI/Lapis", "lapis_r0_ssa") as SsAnimation;
+		SsAnimation ssAnimation = PN_Resources.Load("Animation/UI/Lapis", "lapis_r0_ssa", typeof(SsAnimation)) as SsAnimation;
 		
 		SsSprite ssSprite = tIcon.gameObject.AddComponent<SsSprite>();
 		ssSprite.Animation = null;
@@ -220,7 +220,7 @@ public class PN_UI_Lapis
 		PN_UI_HelpButton tButton = tBase.AddView<PN_UI_HelpButton>("pn_button");
 		tButton.AlignmentCenter();
 		tButton.AnchorCenter();
-		tButton.SetTexture(PN_Resources.Load("Sprites/99_Common/", "dummy") as Texture2D);
+		tButton.SetTexture(PN_Resources.Load("Sprites/99_Common/", "dummy", typeof(Texture2D)) as Texture2D);
 		tButton.depth = -1f;
 		tButton.SetLocation(0, 0);
 		tButton.SetSize(tBase.size);
@@ -286,7 +286,7 @@ public class PN_UI_Lapis
 	/// </summary>
 	private void CreateImageResources()
 	{
-		mValueBase	= PN_Resources.Load("Textures/_Scene_Common/", "UI_Value_Base") as Texture2D;
+		mValueBase	= PN_Resources.Load("Textures/_Scene_Common/", "UI_Value_Base", typeof(Texture2D)) as Texture2D;
 	}
 
 	/// <summary>

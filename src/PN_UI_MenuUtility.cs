@@ -18,7 +18,7 @@ public class PN_UI_MenuUtility
 	/// Each IE_ fade creates its own fill, waits for it to finish and destroys it, leaving nothing
 	/// behind. Run it with StartCoroutine.
 	/// </summary>
-	public static IEnumerator IE_FadeIn(ZUIView tView, float tFadeTime)
+	public static IEnumerator IE_FadeIn(ZUIView tView, float tFadeTime = 0.2f)
 	{
 		// フェードの枠生成
 		PN_FadeFill fade = PN_FadeFill.CreateInstance(tView, PN_FadeFill.Type.In, tFadeTime);
@@ -60,7 +60,7 @@ public class PN_UI_MenuUtility
 		tFade = null;
 	}
 	
-	public static IEnumerator IE_FadeOut(ZUIView tView, float tFadeTime)
+	public static IEnumerator IE_FadeOut(ZUIView tView, float tFadeTime = 0.2f)
 	{
 		// フェードの枠生成
 		PN_FadeFill tFade = PN_FadeFill.CreateInstance(tView, PN_FadeFill.Type.Out, tFadeTime);

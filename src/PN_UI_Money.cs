@@ -40,9 +40,9 @@ public class PN_UI_Money
     /// <value><c>true</c> if this instance is tutorial display pemit; otherwise, <c>false</c>.</value>
     public bool IsTutorialDisplayPemit
     {
-        // Relies on the tutorial status enum being ordered, so every status from EventClear onward
+        // Relies on the tutorial status enum being ordered, so every status from ClearFirstBattle onward
         // permits the panel.
-        get { return PN_TutorialManager.Instance.currentStatus >= PN_TutorialManager.TutorialStatus.EventClear; }
+        get { return PN_TutorialManager.Instance.currentStatus >= eTutorialStatus.ClearFirstBattle; }
     }
 
     /// <summary>

@@ -273,7 +273,7 @@ public class PN_UI_NewMonsterWindow {
 	/// <summary>
 	///　画面を透明にする
 	/// </summary>
-	public void WhiteOut (float tDelay) {
+	public void WhiteOut (float tDelay = 0.0f) {
 	
 		WindowMotionAlpha (mWhiteFadeImage, 1f, 0f, tDelay);
 	}

@@ -7,6 +7,13 @@ using UnityEngine;
 /// </summary>
 public class PN_UI_NoLapisBoard
 {
+	// アラートの結果: 閉じる(0)はコンティニュー待ちへ戻る、OK(1)はコンティニューをやめてラピス購入へ
+	public enum eUI_AlertResultNoLapisBoard
+	{
+		StepUp = 0,
+		Cancel,
+	}
+
 	private PN_UI_SmallClayWindo mClayWindow;
 
 	private ZUIImage rootView;

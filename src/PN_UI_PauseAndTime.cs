@@ -102,8 +102,8 @@ public class PN_UI_PauseAndTime
 		this.mTimerGuarge.thumb.SetTexture(this.mTimerBlue);
 		this.mTimerGuarge.ratio.visible = false;
 		this.mTimerGuarge.state = 1f;
-		// The whole panel stays hidden until the tutorial reaches the NUKITE step.
-		if (PN_TutorialManager.Instance.currentStatus < eTutorialStatus.NUKITE)
+		// The whole panel stays hidden until the tutorial reaches the ClearFirstBattle step.
+		if (PN_TutorialManager.Instance.currentStatus < eTutorialStatus.ClearFirstBattle)
 		{
 			this.rootView.SetActive(false);
 		}

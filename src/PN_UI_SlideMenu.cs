@@ -71,9 +71,9 @@ public class PN_UI_SlideMenu
 	
 	public bool IsTutorialDisplayPemit {
 		get {
-			// Relies on enum ordering: any tutorial status at or after Closed permits showing the
+			// Relies on enum ordering: any tutorial status at or after PlayedGacha permits showing the
 			// menu.
-			return PN_TutorialManager.Instance.currentStatus >= eTutorialStatus.Closed;
+			return PN_TutorialManager.Instance.currentStatus >= eTutorialStatus.PlayedGacha;
 		}
 	}
 	/// <summary>

@@ -269,9 +269,9 @@ public class PN_UI_TransferPassCode : ZUIScreen
 
         PN_SollevikInheritCodeAPI tAPI = new PN_SollevikInheritCodeAPI();
         tAPI.CreateWithPassword(mPassword);
-        // Polls each frame until the request leaves Unknown or Now; any other non-Error result
+        // Polls each frame until the request leaves Unknown or Doing; any other non-Error result
         // falls through as success.
-        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Now) {
+        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing) {
             yield return null;
         }
         if (tAPI.result == PN_SollevikResult.Error) {
@@ -313,7 +313,7 @@ public class PN_UI_TransferPassCode : ZUIScreen
         // 引き継ぎコードで認証を試みる
         PN_SollevikAuthorizationAPI tAuthorizationAPI = new PN_SollevikAuthorizationAPI();
         tAuthorizationAPI.AuthorizeWithCode(mInviteNameBox.text, mPasswordNameBox.text);
-        while(tAuthorizationAPI.result == PN_SollevikResult.Unknown || tAuthorizationAPI.result == PN_SollevikResult.Now) {
+        while(tAuthorizationAPI.result == PN_SollevikResult.Unknown || tAuthorizationAPI.result == PN_SollevikResult.Doing) {
             yield return null;
         }
         if(tAuthorizationAPI.result == PN_SollevikResult.Succeed) {

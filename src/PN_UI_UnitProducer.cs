@@ -205,7 +205,7 @@ public class PN_UI_UnitProducer
 	{
 		if( buttonView == null ) {return;}
 		// Button states are not updated until the tutorial has reached the battle-start stage.
-		if( PN_TutorialManager.Instance.currentStatus < PN_TutorialManager.TutorialState.ST_BATTLE_START ) {return;}
+		if( PN_TutorialManager.Instance.currentStatus < eTutorialStatus.StartBattle ) {return;}
 		
 		// flareSoul is kept at 100 times the unit size: 2550 becomes 25, which is then checked
 		// against the summon cost.

@@ -32,6 +32,23 @@ public class PN_Unit
 
 	protected float mAnimationSpeed = 1f;
 
+	// ユニット状態 (mUnitState の値、GameSys.Unit.unitState と同じ番号)
+	public const int STATE_APPEAR = (int)GameSys.Unit.unitState.__STATE_APPEAR;			// 出現中
+	public const int STATE_DISABLE = (int)GameSys.Unit.unitState.__STATE_APPEAR;		// 出現中(対象外)
+	public const int STATE_IDLE = (int)GameSys.Unit.unitState.__STATE_WAIT;				// 待機中
+	public const int STATE_MOVE = (int)GameSys.Unit.unitState.__STATE_WALK;				// 移動中
+	public const int STATE_IDLE_ATTACK = (int)GameSys.Unit.unitState.__STATE_STANCE;	// 攻撃待機中
+	public const int STATE_ATTACK = (int)GameSys.Unit.unitState.__STATE_ATTACK;			// 攻撃中
+	public const int STATE_PARALYSIS = (int)GameSys.Unit.unitState.__STATE_PARALYZED;	// 麻痺
+	public const int STATE_FREEZE_START = (int)GameSys.Unit.unitState.__STATE_FREEZE;	// 凍結
+	public const int STATE_FREEZE_END = (int)GameSys.Unit.unitState.__STATE_FROZEN;		// 凍結緩和
+	public const int STATE_QUAKE = (int)GameSys.Unit.unitState.__STATE_QUAKE;			// 地震
+	public const int STATE_MOVE_STOP_STOP = (int)GameSys.Unit.unitState.__STATE_STOPTIME;	// 時間停止
+	public const int STATE_CYCLONE = (int)GameSys.Unit.unitState.__STATE_CYCLONE;		// 竜巻
+	public const int STATE_KNOCKBACK = (int)GameSys.Unit.unitState.__STATE_HIT;			// ノックバック中
+	public const int STATE_DEAD = (int)GameSys.Unit.unitState.__STATE_DEATH;			// 死亡移動中
+	public const int STATE_ROLLING_ATTACK = (int)GameSys.Unit.unitState.__STATE_ROLLING_ATTACK;
+
 	/// <summary>
 	/// Site 1 is the enemy side, site 0 the player side.
 	/// </summary>

@@ -14,6 +14,13 @@ public class PN_UnitMonster : PN_UnitMovable
 	public const float mEnemyAppearAnimTimeDefault = -30.0f;
 	public const float mPlayerAppearAnimTimeDefault = -25.0f;
 	
+	// モーション番号 (PN_MONSTER_MOTION)
+	public const int POSE_IDLE = (int)PN_MONSTER_MOTION.IDLE;
+	public const int POSE_WALK = (int)PN_MONSTER_MOTION.WALK;
+	public const int POSE_ATTACK = (int)PN_MONSTER_MOTION.ATTACK;
+	public const int POSE_DAMAGE = (int)PN_MONSTER_MOTION.DAMAGE;
+	public const int POSE_STANCE = (int)PN_MONSTER_MOTION.STANCE;
+	
     /// <summary>敵味方バトルタイプ</summary>
     public enum eUnitAppearType
     {
@@ -367,7 +374,7 @@ public class PN_UnitMonster : PN_UnitMovable
 		}
 
 		float shadowMagni = 1f;
-		if(monster.battleType == (int)eUnitBattleType.MID_ALTITUDE)
+		if(monster.battleType == (int)GameSys.Unit.unitType.__FLIGHT)
 		{
 			// Mid-altitude shadows shrink as height rises. Example: height 100 gives (500 - 100) /
 			// 500 = 0.8.
@@ -1105,7 +1112,7 @@ public class PN_UnitMonster : PN_UnitMovable
 		// During sortie a player unit stops at the enemy fortress safety line. The check runs
 		// before the move, to pin a unit already past the line, and after it, to clamp any
 		// overshoot.
-		if( site == 0 && mOwner.mGameState == PN_Battle.STATE_SORTIE )
+		if( site == 0 && mOwner.mGameState == (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING )
 		{
 			if( mOwner.mUnitFortress != null )
 			{
@@ -1122,7 +1129,7 @@ public class PN_UnitMonster : PN_UnitMovable
 		if( positionflag == true )
 		{
 			rootView.Move( ax, 0f );
-			if( site == 0 && mOwner.mGameState == PN_Battle.STATE_SORTIE )
+			if( site == 0 && mOwner.mGameState == (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING )
 			{
 				if( mOwner.mUnitFortress != null )
 				{
@@ -1429,7 +1436,7 @@ public class PN_UnitMonster : PN_UnitMovable
 	public void SetShadowScale()
 	{
 		float tmpMagni = 1f;
-		if( monster.battleType == (int)eUnitBattleType.MID_ALTITUDE )
+		if( monster.battleType == (int)GameSys.Unit.unitType.__FLIGHT )
 		{
 			tmpMagni = ( mShadowScaleBase - height ) / mShadowScaleBase;
 		}
@@ -1570,7 +1577,7 @@ public class PN_UnitMonster : PN_UnitMovable
 		SsUserDataKeyValue tmp = value as SsUserDataKeyValue;
 		// Walk keyframes marked "stop"/2 or "start"/1 pause and resume movement in step with the
 		// animation, but only while in the move state.
-		if( this.mUnitState == (int)eUnitState.UNIT_STATE_MOVE )
+		if( this.mUnitState == STATE_MOVE )
 		{
 			if( tmp.String == "stop" || tmp.Num == 2 )
 			{
@@ -1810,7 +1817,7 @@ public class PN_UnitMonster : PN_UnitMovable
 			
 			float tmpShowTime = mOwner.frameRate;
 			
-			if( mOwner.mGameState == PN_Battle.STATE_SORTIE 
+			if( mOwner.mGameState == (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING 
 				&& this.site == 0 
 				&& mWalkTimer >= tmpShowTime )
 			{
@@ -1820,7 +1827,7 @@ public class PN_UnitMonster : PN_UnitMovable
 			#endregion
 			// Mid-altitude units back off rather than pass the most forward opposing collision.
 			// State 4 turns this off.
-			if (monster.battleType == (int)eUnitBattleType.MID_ALTITUDE && mOwner.mGameState != 4 )
+			if (monster.battleType == (int)GameSys.Unit.unitType.__FLIGHT && mOwner.mGameState != 4 )
 			{
 				float position = this.rootView.location.x;
 				float temrPosition = mOwner.GetMostFrontCollision( 1 - site );
@@ -1924,8 +1931,8 @@ public class PN_UnitMonster : PN_UnitMovable
 			else
 			{
 				// Recovery waits while a battle skill is running. The unit stays in knockback
-				// until skillState returns to Idle.
-				if( mOwner.skillState != PN_Battle.State.Idle )
+				// until skillState returns to 0.
+				if( mOwner.skillState != 0 )
 				{
 					return true;
 				}
@@ -2175,7 +2182,7 @@ public class PN_UnitMonster : PN_UnitMovable
 			// When there is no target outside sortie, player units stop at the arm-site position
 			// for the current or next wave, depending on game state. During retry or states 4 and
 			// 5 they do not move at all.
-			if( this.mOwner.mGameState != PN_Battle.STATE_SORTIE && site == 0 )
+			if( this.mOwner.mGameState != (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING && site == 0 )
 			{
 				if( this.mOwner.retry == true
 					|| this.mOwner.mGameState == 4
@@ -2202,7 +2209,7 @@ public class PN_UnitMonster : PN_UnitMovable
 					return true;
 				}
 			}
-			if( mOwner.mGameState != PN_Battle.STATE_SORTIE && site == 1 )
+			if( mOwner.mGameState != (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING && site == 1 )
 			{
 				return true;
 			}	
@@ -2216,7 +2223,7 @@ public class PN_UnitMonster : PN_UnitMovable
 		}
 		else
 		{
-			if( mOwner.mGameState != PN_Battle.STATE_SORTIE )
+			if( mOwner.mGameState != (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING )
 			{
 				return true;
 			}
@@ -2299,7 +2306,7 @@ public class PN_UnitMonster : PN_UnitMovable
 	{
 		
 		SsUserDataKeyValue tmp = value as SsUserDataKeyValue;
-		if( this.mUnitState == (int)eUnitState.UNIT_STATE_ATTACK )
+		if( this.mUnitState == STATE_ATTACK )
 		{
 			// A "shot_start"/3 keyframe re-arms the attack, so attackEnemy deals damage on the
 			// next frame. mAttackDisableDamage counts these keyframes, and melee damage is dealt
@@ -2440,7 +2447,7 @@ public class PN_UnitMonster : PN_UnitMovable
 				PN_UnitMonster tTargetMonster = (PN_UnitMonster)tTarget;
 				damage *= mOwner.unitSpecialAbilityInfoDict[mOwner.UnitSpecialAbilityKey(monster)].powerUpByElement[tTargetMonster.monster.element];
 				damage *= mOwner.unitSpecialAbilityInfoDict[mOwner.UnitSpecialAbilityKey(monster)].powerUpByType[tTargetMonster.monster.battleType];
-				if( tTargetMonster.monster.master.boss_flg == (int)eBossFlg.BOSS )
+				if( tTargetMonster.monster.master.boss_flg == (int)GameSys.Unit.unitBossType.__BOSS )
 				{
 					damage *= mOwner.unitSpecialAbilityInfoDict[mOwner.UnitSpecialAbilityKey(monster)].powerUpByBoss;
 				}
@@ -2541,7 +2548,7 @@ public class PN_UnitMonster : PN_UnitMovable
 	{
 		float tSePlayVol = 1.0f;
 		// Hit and attack sounds are quieter outside sortie.
-		if( mOwner.mGameState != (int)PN_Battle.STATE_SORTIE )
+		if( mOwner.mGameState != (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING )
 		{
 			tSePlayVol = 0.4f;
 		}
@@ -2574,7 +2581,7 @@ public class PN_UnitMonster : PN_UnitMovable
 	public void PlayAttackSe()
 	{	
 		float tSePlayVol = 1.0f;
-		if( mOwner.mGameState != (int)PN_Battle.STATE_SORTIE )
+		if( mOwner.mGameState != (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING )
 		{
 			tSePlayVol = 0.4f;
 		}
@@ -2858,7 +2865,7 @@ public class PN_UnitMonster : PN_UnitMovable
 		// count and drop are chosen.
 		if( this.mBrainWashing == true )
         {
-            this.site = this.site == PN_UnitFortress.SITE_PLAYER ? PN_UnitFortress.SITE_ENEMY : PN_UnitFortress.SITE_PLAYER;
+            this.site = this.site == (int)GameSys.Game.site._PLAYER ? (int)GameSys.Game.site._ENEMY : (int)GameSys.Game.site._PLAYER;
 		}
 		PlayAnimation( site == 0 ? mOwner.death_player : mOwner.death_enemy, 1);
 		if (monster.monsterSize <= 2) {
@@ -2894,7 +2901,7 @@ public class PN_UnitMonster : PN_UnitMovable
 			mOwner.player[site].mKillUnit[mDeckIndex]++;
 		}
         // Kill count, soul gain and treasure drops apply only to enemies killed during sortie.
-        if (this.mOwner.mGameState == PN_Battle.STATE_SORTIE && this.site == 1)
+        if (this.mOwner.mGameState == (int)GameSys.Game.GameState.__GAME_STATE_WAVEDOING && this.site == 1)
         {
             mOwner.kill++;
             mOwner.player[1 - site].GainFlareSoul(monster.soulBonus);

@@ -6,6 +6,16 @@ using UnityEngine;
 /// </summary>
 public class PN_UnitMovable : PN_Unit
 {
+	/// <summary>
+	/// スキル発動タイミング
+	/// </summary>
+	public enum eSkillInvocationType
+	{
+		__ATTACK_INVOCATION = 0,	// 攻撃時
+		__POISON_INVOCATION,		// 毒攻撃時
+		__DESTRUCT_INVOCATION,		// 撃破時
+	}
+
 	//
 	//	体力周り
 	//
@@ -35,7 +45,7 @@ public class PN_UnitMovable : PN_Unit
 	protected bool mZombiFlg;
 	
 	//ミッション用倒した時の敵情報
-	public PN_Battle_Mission_MurdererInfo mMurdererInfo = new PN_Battle_Mission_MurdererInfo();
+	public PN_Battle.PN_Battle_Mission_MurdererInfo mMurdererInfo = new PN_Battle.PN_Battle_Mission_MurdererInfo();
 	
 	/// <summary>
 	/// This gives outside code read-only access; subclasses change lifeNow directly.
@@ -358,7 +368,7 @@ public class PN_UnitMovable : PN_Unit
 			this.mMurdererInfo.element = monsterVictimizer.monster.element;
 			
 			//進化
-			this.mMurdererInfo.evolution = monsterVictimizer.monster.element;
+			this.mMurdererInfo.evolution = monsterVictimizer.monster.master.evolution_rank;
 			
 			//レア
 			this.mMurdererInfo.rarity = monsterVictimizer.monster.rarity;

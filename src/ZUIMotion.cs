@@ -206,6 +206,145 @@ public class ZUIMotion : ScriptableObject {
 	}
 
 	/// <summary>
+	/// Advances every enabled tween by this frame's time and applies it to the values the view is
+	/// drawn with. Relative adds (location, size, centre, rotation) or multiplies (scale, alpha,
+	/// gamma, lerp); Absolute replaces. The AndReplace places also write the result into the view,
+	/// Absolute every frame and Relative once when the tween ends, so it stays after the motion.
+	/// Returns false once every tween has ended; tMotionName then names the motion to play next.
+	/// </summary>
+	internal bool UpdateState(ZUIView tView, ZUITransition tTransition, ref Vector2 rLocation, ref Vector2 rSize, ref Vector2 rCenter, ref Vector3 rScale, ref float rRotation, ref float rAlpha, ref float rGamma, ref float rLerp, out string tMotionName, bool tSkip) {
+		tMotionName = next;
+		if (!mAwake) {
+			mAwake = true;
+			mTimer.Start(ignoreTimeScale ? 0 : 1);
+			location.Awake();
+			size.Awake();
+			center.Awake();
+			scale.Awake();
+			rotation.Awake();
+			alpha.Awake();
+			gamma.Awake();
+			lerp.Awake();
+		}
+		float tDelta = mTimer.GetDelta() * tTransition.mTimeScale;
+		if (tView != null) {
+			tDelta *= tView.GetScreenTimeScale();
+		}
+
+		bool tPlaying = false;
+		bool tFinished = false;
+		if (location.Update(this, tDelta, ref tFinished, tSkip)) {
+			if (!location.isEnded) tPlaying = true;
+			if (location.place == ZUIPlace.Absolute || location.place == ZUIPlace.AbsoluteAndReplace) {
+				rLocation = location.state;
+				if (location.place == ZUIPlace.AbsoluteAndReplace && tView != null) tView.location = location.state;
+			} else if (location.place == ZUIPlace.Relative || !location.isEnded || tFinished) {
+				rLocation += location.state;
+				if (tFinished && location.place == ZUIPlace.RelativeAndReplace && tView != null) tView.location += location.state;
+			}
+		}
+		if (size.Update(this, tDelta, ref tFinished, tSkip)) {
+			if (!size.isEnded) tPlaying = true;
+			if (size.place == ZUIPlace.Absolute || size.place == ZUIPlace.AbsoluteAndReplace) {
+				rSize = size.state;
+				if (size.place == ZUIPlace.AbsoluteAndReplace && tView != null) tView.size = size.state;
+			} else if (size.place == ZUIPlace.Relative || !size.isEnded || tFinished) {
+				rSize += size.state;
+				if (tFinished && size.place == ZUIPlace.RelativeAndReplace && tView != null) tView.size += size.state;
+			}
+		}
+		if (center.Update(this, tDelta, ref tFinished, tSkip)) {
+			if (!center.isEnded) tPlaying = true;
+			if (center.place == ZUIPlace.Absolute || center.place == ZUIPlace.AbsoluteAndReplace) {
+				rCenter = center.state;
+				if (center.place == ZUIPlace.AbsoluteAndReplace && tView != null) tView.center = center.state;
+			} else if (center.place == ZUIPlace.Relative || !center.isEnded || tFinished) {
+				rCenter += center.state;
+				if (tFinished && center.place == ZUIPlace.RelativeAndReplace && tView != null) tView.center += center.state;
+			}
+		}
+		if (scale.Update(this, tDelta, ref tFinished, tSkip)) {
+			if (!scale.isEnded) tPlaying = true;
+			if (scale.place == ZUIPlace.Absolute || scale.place == ZUIPlace.AbsoluteAndReplace) {
+				rScale = new Vector3(scale.state.x, scale.state.y, rScale.z);
+				if (scale.place == ZUIPlace.AbsoluteAndReplace && tView != null) tView.scale = new Vector3(scale.state.x, scale.state.y, tView.scale.z);
+			} else if (scale.place == ZUIPlace.Relative || !scale.isEnded || tFinished) {
+				rScale = new Vector3(rScale.x * scale.state.x, rScale.y * scale.state.y, rScale.z);
+				if (tFinished && scale.place == ZUIPlace.RelativeAndReplace && tView != null) tView.scale = new Vector3(tView.scale.x * scale.state.x, tView.scale.y * scale.state.y, tView.scale.z);
+			}
+		}
+		if (rotation.Update(this, tDelta, ref tFinished, tSkip)) {
+			if (!rotation.isEnded) tPlaying = true;
+			if (rotation.place == ZUIPlace.Absolute || rotation.place == ZUIPlace.AbsoluteAndReplace) {
+				rRotation = rotation.state;
+				if (rotation.place == ZUIPlace.AbsoluteAndReplace && tView != null) tView.rotation = rotation.state;
+			} else if (rotation.place == ZUIPlace.Relative || !rotation.isEnded || tFinished) {
+				rRotation += rotation.state;
+				if (tFinished && rotation.place == ZUIPlace.RelativeAndReplace && tView != null) tView.rotation += rotation.state;
+			}
+		}
+		if (alpha.Update(this, tDelta, ref tFinished, tSkip)) {
+			if (!alpha.isEnded) tPlaying = true;
+			if (alpha.place == ZUIPlace.Absolute || alpha.place == ZUIPlace.AbsoluteAndReplace) {
+				rAlpha = alpha.state;
+				if (alpha.place == ZUIPlace.AbsoluteAndReplace && tView != null) tView.alpha = alpha.state;
+			} else if (alpha.place == ZUIPlace.Relative || !alpha.isEnded || tFinished) {
+				rAlpha *= alpha.state;
+				if (tFinished && alpha.place == ZUIPlace.RelativeAndReplace && tView != null) tView.alpha *= alpha.state;
+			}
+		}
+		if (gamma.Update(this, tDelta, ref tFinished, tSkip)) {
+			if (!gamma.isEnded) tPlaying = true;
+			if (gamma.place == ZUIPlace.Absolute || gamma.place == ZUIPlace.AbsoluteAndReplace) {
+				rGamma = gamma.state;
+				if (gamma.place == ZUIPlace.AbsoluteAndReplace && tView != null) tView.gamma = gamma.state;
+			} else if (gamma.place == ZUIPlace.Relative || !gamma.isEnded || tFinished) {
+				rGamma *= gamma.state;
+				if (tFinished && gamma.place == ZUIPlace.RelativeAndReplace && tView != null) tView.gamma *= gamma.state;
+			}
+		}
+		if (lerp.Update(this, tDelta, ref tFinished, tSkip)) {
+			if (!lerp.isEnded) tPlaying = true;
+			if (lerp.place == ZUIPlace.Absolute || lerp.place == ZUIPlace.AbsoluteAndReplace) {
+				rLerp = lerp.state;
+				if (lerp.place == ZUIPlace.AbsoluteAndReplace && tView != null) tView.lerp = lerp.state;
+			} else if (lerp.place == ZUIPlace.Relative || !lerp.isEnded || tFinished) {
+				rLerp *= lerp.state;
+				if (tFinished && lerp.place == ZUIPlace.RelativeAndReplace && tView != null) tView.lerp *= lerp.state;
+			}
+		}
+		if (tPlaying) {
+			return true;
+		}
+
+		// Finish: every tween stops (and swaps its ends when reversing at finish is on).
+		location.Stop(autoAllReverseAtFinish);
+		size.Stop(autoAllReverseAtFinish);
+		center.Stop(autoAllReverseAtFinish);
+		scale.Stop(autoAllReverseAtFinish);
+		rotation.Stop(autoAllReverseAtFinish);
+		alpha.Stop(autoAllReverseAtFinish);
+		gamma.Stop(autoAllReverseAtFinish);
+		lerp.Stop(autoAllReverseAtFinish);
+		if (autoAllReset) {
+			location.Reset();
+			size.Reset();
+			center.Reset();
+			scale.Reset();
+			rotation.Reset();
+			alpha.Reset();
+			gamma.Reset();
+			lerp.Reset();
+		}
+		if (autoAllDisable && tView != null) {
+			tView.SetActive(false);
+		}
+		mTimer.Stop();
+		isPlaying = false;
+		return false;
+	}
+
+	/// <summary>
 	/// Pause and Replay act only on this motion's private timer. They do nothing unless that timer
 	/// has been started.
 	/// </summary>
