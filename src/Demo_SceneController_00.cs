@@ -38,7 +38,7 @@ public class Demo_SceneController_00 : MonoBehaviour {
     
     private void OnClick(ZUIPointer p)
     {
-        if (p.state == ZUIInteraction.SINGLE_CLICK) {
+        if (p.state == (int)ZUIClickType.Single) {
             Demo_SceneManager.ChangeScene(Demo_SceneManager.SCENE._01);
         }
     }

@@ -31,7 +31,7 @@ public class Demo_SceneController_01 : MonoBehaviour {
     /// </summary>
     private void OnClick(ZUIPointer p)
     {
-        if (p.state == ZUIInteraction.SINGLE_CLICK) {
+        if (p.state == (int)ZUIClickType.Single) {
             Demo_SceneManager.ChangeScene(Demo_SceneManager.SCENE._00);
         }
     }

@@ -243,8 +243,8 @@ public enum eMonsterPossesionSkillType
 /// </summary>
 public enum ePN_ERROR_CODE_MASTER
 {
-	PN_ERR_INFORMATION_UNLOCK_HELP = -1137,
-	PN_ERR_INFORMATION_UNLOCK_FUSION = -1138,
+	PN_ERR_INFORMATION_UNLOCK_HELP = -1129,
+	PN_ERR_INFORMATION_UNLOCK_FUSION = -1144,
 }
 
 public enum ePlayerFriendStatus

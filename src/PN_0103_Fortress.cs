@@ -1286,7 +1286,7 @@ public class PN_0103_Fortress
 	{
 		// Taps are handled only on release, and are ignored while the pages are moving, so a swipe
 		// never triggers a button.
-		if (p.state != ZUIPointer.ZUIState.Up || mOnMove == true)
+		if (p.state != (int)ZUIClickType.Always || mOnMove == true)
 		{
 			return;
 		}
@@ -1394,7 +1394,7 @@ public class PN_0103_Fortress
 	
 	private void DetailOnClick(ZUIPointer p)
 	{
-		if (p.state != ZUIPointer.ZUIState.Up || mOnMove == true)
+		if (p.state != (int)ZUIClickType.Always || mOnMove == true)
 		{
 			return;
 		}
@@ -1491,7 +1491,7 @@ public class PN_0103_Fortress
 		}
 		
 		if(e.trigger == ZUIScrollView.ZUITrigger.Stopped 
-		   || e.trigger == ZUIScrollView.ZUITrigger.Cancelled
+		   || e.trigger == ZUIScrollView.ZUITrigger.Finished
 		   || e.trigger == ZUIScrollView.ZUITrigger.Moved)
 		{
 			

@@ -250,7 +250,7 @@ public class PN_Acceptable_Use_Policy
     /// <param name="p">Pointer情報.</param>
     private void OnClicked(ZUIPointer p)
     {
-        if (p.state != ZUIPointer.ZUIState.End)
+        if (p.state != (int)ZUIClickType.Always)
         {
             return;
         }

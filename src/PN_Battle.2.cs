@@ -30,7 +30,7 @@ public partial class PN_Battle
 
     private void onbosstest(ZUIPointer p)
     {
-        if (p.state == ZUIPointer.STATE.ENDED)
+        if (p.state == (int)ZUIClickType.Always)
         {
             if (mDbgBoss != null)
             {
@@ -78,7 +78,7 @@ public partial class PN_Battle
     }
     private void onbossskill(ZUIPointer p)
     {
-        if (p.state == ZUIPointer.STATE.ENDED)
+        if (p.state == (int)ZUIClickType.Always)
         {
             if (p.identity == "-")
             {
@@ -107,7 +107,7 @@ public partial class PN_Battle
     }
     private void onenemygenerate(ZUIPointer p)
     {
-        if (p.state == ZUIPointer.STATE.ENDED)
+        if (p.state == (int)ZUIClickType.Always)
         {
             if (p.identity == "0")
             {
@@ -140,7 +140,7 @@ public partial class PN_Battle
     private void SetVisibleOnclick(ZUIPointer p)
     {
 
-        if (p.state == ZUIPointer.STATE.ENDED)
+        if (p.state == (int)ZUIClickType.Always)
         {
 
             // This gets every ZUIButton under the root, not only the debug ones, so the whole
@@ -165,7 +165,7 @@ public partial class PN_Battle
     }
     private void QuestDebugBtnOnClick(ZUIPointer p)
     {
-        if (p.state == ZUIPointer.STATE.ENDED)
+        if (p.state == (int)ZUIClickType.Always)
         {
             switch (p.identity)
             {
@@ -180,7 +180,7 @@ public partial class PN_Battle
     }
     private void TDDebugBtnOnClick(ZUIPointer p)
     {
-        if (p.state == ZUIPointer.STATE.ENDED)
+        if (p.state == (int)ZUIClickType.Always)
         {
             switch (p.identity)
             {
@@ -213,7 +213,7 @@ public partial class PN_Battle
     }
     private void StateDebugBtnOnClick(ZUIPointer p)
     {
-        if (p.state == ZUIPointer.STATE.ENDED)
+        if (p.state == (int)ZUIClickType.Always)
         {
             switch (p.identity)
             {

@@ -616,7 +616,7 @@ public partial class PN_Battle
 			mAlert.SetButtonSpace(32);
 			string[] labels = {"いいえ", "はい"};
 			mAlert.SetButtonLabel(labels);
-			mAlert.Create(mRoot,100,OnAlertContinue1);
+			mAlert.Create(mRoot,100,OnAlertContinue1,null);
 			
 			mStep=99;
 		}

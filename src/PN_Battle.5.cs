@@ -96,7 +96,7 @@ public partial class PN_Battle
 	private void ResultWin_OnClickNextButton(ZUIPointer p) {
 		// Only the release completes the click, so a press that is dragged away and not released
 		// does not advance.
-		if (p.state == ZUIInteraction.ePointerState.Ended) {
+		if (p.state == (int)ZUIClickType.Always) {
 			mResultWin_OtasukeFinish = true ;
 			if (mOtasukeNextButton != null) {
 				mOtasukeNextButton.SetActive(false) ;

@@ -421,7 +421,7 @@ public partial class PN_Battle
 		if( IsInteractionRun() == false )
 			return;
 		//-----
-		if( p.state == ZUIPointer.STATE_DOWN  )
+		if( p.state == (int)ZUIPressType.Start  )
 		{
 			// A new press stops any flick still in motion.
 			mFlickMoveX = 0;
@@ -429,7 +429,7 @@ public partial class PN_Battle
 			mPressBaseX = p.location.x;
 			mLocationBaseX = mLocationMoveX;
 		}
-		else if( p.state == ZUIPointer.STATE_MOVE )
+		else if( p.state == (int)ZUIPressType.Continue )
 		{
 			float		tPositionX = p.location.x;
 			
@@ -439,7 +439,7 @@ public partial class PN_Battle
 			
 			UpdateBackgroundUser();
 		}
-		else if( p.state == ZUIPointer.STATE_UP  )
+		else if( p.state == (int)ZUIPressType.End  )
 		{
 			float		tPositionX = p.location.x;
 			
@@ -448,9 +448,9 @@ public partial class PN_Battle
 			UpdateBackgroundUser();
 		}
 		
-		// Any pointer state from DOWN upwards stops a running tap-zoom so it does not fight the
+		// Any pointer state from press start upwards stops a running tap-zoom so it does not fight the
 		// drag.
-		if( p.state >= ZUIPointer.STATE_DOWN )
+		if( p.state >= (int)ZUIPressType.Start )
 		{
 			CancelCameraFocus();
 		}
@@ -461,7 +461,7 @@ public partial class PN_Battle
 		if( IsInteractionRun() == false )
 			return;
 		
-		if( p.state == ZUIPointer.STATE_EMIT )
+		if( p.state == (int)ZUIClickType.Always )
 		{
 			// A tap from 0.5 up to 0.75 starts zooming in towards the tap; from 0.75 up to 1
 			// starts zooming out. Scales below 0.5 do nothing.
@@ -561,7 +561,7 @@ public partial class PN_Battle
 		if( IsInteractionRun() == false )
 			return;
 		
-		if( p.state == ZUIPointer.STATE_DOWN )
+		if( p.state == (int)ZUIPressType.Start )
 		{
 			mPointBase0 = ( Vector3 )p.position[ 0 ];
 			mPointBase1 = ( Vector3 )p.position[ 1 ];
@@ -570,7 +570,7 @@ public partial class PN_Battle
 			
 			mScaleBase = mScaleMove;
 		}
-		else if( p.state == ZUIPointer.STATE_MOVE )
+		else if( p.state == (int)ZUIPressType.Continue )
 		{
 			Vector3		tPoint0 = ( Vector3 )p.position[ 0 ];
 			Vector3		tPoint1 = ( Vector3 )p.position[ 1 ];

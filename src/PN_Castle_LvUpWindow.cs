@@ -1030,7 +1030,7 @@ public class PN_Castle_LvUpWindow
     void OnClickDelegate(ZUIPointer p)
     {
         // 離された時以外は対象としない
-        if (p.state != (int)ZUIPointer.State.Ended)
+        if (p.state != (int)ZUIClickType.Always)
         {
             return;
         }

@@ -370,8 +370,8 @@ public class PN_DeckListView
     /// <param name="p"></param>
     private void ArrowDelegate(ZUIPointer p)
     {
-        // Only presses count, so one tap moves exactly one page.
-        if (p.state != ZUIInteraction.CLICK)
+        // Only the plain click (state 0) counts, so one tap moves exactly one page.
+        if (p.state != (int)ZUIClickType.Always)
         {
             return;
         }
@@ -992,7 +992,7 @@ public class PN_DeckView
     /// <param name="p"></param>
     private void ChangeDeckNameDelegate(ZUIPointer p) {
 
-        if (p.state != ZUIInteraction.CLICK) {
+        if (p.state != (int)ZUIClickType.Always) {
             return;
         }
 

@@ -387,8 +387,8 @@ public class PN_FriendInvitionWindow : PN_NewsDialogBase
 	/// <param name="p">ポインタ</param>
 	protected void OnClickFarm( ZUIPointer p )
     {
-        // Acts only on the press state; other pointer states are ignored.
-        if( p.state == ZUIInteraction.STATE.STATE_ON_PRESS ){
+        // Acts only on the plain click (state 0); other pointer states are ignored.
+        if( p.state == (int)ZUIClickType.Always ){
 			ZUIButton btn = OnClickCommon( p );
 			if( btn != null){
 				btn.identity = mNicePlayerID.ToString();
@@ -412,7 +412,7 @@ public class PN_FriendInvitionWindow : PN_NewsDialogBase
 	/// <param name="p">ポインタ</param>
 	protected void OnClickNice( ZUIPointer p )
 	{
-		if( p.state == ZUIInteraction.STATE.STATE_ON_PRESS )
+		if( p.state == (int)ZUIClickType.Always )
 		{
 			ZUIButton btn = OnClickCommon( p );
 			if( btn != null){
@@ -429,7 +429,7 @@ public class PN_FriendInvitionWindow : PN_NewsDialogBase
 	/// <param name="p">ポインタ</param>
 	protected void OnClickRequest( ZUIPointer p )
 	{
-		if( p.state == ZUIInteraction.STATE.STATE_ON_PRESS ){
+		if( p.state == (int)ZUIClickType.Always ){
 			ZUIButton btn = OnClickCommon( p );
 			if( btn != null){
 				//フレンドリクエスト
@@ -444,7 +444,7 @@ public class PN_FriendInvitionWindow : PN_NewsDialogBase
 	/// <param name="p">ポインタ</param>
 	private void OnClickGet( ZUIPointer p )
 	{
-		if( p.state == ZUIInteraction.STATE.STATE_ON_PRESS )
+		if( p.state == (int)ZUIClickType.Always )
 		{
 			ZUIButton btn = OnClickCommon( p );
 			if( btn != null){

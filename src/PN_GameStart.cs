@@ -171,7 +171,7 @@ public class PN_GameStart
     private void OnClicked(ZUIPointer p)
     {
         // Reacts only when the pointer is released, so a press or drag does not trigger actions.
-        if (p.state != ZUIPointer.ZUIState.End)
+        if (p.state != (int)ZUIClickType.Always)
         {
             return;
         }

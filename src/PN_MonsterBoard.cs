@@ -571,7 +571,7 @@ public class PN_MonsterBoard
             return;
         }
 
-        if (p.state == ZUIPointer.State.PRESSED)
+        if (p.state == (int)ZUIPressType.Start)
         {
             // クリック無効化
             mBoardButton.SetOnClickEnable();
@@ -580,7 +580,7 @@ public class PN_MonsterBoard
             // ドラッグ開始時の時刻取得
             mTouchTime = Time.realtimeSinceStartup;
         }
-        else if (p.state == ZUIPointer.State.FIRST_DRAG)
+        else if (p.state == (int)ZUIPressType.Continue)
         {
             // グレー中はドラッグ不可
             if (mGrayScaleFlg == true)

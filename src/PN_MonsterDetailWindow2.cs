@@ -540,7 +540,7 @@ public class PN_MonsterDetailWindow
 	private void OnButtonDelegate( ZUIPointer p )
 	{
         // Only completed taps act. Other pointer states, such as press or drag, are ignored.
-        if (p.state != ZUIInteraction.State.Tapped)
+        if (p.state != (int)ZUIClickType.Always)
         {	return;	}
 		
 		if(p.name == "Close")
@@ -579,7 +579,7 @@ public class PN_MonsterDetailWindow
 	// モンスターを押した時のデリゲート
 	private void OnSpriteTapDelegate( ZUIPointer p )
 	{
-        if (p.state != ZUIInteraction.State.Tapped)
+        if (p.state != (int)ZUIClickType.Always)
         {	return;	}
 				
 		Debug.Log("モンスターアニメ：喜び ⇒ アイドルループ");

@@ -283,7 +283,7 @@ public class PN_MonsterDetailWindowScroll
         // If the page has not changed, skip the activation pass so that scroll events within one
         // page do not toggle every page again.
         if(mOldSelectIndex == mNowSelectIndex) { return false; }
-        if( tTriggerNum == ZUIScrollView.ZUITrigger.Sliding ) { return true; }
+        if( tTriggerNum == ZUIScrollView.ZUITrigger.Started ) { return true; }
         if( tTriggerNum == ZUIScrollView.ZUITrigger.Doing ) { return true; }
         if( tTriggerNum == ZUIScrollView.ZUITrigger.Moving ) { return true; }
         return false;

@@ -819,7 +819,7 @@ public class PN_MonsterDetailWindowSimple
 
     void OnSpriteTapDelegate(ZUIPointer tPointer)
     {
-        if(tPointer.state != ZUIPointer.State.BEGAN ){ return; }
+        if(tPointer.state != (int)ZUIClickType.Always ){ return; }
         Debug.Log("モンスターアニメ：喜び ⇒ アイドルループ");
     }   
 
@@ -828,7 +828,7 @@ public class PN_MonsterDetailWindowSimple
     /// </summary>
     void OnButtonDelegate(ZUIPointer tPointer)
     {
-        if(tPointer.state != ZUIPointer.State.BEGAN ){ return; }
+        if(tPointer.state != (int)ZUIClickType.Always ){ return; }
 
 
         if(tPointer.name == "Fusion")

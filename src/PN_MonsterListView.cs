@@ -793,7 +793,7 @@ public class PN_MonsterListView
     {
         // Only a release counts as a click, and nothing reacts until the tutorial has reached the
         // gacha step.
-        if (p.state != ZUIInteraction.UP) { return; }
+        if (p.state != (int)ZUIClickType.Always) { return; }
         if (PN_TutorialManager.Instance.currentStatus < eTutorialStatus.PlayedGacha ) { return; }//モンスター合成説明が終わっていない場合は何もしない。
 
         // Buttons are told apart by their shown label, so two buttons with the same label text

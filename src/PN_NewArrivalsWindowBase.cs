@@ -187,7 +187,7 @@ public class PN_NewArrivalsWindowBase
 							   "btn_SS_brown","btn_SSS_brown"};
 		PN_Button		btn			= tParent.AddView<PN_Button>();
 		btn.depth					= tParent.GetDepth();
-        btn.se						= PN_Button.Se.Decide;
+        btn.se						= (int)PN_SoundADX.SE.Button_tap_decision;
 		// Values below L_BROWN (5) pick the green folder; everything else the brown one.
 		string folder				=	( btnType < L_BROWN )? "btn_green": "btn_brown";
 		btn.SetTexture( ( PN_Resources.Load( RESCORCE_DIR + folder, 

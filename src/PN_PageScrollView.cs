@@ -146,7 +146,7 @@ public class PN_PageScrollView
         }
 
         if (e.trigger == ZUIScrollView.ZUITrigger.Stopped	//固定 
-            || e.trigger == ZUIScrollView.ZUITrigger.None	//自動で。（固定かなの？）
+            || e.trigger == ZUIScrollView.ZUITrigger.Finished	//自動で。（固定かなの？）
             || e.trigger == ZUIScrollView.ZUITrigger.Moved) {	//移動して止まった
             
             // Page index from the content offset, e.g. x = -1280 with page size 640 gives page 2;

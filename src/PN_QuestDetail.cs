@@ -1250,7 +1250,7 @@ public class PN_QuestDetail
     protected virtual void OnClicked(ZUIPointer p)
     {
         // Acts only on pointer release, and not during fades.
-        if(p.state != ZUIPointer.State.Up) return;
+        if(p.state != (int)ZUIClickType.Always) return;
         if (!isButtonEnabled) return;
 
         switch(p.identity)

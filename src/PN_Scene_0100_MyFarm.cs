@@ -1866,7 +1866,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 	/// <param name="p">P.</param>
 	public void CreateMonsterDetailWindow(ZUIPointer p)
 	{
-		if(p.state != ZUIPointer.PRESSED)
+		if(p.state != (int)ZUIClickType.Always)
 		{
 			return;
 		}
@@ -4217,7 +4217,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		/// </param>
 		public void OnPressed( ZUIPointer p )
 		{
-			if( p.state == ZUIPointer.PRESSED )
+			if( p.state == (int)ZUIPressType.Start )
 			{
 				PN_UI_SocialPoint tSocialPointData = new PN_UI_SocialPoint();
 				tSocialPointData.Create(mHelpButton, -100, 200);
@@ -4233,7 +4233,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		/// </param>
 		public void OnClicked( ZUIPointer p )
 		{
-			if (p.state != ZUIPointer.PRESSED)
+			if (p.state != (int)ZUIClickType.Always)
 			{
 				return;
 			}
@@ -4633,7 +4633,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		/// <param name="p">P.</param>
 		public void OnClicked(ZUIPointer p)
 		{
-			if (p.state != ZUIPointer.PRESSED)
+			if (p.state != (int)ZUIClickType.Always)
 			{
 				return;
 			}
@@ -4773,7 +4773,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		/// </param>
 		public void OnClicked(ZUIPointer p)
 		{
-			if (p.state != ZUIPointer.PRESSED)
+			if (p.state != (int)ZUIClickType.Always)
 			{
 				return;
 			}			

@@ -605,11 +605,11 @@ public class PN_Scene_0102_LoginBonus_Day {
         int tResultKind = tReword.resource_type;
         int tResultIndex = 0;
         switch(tResultKind) {
-            case (int)PN_RewardType.MONSTER:
+            case (int)eSaveResourceType.Monster:
                 // -1 marks a monster reward. IsInMosterIndex looks for this value.
                 return -1;
-            case (int)PN_RewardType.GOLD:
-                // The GOLD type maps to EXP_01 below 5000 and EXP_02 from 5000 up. For example,
+            case (int)eSaveResourceType.Gold:
+                // The Gold type maps to EXP_01 below 5000 and EXP_02 from 5000 up. For example,
                 // 4999 gives EXP_01 and 5000 gives EXP_02.
                 if(tReword.resource_value < 5000) {
 					tResultIndex = (int)__ItemKind.__EXP_01;
@@ -617,10 +617,10 @@ public class PN_Scene_0102_LoginBonus_Day {
                     tResultIndex = (int)__ItemKind.__EXP_02;
                 }
                 break;
-			case (int)PN_RewardType.EQUIPMENT:
+			case (int)eSaveResourceType.Item:
 				tResultIndex = (int)__ItemKind.__EXP_02;
 				break;
-            case (int)PN_RewardType.TREASURE:
+            case (int)eSaveResourceType.Lapis:
 				tResultIndex = (int)__ItemKind.__EXP_02;
                 break;
             default:
@@ -703,16 +703,16 @@ public class PN_Scene_0102_LoginBonus_Day {
     Texture2D GetRewardsItemImage(int tType,int tContent,int tValue) {
         Texture2D tTex = null;
         switch(tType) {
-        case (int)PN_RewardType.MONSTER: {
+        case (int)eSaveResourceType.Monster: {
 			tTex = PN_MonsterSprite.LoadFullIconTexture(tContent);
           } break;
-        case (int)PN_RewardType.GOLD:
+        case (int)eSaveResourceType.Gold:
             tTex = PN_Reward.GetRewardIconTexture(PN_Reward.GetRewardIconId(tType,tContent,tValue),tContent);
             break;
-        case (int)PN_RewardType.EQUIPMENT:
+        case (int)eSaveResourceType.Item:
             tTex = PN_Reward.GetRewardIconTexture(PN_Reward.GetRewardIconId(tType,tContent,tValue),tContent);
             break;
-        case (int)PN_RewardType.TREASURE:
+        case (int)eSaveResourceType.Lapis:
             tTex = PN_Reward.GetRewardIconTexture(PN_Reward.GetRewardIconId(tType,tContent,tValue),tContent);
             break;
         default:
@@ -733,7 +733,7 @@ public class PN_Scene_0102_LoginBonus_Day {
         int tIndex = -1;
         for(int i = 0; i < tSize; i++) {
             PN_NetSaveResourceData tRes = rewards[i];
-            if(tRes.resource_type != (int)PN_RewardType.MONSTER) {
+            if(tRes.resource_type != (int)eSaveResourceType.Monster) {
                 continue;
             }
             if(tRes.save_options == null) {

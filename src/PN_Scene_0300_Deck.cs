@@ -254,7 +254,7 @@ public class PN_Scene_0300_Deck : PN_SceneController {
         if (PN_TutorialManager.Instance.currentStatus == eTutorialStatus.PlayedGacha)
             return;
 
-        if (p.state != ZUIPointer.State.End)
+        if (p.state != (int)ZUIClickType.Always)
             return;
 
 		PN_P_DeckData tDack = null;

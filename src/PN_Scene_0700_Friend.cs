@@ -1200,7 +1200,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 				ScrollViewAnimation();
 			}
 		}
-		if (e.trigger == ZUIScrollView.ZUITrigger.Stopped || e.trigger == ZUIScrollView.ZUITrigger.None || e.trigger == ZUIScrollView.ZUITrigger.Moved)
+		if (e.trigger == ZUIScrollView.ZUITrigger.Stopped || e.trigger == ZUIScrollView.ZUITrigger.Finished || e.trigger == ZUIScrollView.ZUITrigger.Moved)
 		{
 			// Alpha 0 means the toolbar is fully hidden, so it is rebuilt for the frame now under
 			// the selection point. This step is skipped once right after a frame tap, which
@@ -1299,7 +1299,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 
 	void OnPress(ZUIPointer p)
 	{
-		if (p.state != ZUIInteraction.ZUIPointerState.ClickDown) return; 
+		if (p.state != (int)ZUIPressType.Start) return; 
 
 		if (p.identity == "btn_nice")
 		{
@@ -1428,7 +1428,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 			return;
 		}
 
-		if (p.state != ZUIInteraction.ZUIPointerState.ClickDown)
+		if (p.state != (int)ZUIClickType.Always)
 		{
 			return;
 		}
@@ -1661,7 +1661,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 			return;
 		}
 
-		if (tEvent.trigger == ZUITextField.ZUITrigger.Select)
+		if (tEvent.trigger == ZUITextField.ZUITrigger.Return)
 		{
 		    mFriendPageNumber = 1;
 		    mRoot.StartCoroutine(IE_NetworkAPI());

@@ -455,7 +455,7 @@ public class PN_Scene_0900_Present : PN_SceneController
     public virtual void OnClick(ZUIPointer p)
     {
         if (!p.identity.Equals("close btn")) return;
-        if (p.state == (int)ZUIPointer.State.TouchUp)
+        if (p.state == (int)ZUIClickType.Always)
         {
             mContents.abortWithChildren = true;
             mRoot.StartCoroutine(IE_End());
@@ -1075,7 +1075,7 @@ public class PN_Scene_0900_Present : PN_SceneController
     private void OnClickWindowFarmButton(object o)
     {
         ZUIPointer p = (ZUIPointer)o;
-        if (p.state == (int)ZUIPointer.State.TouchDown)
+        if (p.state == (int)ZUIClickType.Always)
         {
             ZUIButton tBtn = p.gameObject.GetComponent<ZUIButton>();
             if (tBtn != null)

@@ -740,7 +740,7 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 	
 	private void OnPress(ZUIPointer p)
 	{
-		if (p.state == ZUIPointer.State.Began) {
+		if (p.state == (int)ZUIPressType.Start) {
 			// The social point effect appears on press start, before the like request is even
 			// sent.
 			PN_UI_SocialPoint tObj = new PN_UI_SocialPoint();
@@ -809,7 +809,7 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 				}
 			}
 		}
-		if (e.trigger == ZUIScrollView.ZUITrigger.Stopped || e.trigger == ZUIScrollView.ZUITrigger.Start) {
+		if (e.trigger == ZUIScrollView.ZUITrigger.Stopped || e.trigger == ZUIScrollView.ZUITrigger.Finished) {
 			for (int i = 0; i < mDeckViewList.Count; i++) {
 				float gachaPos = mDeckViewList[i].location.x;
 				float gachaPosL = -mDeckScrollView.contentView.location.x + mRoot.size.x / 2;

@@ -211,7 +211,7 @@ public class PN_Scene_1500_Option : PN_SceneController
 
 	private void ChangeDebugMode(ZUIPointer p)
 	{
-		if (p.state != ZUIPointer.STATE.IN)
+		if (p.state != (int)ZUIClickType.Always)
 		{
 			return;
 		}
@@ -221,7 +221,7 @@ public class PN_Scene_1500_Option : PN_SceneController
 
 	private void ChangePushDebug(ZUIPointer p)
 	{
-		if (p.state != ZUIPointer.STATE.IN)
+		if (p.state != (int)ZUIClickType.Always)
 		{
 			return;
 		}
@@ -330,8 +330,8 @@ public class PN_Scene_1500_Option : PN_SceneController
 		else if (num == 1)
 		{
 			PN_Player.seVolume = scrollBarState;
-			// The sample effect plays only when the pointer state is IN, not on every move.
-			if (p.state == ZUIPointer.STATE.IN)
+			// The sample effect plays only when the press ends, not on every move.
+			if (p.state == (int)ZUIPressType.End)
 			{
 				PN_SoundADX.PlaySE(360);
 			}

@@ -146,7 +146,7 @@ public class PN_Scene_1501_MyData : PN_SceneController
 	/// </summary>
 	private void clickTest(ZUIPointer p)
 	{
-		if (p.state != ZUIPointer.STATE.IN)
+		if (p.state != (int)ZUIClickType.Always)
 		{
 			return;
 		}

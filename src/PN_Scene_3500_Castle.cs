@@ -503,7 +503,7 @@ public class PN_Scene_3500_Castle
     private void OnClicked(ZUIPointer p)
     {
         // Only release events count. Press and other states are ignored so one tap acts once.
-        if (p.state != (int)ZUIInteraction.eState.up)
+        if (p.state != (int)ZUIClickType.Always)
         {
             return;
         }

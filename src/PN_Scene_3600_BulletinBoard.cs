@@ -449,7 +449,7 @@ public class PN_Scene_3600_BulletinBoard : PN_SceneController
 		// is ignored.
 		if (p.name.Equals ("close btn") == false)
 			return;
-		if (p.state != ZUIPointer.STATE.Down)
+		if (p.state != (int)ZUIClickType.Always)
 			return;
 
 		mRoot.transition.Play(GetStartAndEndMotion(false));

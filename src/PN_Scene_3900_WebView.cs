@@ -126,7 +126,7 @@ public class PN_Scene_3900_WebView : PN_SceneController
     
     private void OnClick(ZUIPointer p)
     {
-        if (p.state == ZUIPointer.PointerState.OFF) {
+        if (p.state == (int)ZUIClickType.Always) {
             // 閉じる
             if (p.identity == "CLOSE") {
                 // Requests are ignored while a page is loading. The same rule applies to Back,

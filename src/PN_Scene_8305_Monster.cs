@@ -142,7 +142,7 @@ public class PN_Scene_8305_Monster : PN_Scene_83_TestWelvorioBase {
 	// ボタン押下
 	protected override void OnClicked(ZUIPointer p){
 		// Handles release only, so each tap acts once and not also on press.
-		if (p.state != ZUIInteraction.STATE.RELEASE) {
+		if (p.state != (int)ZUIClickType.Always) {
 			return;
 		}
 

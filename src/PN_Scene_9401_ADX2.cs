@@ -61,7 +61,7 @@ public class PN_Scene_9401_ADX2 : PN_SceneController
 	/// </summary>
 	private void OnClick(ZUIPointer p)
 	{
-		if(p.state == ZUIInteraction.TYPE.PRESS){
+		if(p.state == (int)ZUIClickType.Always){
 			if(p.identity == "BGM PLAY"){
 				// The cue numbers are used as they stand. The second argument to PlayBGM is passed
 				// as true.

@@ -27,7 +27,7 @@ public class PN_Scene_9402_SollevikSDK : PN_SceneController
 	private void OnClick(ZUIPointer p)
 	{
 		// Acts on RELEASE, and each click replaces any request still in flight with a new one.
-		if(p.state == ZUIInteraction.TYPE.RELEASE){
+		if(p.state == (int)ZUIClickType.Always){
 			mCommand = new PN_SollevikAuthorizationAPI();
 			mCommand.AuthorizeWithDevice();
 			Debug.Log("ほげ");

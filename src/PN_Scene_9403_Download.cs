@@ -77,7 +77,7 @@ public class PN_Scene_9403_Download : PN_SceneController
 	/// </summary>
 	private void OnClick(ZUIPointer p)
 	{
-		if(p.state == ZUIInteraction.TYPE.RELEASE){
+		if(p.state == (int)ZUIClickType.Always){
 			string tTag;
 			//============================
 			// プレイヤーのいるエリアを

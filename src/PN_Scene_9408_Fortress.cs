@@ -24,7 +24,7 @@ public class PN_Scene_9408_Fortress : PN_SceneController
 	}
 	private void OnClick(ZUIPointer p)
 	{
-		if(p.state == ZUIInteraction.TYPE.RELEASE){
+		if(p.state == (int)ZUIClickType.Always){
 			SsAnimation tAnimation;
 
 			// Each click adds another sprite at x = 0, so repeated clicks stack sprites on top of

@@ -340,7 +340,7 @@ public class PN_Scene_9500_Inherit : PN_SceneController
 	private void OnClick(ZUIPointer p)
 	{
 		// Only release events act, so one tap triggers one action.
-		if( p.state == ZUIPointer.State.Up )
+		if( p.state == (int)ZUIClickType.Always )
 		{
 			if( p.identity == "Button0" )
 			{

@@ -92,7 +92,7 @@ public class PN_Scene_9800_Template : PN_SceneController
 
 	private void OnClick( ZUIPointer p )
 	{
-		if( p.state == ZUIPointer.State.Up )
+		if( p.state == (int)ZUIClickType.Always )
 		{
 			if( p.identity == "Root" )
 			{

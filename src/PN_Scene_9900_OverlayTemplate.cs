@@ -126,7 +126,7 @@ public class PN_Scene_9900_OverlayTemplate : PN_SceneController
 
 	private void OnClick( ZUIPointer p )
 	{
-		if( p.state == ZUIPointer.State.Up )
+		if( p.state == (int)ZUIClickType.Always )
 		{
 			PN_AlertDialog.Open(mRoot,"シーン終了","オーバーレイシーンを終了しますか？",new string[]{"はい","いいえ"},this.OnAlertDialogDelegate);
 		}

@@ -689,7 +689,7 @@ public class PN_UI_AreaList {
 	 */
 	private void OnClickDelegate(ZUIPointer p) {
 		// 無関係のボタンならブロックしない
-		if (p.state != ZUIInteraction.StateType.Ended)
+		if (p.state != (int)ZUIClickType.Always)
 			return;
 		
 		if(!this.mOwner.isInputEnabled)
@@ -710,7 +710,7 @@ public class PN_UI_AreaList {
 	private void OnClick(ZUIPointer p) 
 	{
 		// 無関係のボタンならブロックしない
-		if (p.state != ZUIInteraction.StateType.Ended)
+		if (p.state != (int)ZUIClickType.Always)
 			return;
 		
 		if(!this.mOwner.isInputEnabled)

@@ -499,7 +499,7 @@ public class PN_UI_AvaterSelectWindow
 	/// </summary>
 	void ButtonDelegate(ZUIPointer p)
 	{
-		if (p.state != ZUIPointer.ePointerState.eUP)
+		if (p.state != (int)ZUIClickType.Always)
 			return;
 
 		if (p.name == PN_M_Label.Label("monster_balanceType"))

@@ -261,7 +261,7 @@ public class PN_UI_BattleSkill {
 	
 		// A press is ignored while the frame is still sliding or a cut-in is pending, so one
 		// charge can't fire twice.
-		if (p.state == ZUIPointer.BUTTON_STATE.Press && owner.skillPowerNow >= owner.skillPowerMax && !mFrame.transition.isPlaying && !mUseSkill) 
+		if (p.state == (int)ZUIPressType.Start && owner.skillPowerNow >= owner.skillPowerMax && !mFrame.transition.isPlaying && !mUseSkill) 
 		{
 			mUseSkill = true;
 

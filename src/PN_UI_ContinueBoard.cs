@@ -31,7 +31,7 @@ public class PN_UI_ContinueBoard {
 	/// </summary>
 	void OnClickDelegate(ZUIPointer p)
 	{
-		if (p.state == ZUIPointer.BUTTON_STATE.Press)
+		if (p.state == (int)ZUIClickType.Always)
 		{
 			if (mOnAlertDelegate != null)
 			{

@@ -63,8 +63,8 @@ public class PN_UI_FlareSoulLevel
         get
         {
             // Every public entry point returns early when this is false, so all view fields stay
-            // null until the tutorial reaches FLARE_SOUL.
-            return PN_TutorialManager.Instance.currentStatus >= TUTORIAL.PHASE.FLARE_SOUL;
+            // null until the tutorial reaches UnlockConsumeFlareSoul.
+            return PN_TutorialManager.Instance.currentStatus >= eTutorialStatus.UnlockConsumeFlareSoul;
         }
     }
 
@@ -365,7 +365,7 @@ public class PN_UI_FlareSoulLevel
         // Presses are ignored while the battle is blocked by the tutorial.
         if (mOwner.isTDBlockedByTutorial) return;
 
-        if (p.state == ZUIPointer.State.Pressed && !mIsParticleStart)
+        if (p.state == (int)ZUIClickType.Always && !mIsParticleStart)
         {
             SetSsaPlay(false);
             // Input is blocked at once so repeat presses in the same frame cannot level up twice;

@@ -44,7 +44,7 @@ public class PN_UI_HelpButton : PN_Button
 		base.OnPress(p);
         
 		// A new press drops any bubble root left from an earlier press and resets the timer.
-		if(p.state == ZUIPointer.ePointerState.DOWN)
+		if(p.state == (int)ZUIPressType.Start)
 		{
 			if(mParentView != null)
 			{
@@ -66,7 +66,7 @@ public class PN_UI_HelpButton : PN_Button
 				}
 			}
 		}
-		else if (p.state == ZUIPointer.ePointerState.STAY)
+		else if (p.state == (int)ZUIPressType.Continue)
 		{
 			mPressTime += Time.deltaTime;
 			if(mPressTime > __HELP_DRAW_TIME)
@@ -92,7 +92,7 @@ public class PN_UI_HelpButton : PN_Button
 				}
 			}
 		}
-		else if(p.state == ZUIPointer.ePointerState.UP)
+		else if(p.state == (int)ZUIPressType.End)
 		{
 			mPressTime = 0;
 			if(mParentView != null)

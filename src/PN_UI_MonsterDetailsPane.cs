@@ -451,7 +451,7 @@ public class PN_UI_MonsterDetailsPane
     {
 	// Only the pointer release counts as a tap, so a press that is dragged away still finishes
 	// once it is lifted over this view.
-	if (p.state == ZUIPointer.State.Up)
+	if (p.state == (int)ZUIClickType.Always)
 	{
 	    mFinishFlag = true;
 	}

@@ -77,7 +77,7 @@ public class PN_UI_MonsterFusionDetailsPane : PN_UI_MonsterDetailsPane
 	void OnClickDelegate( ZUIPointer p )
 	{
 		// タップが離されたら終わる
-		if( p.state == ZUIInteraction.ePointerState.Up )
+		if( p.state == (int)ZUIClickType.Always )
 		{
 			// Only a release ends the pane. A press or a drag alone never sets the flag.
 			mFinishFlag = true;

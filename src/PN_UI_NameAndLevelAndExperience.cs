@@ -116,7 +116,7 @@ public class PN_UI_NameAndLevelAndExperience {
 	/// and identities are ignored.
 	/// </summary>
 	private void OnClick (ZUIPointer p) {
-		if (p.state == ZUIPointer.ZUIState.Up && p.identity.Equals ("Player Name")) {
+		if (p.state == (int)ZUIClickType.Always && p.identity.Equals ("Player Name")) {
             PN_UI_MyDataWindow my = new PN_UI_MyDataWindow(mPlayerNameLabel, mRoot);
             my.CreateChangeNameWindow();
             PN_SoundADX.PlaySE(370);

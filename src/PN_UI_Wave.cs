@@ -25,9 +25,9 @@ public class PN_UI_Wave
 		this.waveView.SetDepth(-1f);
 		this.waveView.SetScale(num);
 		this.waveView.SetCenter(0f, 0f);
-		// The round image stays hidden until the tutorial reaches the HPGauge_Mini stage; its
+		// The round image stays hidden until the tutorial reaches the StartBattle stage; its
 		// children hide with it.
-		if (PN_TutorialManager.Instance.currentStatus < eBattleTutorialState.HPGauge_Mini)
+		if (PN_TutorialManager.Instance.currentStatus < eTutorialStatus.StartBattle)
 		{
 			this.waveView.SetActive(false);
 		}

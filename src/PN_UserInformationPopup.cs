@@ -143,7 +143,7 @@ public class PN_UserInformationPopup
 
 	public void OnClick(ZUIPointer p)
 	{
-		if (p.name.Equals("RandomButton") && p.state == ZUIPointer.State.Trigger)
+		if (p.name.Equals("RandomButton") && p.state == (int)ZUIClickType.Always)
 		{
 		}
 	}

@@ -30,13 +30,13 @@ public class Sample_Click : MonoBehaviour
 	void OnClick(ZUIPointer p)
 	{
 		// Pointer states other than these four log nothing.
-		if (p.state == ZUIPointer.ZUIState.ActionDown) {
+		if (p.state == (int)ZUIClickType.Always) {
 			Debug.Log("クリック");
-		} else if (p.state == ZUIPointer.ZUIState.Single) {
+		} else if (p.state == (int)ZUIClickType.Single) {
 			Debug.Log("シングルクリック");
-		} else if (p.state == ZUIPointer.ZUIState.Double) {
+		} else if (p.state == (int)ZUIClickType.Double) {
 			Debug.Log("ダブルクリック");
-		} else if (p.state == ZUIPointer.ZUIState.Press) {
+		} else if (p.state == (int)ZUIClickType.LateSingle) {
 			Debug.Log("特殊シングルクリック");
 		}
 	}

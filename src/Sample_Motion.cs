@@ -60,9 +60,9 @@ public class Sample_Motion : MonoBehaviour {
 		__button.state[ (int)ZUIButton.ZUIStateType.Normal ].duration = 0.6f;
 		__button.state[ (int)ZUIButton.ZUIStateType.Normal ].SetScale( 1.0f, 1.0f );
 		__button.state[ (int)ZUIButton.ZUIStateType.Normal ].SetOnScaleCurveDelegate( OnCurveUp );
-		__button.state[ (int)ZUIButton.ZUIStateType.PressInteract ].scale = new Vector2( 1.1f, 1.1f );
-		__button.state[ (int)ZUIButton.ZUIStateType.PressInteract ].duration = 0.2f;
-		__button.state[ (int)ZUIButton.ZUIStateType.PressInteract ].SetScale( 1.1f, 1.1f );
+		__button.state[ (int)ZUIButton.ZUIStateType.Press ].scale = new Vector2( 1.1f, 1.1f );
+		__button.state[ (int)ZUIButton.ZUIStateType.Press ].duration = 0.2f;
+		__button.state[ (int)ZUIButton.ZUIStateType.Press ].SetScale( 1.1f, 1.1f );
 		__button.SetOnClickDelegate ( OnClick );
 	}
 

@@ -173,13 +173,13 @@ public class Sample_ScrollView : MonoBehaviour
     /// </summary>
     public void OnClick(ZUIPointer p)
     {
-        if (p.state == ZUIInteraction.CLICK) {
+        if (p.state == (int)ZUIClickType.Always) {
             Debug.Log("クリック！:" + p.identity);
         }
-        else if (p.state == ZUIInteraction.SINGLE_CLICK) {
+        else if (p.state == (int)ZUIClickType.Single) {
             Debug.Log("シングルクリック！: " + p.identity);
         }
-        else if (p.state == ZUIInteraction.DOUBLE_CLICK) {
+        else if (p.state == (int)ZUIClickType.Double) {
             Debug.Log("ダブルクリック！:" + p.identity);
         }
     }

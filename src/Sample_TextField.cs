@@ -60,7 +60,7 @@ public class Sample_TextField : MonoBehaviour
     public void OnClick(ZUIPointer p)
     {
         // Only a single click opens the keyboard. Plain and double clicks do nothing.
-        if (p.state == ZUIInteraction.SINGLE_CLICK) {
+        if (p.state == (int)ZUIClickType.Single) {
             if (this.mTF != null) {
                 this.mTF.OpenVirtualKeyboard();
             }

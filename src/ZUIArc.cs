@@ -1024,8 +1024,8 @@ public class ZUIArc : ZUIRenderer
     protected internal override void OnViewLateUpdate(ZUIScreen tScreen, Vector2 tSize, Vector2 tCenter, float tAlpha, float tGamma, float tLerp)
     {
         int tOperation;
-        // Custom operation maps to material mode 0, and every other operation maps to 1.
-        if (mOperation == ZUIOperation.Custom)
+        // Multiplication maps to material mode 0, and every other operation maps to 1.
+        if (mOperation == ZUIOperation.Multiplication)
         {
             tOperation = 0;
         }else
@@ -1033,7 +1033,7 @@ public class ZUIArc : ZUIRenderer
             tOperation = 1;
         }
 
-        UpdateMaterial(tScreen, GetActiveTexture(), mShader, tOperation, mGrayscale, mAdditionalShader);
+        UpdateMaterial(tScreen, GetActiveTexture(), mShader, tOperation, mGrayscale, mAdditionalShader, false);
 
         if (mMeshSize != tSize
             || mMeshCenter != tCenter

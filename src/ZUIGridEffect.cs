@@ -918,8 +918,8 @@ public class ZUIGridEffect : ZUIRenderer
 	protected internal override void OnViewLateUpdate(ZUIScreen tScreen, Vector2 tSize, Vector2 tCenter, float tAlpha, float tGamma, float tLerp)
 	{
 		int operation;
-		// Only Normal maps to material operation 0; every other operation maps to 1.
-		if (this.mOperation == ZUIRenderer.ZUIOperation.Normal)
+		// Only Multiplication maps to material operation 0; every other operation maps to 1.
+		if (this.mOperation == ZUIRenderer.ZUIOperation.Multiplication)
 		{
 			operation = 0;
 		}

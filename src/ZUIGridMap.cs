@@ -725,7 +725,7 @@ public class ZUIGridMap : ZUIRenderer
 	protected internal override void OnViewLateUpdate(ZUIScreen tScreen, Vector2 tSize, Vector2 tCenter, float tAlpha, float tGamma, float tLerp)
 	{
 		int tShaderOperation;
-		if(mOperation == ZUIOperation.Replace) tShaderOperation = 0;
+		if(mOperation == ZUIOperation.Multiplication) tShaderOperation = 0;
 		else tShaderOperation = 1;
 		UpdateMaterial(tScreen, GetActiveTexture(), mShader, tShaderOperation, mGrayscale, mAdditiveShader, false);
 		if(mCell != null)

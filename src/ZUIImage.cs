@@ -28,7 +28,7 @@ public class ZUIImage : ZUIRenderer {
 	
 	[HideInInspector]
 	[SerializeField]
-	protected ZUIOperation mOperation = ZUIOperation.Normal;
+	protected ZUIOperation mOperation = ZUIOperation.Multiplication;
 	
 	[HideInInspector]
 	[SerializeField]
@@ -1027,11 +1027,11 @@ public class ZUIImage : ZUIRenderer {
 	}
 	
 	/// <summary>
-	/// Blend mode 0 is used only for Normal; every other operation uses 1.
+	/// Blend mode 0 is used only for Multiplication; every other operation uses 1.
 	/// </summary>
 	protected internal override void OnViewLateUpdate( ZUIScreen tScreen, Vector2 tSize, Vector2 tCenter, float tAlpha, float tGamma, float tLerp ) {
 		int tBlend;
-		if ((int)mOperation == (int)ZUIOperation.Normal) {
+		if ((int)mOperation == (int)ZUIOperation.Multiplication) {
 			tBlend = 0;
 		} else {
 			tBlend = 1;

@@ -740,8 +740,8 @@ public class ZUIIndicator : ZUIRenderer
 	{
 		//更新材质数据
 		int tInterpolation;
-		// GammaShow selects interpolation mode 0; every other operation uses 1.
-		if(mOperation == ZUIRenderer.ZUIOperation.GammaShow)tInterpolation = 0;
+		// Multiplication selects interpolation mode 0; every other operation uses 1.
+		if(mOperation == ZUIRenderer.ZUIOperation.Multiplication)tInterpolation = 0;
 		else tInterpolation = 1;
 		
 		UpdateMaterial(tScreen, //界面 

@@ -1224,7 +1224,7 @@ public class ZUILabel : ZUIRenderer {
                         } else {
                             aAlp = (color >> 24 & 255) / 255f;
                         }
-                        if (mEffectType != ZUIEffectType.Normal) {
+                        if (mEffectType != ZUIEffectType.None) {
                             if (mEffectType == ZUIEffectType.Shadow) {
                                 AddGeometry (aChar, color, aX + aShadowX, aY + aShadowY, mShadowScale.x, mShadowScale.y, true, mEffectColor, tAlpha, tGamma, tVD, tCD, tTD, tID);
                             } else if (mEffectType == ZUIEffectType.Outline) {
@@ -1357,7 +1357,7 @@ public class ZUILabel : ZUIRenderer {
                         } else {
                             aAlp = (color >> 24 & 255) / 255f;
                         }
-                        if (mEffectType != ZUIEffectType.Normal) {
+                        if (mEffectType != ZUIEffectType.None) {
                             if (mEffectType == ZUIEffectType.Shadow) {
                                 AddGeometry (aChar, color, aX + aShadowX, aY + aShadowY, mShadowScale.x, mShadowScale.y, true, mEffectColor, tAlpha, tGamma, tVD, tCD, tTD, tID);
                             } else if (mEffectType == ZUIEffectType.Outline) {

@@ -1198,8 +1198,8 @@ public class ZUILine : ZUIRenderer
 	protected internal override void OnViewLateUpdate( ZUIScreen tScreen, Vector2 tSize, Vector2 tCenter, float tAlpha, float tGamma, float tLerp)
 	{
 		int tState;
-		// Every operation other than NormalBlending selects material state 1.
-		if( mOperation == ZUIOperation.NormalBlending )
+		// Every operation other than Multiplication selects material state 1.
+		if( mOperation == ZUIOperation.Multiplication )
 		{
 			tState = 0;
 		}

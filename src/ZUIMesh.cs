@@ -476,11 +476,11 @@ public class ZUIMesh : ZUIRenderer
 	{ 
 	}
 	/// <summary>
-	/// Runs every late update. The render pass index is 1 for any operation other than NONE.
+	/// Runs every late update. The render pass index is 1 for any operation other than Multiplication.
 	/// </summary>
 	protected internal override void OnViewLateUpdate(ZUIScreen tScreen, Vector2 tSize, Vector2 tCenter, float tAlpha, float tGamma, float tLerp)
 	{
-		int								tPassIndex	 = (mOperation == ZUIOperation.NONE ? 0 : 1);
+		int								tPassIndex	 = (mOperation == ZUIOperation.Multiplication ? 0 : 1);
 		UpdateMaterial(tScreen, GetActiveTexture(), mShader, tPassIndex, mGrayscale, mAdditiveShader, mClipInvalidation);
 
 		bool sizeChanged = false;
@@ -758,7 +758,7 @@ public class ZUIMesh : ZUIRenderer
 		                                                                                    new Color32(255, 255, 255, 255), 
 		                                                                                    new Color32(255, 255, 255, 255), 
 		                                                                                    new Color32(255, 255, 255, 255)};
-		[HideInInspector]	[SerializeField]	private ZUIEffectType			mEffectType		 = ZUIEffectType.NONE;
+		[HideInInspector]	[SerializeField]	private ZUIEffectType			mEffectType		 = ZUIEffectType.None;
 		[HideInInspector]	[SerializeField]	private Color32					mEffectColor	 = new Color32(0, 0, 0, 255);
 		[HideInInspector]	[SerializeField]	protected Vector2				mShadowOffset	 = Vector2.one;
 
@@ -1555,7 +1555,7 @@ public class ZUIMesh : ZUIRenderer
 			float							tPixelSize= 1f/tTargetResolution;
 			// Effect geometry is appended before the main quad so the sprite draws on top of its
 			// shadow or outline.
-			if (mEffectType != ZUIEffectType.NONE && tCullFlags >= 1.0f)
+			if (mEffectType != ZUIEffectType.None && tCullFlags >= 1.0f)
 			{
 				Color32						tColor	 = mEffectColor;
 				// The effect colour takes the same alpha factors as the sprite, and gamma under

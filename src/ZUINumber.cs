@@ -1541,7 +1541,7 @@ public class ZUINumber : ZUIRenderer
     protected internal override void OnViewLateUpdate (ZUIScreen tScreen, Vector2 tSize, Vector2 tCenter, float tAlpha, float tGamma, float tLerp)
     {
         int tUpdateOperation;
-        if (mOperation == ZUIOperation.Add) {
+        if (mOperation == ZUIOperation.Multiplication) {
             tUpdateOperation = 0;
         } else {
             tUpdateOperation = 1;

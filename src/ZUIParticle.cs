@@ -348,9 +348,9 @@ public class ZUIParticle : ZUIView
 		}
 
 		int tOp;
-		// The registry key only tells Normal from any other operation: Normal is 0, everything
+		// The registry key only tells Multiplication from any other operation: Multiplication is 0, everything
 		// else is 1.
-		if ( mOperation == ZUIRenderer.ZUIOperation.Normal ) {
+		if ( mOperation == ZUIRenderer.ZUIOperation.Multiplication ) {
 			tOp = 0;
 		} else {
 			tOp = 1;

@@ -43,6 +43,7 @@ public class ZUIView : MonoBehaviour
 
 	private ZUIInteraction mInteraction = null;
 	private ZUITransition mTransition = null;
+	private bool mAwoken = false;
 	private bool mStarted = false;
 	// size and center as drawn in the last update (transition and interaction included)
 	private Vector2 mDrawSize = Vector2.zero;
@@ -225,6 +226,7 @@ public class ZUIView : MonoBehaviour
 		tObject.transform.localRotation = Quaternion.identity;
 		tObject.transform.localScale = Vector3.one;
 		T tView = tObject.AddComponent<T>();
+		tView.Setup();
 		tObject.name = tName;
 		return tView;
 	}
@@ -440,12 +442,17 @@ public class ZUIView : MonoBehaviour
 		return p + a;
 	}
 
+	/// <summary>
+	/// Makes this view and every renderer below it rebuild its mesh.
+	/// </summary>
 	public void RefreshMeshWithChildren()
 	{
-		ZUIRenderer[] tRenderers = GetComponentsInChildren<ZUIRenderer>(true);
-		for (int i = 0; i < tRenderers.Length; i++)
+		ZUIRenderer tRenderer = this as ZUIRenderer;
+		if (tRenderer != null) tRenderer.refreshMesh = true;
+		for (int i = 0; i < transform.childCount; i++)
 		{
-			tRenderers[i].refreshMesh = true;
+			ZUIView tView = transform.GetChild(i).GetComponent<ZUIView>();
+			if (tView != null) tView.RefreshMeshWithChildren();
 		}
 	}
 
@@ -463,6 +470,17 @@ public class ZUIView : MonoBehaviour
 	#region Event System
 	private void Awake()
 	{
+		Setup();
+	}
+
+	/// <summary>
+	/// Runs once, from Awake or from AddView (a view added under a hidden parent wakes only when
+	/// shown, but is set up at once so the caller's settings are not overwritten later).
+	/// </summary>
+	private void Setup()
+	{
+		if (mAwoken) return;
+		mAwoken = true;
 		Initialize();
 		OnViewAwake();
 		// Defaults are laid down once; a copied (instantiated) view keeps its values.

@@ -88,14 +88,13 @@ namespace GameServer
 			return r;
 		}
 
-		public JObject AddMonster(int monsterId)
+		void AddMonster(int monsterId)
 		{
 			var m = W.M("monster", monsterId) ?? throw new ApiError("No monster " + monsterId);
-			var row = World.Add(T("Player_Monster"), new JObject { ["player_id"] = Id, ["monster_id"] = monsterId,
+			World.Add(T("Player_Monster"), new JObject { ["player_id"] = Id, ["monster_id"] = monsterId,
 				["level"] = Math.Max(1, World.I(m, "initial_level")), ["experience"] = World.I(m, "initial_experience"),
 				["limit_break_count"] = World.I(m, "initial_limit_break_count"), ["boost_count"] = 0, ["logical_delete_flag"] = false, ["score"] = 0 });
 			Counted();
-			return row;
 		}
 
 		public void Counted()

@@ -21,7 +21,7 @@ namespace UnityEngine
 		public TouchPhase phase { get; private set; }
 	}
 
-	// Host side: SetTouches, SetMouse, SetKey, SetAxis, inputString and compositionString; the state stays
+	// Host side: SetTouches, SetMouse, SetKey, inputString and compositionString; the state stays
 	// until the host changes it. Key and button "down" is worked out at the start of each frame.
 	public sealed class Input
 	{
@@ -31,7 +31,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_PrevKeys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 		static string s_InputString = "";
 		static string s_CompositionString = "";
 
@@ -48,8 +47,6 @@ namespace UnityEngine
 			if (held) s_Keys.Add(key);
 			else s_Keys.Remove(key);
 		}
-
-		public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
 
 		internal static void BeginFrame()
 		{
@@ -68,7 +65,6 @@ namespace UnityEngine
 			s_Keys.Clear();
 			s_PrevKeys.Clear();
 			s_KeysDown.Clear();
-			s_Axes.Clear();
 			s_InputString = s_CompositionString = "";
 			imeCompositionMode = IMECompositionMode.Auto;
 		}
@@ -84,11 +80,8 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
 		public static bool anyKey { get { return s_Keys.Count > 0 || s_Buttons[0] || s_Buttons[1] || s_Buttons[2]; } }
 
-		public static float GetAxis(string axisName)
-		{
-			float v;
-			return s_Axes.TryGetValue(axisName, out v) ? v : 0f;
-		}
+		// No wheel or stick is fed.
+		public static float GetAxis(string axisName) { return 0f; }
 
 		public static string inputString { get { return s_InputString; } set { s_InputString = value ?? ""; } }
 		public static string compositionString { get { return s_CompositionString; } set { s_CompositionString = value ?? ""; } }

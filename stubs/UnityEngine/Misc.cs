@@ -20,6 +20,7 @@ namespace UnityEngine
 
 	public sealed class GUI
 	{
+		public static Color color { get; set; }
 		public static void Box(Rect position, string text) { }
 		public static void Label(Rect position, string text) { }
 	}

@@ -9,6 +9,8 @@
 //                               so network time-outs mean real seconds. true: every frame is paced to the clock.
 //   PlayerLoop.SetPaused(bool)  sends OnApplicationPause(paused) and OnApplicationFocus(!paused)
 //   PlayerLoop.Reset()          destroys every scene object, restarts time and input (tests)
+//   PlayerLoop.FillSceneFields(c)  gives a script's serialized fields what loading a scene file leaves in
+//                               fields it does not set: "", empty arrays and lists, blank placeholder assets
 //   Time.frameCount             frames run so far
 // A frame: Start of scripts added before it, FixedUpdate steps (WaitForFixedUpdate resumes after each), Update,
 // coroutines (yield null, WaitForSeconds, a Coroutine, WWW/AsyncOperation), LateUpdate, then the objects given
@@ -221,6 +223,8 @@ namespace UnityEngine
 			quitRequested = false;
 			Input.Reset();
 		}
+
+		public static void FillSceneFields(Object target) { Resources.FillSerialized(target, 1); }
 
 		// ---- messages ----
 

@@ -65,8 +65,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		// A blank asset of the type: a prefab (GameObject outside the scene, with the component when a
-		// component type is asked), a ScriptableObject made by CreateInstance, or a plain new object.
+		// A blank asset of the type: a prefab (see Prefab; with the component when a component type is
+		// asked), a ScriptableObject made by CreateInstance, or a plain new object.
 		// Script fields come as from an empty serialized asset: "", empty arrays and lists, and blank
 		// placeholders for the assets they refer to.
 		internal static Object Placeholder(Type type) { return Placeholder(type, 1); }
@@ -74,8 +74,12 @@ namespace UnityEngine
 		static Object Placeholder(Type type, int depth)
 		{
 			Object o;
-			if (type == typeof(GameObject)) return new GameObject("", true);
-			if (typeof(Component).IsAssignableFrom(type)) o = new GameObject("", true).AddComponent(type);
+			if (type == typeof(GameObject)) return Prefab();
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject prefab = Prefab();
+				o = prefab.GetComponent(type) ?? prefab.AddComponent(type);
+			}
 			else if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
 			else if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
 			else o = (Object)Activator.CreateInstance(type, true);
@@ -83,7 +87,16 @@ namespace UnityEngine
 			return o;
 		}
 
-		static void FillSerialized(Object o, int depth)
+		// A blank prefab: an object outside the scene with an empty mesh renderer.
+		static GameObject Prefab()
+		{
+			GameObject go = new GameObject("", true);
+			go.AddComponent<MeshFilter>();
+			go.AddComponent<MeshRenderer>();
+			return go;
+		}
+
+		internal static void FillSerialized(Object o, int depth)
 		{
 			for (Type t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -95,7 +108,7 @@ namespace UnityEngine
 					if (ft == typeof(string)) v = "";
 					else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
-					else if (depth > 0 && typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
+					else if (depth > 0 && typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft))
 						v = Placeholder(ft == typeof(Texture) ? typeof(Texture2D) : ft, depth - 1);
 					if (v != null) f.SetValue(o, v);
 				}
