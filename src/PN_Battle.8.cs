@@ -554,7 +554,7 @@ public partial class PN_Battle
         get
         {
             // フレアソウルレベルアップにて解放されたかのチェック
-            if (PN_TutorialManager.Instance.tutorialUnlockStatus[(int)eTutorialMenuType.LevelUpFS])
+            if (PN_TutorialManager.Instance.tutorialUnlockStatus[(int)ePlayerTutorialCategory.FlareSoulLvUp])
                 return false;
             
             int targetAreaId = PN_M_TutorialConfig.Instance.flare_soul_lvup_area_id;

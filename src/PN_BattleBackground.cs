@@ -51,6 +51,9 @@ public class PN_BattleBackground
 				tABCR.assetBundle.Unload( false );
 			}
 		}
+		// Without the art bundle the character and effect layers are still built (Update warns of the bundle).
+		else
+			Create( tParent, tDepth, tNumber, null, tGameScreenW, tGameScreenH, tCenterLocationY, tSpeed, tFrontLayer );
 	}
 
 	private bool Create( ZUIView tParent, float tDepth, int tNumber, AssetBundle tAssetBundle, float tGameScreenW, float tGameScreenH, float tCenterLocationY, float tSpeed, bool tFrontLayer )

@@ -943,7 +943,8 @@ public class PN_Resources {
 		
 		List<PN_ResourceList> tResourceList = PN_ResourceList.GetClientList("ResourceList", true, "YOUR_RESOURCE_LIST_KEY", "YOUR_RESOURCE_LIST_IV");
 		
-		j = tResourceList.Count;
+		// GetClientList gives null for an empty list.
+		j = tResourceList == null ? 0 : tResourceList.Count;
 		if(j == 0) {
 			return 0;
 		}

@@ -551,7 +551,8 @@ public class PN_Scene_0200_Campaign : PN_SceneController
         // CreateAsync has finished.
         yield return StartCoroutine(mAreaBackground.CreateAsync(mRoot, -1f, mAreaData.image));
 
-        ZUIView tParent = mAreaBackground.root;
+        // Without the area's art bundle the background has no root; the area view then hangs on the plain area root.
+        ZUIView tParent = mAreaBackground.root ?? mAreaRoot;
 
         //ここから非同期処理まで
         mAreaView = tParent.AddView<ZUIView>("Area Base");

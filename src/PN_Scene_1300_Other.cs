@@ -275,7 +275,10 @@ public class PN_Scene_1300_Other : PN_SceneController
 	private IEnumerator IE_SollevikComunity()
 	{
 		PN_SollevikCommunityAPI tAPI = new PN_SollevikCommunityAPI();
-		tAPI.Open();
+		if (!tAPI.Open())
+		{
+			yield break;
+		}
 
 		// -----------------------------------
 		// ユーザー操作禁止

@@ -73,6 +73,16 @@ public class PN_Scene_3700_GameStart : PN_SceneController
 			
 		}
 		
+		// カスタマイズダイアログ受け渡し(起動時・タイトル表示分).
+		PN_CommonUtility.mCustomzeNotifyData.RemoveAllData();
+		if (tPlayerAPI.startUp.dialog != null && tPlayerAPI.startUp.dialog.Title != null)
+		{
+			foreach (PN_NetCustomizeDlgParts tParts in tPlayerAPI.startUp.dialog.Title)
+			{
+				PN_CommonUtility.mCustomzeNotifyData.AddData(tParts, PN_SceneManager.SCENE.Title);
+			}
+		}
+		
 		// マスタデータのバージョンチェック.
 		PN_Player.masterDataVersion = PN_Network.GetInstance().commonResponse.masterVersion;
 		PN_Player.resourceDataVersion = PN_Network.GetInstance().commonResponse.resourceVersion;

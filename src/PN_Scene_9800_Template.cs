@@ -42,9 +42,8 @@ public class PN_Scene_9800_Template : PN_SceneController
 		tButton.SetScale(2);
 		tButton.depthBias = -0.1f;
 		
-		// Starts at -1 with no fade created, so steps 0 to 2 run only if mStep is set to 0 with
-		// mFade assigned.
-		mStep = -1;
+		// No fade in: taps are taken at once (step 1).
+		mStep = 1;
 	}
 	
 	protected override void OnStart()

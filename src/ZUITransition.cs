@@ -304,6 +304,7 @@ public class ZUITransition : MonoBehaviour {
 				}
 				ZUIMotion tMotion	= Get(tMotionName);
 				if (tMotion != null) {
+						Awake();	//・非表示のViewに付けた時はまだAwakeされていない
 						mIsPlaying	= true;
 						mActiveMotion.Play(tMotion);
 						mMotionName	= tMotionName;

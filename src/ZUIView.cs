@@ -203,9 +203,11 @@ public class ZUIView : MonoBehaviour
 	#endregion
 
 	#region Hierarchy
+	// An unnamed view is named by its class without the "ZUI" prefix (a ZUIScrollView is "ScrollView").
 	public T AddView<T>() where T : ZUIView
 	{
-		return AddView<T>(typeof(T).Name);
+		string tName = typeof(T).Name;
+		return AddView<T>(tName.StartsWith("ZUI") ? tName.Substring(3) : tName);
 	}
 
 	public T AddView<T>(string tName) where T : ZUIView
@@ -254,7 +256,7 @@ public class ZUIView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Depth-first search of the descendants (inactive ones included) by object name.
+	/// Depth-first search of the descendants (inactive ones included) by identity.
 	/// </summary>
 	public ZUIView FindView(string tName)
 	{
@@ -266,12 +268,12 @@ public class ZUIView : MonoBehaviour
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform tChild = transform.GetChild(i);
-			if (tChild.name == tName)
+			ZUIView tNode = tChild.GetComponent<ZUIView>();
+			if (tNode != null && tNode.identity == tName)
 			{
 				T tView = tChild.GetComponent<T>();
 				if (tView != null) return tView;
 			}
-			ZUIView tNode = tChild.GetComponent<ZUIView>();
 			if (tNode != null)
 			{
 				T tFound = tNode.FindView<T>(tName);
@@ -294,7 +296,7 @@ public class ZUIView : MonoBehaviour
 		{
 			ZUIView tNode = transform.GetChild(i).GetComponent<ZUIView>();
 			if (tNode == null) continue;
-			if (tNode.name == tName) tList.Add(tNode);
+			if (tNode.identity == tName) tList.Add(tNode);
 			tNode.FindViews(tName, tList);
 		}
 	}
@@ -568,6 +570,8 @@ public class ZUIView : MonoBehaviour
 		if (mTransition != null)
 		{
 			mTransition.OnUpdate(this, ref tLocation, ref tSize, ref tCenter, ref tScale, ref tRotation, ref a, ref g, ref l);
+			// A motion's finish delegate may destroy the view (a window closing at the end of its motion).
+			if (this == null) return;
 		}
 		Vector3 tLayoutScale = tScale;
 		OnInteractionUpdate(ref tLocation, ref tDepth, ref tSize, ref tCenter, ref tScale, ref tRotation, ref a, ref g, ref l);

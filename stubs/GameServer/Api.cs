@@ -432,7 +432,7 @@ namespace GameServer
 				{
 					JToken n = names[i];
 					if (n.Type == JTokenType.Object)
-						DeckName(c, Ctx.Int(n, "player_deck_group_number", i), (string)(n["deck_name"] ?? n["player_deck_name"] ?? n["name"]));
+						DeckName(c, Ctx.Int(n, "group_number", i), (string)n["deck_name"]);
 					else
 						DeckName(c, i, (string)n);
 				}
@@ -521,9 +521,26 @@ namespace GameServer
 			{
 				["gachas"] = new JArray(c.W.Root["gachas"].Select(g => { var o = (JObject)g.DeepClone(); o.Remove("monsters"); return o; })),
 				["gacha_showcases"] = new JArray(c.W.Root["showcases"].Select(s => new JObject { ["id"] = s["id"], ["monster_id"] = s["monster_id"], ["player"] = c.Other((int)s["player_id"])["Player"] })),
-				["realmoney_increase_campaigns"] = c.W.Root["lapis_campaigns"]
+				["realmoney_increase_campaigns"] = new JArray(c.W.Root["lapis_campaigns"].Select(k =>
+				{
+					var o = (JObject)k.DeepClone();
+					o["log_count"] = Ctx.Int(c.P["campaign_uses"], (string)k["campaign_id"]);
+					return o;
+				}))
 			});
-			On("purchase/end", c => null);
+			// The end of a purchase in a lapis campaign: the bonus coins are given, once per use the campaign allows.
+			On("purchase/end", c =>
+			{
+				var k = c.W.Root["lapis_campaigns"].FirstOrDefault(x => (int)x["campaign_id"] == c.In("campaign_id")
+					&& (int)x["start_unixtime"] <= World.Now && World.Now <= (int)x["end_unixtime"]) ?? throw new ApiError("No such campaign");
+				var uses = (JObject)(c.P["campaign_uses"] ?? (c.P["campaign_uses"] = new JObject()));
+				string id = (string)k["campaign_id"];
+				if ((int)k["limitation"] != 0 && Ctx.Int(uses, id) >= (int)k["limitation"])
+					throw new ApiError("The campaign is used up");
+				uses[id] = Ctx.Int(uses, id) + 1;
+				c.Give(4, 0, Math.Max(0, c.In("increased_coin")));
+				return null;
+			});
 		}
 
 		static JObject OwnedFortress(Ctx c)
@@ -545,7 +562,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Fusion by the client's preview rule: each material gives (its experience + its rarity's level-1 total)
-		/// times the rate for the rarity gap (same or other element), an item its effect_point. The level follows
+		/// times the rate for the rarity gap (same or other element), an item its effect_point; the castle's fusion
+		/// bonus multiplies the sum. The level follows
 		/// the rarity's necessary experience per level, up to the monster's highest level.
 		/// </summary>
 		static JObject Fuse(Ctx c)
@@ -576,6 +594,11 @@ namespace GameServer
 				gain += World.I(c.W.M("item", (int)item["item_id"]), "effect_point");
 				c.Remove("Player_Item", item);
 			}
+			// The castle's fusion bonus (ability type 3, the highest rank held) is a percentage of the sum.
+			var bonus = c.T("Player_Specificability").Select(a => c.W.M("castle_specific_ability", (int)a["castle_specific_ability_id"]))
+				.Where(a => World.I(a, "type") == 3).OrderByDescending(a => World.I(a, "rank")).FirstOrDefault();
+			if (bonus != null)
+				gain = (int)((float)gain * (World.I(bonus, "parameter") * 0.01f));
 			int max = World.I(bm, "level_max") + (int)b["limit_break_count"] * World.I(bm, "increase_level_of_limit_break");
 			b["experience"] = (int)b["experience"] + (int)gain;
 			int level = 1, need = 0;

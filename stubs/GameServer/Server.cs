@@ -23,6 +23,9 @@ namespace GameServer
 
 		public string BaseUrl { get; private set; }
 
+		/// <summary>The addresses (path and query) of the web pages asked for, in order.</summary>
+		public readonly List<string> Pages = new List<string>();
+
 		/// <param name="stateFile">when given, the players' state is read from and written to this file</param>
 		public Server(int port, string stateFile = null)
 		{
@@ -80,8 +83,12 @@ namespace GameServer
 			else if (path.StartsWith("resource/") && path.EndsWith("resource_list.txt"))
 				body = new byte[0];
 			else
+			{
+				lock (Pages)
+					Pages.Add(c.Request.RawUrl);
 				body = Encoding.UTF8.GetBytes("<html><head><title>" + WebUtility.HtmlEncode(path) + "</title></head><body><h1>"
 					+ WebUtility.HtmlEncode(path) + "</h1><p>Page of the stand-in server.</p></body></html>");
+			}
 			c.Response.ContentType = type;
 			c.Response.ContentLength64 = body.Length;
 			c.Response.OutputStream.Write(body, 0, body.Length);

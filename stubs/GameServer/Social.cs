@@ -97,6 +97,31 @@ namespace GameServer
 				["remaining_like_exec_count"] = LikesPerDay - Ctx.Int(c.P, "likes"), ["add_social_point"] = gain };
 		}
 
+		/// <summary>
+		/// The SP bonus: all social points turn into rewards. A resource row (reward_type 1) gives its resource
+		/// per social_point points; each gacha row (reward_type 2) whose social_point is reached draws one monster.
+		/// </summary>
+		static JObject SpBonus(Ctx c, int sp)
+		{
+			var rewards = new JArray();
+			foreach (var row in c.W.M("loginbonus_socialpoint_reward").Where(x => World.I(x, "social_point") > 0))
+			{
+				int need = World.I(row, "social_point");
+				if (World.I(row, "reward_type") == 1 && sp >= need)
+					rewards.Add(c.Give(World.I(row, "resource_type"), World.I(row, "resource_content"), sp / need * World.I(row, "resource_value")));
+				else if (World.I(row, "reward_type") == 2 && sp >= need)
+				{
+					var pool = c.W.Root["gachas"].First(g => (int)g["id"] == World.I(row, "gacha_id"))["monsters"];
+					int n = Ctx.Int(c.P, "gacha_draws");
+					c.P["gacha_draws"] = n + 1;
+					rewards.Add(c.Give(1, (int)pool[n % pool.Count()], 1));
+				}
+			}
+			c.Pl["social_point"] = 0;
+			c.Touch("Player");
+			return new JObject { ["rewards"] = rewards, ["before_social_point"] = sp };
+		}
+
 		static void Social()
 		{
 			On("mypage", c =>
@@ -130,6 +155,9 @@ namespace GameServer
 					r["login_bonus"] = new JObject { ["standard"] = new JObject { ["rewards"] = new JArray(rewards), ["status"] = new JObject {
 						["id"] = c.P["login_days"], ["player_id"] = c.Id, ["loginbonus_standard_id"] = World.I(day, "loginbonus_standard_id"),
 						["loginbonus_standard_calendar_id"] = World.I(day, "id"), ["created_at"] = World.Now, ["updated_at"] = World.Now } } };
+					int sp = (int)c.Pl["social_point"];
+					if (sp > 0)
+						r["login_bonus"]["sp"] = SpBonus(c, sp);
 				}
 				return r;
 			});
@@ -235,13 +263,14 @@ namespace GameServer
 			});
 
 			On("privilege/active", c => new JObject { ["privileges"] = JToken.Parse(c.W.Root["privileges"].ToString().Replace("{base}", c.Base)) });
-			// A serial code or another player's invite code; each code counts once per player.
+			// A serial code (category 1) or another player's invite code (category 2); each code counts once per player.
 			On("serial", c =>
 			{
 				string code = c.Str("code").Trim();
+				bool invite = c.In("category") == 2;
 				var used = (JArray)(c.P["used_codes"] ?? (c.P["used_codes"] = new JArray()));
-				var inviter = c.W.Players.FirstOrDefault(p => p != c.P && string.Equals((string)p["Player_Status"]["invite_code"], code, StringComparison.OrdinalIgnoreCase));
-				var serial = c.W.Root["serials"].FirstOrDefault(s => string.Equals((string)s["code"], code, StringComparison.OrdinalIgnoreCase));
+				var inviter = !invite ? null : c.W.Players.FirstOrDefault(p => p != c.P && string.Equals((string)p["Player_Status"]["invite_code"], code, StringComparison.OrdinalIgnoreCase));
+				var serial = invite ? null : c.W.Root["serials"].FirstOrDefault(s => string.Equals((string)s["code"], code, StringComparison.OrdinalIgnoreCase));
 				if (used.Any(u => (string)u == code) || inviter == null && serial == null || inviter != null && (int)c.St["invite_player_id"] != 0)
 					return new JObject { ["is_confirmed"] = false, ["confirm_type"] = 0, ["received_gifts"] = new JArray(), ["message"] = "This code cannot be used." };
 				used.Add(code);

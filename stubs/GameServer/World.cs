@@ -45,7 +45,9 @@ namespace GameServer
 					Complete(p);
 					Link(p);
 				}
-				Create((string)Root["start_sollevik_user_id"], (string)Root["start"]["Player"]["name"]);
+				// The seeded player has played the tutorial through (the save status of the master's last tutorial row).
+				Create((string)Root["start_sollevik_user_id"], (string)Root["start"]["Player"]["name"])["tutorial_save_status"] =
+					M("tutorial").Where(r => I(r, "next_id") == -1).Select(r => I(r, "save_status")).FirstOrDefault();
 			}
 		}
 

@@ -87,13 +87,22 @@ namespace UnityEngine
 				if (!c.enabled || go == null || go.m_IsAsset || !go.activeInHierarchy) continue;
 				if ((layerMask & (1 << go.layer)) == 0) continue;
 				float t = c.Intersect(ray);
-				if (t < 0f || t > distance || t >= best) continue;
+				if (t < 0f || t > distance) continue;
+				// ZUI lays a view in its parent's plane: at the same distance the child is the one on top.
+				if (hitInfo.collider != null && Mathf.Abs(t - best) < 1e-3f ? !IsBelow(c.transform, hitInfo.collider.transform) : t >= best) continue;
 				best = t;
 				hitInfo.collider = c;
 				hitInfo.distance = t;
 				hitInfo.point = ray.GetPoint(t);
 			}
 			return hitInfo.collider != null;
+		}
+
+		static bool IsBelow(Transform t, Transform ancestor)
+		{
+			for (t = t.parent; t != null; t = t.parent)
+				if (t == ancestor) return true;
+			return false;
 		}
 	}
 }

@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: Resources (files under Resources/ at the repo root, otherwise blank placeholders),
+// Stands in for the Unity engine: Resources (files under Resources/ at the repo root, otherwise blank placeholders,
+// see PlaceholderData),
 // AssetBundle (placeholders), AssetBundleCreateRequest, Caching (over the bundle cache of WWW.LoadFromCacheOrDownload).
 using System;
 using System.Collections.Generic;
@@ -43,8 +44,18 @@ namespace UnityEngine
 			if (s_Cache.TryGetValue(key, out cached) && cached != null) return cached;
 			Object o = null;
 			string file = FindFile(path);
-			if (file != null && (type == typeof(Object) || type == typeof(TextAsset)) && s_TextExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()))
+			string ext = file == null ? "" : Path.GetExtension(file).ToLowerInvariant();
+			if (file == null && path.Length > 0 && Root.Length > 0 && Directory.Exists(Path.Combine(Root, path)))
+				return null;	// a folder is no asset
+			if (file != null && (type == typeof(Object) || type == typeof(TextAsset)) && s_TextExtensions.Contains(ext))
 				o = new TextAsset(File.ReadAllBytes(file));
+			else if (file != null && (ext == ".png" || ext == ".jpg") && (type == typeof(Object) || type == typeof(Texture) || type == typeof(Texture2D)))
+			{
+				// A blank image stands in for art by its size alone (windows sized by their frame).
+				Texture2D t = new Texture2D();
+				t.LoadImage(File.ReadAllBytes(file));
+				o = t;
+			}
 			else if (type != typeof(TextAsset))
 				o = Placeholder(type == typeof(Object) || type == typeof(Texture) ? typeof(Texture2D) : type);
 			if (o == null) return null;
@@ -84,15 +95,18 @@ namespace UnityEngine
 			else if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
 			else o = (Object)Activator.CreateInstance(type, true);
 			FillSerialized(o, depth);
+			if (o is ScriptableObject) PlaceholderData.Apply(o, Root);
 			return o;
 		}
 
-		// A blank prefab: an object outside the scene with an empty mesh renderer.
+		// A blank prefab: an object outside the scene with an empty mesh renderer and particle system
+		// (the code shows particle prefabs through ZUIParticle, which stops their particle system).
 		static GameObject Prefab()
 		{
 			GameObject go = new GameObject("", true);
 			go.AddComponent<MeshFilter>();
 			go.AddComponent<MeshRenderer>();
+			go.AddComponent<ParticleSystem>();
 			return go;
 		}
 

@@ -15,29 +15,51 @@ public sealed class GameRun : IDisposable
 	readonly StringWriter mLog = new StringWriter();
 
 	// A new device (fresh PlayerPrefs), or the folder of an earlier run to start again on it.
-	public GameRun(string dataDir = null, params string[] sets)
+	public GameRun(string dataDir = null, params string[] sets) : this(dataDir, null, sets) { }
+
+	// A scene made of the given scripts alone, as host --component builds it ("Type" or "Type=ObjectName").
+	public static GameRun Components(params string[] components) { return new GameRun(null, components, null); }
+
+	GameRun(string dataDir, string[] components, string[] sets)
 	{
 		DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(DataDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
-		int port = FreePort();
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+		if (dataDir == null) DismissNotices();
+		if (dataDir == null || Environment.GetEnvironmentVariable("GAME_SERVER_PORT") == null)	// a restart keeps its server's address
+		{
+			int port = FreePort();
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+		}
 		PlayerLoop.Reset();
+		PN_Network.ClearRequest();	// as in a new process: no request or error status left by an earlier run
+		PN_P_CastleData.castleSpecificAbilityIdList.Clear();	// nor castle abilities, which the game only adds to
+		PN_Player.Quest_Energy_Free_Period_Time = 0;	// nor the free-AP day of a player made earlier (kept once set)
 		Host = new Host(mLog);
-		Host.Start(sets, null);
+		Host.Start(sets, components);
 	}
 
-	// A device already signed in to the server's seeded player 1, with the terms agreed.
-	public static GameRun ExistingPlayer()
+	// A device already signed in to the server's seeded player 1, with the terms agreed; of the server's
+	// notices it shows only those given.
+	public static GameRun ExistingPlayer(params int[] notices)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		PlayerPrefs.SetString("SollevikMock.Guid", "seed-user-1");
 		PlayerPrefs.SetInt("SollevikMock.Terms", 1);
+		DismissNotices(notices);
 		PlayerPrefs.Save();
 		return new GameRun(dir);
+	}
+
+	// The notices the server seeds (data/player.json "dialog", ids 1 to 7) count as dismissed for good
+	// ("don't show again") on a new test device, except those shown.
+	internal static void DismissNotices(params int[] shown)
+	{
+		for (int id = 1; id <= 7; id++)
+			if (Array.IndexOf(shown, id) < 0) PlayerPrefs.SetInt("customDlg" + id, 1);
 	}
 
 	static int FreePort()

@@ -1,9 +1,12 @@
 // Stands in for the device's web browser view (a native plug-in the game shows pages in): it keeps
-// the address and the back/forward history and reports each page loaded at once. It fetches and
-// renders nothing. An address whose scheme is not http, https or file is a message from the page to
-// the game (e.g. "app://close?x=1"): it is handed to onMessage as path "close" and its arguments.
+// the address and the back/forward history and fetches each page as it is opened (only from this
+// machine; any other address answers as offline), renders nothing. An address whose scheme is not
+// http, https or file is a message from the page to the game (e.g. "app://close?x=1"): it is handed
+// to onMessage as path "close" and its arguments.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
 
 public class WebBrowser
 {
@@ -55,8 +58,24 @@ public class WebBrowser
 	{
 		isLoading = true;
 		if (onLoadBegin != null) onLoadBegin(url);
+		string tError = Fetch(url);
 		isLoading = false;
-		if (onLoadEnd != null) onLoadEnd(null);
+		if (onLoadEnd != null) onLoadEnd(tError);
+	}
+
+	// The page's error message, null when it loaded.
+	private static string Fetch(string tUrl)
+	{
+		Uri tUri;
+		if (!Uri.TryCreate(tUrl, UriKind.Absolute, out tUri)) return "Bad address";
+		if (tUri.IsFile) return File.Exists(tUri.LocalPath) ? null : "Not found";
+		if (!tUri.IsLoopback) return "Offline";
+		try {
+			using (WebClient tClient = new WebClient()) tClient.DownloadData(tUri);
+			return null;
+		} catch (WebException e) {
+			return e.Message;
+		}
 	}
 
 	private static bool IsMessage(string tUrl)

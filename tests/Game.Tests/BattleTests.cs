@@ -1,0 +1,139 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Campaign → quest 1 (two small waves) → the battle → its result → back to the Campaign; and a battle resumed.
+public class BattleTests
+{
+	// Player 1 at home, with what opens over it at the start closed (login bonuses, notices: "Later").
+	static GameRun Home(GameRun run)
+	{
+		Assert.True(run.WaitFor("LoginBonus Tap ["), run.Screen());
+		for (int idle = 0; idle < 5; )
+		{
+			string s = run.Screen();
+			if (s.Contains("LoginBonus Tap [")) run.Host.Tap("LoginBonus Tap");
+			else if (s.Contains("Label2 [ZUILabel]")) run.Host.Tap("Board/Button2");
+			else { idle++; PlayerLoop.RunFrames(100); continue; }
+			idle = 0;
+			PlayerLoop.RunFrames(30);
+		}
+		return run;
+	}
+
+	// Home → Campaign (closing its one-time "unlocked" notices) → stage 1 → quest 1 → Start; waits for the deck buttons.
+	static void StartQuest1(GameRun run)
+	{
+		run.Tap("QuestButton");
+		for (int i = 0; i < 60 && (Host.FindActive("Stage_0") == null || run.Screen().Contains("ErrorWindow [")); i++)
+		{
+			run.Host.Tap("Board/Button1");
+			PlayerLoop.RunFrames(30);
+		}
+		Assert.True(Host.FindActive("Stage_0") != null, run.Screen());
+		run.Tap("Stage_0/Stage Base/Stage Button");
+		Assert.True(run.WaitFor("QuestPanel1Button"), run.Screen());
+		PlayerLoop.RunFrames(100);	// the panels slide in
+		run.Tap("QuestPanel1Button");
+		Assert.True(run.WaitFor("start [PN_Button] ("), run.Screen());
+		PlayerLoop.RunFrames(100);
+		run.Tap("start");
+		Assert.True(run.WaitFor("Button_0 [ZUIButton] ("), run.Screen());
+	}
+
+	// Runs the battle (summoning from the whole deck, or not at all) until its result screen, then taps
+	// through the result until the Campaign's quest list is back.
+	static void Fight(GameRun run, bool summon)
+	{
+		for (int i = 0; i < 80 && Host.FindActive("ResultPlane") == null; i++)
+		{
+			for (int b = 0; summon && b < 4; b++) run.Host.Tap("Button_" + b);
+			PlayerLoop.RunFrames(150);
+		}
+		Assert.NotNull(Host.FindActive("ResultPlane"));
+		for (int i = 0; i < 100 && Host.FindActive("QuestPanel2Button") == null; i++)
+		{
+			if (Host.FindActive("ResultPhaseButton") != null) run.Host.Tap("ResultPhaseButton");
+			PlayerLoop.RunFrames(100);
+		}
+		Assert.True(run.WaitFor("QuestPanel2Button"), run.Screen());
+	}
+
+	static JObject Server(GameRun run)
+	{
+		JObject root = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "server_state.json")));
+		return root["players"].Cast<JObject>().First(p => (int)p["Player"]["id"] == 1);
+	}
+
+	static JObject Quest(JObject player, int id)
+	{
+		return player["Player_Quest"].Cast<JObject>().FirstOrDefault(q => (int)q["quest_id"] == id);
+	}
+
+	[Fact]
+	public void QuestWonOpensTheNextQuest()
+	{
+		using (GameRun run = Home(GameRun.ExistingPlayer()))
+		{
+			int gold = (int)Server(run)["Player"]["game_money"];
+			StartQuest1(run);
+			Fight(run, true);
+
+			JObject p = Server(run);
+			Assert.Equal(1, (int)Quest(p, 1)["clear_count"]);
+			Assert.NotNull(Quest(p, 2));
+			Assert.True((int)p["Player"]["game_money"] >= gold + 300 + 500);	// both waves' gold and the first-clear reward
+			Assert.True(run.WaitFor("txt_txt_new_ssa"), run.Screen());	// quest 2 unlocks, marked new
+			string s = run.Screen();
+			Assert.Contains("txt_txt_clear_ssa", s);
+			Assert.DoesNotContain("Lock [", s.Substring(s.IndexOf("Quest Panel2")));
+			Assert.Contains("\"" + ((int)p["Player"]["game_money"]).ToString("#,0", CultureInfo.InvariantCulture).Replace(",", " ") + "\"", s);
+		}
+	}
+
+	[Fact]
+	public void QuestLostWhenTheFortressFalls()
+	{
+		using (GameRun run = Home(GameRun.ExistingPlayer()))
+		{
+			StartQuest1(run);
+			Fight(run, false);	// the continue offer runs out unused
+
+			JObject p = Server(run);
+			Assert.Equal(1, (int)Quest(p, 1)["play_count"]);
+			Assert.Equal(0, (int)Quest(p, 1)["clear_count"]);
+			Assert.Null(Quest(p, 2));
+			string s = run.Screen();
+			Assert.Contains("Lock [", s.Substring(s.IndexOf("Quest Panel2")));
+		}
+	}
+
+	[Fact]
+	public void InterruptedBattleResumesAtTheNextStart()
+	{
+		string dir;
+		int resultId;
+		using (GameRun run = Home(GameRun.ExistingPlayer()))
+		{
+			dir = run.DataDir;
+			StartQuest1(run);
+			PlayerLoop.RunFrames(300);
+			Assert.True(PlayerPrefs.HasKey("BATTLE_RESUME"));
+			resultId = (int)Server(run)["quest_result"]["id"];
+		}	// the program ends mid-battle
+
+		using (GameRun run = new GameRun(dir))
+		{
+			Assert.True(run.WaitFor("A battle was interrupted. Resume it?"), run.Screen());
+			ShopTests.TapIdle(run, "Board/Button1");
+			Assert.True(run.WaitFor("Button_0 [ZUIButton] ("), run.Screen());
+			Assert.Equal(resultId, (int)Server(run)["quest_result"]["id"]);	// the same play, not a new start
+			Fight(run, true);
+			Assert.Equal(1, (int)Quest(Server(run), 1)["clear_count"]);
+			Assert.False(PlayerPrefs.HasKey("BATTLE_RESUME"));
+		}
+	}
+}

@@ -1,0 +1,88 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+// Team (deck) editing and monster fusion, from the home screen's slide menu.
+public class DeckTests
+{
+	static void Open(GameRun run, string menu, string shown)
+	{
+		ShopTests.TapIdle(run, "MenuTab");
+		ShopTests.TapIdle(run, menu);
+		Assert.True(run.WaitFor(shown), run.Screen());
+	}
+
+	// A monster dragged in, one dragged out, the team renamed (a too long name is refused first), then saved.
+	[Fact]
+	public void TeamEditIsSaved()
+	{
+		using (GameRun run = CastleTests.ToHome(GameRun.ExistingPlayer()))
+		{
+			Open(run, "Deck", "MonsterBoad_Root_0");
+			ShopTests.TapIdle(run, "Sort get label");	// the newest first: Pebble (6), Sprout (5), in no team
+			Assert.True(run.Host.Drag("MonsterBoad_Root_0/MonsterBoard Image", "DropField Deck4"));
+			Assert.True(run.Host.Drag("Sprite Ember", "DropField MonsterList"));
+			Assert.DoesNotContain("Sprite Ember", run.Screen());
+
+			run.Tap("DeckNameTextField");
+			Assert.True(run.Host.Type("TooLongName"));
+			run.Tap("DeckNameButton");
+			Assert.True(run.WaitFor("\"A team name needs 1 to 8 characters.\""), run.Screen());
+			ShopTests.TapIdle(run, "Board/Button1");
+			run.Tap("DeckNameTextField");
+			Assert.True(run.Host.Type("Raiders"));
+			run.Tap("DeckNameButton");
+			ShopTests.TapIdle(run, "btn_set");
+			Assert.True(run.WaitFor("MailButton"), run.Screen());
+			Assert.Contains("PN_UI_UnitMonster_4", run.Screen());
+			Assert.DoesNotContain("PN_UI_UnitMonster_3", run.Screen());	// Ember left the active team
+
+			JObject p = ShopTests.ServerPlayer(run);
+			var team = p["Player_Deck"].Where(d => (int)d["group_number"] == 0).OrderBy(d => (int)d["display_order"]).Select(d => (int)d["player_monster_id"]);
+			Assert.Equal(new[] { 1, 2, 4, 6 }, team);
+			Assert.Equal("Raiders", (string)p["Player_Deck_Information"].First(d => (int)d["player_deck_group_number"] == 0)["deck_name"]);
+		}
+	}
+
+	// The recommended material is fused into the base: the preview's level is the server's.
+	[Fact]
+	public void FusionRaisesTheBase()
+	{
+		using (GameRun run = CastleTests.ToHome(GameRun.ExistingPlayer()))
+		{
+			Open(run, "Fusion", "MonsterBoad_Root_0");
+			Assert.True(run.Host.Drag("MonsterBoad_Root_0/MonsterBoard Image", "DropField Base"));	// Sprout, level 3
+			ShopTests.TapIdle(run, "btn_osusume");
+			Assert.True(run.WaitFor("MaterialView [ZUIView] (284,419 464x152)\n        Sprite Pebble"), run.Screen());
+			Assert.Matches("Level Num \\[ZUILabel\\] \\(864,435 12x24\\) \"4\"", run.Screen());
+			ShopTests.TapIdle(run, "btn_fusion");
+			Assert.True(run.WaitFor("Level_r [ZUILabel]"), run.Screen());
+			Assert.Matches("Level_r .*\"4\"", run.Screen());
+
+			JObject p = ShopTests.ServerPlayer(run);
+			JObject sprout = p["Player_Monster"].Cast<JObject>().First(m => (int)m["id"] == 1);
+			Assert.Equal(4, (int)sprout["level"]);
+			Assert.Equal(120 + 50, (int)sprout["experience"]);
+			Assert.DoesNotContain(p["Player_Monster"], m => (int)m["id"] == 6);
+		}
+	}
+
+	// A material of rarity 4 or more asks first; "Cancel" fuses nothing.
+	[Fact]
+	public void RareMaterialAsksFirst()
+	{
+		using (GameRun run = CastleTests.SeededHome(p => ((JArray)p["Player_Monster"]).Add(new JObject { ["id"] = 7, ["player_id"] = 1, ["monster_id"] = 7,
+			["level"] = 1, ["experience"] = 0, ["limit_break_count"] = 0, ["boost_count"] = 0, ["logical_delete_flag"] = false, ["score"] = 0 })))
+		{
+			Open(run, "Fusion", "MonsterBoad_Root_0");
+			ShopTests.TapIdle(run, "Sort rarity");	// Thorn (rarity 4) first, then Droplet
+			Assert.True(run.Host.Drag("MonsterBoad_Root_1/MonsterBoard Image", "DropField Base"));
+			Assert.True(run.Host.Drag("MonsterBoad_Root_0/MonsterBoard Image", "DropField Deck0"));
+			ShopTests.TapIdle(run, "btn_fusion");
+			Assert.True(run.WaitFor("\"A rare monster is among the materials. Fuse anyway?\""), run.Screen());
+			ShopTests.TapIdle(run, "Board/Button2");
+			Assert.True(run.WaitFor("Sprite Thorn"), run.Screen());
+			Assert.Contains(ShopTests.ServerPlayer(run)["Player_Monster"], m => (int)m["id"] == 7);
+		}
+	}
+}

@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// Option screen: volumes, notification switches, full download; transfer codes made there and taken over at Title.
+public class OptionTests
+{
+	// Option from home. The slide menu's Option button lies under its neighbours while buttons have no art
+	// to size them, so the menu's own call is made.
+	static void OpenOption(GameRun run)
+	{
+		for (int i = 0; i < 20 && !run.Screen().Contains("DownLoad"); i++)
+		{
+			UnityEngine.Object.FindObjectOfType<PN_Scene_0100_MyFarm>().OnSlideMenuDelegate((int)PN_SceneManager.SCENE.Option);	// ignored while home still opens
+			run.WaitFor("DownLoad", 100);
+		}
+		Assert.True(run.WaitFor("DownLoad"), run.Screen());
+		PlayerLoop.RunFrames(30);
+	}
+
+	static T Find<T>(string root, string name) where T : Component
+	{
+		return GameObject.Find(root).GetComponentsInChildren<T>().First(c => c.name == name);
+	}
+
+	[Fact]
+	public void VolumeAndServerNotificationOutliveARestart()
+	{
+		string dir;
+		using (GameRun run = ShopTests.Home())
+		{
+			dir = run.DataDir;
+			OpenOption(run);
+			Assert.Contains("DebugMode : False", run.Screen());
+			run.Tap("BGM");
+			Assert.Equal(0.5f, PN_Player.bgmVolume);
+			Assert.True(run.Host.Tap(GameObject.Find("subview").GetComponentsInChildren<PN_Button>()[3].gameObject));	// server notification OFF
+			run.Tap("DownLoad");
+			Assert.True(run.WaitFor("ProgressRatio"), run.Screen());
+			Assert.True(run.WaitFor("DownLoad"), run.Screen());
+			Assert.Equal(1, PlayerPrefs.GetInt("FullDownload_0"));
+			ShopTests.TapIdle(run, "btn_close");
+			Assert.True(run.WaitFor("MailButton"), run.Screen());
+			Assert.False((bool)ShopTests.ServerPlayer(run)["push_receive"]);
+			Assert.Contains("PlayerBgmVolume\t0.5", File.ReadAllText(Path.Combine(dir, "playerprefs.txt")));
+		}
+		PN_Player.bgmVolume = 1f;	// forgotten in memory: the restart reads it back from PlayerPrefs
+		using (GameRun run = new GameRun(dir, "playerServer=PRODUCTION"))
+		{
+			Assert.True(run.WaitFor("MailButton"), run.Screen());
+			Assert.Equal(0.5f, PN_Player.bgmVolume);
+			OpenOption(run);
+			Assert.Equal(0.5f, Host.FindActive("BGM").GetComponent<ZUIScrollBar>().state);
+			// The switches in order (local ON, OFF, server ON, OFF); the chosen side is the disabled one.
+			string[] chosen = Regex.Matches(run.Screen(), "PN_Button\\] \\([^)]*\\) button( disabled)?\\n *Label \\[ZUILabel\\] \\([^)]*\\) \"(ON|OFF)\"")
+				.Cast<Match>().Where(m => m.Groups[1].Success).Select(m => m.Groups[2].Value).ToArray();
+			Assert.Equal(new[] { "ON", "OFF" }, chosen);
+			Assert.DoesNotContain("DebugMode", run.Screen());
+		}
+	}
+
+	[Fact]
+	public void TransferCodeMovesTheAccountToANewDevice()
+	{
+		string dirA, code;
+		using (GameRun run = ShopTests.Home())
+		{
+			dirA = run.DataDir;
+			OpenOption(run);
+			run.Tap("Transfer");
+			Assert.True(run.WaitFor("Transfer Window"), run.Screen());
+			GameObject password = Find<ZUITextField>("Transfer Window", "Password Code Name").gameObject;
+			foreach (string typed in new[] { "abc", "secret12" })
+			{
+				Assert.True(run.Host.Tap(password));
+				run.Host.Type(typed);
+				run.Tap("OK");
+				Assert.True(run.WaitFor(typed == "abc" ? "The password needs 6 to 12 characters." : "The transfer password was saved."), run.Screen());
+				run.Tap("Button1");
+			}
+			Assert.True(run.WaitFor("Transfer Show Window"), run.Screen());
+			code = Find<ZUILabel>("Transfer Show Window", "Invite Code Name").text;
+			Assert.Contains("\"secret12\"", run.Screen());
+		}
+
+		// A new device: fresh PlayerPrefs; the game server and the SDK's code record as their servers keep them.
+		string record = PlayerPrefs.GetString("SollevikMock.Code." + code);
+		string dirB = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dirB);
+		File.Copy(Path.Combine(dirA, "server_state.json"), Path.Combine(dirB, "server_state.json"));
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dirB);
+		PlayerPrefs.SetString("SollevikMock.Code." + code, record);
+		GameRun.DismissNotices();
+		PlayerPrefs.Save();
+		using (GameRun run = new GameRun(dirB))
+		{
+			Assert.True(run.WaitFor("transferButton"), run.Screen());
+			string guid = PlayerPrefs.GetString("SollevikMock.Guid");
+			run.Tap("transferButton");
+			Assert.True(run.WaitFor("Code input"), run.Screen());
+			run.Tap("Invite Code Name");
+			run.Host.Type(code);
+			foreach (string typed in new[] { "secret13", "secret12" })
+			{
+				run.Tap("Password Code Name");
+				run.Host.Type(typed);
+				run.Tap("OK");
+				Assert.True(run.WaitFor(typed == "secret13" ? "The code or password was not accepted." : "The data was transferred."), run.Screen());
+				Assert.Equal(typed == "secret13" ? guid : "seed-user-1", PlayerPrefs.GetString("SollevikMock.Guid"));
+				run.Tap("Button1");
+			}
+			// The reboot signs in as the account taken over; the terms are still to be agreed on this device.
+			Assert.True(run.WaitFor("acquiesceButton"), run.Screen());
+			run.Tap("Disable");
+			run.Tap("acquiesceButton");
+			Assert.True(run.WaitFor("Player Name [ZUILabel]"), run.Screen());
+			Assert.Contains("\"Player\"", run.Screen());
+			Assert.Equal(1, PN_Player.playerId);
+		}
+	}
+}

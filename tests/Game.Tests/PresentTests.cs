@@ -1,0 +1,81 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The present box and news (Mail on the home screen) and the campaign page's serial codes. The server
+// seeds player 1 with presents of 1000 gold, 10 lapis and a monster.
+public class PresentTests
+{
+	// The button of the news row that shows the text (the rows' buttons share their names).
+	static GameObject RowButton(string text, string button)
+	{
+		foreach (ZUILabel label in Object.FindObjectsOfType(typeof(ZUILabel)))
+			if (label.text == text && label.transform.parent.Find(button) != null)
+				return label.transform.parent.Find(button).gameObject;
+		return null;
+	}
+
+	// One present with its Get button, then the rest at once: their contents reach the player and the box is empty.
+	[Fact]
+	public void ReceiveAllEmptiesThePresentBox()
+	{
+		using (GameRun run = ShopTests.Home())
+		{
+			int gold = PN_Player.playerMoney, lapis = PN_Player.playerOrb, monsters = PN_P_MonsterData.list.Count;
+			ShopTests.TapIdle(run, "MailButton");
+			Assert.True(run.WaitFor("Welcome gold"), run.Screen());
+			ShopTests.Settle(run, "Precent");
+			Assert.True(run.Host.Drag("FriendApply", "GoToOhterScene"));	// the presents come after the news: scroll them up
+			Assert.True(run.Host.Tap(RowButton("Welcome gold", "Precent")));
+			Assert.True(run.WaitFor("PN_ReceivePresentWindow"), run.Screen());
+			Assert.Equal(gold + 1000, PN_Player.playerMoney);
+			ShopTests.TapIdle(run, "FrameView/close btn");
+			ShopTests.TapIdle(run, "Dialog View/close btn");
+			for (int i = 0; i < 100 && run.Screen().Contains("Overlay Screen"); i++)
+				PlayerLoop.RunFrames(5);
+
+			// No button of the box asks for all presents: the client's own request for it.
+			PN_NetPresentAPI api = new PN_NetPresentAPI();
+			api.ReceiveAll();
+			PN_SceneManager.GetInstance().StartCoroutine(PN_Network.IE_ConnectNetwork());
+			for (int i = 0; i < 300 && api.receivePresentData == null; i++)
+				PlayerLoop.RunFrames(1);
+			Assert.Equal(2, api.receivePresentData.present_receive_result.Length);
+			Assert.Equal(lapis + 10, PN_Player.playerOrb);
+			Assert.Equal(monsters + 1, PN_P_MonsterData.list.Count);
+			Assert.Empty(ShopTests.ServerPlayer(run)["presents"]);
+
+			ShopTests.TapIdle(run, "MailButton");
+			Assert.True(run.WaitFor("Friend request"), run.Screen());
+			Assert.DoesNotContain("Precent", run.Screen());
+		}
+	}
+
+	// The news link to the campaign page; a wrong serial code is refused, the right one puts its gift in the box.
+	[Fact]
+	public void SerialCodeGivesAPresent()
+	{
+		using (GameRun run = ShopTests.Home())
+		{
+			ShopTests.TapIdle(run, "MailButton");
+			Assert.True(run.WaitFor("\"Campaign\""), run.Screen());
+			ShopTests.TapIdle(run, "GoToOhterScene");
+			Assert.True(run.WaitFor("OK_00"), run.Screen());
+
+			ShopTests.TapIdle(run, "present Name");
+			Assert.True(run.Host.Type("NOPE"));
+			ShopTests.TapIdle(run, "OK_00");
+			Assert.True(run.WaitFor("The code or password was not accepted."), run.Screen());
+			ShopTests.TapIdle(run, "Board/Button1");
+
+			ShopTests.TapIdle(run, "present Name");
+			Assert.True(run.Host.Type("GIFT2024"));
+			ShopTests.TapIdle(run, "OK_00");
+			Assert.True(run.WaitFor("You received 20 lapis."), run.Screen());
+			JObject p = ShopTests.ServerPlayer(run);
+			Assert.Contains(p["presents"], g => (string)g["title"] == "Serial code gift" && (int)g["resource_value"] == 20);
+			Assert.Equal(new[] { "GIFT2024" }, p["used_codes"].Select(c => (string)c));
+		}
+	}
+}
