@@ -8,15 +8,11 @@ using Xunit;
 // Option screen: volumes, notification switches, full download; transfer codes made there and taken over at Title.
 public class OptionTests
 {
-	// Option from home. The slide menu's Option button lies under its neighbours while buttons have no art
-	// to size them, so the menu's own call is made.
+	// Option from home, through the slide menu.
 	static void OpenOption(GameRun run)
 	{
-		for (int i = 0; i < 20 && !run.Screen().Contains("DownLoad"); i++)
-		{
-			UnityEngine.Object.FindObjectOfType<PN_Scene_0100_MyFarm>().OnSlideMenuDelegate((int)PN_SceneManager.SCENE.Option);	// ignored while home still opens
-			run.WaitFor("DownLoad", 100);
-		}
+		ShopTests.TapIdle(run, "MenuTab");
+		ShopTests.TapIdle(run, "Option");
 		Assert.True(run.WaitFor("DownLoad"), run.Screen());
 		PlayerLoop.RunFrames(30);
 	}

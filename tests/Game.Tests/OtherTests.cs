@@ -49,12 +49,9 @@ public class OtherTests
 	{
 		using (GameRun run = ShopTests.Home())
 		{
-			// The slide menu's Other button lies under its neighbours while buttons have no art to size them.
-			for (int i = 0; i < 20 && !run.Screen().Contains("Button_7"); i++)
-			{
-				Object.FindObjectOfType<PN_Scene_0100_MyFarm>().OnSlideMenuDelegate((int)PN_SceneManager.SCENE.Other);
-				run.WaitFor("Button_7", 100);
-			}
+			ShopTests.TapIdle(run, "MenuTab");
+			ShopTests.TapIdle(run, "Other");
+			Assert.True(run.WaitFor("Button_7"), run.Screen());
 			ShopTests.TapIdle(run, "Button_0");
 			ShopTests.TapIdle(run, "Button_1");
 			Assert.True(run.WaitFor("WebView ToolBar"), run.Screen());
