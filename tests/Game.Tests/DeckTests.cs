@@ -44,6 +44,25 @@ public class DeckTests
 		}
 	}
 
+	// The right arrow turns to the second team (Sprout alone); Set makes it the active one and the home screen shows it.
+	[Fact]
+	public void ActiveTeamIsSwitched()
+	{
+		using (GameRun run = CastleTests.ToHome(GameRun.ExistingPlayer()))
+		{
+			Open(run, "Deck", "MonsterBoad_Root_0");
+			run.Tap("RightArrow");
+			Assert.True(run.WaitFor("LeftArrow [ZUIView] ("), run.Screen());	// shown once the page stands still
+			Assert.Contains("DeckNameTextField [ZUITextField] (468,385 180x28) \"Team 2\"", run.Screen());
+			ShopTests.TapIdle(run, "btn_set");
+			Assert.True(run.WaitFor("MailButton"), run.Screen());
+			Assert.Contains("PN_UI_UnitMonster_1", run.Screen());
+			Assert.DoesNotContain("PN_UI_UnitMonster_2", run.Screen());	// Team 1's Pebble is not on the farm
+
+			Assert.Equal(1, (int)ShopTests.ServerPlayer(run)["Player_Status"]["active_player_deck_group_number"]);
+		}
+	}
+
 	// The recommended material is fused into the base: the preview's level is the server's.
 	[Fact]
 	public void FusionRaisesTheBase()
