@@ -47,6 +47,7 @@ public class TagDownloadTests
 				}
 			}
 			Assert.True(tagScene, run.Screen());
+			Assert.True(run.WaitFor("Checking area data", 100), run.Screen());	// the local label list's text, not its key
 			Assert.True(run.WaitFor("txt_txt_clear_ssa"), run.Screen());	// on to the Campaign's area, its stages cleared
 			Assert.True((bool)ShopTests.ServerPlayer(run)["Player_Area"].First(a => (int)a["area_id"] == 1)["clear_flag"]);
 		}
