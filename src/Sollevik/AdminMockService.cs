@@ -19,12 +19,12 @@ namespace Sollevik
 			}
 
 			string guid = session.Guid;
-			string code = PlayerPrefs.GetString(KEY_CODE_OF + guid);
+			string code = ServerGet(KEY_CODE_OF + guid);
 			if (!String.IsNullOrEmpty(code))
 			{
-				PlayerPrefs.DeleteKey(CodeKey(code));
+				ServerSet(CodeKey(code), null);
 			}
-			PlayerPrefs.DeleteKey(KEY_CODE_OF + guid);
+			ServerSet(KEY_CODE_OF + guid, null);
 			PlayerPrefs.DeleteKey(KEY_PAID_CURRENCY + guid);
 			PlayerPrefs.DeleteKey(KEY_FREE_CURRENCY + guid);
 			PlayerPrefs.DeleteKey(KEY_BIRTHMONTH + guid);

@@ -1,11 +1,11 @@
 using System;
-using UnityEngine;
 
 namespace Sollevik
 {
 	/// <summary>
-	/// Transfer codes of the mock mode, kept in PlayerPrefs. Each account has one code: making a
-	/// new one drops the old. AuthorizationMockService.AuthorizeWithCode signs in with them.
+	/// Transfer codes of the mock mode, kept as the SDK's server keeps them (ServerGet). Each
+	/// account has one code: making a new one drops the old. AuthorizationMockService.
+	/// AuthorizeWithCode signs in with them.
 	/// </summary>
 	public class InheritCodeMockService : MockService, IInheritCodeService
 	{
@@ -23,10 +23,10 @@ namespace Sollevik
 				return;
 			}
 
-			string oldCode = PlayerPrefs.GetString(KEY_CODE_OF + session.Guid);
+			string oldCode = ServerGet(KEY_CODE_OF + session.Guid);
 			if (!String.IsNullOrEmpty(oldCode))
 			{
-				PlayerPrefs.DeleteKey(CodeKey(oldCode));
+				ServerSet(CodeKey(oldCode), null);
 			}
 			string code = Generator.RandomString(10).ToUpperInvariant();
 			SaveCode(code, session.Guid, password);
@@ -58,7 +58,7 @@ namespace Sollevik
 				return;
 			}
 
-			string code = PlayerPrefs.GetString(KEY_CODE_OF + session.Guid);
+			string code = ServerGet(KEY_CODE_OF + session.Guid);
 			SaveCode(code, session.Guid, password);
 
 			InheritCode res = Create(session.Guid, code);

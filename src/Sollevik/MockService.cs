@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
@@ -7,8 +9,9 @@ using UnityEngine;
 namespace Sollevik
 {
 	/// <summary>
-	/// Base of the mock services. The device's account, wallet, terms and transfer codes are kept
-	/// in PlayerPrefs under "SollevikMock.", so they outlive the run. Every answer reaches its
+	/// Base of the mock services. The device's account, wallet and terms are kept in PlayerPrefs
+	/// under "SollevikMock.", so they outlive the run; transfer codes, which the SDK's server keeps
+	/// for every device, in the servers' folder (see ServerGet). Every answer reaches its
 	/// callback on a later frame, never inside the call (the wrappers set Doing after calling).
 	/// </summary>
 	public class MockService
@@ -152,19 +155,54 @@ namespace Sollevik
 		/// </summary>
 		protected static string[] LoadCode(string code)
 		{
-			if (!PlayerPrefs.HasKey(CodeKey(code)))
-			{
-				return null;
-			}
-			string[] record = PlayerPrefs.GetString(CodeKey(code)).Split(',');
+			string[] record = ServerGet(CodeKey(code)).Split(',');
 			return record.Length == 2 ? record : null;
 		}
 
 		protected static void SaveCode(string code, string guid, string password)
 		{
-			PlayerPrefs.SetString(CodeKey(code), guid + "," + Hash(password));
-			PlayerPrefs.SetString(KEY_CODE_OF + guid, code);
-			PlayerPrefs.Save();
+			ServerSet(CodeKey(code), guid + "," + Hash(password));
+			ServerSet(KEY_CODE_OF + guid, code);
+		}
+
+		/// <summary>
+		/// A record of the SDK's server ("" when there is none): a "key\tvalue" line of
+		/// sollevik_server.txt in the servers' folder (GAME_SERVER_DIR, which the host sets).
+		/// </summary>
+		protected static string ServerGet(string key)
+		{
+			foreach (string line in ServerLines())
+			{
+				if (line.StartsWith(key + "\t", StringComparison.Ordinal))
+				{
+					return line.Substring(key.Length + 1);
+				}
+			}
+			return "";
+		}
+
+		/// <summary>
+		/// Stores a record of the SDK's server; null deletes it.
+		/// </summary>
+		protected static void ServerSet(string key, string value)
+		{
+			List<string> lines = ServerLines();
+			lines.RemoveAll(line => line.StartsWith(key + "\t", StringComparison.Ordinal));
+			if (value != null)
+			{
+				lines.Add(key + "\t" + value);
+			}
+			File.WriteAllLines(ServerFile(), lines.ToArray());
+		}
+
+		private static List<string> ServerLines()
+		{
+			return File.Exists(ServerFile()) ? new List<string>(File.ReadAllLines(ServerFile())) : new List<string>();
+		}
+
+		private static string ServerFile()
+		{
+			return Path.Combine(Environment.GetEnvironmentVariable("GAME_SERVER_DIR"), "sollevik_server.txt");
 		}
 
 		protected static string Hash(string password)

@@ -64,7 +64,7 @@ public class BattleTests
 
 	static JObject Server(GameRun run)
 	{
-		JObject root = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "server_state.json")));
+		JObject root = JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDir, "server_state.json")));
 		return root["players"].Cast<JObject>().First(p => (int)p["Player"]["id"] == 1);
 	}
 

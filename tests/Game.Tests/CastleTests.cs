@@ -15,7 +15,7 @@ public class CastleTests
 		using (GameRun first = GameRun.ExistingPlayer())
 		{
 			dir = first.DataDir;
-			file = Path.Combine(dir, "server_state.json");
+			file = Path.Combine(first.ServerDir, "server_state.json");
 			for (int i = 0; i < 300 && !File.Exists(file); i++)
 				PlayerLoop.RunFrames(10);
 			PlayerLoop.RunFrames(30);

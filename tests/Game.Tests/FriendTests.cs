@@ -57,7 +57,7 @@ public class FriendTests
 	static JObject Server(GameRun run)
 	{
 		for (int i = 0; ; i++)
-			try { return JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "server_state.json"))); }
+			try { return JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDir, "server_state.json"))); }
 			catch (Exception) when (i < 10) { System.Threading.Thread.Sleep(20); }
 	}
 

@@ -11,6 +11,7 @@ using Xunit;
 public sealed class GameRun : IDisposable
 {
 	public readonly string DataDir;
+	public readonly string ServerDir;	// the servers' folder (GAME_SERVER_DIR): the game server's state, the SDK's records
 	public readonly Host Host;
 	readonly StringWriter mLog = new StringWriter();
 
@@ -22,11 +23,11 @@ public sealed class GameRun : IDisposable
 
 	GameRun(string dataDir, string[] components, string[] sets)
 	{
-		DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(DataDir);
+		DataDir = dataDir ?? NewDevice();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		if (dataDir == null) DismissNotices();
-		if (dataDir == null || Environment.GetEnvironmentVariable("GAME_SERVER_PORT") == null)	// a restart keeps its server's address
+		ServerDir = Environment.GetEnvironmentVariable("GAME_SERVER_DIR");	// a restart keeps its servers' folder
+		if (dataDir == null || Environment.GetEnvironmentVariable("GAME_SERVER_PORT") == null)	// and its server's address
 		{
 			int port = FreePort();
 			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
@@ -44,14 +45,30 @@ public sealed class GameRun : IDisposable
 	// notices it shows only those given.
 	public static GameRun ExistingPlayer(params int[] notices)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		string dir = NewDevice();
 		PlayerPrefs.SetString("SollevikMock.Guid", "seed-user-1");
 		PlayerPrefs.SetInt("SollevikMock.Terms", 1);
 		DismissNotices(notices);
 		PlayerPrefs.Save();
 		return new GameRun(dir);
+	}
+
+	// A new empty folder under the temporary folder.
+	public static string TempDir()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// A new device's data folder (GAME_DATA_DIR) on servers of its own (a new GAME_SERVER_DIR): no state shared with
+	// earlier tests.
+	static string NewDevice()
+	{
+		string dir = TempDir();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER_DIR", TempDir());
+		return dir;
 	}
 
 	// The notices the server seeds (data/player.json "dialog", ids 1 to 7) count as dismissed for good

@@ -11,7 +11,7 @@ public class NewPlayerTests
 	// The players as the server stand-in keeps them.
 	static JObject[] Players(GameRun run)
 	{
-		return JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "server_state.json")))["players"].Cast<JObject>().ToArray();
+		return JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDir, "server_state.json")))["players"].Cast<JObject>().ToArray();
 	}
 
 	static JObject ServerPlayer(GameRun run, string name)

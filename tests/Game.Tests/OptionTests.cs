@@ -61,10 +61,9 @@ public class OptionTests
 	[Fact]
 	public void TransferCodeMovesTheAccountToANewDevice()
 	{
-		string dirA, code;
+		string code;
 		using (GameRun run = ShopTests.Home())
 		{
-			dirA = run.DataDir;
 			OpenOption(run);
 			run.Tap("Transfer");
 			Assert.True(run.WaitFor("Transfer Window"), run.Screen());
@@ -82,13 +81,10 @@ public class OptionTests
 			Assert.Contains("\"secret12\"", run.Screen());
 		}
 
-		// A new device: fresh PlayerPrefs; the game server and the SDK's code record as their servers keep them.
-		string record = PlayerPrefs.GetString("SollevikMock.Code." + code);
-		string dirB = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dirB);
-		File.Copy(Path.Combine(dirA, "server_state.json"), Path.Combine(dirB, "server_state.json"));
+		// A new device, a new data folder with nothing copied into it, on the same servers' folder (GameRun keeps
+		// GAME_SERVER_DIR for a folder given to it).
+		string dirB = GameRun.TempDir();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dirB);
-		PlayerPrefs.SetString("SollevikMock.Code." + code, record);
 		GameRun.DismissNotices();
 		PlayerPrefs.Save();
 		using (GameRun run = new GameRun(dirB))

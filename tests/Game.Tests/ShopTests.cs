@@ -41,7 +41,7 @@ public class ShopTests
 	// Player 1 as the server stand-in keeps it.
 	internal static JObject ServerPlayer(GameRun run)
 	{
-		JObject root = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "server_state.json")));
+		JObject root = JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDir, "server_state.json")));
 		return root["players"].Cast<JObject>().First(p => (int)p["Player"]["id"] == 1);
 	}
 
