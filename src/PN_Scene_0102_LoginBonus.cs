@@ -52,6 +52,10 @@ public class PN_Scene_0102_LoginBonus
 			tSp.mSpRoot.DestroyImmediate();
 			tSp.mSpRoot = null;
 		}
+		else {
+			// 所持金表示のオフセットはSPボーナスが戻すので、無い時はここで戻す
+			PN_Scene_0100_MyFarm.GetInstance().mMoney.SetOffsetMoney(0);
+		}
 
 		isDestroy = true;
 	}

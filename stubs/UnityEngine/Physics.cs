@@ -88,8 +88,9 @@ namespace UnityEngine
 				if ((layerMask & (1 << go.layer)) == 0) continue;
 				float t = c.Intersect(ray);
 				if (t < 0f || t > distance) continue;
-				// ZUI lays a view in its parent's plane: at the same distance the child is the one on top.
-				if (hitInfo.collider != null && Mathf.Abs(t - best) < 1e-3f ? !IsBelow(c.transform, hitInfo.collider.transform) : t >= best) continue;
+				// ZUI lays a view in its parent's plane, a child over its parent: at the same distance the view
+				// nested deeper is the one on top (also of another branch: the home's Root/BaseRoot/Castle over Root/BGMask).
+				if (hitInfo.collider != null && Mathf.Abs(t - best) < 1e-3f ? Nesting(c.transform) <= Nesting(hitInfo.collider.transform) : t >= best) continue;
 				best = t;
 				hitInfo.collider = c;
 				hitInfo.distance = t;
@@ -98,11 +99,11 @@ namespace UnityEngine
 			return hitInfo.collider != null;
 		}
 
-		static bool IsBelow(Transform t, Transform ancestor)
+		static int Nesting(Transform t)
 		{
-			for (t = t.parent; t != null; t = t.parent)
-				if (t == ancestor) return true;
-			return false;
+			int n = 0;
+			for (t = t.parent; t != null; t = t.parent) n++;
+			return n;
 		}
 	}
 }

@@ -73,6 +73,31 @@ public class CastleTests
 		}
 	}
 
+	// A second start on the same day has no login bonus to end the home's tap mask: the castle still takes the tap,
+	// levels up, and does again once its panel was closed.
+	[Fact]
+	public void CastleOnTheDaysSecondStart()
+	{
+		string dir;
+		using (GameRun first = ToHome(GameRun.ExistingPlayer()))
+			dir = first.DataDir;
+		using (GameRun run = new GameRun(dir))
+		{
+			Assert.True(run.WaitFor("MailButton"), run.Screen());
+			for (int level = 1; level <= 2; level++)
+			{
+				ShopTests.TapIdle(run, "Castle");
+				Assert.True(run.WaitFor("Level Up Button [PN_Button] ("), run.Screen());
+				ShopTests.TapIdle(run, "Level Up Button");
+				ShopTests.TapIdle(run, "LevelUpBtn");
+				Assert.True(run.WaitFor("\"A castle of level " + (level + 1) + ".\""), run.Screen());
+				Assert.True(run.WaitFor("Back_Button_Castle [PN_Button] (6,2"), run.Screen());
+				ShopTests.TapIdle(run, "Back_Button_Castle");
+			}
+			Assert.Equal(3, (int)ShopTests.ServerPlayer(run)["Player"]["level"]);
+		}
+	}
+
 	// Short of gold the castle offers lapis; short of lapis as well, the shop. Nothing is bought.
 	[Fact]
 	public void CastleShortOfMoneyLeadsToTheShop()

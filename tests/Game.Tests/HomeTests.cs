@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -33,6 +34,17 @@ public class HomeTests
 			Assert.True(run.WaitFor("MailButton"), run.Screen());
 			Assert.False(run.WaitFor("LoginBonus Tap", 200), run.Screen());
 			Assert.Equal(1, (int)ShopTests.ServerPlayer(run)["login_days"]);
+		}
+	}
+
+	// A day's board without social points (no SP board): the gold label ends at the server's gold, bonus included.
+	[Fact]
+	public void DayBoardAloneLeavesTheGoldLabelAtTheServersGold()
+	{
+		using (GameRun run = CastleTests.SeededHome(p => { p["Player"]["social_point"] = 0; p["login_date"] = ""; }))
+		{
+			string gold = ((int)ShopTests.ServerPlayer(run)["Player"]["game_money"]).ToString("#,0", CultureInfo.InvariantCulture);
+			Assert.Matches("MoneyNumber [^\n]*\"" + gold.Replace(',', ' ') + "\"", run.Screen());
 		}
 	}
 
