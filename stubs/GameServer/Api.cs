@@ -329,14 +329,24 @@ namespace GameServer
 			c.Touch("Player_Quest");
 			var r = new JObject { ["player_quest_result_id"] = result["id"], ["events"] = new JArray(), ["cleared_quest_id"] = 0, ["next_quest_id"] = 0,
 				["is_first_clear_mission"] = false, ["given_first_clear_rewards"] = new JArray(), ["mission_rewards"] = new JArray() };
+			int exp = waves.Take(cleared).Sum(w => World.I(w, "gain_experience"));
 			r["wave_clear_resources"] = new JArray(c.Give(3, 0, waves.Take(cleared).Sum(w => World.I(w, "gain_game_money"))),
-				new JObject { ["resource_type"] = 6, ["resource_content"] = 0, ["resource_value"] = waves.Take(cleared).Sum(w => World.I(w, "gain_experience")), ["save_type"] = 0 });
+				new JObject { ["resource_type"] = 6, ["resource_content"] = 0, ["resource_value"] = exp, ["save_type"] = 0 });
 			r["quest_drop_resources"] = new JArray(((c.Req["drop_resources"] as JArray) ?? new JArray())
 				.Select(d => c.Give(Ctx.Int(d, "resource_type"), Ctx.Int(d, "resource_content"), Ctx.Int(d, "resource_value"))).ToArray());
 			r["supporter_player_friends"] = new JArray(c.Ids("supporter_passive_buffer_ids").Select(c.W.ById).Where(p => p != null).Select(p => Entry(c, p)));
 			if (!clear)
 				return r;
 
+			// As the win's result screen counts it: each monster of the active team below its highest level gets all the exp.
+			int group = (int)c.St["active_player_deck_group_number"];
+			foreach (JObject m in c.T("Player_Monster").Where(x => c.T("Player_Deck").Any(d => (int)d["group_number"] == group && (int)d["player_monster_id"] == (int)x["id"])))
+				if ((int)m["level"] < MaxLevel(c, m))
+				{
+					m["experience"] = (int)m["experience"] + exp;
+					m["level"] = Level(c, m);
+				}
+			c.Touch("Player_Monster");
 			bool first = (int)pq["clear_count"] == 0;
 			pq["clear_count"] = (int)pq["clear_count"] + 1;
 			r["cleared_quest_id"] = questId;
@@ -563,8 +573,7 @@ namespace GameServer
 		/// <summary>
 		/// Fusion by the client's preview rule: each material gives (its experience + its rarity's level-1 total)
 		/// times the rate for the rarity gap (same or other element), an item its effect_point; the castle's fusion
-		/// bonus multiplies the sum. The level follows
-		/// the rarity's necessary experience per level, up to the monster's highest level.
+		/// bonus multiplies the sum. The level is the preview's (Level).
 		/// </summary>
 		static JObject Fuse(Ctx c)
 		{
@@ -599,20 +608,34 @@ namespace GameServer
 				.Where(a => World.I(a, "type") == 3).OrderByDescending(a => World.I(a, "rank")).FirstOrDefault();
 			if (bonus != null)
 				gain = (int)((float)gain * (World.I(bonus, "parameter") * 0.01f));
-			int max = World.I(bm, "level_max") + (int)b["limit_break_count"] * World.I(bm, "increase_level_of_limit_break");
 			b["experience"] = (int)b["experience"] + (int)gain;
-			int level = 1, need = 0;
-			foreach (var row in c.W.M("monster_levelup_experience").OrderBy(r => World.I(r, "level")).Where(r => World.I(r, "level") > 1))
-			{
-				need += World.I(row, "rarity" + rarity + "_necessary_experience");
-				if (level >= max || need > (int)b["experience"])
-					break;
-				level = World.I(row, "level");
-			}
-			b["level"] = Math.Max((int)b["level"], level);
+			b["level"] = Math.Max((int)b["level"], Level(c, b));
 			c.Counted();
 			return new JObject { ["base_player_monster_before_fusion"] = before, ["base_player_monster_after_fusion"] = b, ["material_player_monsters"] = used,
 				["increase_experience"] = (int)gain, ["success_type"] = 1, ["excute_evolution_flag"] = 0 };
+		}
+
+		static int MaxLevel(Ctx c, JObject m)
+		{
+			var mm = c.W.M("monster", (int)m["monster_id"]);
+			return World.I(mm, "level_max") + (int)m["limit_break_count"] * World.I(mm, "increase_level_of_limit_break");
+		}
+
+		/// <summary>
+		/// The level of a monster's experience by the client's rule: the rarity's necessary experience per level,
+		/// a level reached only when the experience passes its threshold (on it, the lower level), up to the highest level.
+		/// </summary>
+		static int Level(Ctx c, JObject m)
+		{
+			int max = MaxLevel(c, m), rarity = World.I(c.W.M("monster", (int)m["monster_id"]), "rarity"), level = 1, need = 0;
+			foreach (var row in c.W.M("monster_levelup_experience").OrderBy(r => World.I(r, "level")).Where(r => World.I(r, "level") > 1))
+			{
+				need += World.I(row, "rarity" + rarity + "_necessary_experience");
+				if (level >= max || need >= (int)m["experience"])
+					break;
+				level = World.I(row, "level");
+			}
+			return level;
 		}
 	}
 }

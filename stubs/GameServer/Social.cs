@@ -271,7 +271,7 @@ namespace GameServer
 				var used = (JArray)(c.P["used_codes"] ?? (c.P["used_codes"] = new JArray()));
 				var inviter = !invite ? null : c.W.Players.FirstOrDefault(p => p != c.P && string.Equals((string)p["Player_Status"]["invite_code"], code, StringComparison.OrdinalIgnoreCase));
 				var serial = invite ? null : c.W.Root["serials"].FirstOrDefault(s => string.Equals((string)s["code"], code, StringComparison.OrdinalIgnoreCase));
-				if (used.Any(u => (string)u == code) || inviter == null && serial == null || inviter != null && (int)c.St["invite_player_id"] != 0)
+				if (used.Any(u => string.Equals((string)u, code, StringComparison.OrdinalIgnoreCase)) || inviter == null && serial == null || inviter != null && (int)c.St["invite_player_id"] != 0)
 					return new JObject { ["is_confirmed"] = false, ["confirm_type"] = 0, ["received_gifts"] = new JArray(), ["message"] = "This code cannot be used." };
 				used.Add(code);
 				if (inviter != null)

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Campaign → quest 1 (two small waves) → the battle → its result → back to the Campaign; and a battle resumed.
+// Campaign → quest 1 (two small waves) → the battle → its result → back to the Campaign (and quest 1's next mission); and a battle resumed.
 public class BattleTests
 {
 	// Player 1 at home, with what opens over it at the start closed (login bonuses, notices: "Later").
@@ -35,11 +35,18 @@ public class BattleTests
 		}
 		Assert.True(Host.FindActive("Stage_0") != null, run.Screen());
 		run.Tap("Stage_0/Stage Base/Stage Button");
+		StartListedQuest1(run, 1);
+	}
+
+	// From the stage's quest list: quest 1, its detail showing the mission to play → Start; waits for the deck buttons.
+	static void StartListedQuest1(GameRun run, int mission)
+	{
 		Assert.True(run.WaitFor("QuestPanel1Button"), run.Screen());
 		PlayerLoop.RunFrames(100);	// the panels slide in
 		run.Tap("QuestPanel1Button");
 		Assert.True(run.WaitFor("start [PN_Button] ("), run.Screen());
 		PlayerLoop.RunFrames(100);
+		Assert.Contains("\"ミッション" + mission + "達成条件\"", run.Screen());
 		run.Tap("start");
 		Assert.True(run.WaitFor("Button_0 [ZUIButton] ("), run.Screen());
 	}
@@ -91,6 +98,15 @@ public class BattleTests
 			Assert.Contains("txt_txt_clear_ssa", s);
 			Assert.DoesNotContain("Lock [", s.Substring(s.IndexOf("Quest Panel2")));
 			Assert.Contains("\"" + ((int)p["Player"]["game_money"]).ToString("#,0", CultureInfo.InvariantCulture).Replace(",", " ") + "\"", s);
+			// Each of the team got the waves' 60 exp, as the result screen counted it: the levels home and deck show.
+			int[] team = { 1, 2, 3, 4 }, levels = { 4, 3, 2, 2 };
+			Assert.Equal(levels, team.Select(id => (int)p["Player_Monster"].First(m => (int)m["id"] == id)["level"]));
+			Assert.Equal(levels, team.Select(id => PN_P_MonsterData.hash[id].level));
+
+			// Quest 1 again: its next mission, played and cleared.
+			StartListedQuest1(run, 2);
+			Fight(run, true);
+			Assert.Contains(Server(run)["Player_Mission"], m => (int)m["mission_id"] == 5);
 		}
 	}
 

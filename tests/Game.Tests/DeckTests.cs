@@ -63,7 +63,17 @@ public class DeckTests
 		}
 	}
 
-	// The recommended material is fused into the base: the preview's level is the server's.
+	// Fuses what is set: the preview's level is the result's.
+	static void Fuse(GameRun run, string level)
+	{
+		Assert.Matches("Level Num \\[ZUILabel\\] \\(864,435 12x24\\) \"" + level + "\"", run.Screen());
+		ShopTests.TapIdle(run, "btn_fusion");
+		Assert.True(run.WaitFor("Level_r [ZUILabel]"), run.Screen());
+		Assert.Matches("Level_r .*\"" + level + "\"", run.Screen());
+	}
+
+	// The recommended material is fused into the base; then two experience orbs into the other Sprout, landing
+	// exactly on level 5's threshold, which stays level 4. The preview's level is the result's and the server's.
 	[Fact]
 	public void FusionRaisesTheBase()
 	{
@@ -73,16 +83,29 @@ public class DeckTests
 			Assert.True(run.Host.Drag("MonsterBoad_Root_0/MonsterBoard Image", "DropField Base"));	// Sprout, level 3
 			ShopTests.TapIdle(run, "btn_osusume");
 			Assert.True(run.WaitFor("MaterialView [ZUIView] (284,419 464x152)\n        Sprite Pebble"), run.Screen());
-			Assert.Matches("Level Num \\[ZUILabel\\] \\(864,435 12x24\\) \"4\"", run.Screen());
-			ShopTests.TapIdle(run, "btn_fusion");
-			Assert.True(run.WaitFor("Level_r [ZUILabel]"), run.Screen());
-			Assert.Matches("Level_r .*\"4\"", run.Screen());
+			Fuse(run, "4");
 
 			JObject p = ShopTests.ServerPlayer(run);
 			JObject sprout = p["Player_Monster"].Cast<JObject>().First(m => (int)m["id"] == 1);
 			Assert.Equal(4, (int)sprout["level"]);
 			Assert.Equal(120 + 50, (int)sprout["experience"]);
 			Assert.DoesNotContain(p["Player_Monster"], m => (int)m["id"] == 6);
+
+			Assert.True(run.WaitFor("ResultPhaseButton ["), run.Screen());
+			ShopTests.TapIdle(run, "ResultPhaseButton");
+			ShopTests.TapIdle(run, "Sort get label");
+			Assert.True(run.Host.Drag("MonsterBoad_Root_0/MonsterBoard Image", "DropField Base"));	// Sprout (5), level 1, exp 0
+			foreach (string type in new[] { "Balance type", "Guard type", "Sky type", "Reach type" })
+				ShopTests.TapIdle(run, type);	// the monsters filtered out: the orbs are left
+			Assert.True(run.Host.Drag("MonsterBoad_Root_0/MonsterBoard Image", "DropField Deck0"));
+			Assert.True(run.Host.Drag("MonsterBoad_Root_0/MonsterBoard Image", "DropField Deck1"));
+			Fuse(run, "4");
+
+			p = ShopTests.ServerPlayer(run);
+			JObject other = p["Player_Monster"].Cast<JObject>().First(m => (int)m["id"] == 5);
+			Assert.Equal(4, (int)other["level"]);
+			Assert.Equal(100 + 100, (int)other["experience"]);
+			Assert.DoesNotContain(p["Player_Item"], i => (int)i["item_id"] == 8);
 		}
 	}
 

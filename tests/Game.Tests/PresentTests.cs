@@ -52,7 +52,8 @@ public class PresentTests
 		}
 	}
 
-	// The news link to the campaign page; a wrong serial code is refused, the right one puts its gift in the box.
+	// The news link to the campaign page; a wrong serial code is refused, the right one puts its gift in the box once
+	// (in other case it is refused the second time).
 	[Fact]
 	public void SerialCodeGivesAPresent()
 	{
@@ -73,8 +74,14 @@ public class PresentTests
 			Assert.True(run.Host.Type("GIFT2024"));
 			ShopTests.TapIdle(run, "OK_00");
 			Assert.True(run.WaitFor("You received 20 lapis."), run.Screen());
+			ShopTests.TapIdle(run, "Board/Button1");
+
+			ShopTests.TapIdle(run, "present Name");
+			Assert.True(run.Host.Type("gift2024"));
+			ShopTests.TapIdle(run, "OK_00");
+			Assert.True(run.WaitFor("The code or password was not accepted."), run.Screen());
 			JObject p = ShopTests.ServerPlayer(run);
-			Assert.Contains(p["presents"], g => (string)g["title"] == "Serial code gift" && (int)g["resource_value"] == 20);
+			Assert.Single(p["presents"], g => (string)g["title"] == "Serial code gift" && (int)g["resource_value"] == 20);
 			Assert.Equal(new[] { "GIFT2024" }, p["used_codes"].Select(c => (string)c));
 		}
 	}
