@@ -12,7 +12,8 @@ public class DeckTests
 		Assert.True(run.WaitFor(shown), run.Screen());
 	}
 
-	// A monster dragged in, one dragged out, the team renamed (a too long name is refused first), then saved.
+	// Monsters dragged in (to slots 4 and 5) and out (from slots 2, 3 and 5), the team renamed (a too long name is refused
+	// first), then saved.
 	[Fact]
 	public void TeamEditIsSaved()
 	{
@@ -21,7 +22,10 @@ public class DeckTests
 			Open(run, "Deck", "MonsterBoad_Root_0");
 			ShopTests.TapIdle(run, "Sort get label");	// the newest first: Pebble (6), Sprout (5), in no team
 			Assert.True(run.Host.Drag("MonsterBoad_Root_0/MonsterBoard Image", "DropField Deck4"));
+			Assert.True(run.Host.Drag("MonsterBoad_Root_1/MonsterBoard Image", "DropField Deck5"));
 			Assert.True(run.Host.Drag("Sprite Ember", "DropField MonsterList"));
+			Assert.True(run.Host.Drag("Sprite Droplet", "DropField MonsterList"));	// slot 3
+			Assert.True(run.Host.Drag("Sprite Sprout", "DropField MonsterList"));	// the Sprout made last: slot 5's
 			Assert.DoesNotContain("Sprite Ember", run.Screen());
 
 			run.Tap("DeckNameTextField");
@@ -34,12 +38,13 @@ public class DeckTests
 			run.Tap("DeckNameButton");
 			ShopTests.TapIdle(run, "btn_set");
 			Assert.True(run.WaitFor("MailButton"), run.Screen());
-			Assert.Contains("PN_UI_UnitMonster_4", run.Screen());
-			Assert.DoesNotContain("PN_UI_UnitMonster_3", run.Screen());	// Ember left the active team
+			Assert.Contains("PN_UI_UnitMonster_2", run.Screen());
+			Assert.DoesNotContain("PN_UI_UnitMonster_3", run.Screen());	// Ember and Droplet left the active team
+			Assert.DoesNotContain("PN_UI_UnitMonster_4", run.Screen());
 
 			JObject p = ShopTests.ServerPlayer(run);
 			var team = p["Player_Deck"].Where(d => (int)d["group_number"] == 0).OrderBy(d => (int)d["display_order"]).Select(d => (int)d["player_monster_id"]);
-			Assert.Equal(new[] { 1, 2, 4, 6 }, team);
+			Assert.Equal(new[] { 1, 2, 6 }, team);
 			Assert.Equal("Raiders", (string)p["Player_Deck_Information"].First(d => (int)d["player_deck_group_number"] == 0)["deck_name"]);
 		}
 	}
@@ -53,7 +58,7 @@ public class DeckTests
 			Open(run, "Deck", "MonsterBoad_Root_0");
 			run.Tap("RightArrow");
 			Assert.True(run.WaitFor("LeftArrow [ZUIView] ("), run.Screen());	// shown once the page stands still
-			Assert.Contains("DeckNameTextField [ZUITextField] (468,385 180x28) \"Team 2\"", run.Screen());
+			Assert.Contains("DeckNameTextField [ZUITextField] (468,369 180x28) \"Team 2\"", run.Screen());
 			ShopTests.TapIdle(run, "btn_set");
 			Assert.True(run.WaitFor("MailButton"), run.Screen());
 			Assert.Contains("PN_UI_UnitMonster_1", run.Screen());

@@ -23,7 +23,7 @@ public class OptionTests
 	}
 
 	[Fact]
-	public void VolumeAndServerNotificationOutliveARestart()
+	public void VolumeAndNotificationsOutliveARestart()
 	{
 		string dir;
 		using (GameRun run = ShopTests.Home())
@@ -33,7 +33,14 @@ public class OptionTests
 			Assert.Contains("DebugMode : False", run.Screen());
 			run.Tap("BGM");
 			Assert.Equal(0.5f, PN_Player.bgmVolume);
-			Assert.True(run.Host.Tap(GameObject.Find("subview").GetComponentsInChildren<PN_Button>()[3].gameObject));	// server notification OFF
+			run.Tap("507 295");	// local notification OFF (the switches share one name: tapped at their points)
+			run.Tap("507 227");	// server notification OFF
+			run.Tap("Transfer");
+			ShopTests.Settle(run, "Password Code Name");
+			run.Tap("471 358");	// the issue half's password field (the take-over half's has the same name)
+			run.Host.Type("secret12");
+			Assert.Contains("Password Code Name [ZUITextField] (336,344 270x28) \"secret12\"", run.Screen());
+			run.Tap("CloseButton");
 			run.Tap("DownLoad");
 			Assert.True(run.WaitFor("ProgressRatio"), run.Screen());
 			Assert.True(run.WaitFor("DownLoad"), run.Screen());
@@ -53,7 +60,7 @@ public class OptionTests
 			// The switches in order (local ON, OFF, server ON, OFF); the chosen side is the disabled one.
 			string[] chosen = Regex.Matches(run.Screen(), "PN_Button\\] \\([^)]*\\) button( disabled)?\\n *Label \\[ZUILabel\\] \\([^)]*\\) \"(ON|OFF)\"")
 				.Cast<Match>().Where(m => m.Groups[1].Success).Select(m => m.Groups[2].Value).ToArray();
-			Assert.Equal(new[] { "ON", "OFF" }, chosen);
+			Assert.Equal(new[] { "OFF", "OFF" }, chosen);
 			Assert.DoesNotContain("DebugMode", run.Screen());
 		}
 	}
