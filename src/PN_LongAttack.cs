@@ -431,8 +431,8 @@ public class PN_LongAttack
                         mDamage *= PN_M_GameConfigData.GetParameter(eGameConfigType.LongattackToFlyEnemyDamagePercent);
                     }
                 }
-                // A critical always knocks down; otherwise the shooter's own hit effect kind is
-                // used.
+                // A critical shows the critical hit effect; otherwise the shooter's own hit effect
+                // kind is used.
                 mCollisionTargetUnit.ReceiveDamage(mUnitMonster, mDamage, mCriticalFlg ? ((int)GameSys.Unit.hitEffect.__CRITICAL) : mUnitMonster.GetHitEffectKind(), mKnockbackFlg, 0);
             }
             mIsAttackFinished = true;

@@ -113,8 +113,8 @@ public class PN_NewArrivalsInfo : PN_NewArrivalsWindowBase
 
 	/// <summary>
 	/// Builds one admin-defined button. A nonzero customize_dialog_id takes priority and opens a
-	/// custom dialog; otherwise the button goes to the scene numbered by action_detail (action_status
-	/// is the kind of action, 1 for a scene, as on privilege and notice buttons).
+	/// custom dialog; otherwise the button goes to a scene with action_status as the scene number,
+	/// including when action_status is 0.
 	/// </summary>
 	private bool MakeAdminNewsBtn(PN_NetAdminNews tAdminNews)
 	{
@@ -166,12 +166,12 @@ public class PN_NewArrivalsInfo : PN_NewArrivalsWindowBase
 		}
 		else if (buttonFromDisplayPosition == this.mainButton && buttonFromDisplayPosition.name == PN_NewArrivalsWindowBase.ACTION_GOTO_OTHER_SCENE)
 		{
-			this.mainBtnSceneNum = tAdminNews.action_detail;
+			this.mainBtnSceneNum = tAdminNews.action_status;
 			buttonFromDisplayPosition.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickDelegateGotoScene));
 		}
 		else if (buttonFromDisplayPosition == this.subButton && buttonFromDisplayPosition.name == PN_NewArrivalsWindowBase.ACTION_GOTO_OTHER_SCENE)
 		{
-			this.subBtnSceneNum = tAdminNews.action_detail;
+			this.subBtnSceneNum = tAdminNews.action_status;
 			buttonFromDisplayPosition.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickDelegateGotoScene));
 		}
 		return true;

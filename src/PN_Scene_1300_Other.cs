@@ -275,10 +275,7 @@ public class PN_Scene_1300_Other : PN_SceneController
 	private IEnumerator IE_SollevikComunity()
 	{
 		PN_SollevikCommunityAPI tAPI = new PN_SollevikCommunityAPI();
-		if (!tAPI.Open())
-		{
-			yield break;
-		}
+		tAPI.Open();
 
 		// -----------------------------------
 		// ユーザー操作禁止

@@ -38,7 +38,7 @@ public class PN_UI_Lapis
 	/// <value><c>true</c> if is tutorial display permit; otherwise, <c>false</c>.</value>
 	private bool IsTutorialDisplayPemit
 	{
-		// The counter only appears once the tutorial has reached BattleVictoryPause; before that
+		// The counter only appears once the tutorial has reached BattleResult; before that
 		// every public method returns without doing anything.
 		get { return eTutorialStatus.BattleResult <= PN_TutorialManager.Instance.currentStatus; }
 	}

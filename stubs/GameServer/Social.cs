@@ -1,5 +1,5 @@
-// Stands in for the game's server: handlers for the home page, news and presents, friends, the message
-// board, social logs, privileges and serial codes.
+// Stands in for the game's server: handlers for the home page, news and presents, friends, social logs,
+// privileges and serial codes.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -235,31 +235,6 @@ namespace GameServer
 					["active_player_monsters"] = new JArray(World.Rows(p, "Player_Monster").Where(m => decks.Any(d => (int)d["player_monster_id"] == (int)m["id"]))),
 					["player_specific_abilities"] = new JArray(World.Rows(p, "Player_Specificability")),
 					["active_player_fortress"] = World.Rows(p, "Player_Fortress").FirstOrDefault(f => (int)f["id"] == (int)p["Player_Status"]["active_player_fortress_id"]) };
-			});
-
-			// The message board of a player holds the messages written to them.
-			On("friend/communicationboard/get", c =>
-			{
-				int target = c.In("target_player_id");
-				var msgs = c.W.Root["board"].Where(m => (int)m["to_playerid"] == target).ToList();
-				var who = msgs.Select(m => (int)m["from_player_id"]).Concat(new[] { target }).Distinct().Select(c.W.ById).Where(p => p != null);
-				return new JObject { ["communication_players"] = new JArray(who.Select(p => new JObject { ["player"] = p["Player"], ["leader_monster"] = Leader(p) })),
-					["communication_messages"] = new JArray(msgs) };
-			});
-			On("friend/communicationboard/write", c =>
-			{
-				string text = c.Str("message");
-				if (text.Trim().Length == 0)
-					throw new ApiError("The message is empty");
-				c.Other(c.In("target_player_id"));
-				return new JObject { ["write_message"] = World.Add((JArray)c.W.Root["board"], new JObject { ["from_player_id"] = c.Id,
-					["to_playerid"] = c.In("target_player_id"), ["insert_message"] = text, ["view_message"] = text, ["invalid"] = 0, ["created_at"] = World.Now }) };
-			});
-			On("friend/communicationboard/delete", c =>
-			{
-				var m = c.W.Root["board"].FirstOrDefault(x => (int)x["id"] == c.In("target_message_id")) ?? throw new ApiError("No such message");
-				m.Remove();
-				return new JObject { ["delete_message"] = m };
 			});
 
 			On("privilege/active", c => new JObject { ["privileges"] = JToken.Parse(c.W.Root["privileges"].ToString().Replace("{base}", c.Base)) });

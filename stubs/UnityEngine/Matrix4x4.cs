@@ -129,16 +129,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 r = new Matrix4x4();
-				for (int i = 0; i < 4; ++i) for (int j = 0; j < 4; ++j) r[i, j] = this[j, i];
-				return r;
-			}
-		}
-
 		public Matrix4x4 inverse { get { return Inverse(this); } }
 
 		// Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero, as in Unity.

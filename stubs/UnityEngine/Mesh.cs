@@ -6,7 +6,6 @@ namespace UnityEngine
 	public sealed class Mesh : Object
 	{
 		Vector3[] mVertices = new Vector3[0];
-		Vector3[] mNormals = new Vector3[0];
 		Vector2[] mUV = new Vector2[0];
 		Vector2[] mUV2 = new Vector2[0];
 		Color32[] mColors = new Color32[0];
@@ -32,14 +31,12 @@ namespace UnityEngine
 				}
 				mVertices = Copy(v);
 				// Per-vertex arrays of another length no longer match and are dropped.
-				if (mNormals.Length != mVertices.Length) mNormals = new Vector3[0];
 				if (mUV.Length != mVertices.Length) mUV = new Vector2[0];
 				if (mUV2.Length != mVertices.Length) mUV2 = new Vector2[0];
 				if (mColors.Length != mVertices.Length) mColors = new Color32[0];
 			}
 		}
 
-		public Vector3[] normals { get { return Copy(mNormals); } set { SetPerVertex(ref mNormals, value, "normals"); } }
 		public Vector2[] uv { get { return Copy(mUV); } set { SetPerVertex(ref mUV, value, "uv"); } }
 		public Vector2[] uv1 { get { return uv2; } set { uv2 = value; } }
 		public Vector2[] uv2 { get { return Copy(mUV2); } set { SetPerVertex(ref mUV2, value, "uv2"); } }
@@ -91,30 +88,15 @@ namespace UnityEngine
 		public void Clear()
 		{
 			mVertices = new Vector3[0];
-			mNormals = new Vector3[0];
 			mUV = new Vector2[0];
 			mUV2 = new Vector2[0];
 			mColors = new Color32[0];
 			mTriangles = new int[0];
 		}
 
-		// Nothing reads the bounds in this stand-in; the call is accepted.
+		// Nothing reads the bounds or normals in this stand-in; the calls are accepted.
 		public void RecalculateBounds() { }
-
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[mVertices.Length];
-			for (int i = 0; i + 2 < mTriangles.Length; i += 3)
-			{
-				int a = mTriangles[i], b = mTriangles[i + 1], c = mTriangles[i + 2];
-				Vector3 f = Vector3.Cross(mVertices[b] - mVertices[a], mVertices[c] - mVertices[a]);
-				n[a] += f;
-				n[b] += f;
-				n[c] += f;
-			}
-			for (int i = 0; i < n.Length; ++i) n[i] = n[i].normalized;
-			mNormals = n;
-		}
+		public void RecalculateNormals() { }
 
 		void SetPerVertex<T>(ref T[] field, T[] value, string what)
 		{

@@ -36,38 +36,6 @@ namespace UnityEngine
 
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				// Rotation matrix rows of R = Ry * Rx * Rz.
-				float m00 = 1f - 2f * (y * y + z * z), m02 = 2f * (x * z + w * y);
-				float m10 = 2f * (x * y + w * z), m11 = 1f - 2f * (x * x + z * z), m12 = 2f * (y * z - w * x);
-				float m20 = 2f * (x * z - w * y), m22 = 1f - 2f * (x * x + y * y);
-				float ex, ey, ez;
-				float sx = Mathf.Clamp(-m12, -1f, 1f);
-				ex = (float)Math.Asin(sx);
-				if (Mathf.Abs(sx) < 0.9999f)
-				{
-					ey = Mathf.Atan2(m02, m22);
-					ez = Mathf.Atan2(m10, m11);
-				}
-				else
-				{
-					ey = Mathf.Atan2(-m20, m00);
-					ez = 0f;
-				}
-				return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
-			}
-			set { this = Euler(value); }
-		}
-
-		static float WrapDegrees(float a)
-		{
-			a = Mathf.Repeat(a, 360f);
-			return a >= 360f ? 0f : a;
-		}
-
 		public static Quaternion Inverse(Quaternion rotation)
 		{
 			float n = Dot(rotation, rotation);

@@ -4,26 +4,24 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		bool m_Enabled = true;
-		bool m_Instanced;
+		Material m_Instance;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public Material sharedMaterial { get; set; }
 		public bool castShadows { get; set; }
 		public bool receiveShadows { get; set; }
 
-		// First use makes the renderer's own copy of the shared material, as in Unity.
+		// As in Unity, never null: the renderer's own copy of the shared material, made on first use and
+		// again after another shared material is set, or a default material when it has none.
 		public Material material
 		{
 			get
 			{
-				if (!m_Instanced && sharedMaterial != null)
-				{
-					sharedMaterial = (Material)Instantiate(sharedMaterial);
-					m_Instanced = true;
-				}
+				if (sharedMaterial == null || sharedMaterial != m_Instance)
+					sharedMaterial = m_Instance = sharedMaterial != null ? (Material)Instantiate(sharedMaterial) : new Material(Shader.Find("Diffuse"));
 				return sharedMaterial;
 			}
-			set { sharedMaterial = value; m_Instanced = true; }
+			set { sharedMaterial = m_Instance = value; }
 		}
 
 		public Material[] materials

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -94,6 +95,9 @@ public class DeveloperScenesTests
 				PlayerLoop.RunFrames(120);
 				run.Tap("DrumNumUpButton");
 				PlayerLoop.RunFrames(900);
+				// The digits in place (the rolled-out ones lie a digit's height off), left to right.
+				Assert.Equal("108", string.Concat(GameObject.Find("DNumberScreen").GetComponentsInChildren<ZUIImage>()
+					.Where(i => i.location.y == 0f).OrderBy(i => i.location.x).Select(i => i.sourceName)));
 			}
 		});
 	}

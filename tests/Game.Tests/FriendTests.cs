@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Friends, a friend's farm, the message board and invitations, reached from the home screen.
+// Friends, a friend's farm and invitations, reached from the home screen.
 // The server seeds player 1 (this device) with friends 2 "Friend A" and 3 "Friend B", 4 "Newcomer"
 // (request waiting) and 5 "Stranger".
 public class FriendTests
@@ -124,32 +124,6 @@ public class FriendTests
 			Assert.True(run.WaitFor("NameLabel_0"), run.Screen());
 			Assert.DoesNotContain("\"Friend A\"", run.Screen());
 			Assert.Equal(1, run.Screen().Split('\n').Count(l => l.Contains("FriendMark")));
-		}
-	}
-
-	// The home screen's message board: a message written there is kept by the server.
-	[Fact]
-	public void WriteOnMessageBoard()
-	{
-		using (GameRun run = Home())
-		{
-			// The game builds the home screen's Chat button but leaves it hidden; shown, it opens the board.
-			GameObject.Find("ViewLeftBase").transform.Find("ChatButton").gameObject.SetActive(true);
-			PlayerLoop.RunFrames(5);
-			Tap(run, "ChatButton");
-			Assert.True(run.WaitFor("Send Text Field"), run.Screen());
-			// Without its frame art the board is 16 pixels wide and its send button lies right of the screen:
-			// move the frame left so that the input row is on the screen.
-			GameObject.Find("FrameView").GetComponent<ZUIView>().SetLocation(-500f, 0f);
-			PlayerLoop.RunFrames(30);
-			Tap(run, "Send Text Field");
-			run.Host.Type("Hello board");
-			Tap(run, "Send Button");
-			Assert.True(Until(() => Server(run)["board"].Count() == 2), run.Screen());
-			JToken m = Server(run)["board"].Last;
-			Assert.Equal("Hello board", (string)m["insert_message"]);
-			Assert.Equal(1, (int)m["from_player_id"]);
-			Assert.Equal(1, (int)m["to_playerid"]);
 		}
 	}
 

@@ -42,8 +42,8 @@ public class OtherTests
 	}
 
 	// Other's FAQ opens the web view on the address of Master_Web_View_URL with the player's parameters;
-	// back, forward and reload work, close returns to Other. The community button, which no service
-	// supplies, does nothing and leaves the page usable.
+	// back, forward and reload work, close returns to Other. The community button holds input until the SDK
+	// answers that its page opened, then frees it.
 	[Fact]
 	public void WebPageFromOther()
 	{

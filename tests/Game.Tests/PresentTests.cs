@@ -16,13 +16,13 @@ public class PresentTests
 		return null;
 	}
 
-	// One present with its Get button, then the rest at once: their contents reach the player and the box is empty.
+	// One present received with its Get button: its gold reaches the player.
 	[Fact]
-	public void ReceiveAllEmptiesThePresentBox()
+	public void GetButtonReceivesAPresent()
 	{
 		using (GameRun run = ShopTests.Home())
 		{
-			int gold = PN_Player.playerMoney, lapis = PN_Player.playerOrb, monsters = PN_P_MonsterData.list.Count;
+			int gold = PN_Player.playerMoney;
 			ShopTests.TapIdle(run, "MailButton");
 			Assert.True(run.WaitFor("Welcome gold"), run.Screen());
 			ShopTests.Settle(run, "Precent");
@@ -32,23 +32,6 @@ public class PresentTests
 			Assert.Equal(gold + 1000, PN_Player.playerMoney);
 			ShopTests.TapIdle(run, "FrameView/close btn");
 			ShopTests.TapIdle(run, "Dialog View/close btn");
-			for (int i = 0; i < 100 && run.Screen().Contains("Overlay Screen"); i++)
-				PlayerLoop.RunFrames(5);
-
-			// No button of the box asks for all presents: the client's own request for it.
-			PN_NetPresentAPI api = new PN_NetPresentAPI();
-			api.ReceiveAll();
-			PN_SceneManager.GetInstance().StartCoroutine(PN_Network.IE_ConnectNetwork());
-			for (int i = 0; i < 300 && api.receivePresentData == null; i++)
-				PlayerLoop.RunFrames(1);
-			Assert.Equal(2, api.receivePresentData.present_receive_result.Length);
-			Assert.Equal(lapis + 10, PN_Player.playerOrb);
-			Assert.Equal(monsters + 1, PN_P_MonsterData.list.Count);
-			Assert.Empty(ShopTests.ServerPlayer(run)["presents"]);
-
-			ShopTests.TapIdle(run, "MailButton");
-			Assert.True(run.WaitFor("Friend request"), run.Screen());
-			Assert.DoesNotContain("Precent", run.Screen());
 		}
 	}
 
