@@ -35,6 +35,16 @@ public class PresentTests
 		}
 	}
 
+	// Types a serial code on the campaign page and waits for the answer's window, then closes it.
+	static void EnterSerial(GameRun run, string code, string answer)
+	{
+		ShopTests.TapIdle(run, "present Name");
+		Assert.True(run.Host.Type(code));
+		ShopTests.TapIdle(run, "OK_00");
+		Assert.True(run.WaitFor(answer), run.Screen());
+		ShopTests.TapIdle(run, "Board/Button1");
+	}
+
 	// The news link to the campaign page; a wrong serial code is refused, the right one puts its gift in the box once
 	// (in other case it is refused the second time).
 	[Fact]
@@ -47,22 +57,9 @@ public class PresentTests
 			ShopTests.TapIdle(run, "GoToOhterScene");
 			Assert.True(run.WaitFor("OK_00"), run.Screen());
 
-			ShopTests.TapIdle(run, "present Name");
-			Assert.True(run.Host.Type("NOPE"));
-			ShopTests.TapIdle(run, "OK_00");
-			Assert.True(run.WaitFor("The code or password was not accepted."), run.Screen());
-			ShopTests.TapIdle(run, "Board/Button1");
-
-			ShopTests.TapIdle(run, "present Name");
-			Assert.True(run.Host.Type("GIFT2024"));
-			ShopTests.TapIdle(run, "OK_00");
-			Assert.True(run.WaitFor("You received 20 lapis."), run.Screen());
-			ShopTests.TapIdle(run, "Board/Button1");
-
-			ShopTests.TapIdle(run, "present Name");
-			Assert.True(run.Host.Type("gift2024"));
-			ShopTests.TapIdle(run, "OK_00");
-			Assert.True(run.WaitFor("The code or password was not accepted."), run.Screen());
+			EnterSerial(run, "NOPE", "The code or password was not accepted.");
+			EnterSerial(run, "GIFT2024", "You received 20 lapis.");
+			EnterSerial(run, "gift2024", "The code or password was not accepted.");
 			JObject p = ShopTests.ServerPlayer(run);
 			Assert.Single(p["presents"], g => (string)g["title"] == "Serial code gift" && (int)g["resource_value"] == 20);
 			Assert.Equal(new[] { "GIFT2024" }, p["used_codes"].Select(c => (string)c));
