@@ -798,6 +798,9 @@ public partial class PN_Battle
 		PN_NetTowerDefenseAPI tTowerDefenseAPI = new PN_NetTowerDefenseAPI();
 		tTowerDefenseAPI.Start(PN_Player.selectedQuestId);
 		yield return mRoot.StartCoroutine( PN_Network.IE_ConnectNetwork() );
+		if(PN_Network.isSuccess){
+			PN_Player.playerQuestResultId = tTowerDefenseAPI.towerDefenseData.player_quest_result_id;
+		}
 	}
 	
 	public ZUIView GetCharacterLayer()

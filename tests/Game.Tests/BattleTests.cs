@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Campaign → quest 1 (two small waves) → the battle → its result → back to the Campaign (and quest 1's next mission); and a battle resumed.
+// Campaign → quest 1 (two small waves) → the battle → its result → back to the Campaign (and quest 1's next mission); a battle restarted from the pause window, and one resumed.
 public class BattleTests
 {
 	// Player 1 at home, with what opens over it at the start closed (login bonuses, notices: "Later").
@@ -107,6 +107,22 @@ public class BattleTests
 			StartListedQuest1(run, 2);
 			Fight(run, true);
 			Assert.Contains(Server(run)["Player_Mission"], m => (int)m["mission_id"] == 5);
+		}
+	}
+
+	[Fact]
+	public void RestartedBattleIsWonAsItsOwnPlay()
+	{
+		using (GameRun run = Home(GameRun.ExistingPlayer()))
+		{
+			StartQuest1(run);
+			PlayerLoop.RunFrames(300);
+			run.Tap("Pause");
+			Assert.True(run.WaitFor("Init Button ["), run.Screen());
+			run.Tap("Init Button");
+			Assert.True(run.WaitFor("Button_0 [ZUIButton] ("), run.Screen());
+			Fight(run, true);
+			Assert.Equal(1, (int)Quest(Server(run), 1)["clear_count"]);
 		}
 	}
 
