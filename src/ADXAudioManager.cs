@@ -787,8 +787,9 @@ public class ADXAudioManager: MonoBehaviour {
 			mFadePlayList.Keys.CopyTo(tKeys, 0);
 			for(int i = 0; i < tCount; ++i) {
 				ADXAudioSource tAudioSource = tKeys[i];
-				// A paused or stopped channel is skipped, so its fade entry waits. PauseFadeList
-				// and ReplayFadeList rebase the timing around the pause.
+				// A paused channel is skipped, so its fade entry waits. PauseFadeList and
+				// ReplayFadeList rebase the timing around the pause. A channel that has ended or
+				// stopped ends its fade at once.
 				if(tAudioSource.IsPlaying()) {
 					float tDelta = tTime-mFadePlayList[tAudioSource].baseTime;
 					if(tDelta < mFadePlayList[tAudioSource].duration) {
@@ -796,7 +797,11 @@ public class ADXAudioManager: MonoBehaviour {
 					} else {
 						tAudioSource.volume = mFadePlayList[tAudioSource].volume;
 						mFadePlayList.Remove(tAudioSource);
+						tAudioSource.busy = false;
 					}
+				} else if(!tAudioSource.IsPausing()) {
+					mFadePlayList.Remove(tAudioSource);
+					tAudioSource.busy = false;
 				}
 			}
 		}
@@ -819,6 +824,11 @@ public class ADXAudioManager: MonoBehaviour {
 						if(mFadeStopList[tAudioSource].onStopDelegate != null) { mFadeStopList[tAudioSource].onStopDelegate(tAudioSource); }
 						mFadeStopList.Remove(tAudioSource);
 					}
+				} else if(!tAudioSource.IsPausing()) {
+					tAudioSource.Stop();
+					tAudioSource.volume = mFadeStopList[tAudioSource].volume;
+					if(mFadeStopList[tAudioSource].onStopDelegate != null) { mFadeStopList[tAudioSource].onStopDelegate(tAudioSource); }
+					mFadeStopList.Remove(tAudioSource);
 				}
 			}
 		}
