@@ -183,7 +183,7 @@ public class CSVObject {
 
 		for (r = 0 ; r < rowCount ; r++) {
 			// 区切り文字で列に分割
-			string[] cs = tmp[r].Split(delimiter);
+			string[] cs = SplitRow(tmp[r], delimiter[0]);
 			
 			col = cs.Length;
 
@@ -277,6 +277,25 @@ public class CSVObject {
 	}
 
 	/// <summary>
+	/// 引用符の外にある区切り文字で1行を列に分割する
+	/// </summary>
+	private static string[] SplitRow(string tLine, char tDelimiter) {
+		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
+		bool inQuote = false;
+		int start = 0;
+		for (int k = 0 ; k < tLine.Length ; k++) {
+			if (tLine[k] == '\"') {
+				inQuote = !inQuote;
+			} else if (tLine[k] == tDelimiter && !inQuote) {
+				list.Add(tLine.Substring(start, k - start));
+				start = k + 1;
+			}
+		}
+		list.Add(tLine.Substring(start));
+		return list.ToArray();
+	}
+
+	/// <summary>
 	/// Gets the bool.
 	/// </summary>
 	/// <returns>The bool.</returns>
@@ -363,7 +382,7 @@ public class CSVObject {
 		
 		try {
 			tempInt = (int)double.Parse(tStr);
-		} catch (UnityException e){
+		} catch (System.Exception e){
 			Debug.Log(e.Message);
 		}
 		
@@ -411,7 +430,7 @@ public class CSVObject {
 		
 		try {
 			tempLon = (long)double.Parse(tStr);
-		} catch (UnityException e){
+		} catch (System.Exception e){
 			Debug.Log(e.Message);
 		}
 		
@@ -459,7 +478,7 @@ public class CSVObject {
 		
 		try {
 			tempUint = (uint)double.Parse(tStr);
-		} catch (UnityException e){
+		} catch (System.Exception e){
 			Debug.Log(e.Message);
 		}
 		
@@ -503,8 +522,8 @@ public class CSVObject {
 		float tempFloat = 0;
 		
 		try {
-			tempFloat = (float)float.Parse(tStr);
-		} catch (UnityException e){
+			tempFloat = (float)float.Parse(tStr, System.Globalization.CultureInfo.InvariantCulture);
+		} catch (System.Exception e){
 			Debug.Log(e.Message);
 		}
 		
@@ -549,7 +568,7 @@ public class CSVObject {
 		
 		try {
 			tempDou = double.Parse(tStr);
-		} catch (UnityException e){
+		} catch (System.Exception e){
 			Debug.Log(e.Message);
 		}
 		
