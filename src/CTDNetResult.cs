@@ -371,9 +371,8 @@ public class CTDNetResult
             }
             int result = 0;
             int max = tMatelialArray.Length;
-            // Takes every second element (0, 2, 4…). The return value is the first even number not
-            // below the length, for example 4 for a length of 3, not the number of monsters added.
-            for (result = 0; result < max; result += 2)
+            // Takes every element. The return value is the number of monsters added.
+            for (result = 0; result < max; result++)
             {
                 cFusionPlayerMonster c = new cFusionPlayerMonster(tMatelialArray[result], "matelial_" + result);
                 material_player_monsters_list.Add(c);
