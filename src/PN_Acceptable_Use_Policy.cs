@@ -321,13 +321,12 @@ public class PN_Acceptable_Use_Policy
             while (tErrorWindow != null)
                 yield return null;
             
-            // The retry is started on the scene manager because this view is destroyed right
-            // below, and a coroutine on it would stop with it.
-            PN_SceneManager.GetInstance().StartCoroutine(IE_Register());
+            // The retry runs on this view, which is kept alive until an attempt succeeds.
+            mPolicyView.StartCoroutine(IE_Register());
+            yield break;
         }
 
-        // Reached on both success and failure; after a failure the retry runs with mPolicyView
-        // already null.
+        // Reached only on success; after a failure the retry above takes over instead.
         Destroy();
     }
 
