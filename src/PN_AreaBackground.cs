@@ -128,7 +128,7 @@ public class PN_AreaBackground
 				if (Anim == null)
 					Debug.Log ("◆---- 背景レイヤーが読み込めない:" + tName);
 				// A layer whose name is missing from the table leaves a null slot in mBG, and
-				// SetLocation does not skip nulls.
+				// SetLocation skips nulls.
 				mSprite [i] = OpenBackground (mBG [i], 0, 0, Anim);
 			} else {
 				Debug.Log("◆---- リレーションテーブルに名前が見つからない:" + tName);
@@ -191,7 +191,8 @@ public class PN_AreaBackground
 		for (i = 0; i < n; i++) {
 			// Each layer moves by x times its ratio; with x = 100 and ratio 0.5 the layer moves to
 			// 50, giving parallax.
-			mBG[i].SetLocation (x * mBS[i], 0);
+			if (mBG[i] != null)
+				mBG[i].SetLocation (x * mBS[i], 0);
 		}
 	}
 }
