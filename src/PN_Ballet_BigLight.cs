@@ -79,6 +79,11 @@ public class PN_Ballet_BigLight : PN_Ballet
 		while ( tUnit.mUnitState == (int)GameSys.Unit.unitState.__STATE_BIG || tUnit.mUnitState == -1 )
 		{
 			tUnit = (PN_UnitMonster)mOwner.GetNearestUnit( false, true );
+			if ( tUnit == null )
+			{
+				yield return StartCoroutine( IE_Finish() );
+				yield break;
+			}
 			yield return null;
 		}
 
