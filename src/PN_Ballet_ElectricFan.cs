@@ -158,9 +158,9 @@ public class PN_Ballet_ElectricFan : PN_Ballet
 		}
 
 		// チャージアニメーションが終了していたら終了させる
-		if( mPlayerFortress.IsPlayAnimation() == false ) {
+		if( mCurrentState == eBalletState.Attack && mPlayerFortress.IsPlayAnimation() == false ) {
 			mParticleView.GetParticleSystem().Stop();
-			mCurrentState	= eBalletState.Finish;
+			SwitchState ( eBalletState.Finish );
 		}
 	}
 	
