@@ -30,8 +30,8 @@ public class PN_Ballet_Hypnogenesis : PN_Ballet {
 	/******************************************************************************************************/
 	public override bool Action()
 	{
-		// Action never reports completion; the coroutine ends the effect.
-		return true;
+		// Action reports completion once the coroutine has reached the Finish state.
+		return mCurrentState != eBalletState.Finish;
 	}	
 	
 	void SwitchState ( eBalletState tNewState )
