@@ -35,8 +35,8 @@ public class PN_Ballet_Magnifier : PN_Ballet {
 	/******************************************************************************************************/
 	public override bool Action()
 	{
-		// Always true; the coroutines end the effect.
-		return true;
+		// True while running; false once the coroutines reach the finish state.
+		return mCurrentState != eBalletState.Finish;
 	}
 	
 	void SwitchState ( eBalletState tNewState )
