@@ -10,6 +10,7 @@ public partial class PN_Battle
 		this.mMonsterSpritePool = new Dictionary<int, PN_MonsterSprite>();
 		this.mLongAttackEffectPool = new Dictionary<int, SsAnimation>();
 		PN_P_DeckData deckData = PN_P_DeckData.current;
+		bool rentalLoaded = false;
 		for (int i = 0; i < deckData.monsterId.Length; i++)
 		{
 			// A negative id marks an empty deck slot. Outside the flare soul level-up tutorial,
@@ -22,7 +23,7 @@ public partial class PN_Battle
 					this.mMonsterSpritePool.Add(monsterData.sprite, PN_SpriteDataPool.GetMonsterSprite(monsterData.sprite));
 				}
 				this.LoadEffectData(monsterData.battleType, monsterData.longattack_sprite);
-			} else if (isFlareSoulLevelUpTutorial)
+			} else if (isFlareSoulLevelUpTutorial && !rentalLoaded)
             {
 				var tutorialPlayerMonsterData = CreateTutorialRentalMonsterData();
 				if (tutorialPlayerMonsterData != null)
@@ -33,9 +34,9 @@ public partial class PN_Battle
                         this.mMonsterSpritePool.Add(tutorialPlayerMonsterData.sprite, PN_SpriteDataPool.GetMonsterSprite(tutorialPlayerMonsterData.sprite));
 					}
                     this.LoadEffectData(tutorialPlayerMonsterData.battleType, tutorialPlayerMonsterData.longattack_sprite);
-					// Only the first empty slot gets the rental monster. The loop stops here, so
-					// later slots in the player deck are never loaded.
-					break;
+					// Only the first empty slot gets the rental monster. Later slots in the
+					// player deck are still loaded.
+					rentalLoaded = true;
                 }
             }
 		}
@@ -963,8 +964,11 @@ public partial class PN_Battle
 						}
 						// The damage equals current life minus the saved hp, which brings the unit
 						// back to its saved hp. For example, 500 - 320 deals 180.
-						unit.ReceiveNonEffectDamage(null, unit.GetLifeNow - this.resumeData.unitHp[index]);
-						unit.helper = (this.resumeData.unitHelpFlag[index] == 1);
+						if (unit != null)
+						{
+							unit.ReceiveNonEffectDamage(null, unit.GetLifeNow - this.resumeData.unitHp[index]);
+							unit.helper = (this.resumeData.unitHelpFlag[index] == 1);
+						}
 						index++;
 					}
 				}
