@@ -604,7 +604,7 @@ public partial class PN_Battle
 				, 10
 				, OnLapisLapisPuchaseDelegate
 			);
-			
+			mStep++;
 		}
 		else if(mStep==2)
 		{
