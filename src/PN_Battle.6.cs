@@ -493,8 +493,8 @@ public partial class PN_Battle
 		{
 			if(this.mOtasukeNextButton != null)
 			{
-				// The next button stays disabled until the like request succeeds; on a network
-				// error IE_Like returns early and the button is left disabled.
+				// The next button stays disabled until the like request ends; IE_Like enables it
+				// again on success or on a network error.
 				this.mOtasukeNextButton.enabled = false;
 			}
 			
@@ -544,6 +544,10 @@ public partial class PN_Battle
 		// 通信エラー確認
 		if( PN_Network.isSuccess == false)
 		{
+			if(this.mOtasukeNextButton != null)
+			{
+				this.mOtasukeNextButton.enabled = true;
+			}
 			yield break;
 		}
 		
