@@ -726,9 +726,9 @@ public partial class PN_Battle
 		
 		PN_P_QuestData tQuestData = PN_P_QuestData.hash[ PN_Player.selectedQuestId ];
 		
-		// A lost battle reports one less than the current wave index as cleared; a clear reports
-		// every wave.
-		int tWaveCleawrCount = mWaveNumber - 1;
+		// A lost battle reports the current zero-based wave index as the cleared count; a clear
+		// reports every wave.
+		int tWaveCleawrCount = mWaveNumber;
 		
 		if( mBattleResultStatus == (int)eBattleResultStatus.GameClear )
 			tWaveCleawrCount = mWaveList.Length;
