@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System;
 using System.Reflection;
+using System.Globalization;
 
 //----------------------------------------------------------------
 // バトル処理
@@ -241,14 +242,14 @@ public partial class PN_Battle
             System.Type tLoadType = tResumeDataType.GetField(tValPair[0]).FieldType;
             if (tLoadType == typeof(float))
             {
-                // float.Parse and int.Parse use the current culture. SaveResumeData writes values
-                // with ToString, which also uses the current culture, so the two must agree for a
+                // float.Parse and int.Parse use the invariant culture. SaveResumeData writes values
+                // with the invariant culture too, so the two must agree for a
                 // round trip to work.
-                tResumeDataType.GetField(tValPair[0]).SetValue(tCastedResumeData, float.Parse(tValPair[1]));
+                tResumeDataType.GetField(tValPair[0]).SetValue(tCastedResumeData, float.Parse(tValPair[1], CultureInfo.InvariantCulture));
             }
             else if (tLoadType == typeof(int))
             {
-                tResumeDataType.GetField(tValPair[0]).SetValue(tCastedResumeData, int.Parse(tValPair[1]));
+                tResumeDataType.GetField(tValPair[0]).SetValue(tCastedResumeData, int.Parse(tValPair[1], CultureInfo.InvariantCulture));
             }
             else if (tLoadType.IsArray)
             {
@@ -262,7 +263,7 @@ public partial class PN_Battle
                     int[] tIntList = new int[tArrayStrData.Length];
                     for (int iDx = 0; iDx < tIntList.Length; iDx++)
                     {
-                        tIntList[iDx] = int.Parse(tArrayStrData[iDx]);
+                        tIntList[iDx] = int.Parse(tArrayStrData[iDx], CultureInfo.InvariantCulture);
                     }
                     tResumeDataType.GetField(tValPair[0]).SetValue(tCastedResumeData, tIntList);
                 }
@@ -271,7 +272,7 @@ public partial class PN_Battle
                     float[] tFloatList = new float[tArrayStrData.Length];
                     for (int iDx = 0; iDx < tFloatList.Length; iDx++)
                     {
-                        tFloatList[iDx] = float.Parse(tArrayStrData[iDx]);
+                        tFloatList[iDx] = float.Parse(tArrayStrData[iDx], CultureInfo.InvariantCulture);
                     }
                     tResumeDataType.GetField(tValPair[0]).SetValue(tCastedResumeData, tFloatList);
                 }
@@ -487,7 +488,7 @@ public partial class PN_Battle
                             {
                                 // A '|' or ',' inside a string element, such as a helper's user
                                 // name, would split that element wrongly when it is loaded.
-                                tSaveString += tObje.ToString();
+                                tSaveString += Convert.ToString(tObje, CultureInfo.InvariantCulture);
                                 tSaveString += "|";
                             }
                         }
@@ -498,9 +499,9 @@ public partial class PN_Battle
                 {
                     tSaveString += tMemberVar.Name;
                     tSaveString += ":";
-                    // A null non-array field, such as a string that was never set, would make
-                    // ToString throw here.
-                    tSaveString += tResumeDataType.GetField(tMemberVar.Name).GetValue(tCastedResumeData).ToString();
+                    // A null non-array field, such as a string that was never set, is written
+                    // as an empty value here.
+                    tSaveString += Convert.ToString(tResumeDataType.GetField(tMemberVar.Name).GetValue(tCastedResumeData), CultureInfo.InvariantCulture);
                     tSaveString += ",";
                 }
             }
