@@ -182,8 +182,10 @@ public partial class PN_Battle
             }
             if (tNoAppear) {
                 // With tNoAppear, units in state 0 or below, or in state 18, are skipped.
-                if (result.mUnitState <= 0 || result.mUnitState == 18) {
-                    result = null;
+                if (current.mUnitState <= 0 || current.mUnitState == 18) {
+                    if (result == current) {
+                        result = null;
+                    }
                     continue;
                 }
             }
