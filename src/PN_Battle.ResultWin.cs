@@ -55,9 +55,9 @@ public partial class PN_Battle
                 break;
 
             case RESULTWIN_STATE.MODULE_IN:
-                // The mission board is shown only when the mission feature is unlocked and a
-                // mission was actually cleared. Otherwise the combine check comes next.
-                if(PN_P_UnlockFactor.IsUnlocked(eUnlockFactorCategory.Mission) && mMissionCleared)
+                // The mission board is shown only when the mission feature is unlocked.
+                // Otherwise the combine check comes next.
+                if(PN_P_UnlockFactor.IsUnlocked(eUnlockFactorCategory.Mission))
                 {
                     CreateMissionBoard(mPlane);
                 }
