@@ -38,6 +38,7 @@ public partial class PN_Battle
                         tHelpInfo.userName = resumeData.helpHistoryUserName[ i ];
                         tHelpInfo.monsterId = resumeData.helpHistoryUnitId[ i ];
                         tHelpInfo.homeLevel = resumeData.helpHistoryHomeLevel[ i ];
+                        mHelpHistory.Add( tHelpInfo );
                     }
                 }
                 
@@ -287,8 +288,9 @@ public partial class PN_Battle
                 PN_SoundADX.PlayCV( 43 );
             }
             
-            foreach( var tInfo in mHelpStock )
+            for( int i = 0; i < mHelpStock.Count; i++ )
             {
+                var tInfo = mHelpStock[ i ];
                 PN_P_MonsterData tMonster = new PN_P_MonsterData();
                 tMonster.masterId = tInfo.monsterId;
                 tMonster.level = tInfo.level;
