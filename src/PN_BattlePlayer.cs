@@ -114,12 +114,13 @@ public class PN_BattlePlayer
             }
         }
         mDeckNum = tLastIndex;
-        if (mOwner.isFlareSoulLevelUpTutorial)
+        if (mOwner.isFlareSoulLevelUpTutorial && mDeckNum < tDeckData.monsterId.Length)
         {
             // The level-up tutorial adds one slot after the last filled one for the rental
             // monster; only the first empty slot gets it.
             mDeckNum++;
         }
+        bool tRentalPlaced = false;
         for (int i = 0; i < mDeckNum; i++)
         {
             if (tDeckData.monsterId[i] >= 0)
@@ -127,7 +128,7 @@ public class PN_BattlePlayer
                 monsterData[i] = PN_P_MonsterData.hash[tDeckData.monsterId[i]];
                 coolDownTime[i] = 0;
             }
-            else if (mOwner.isFlareSoulLevelUpTutorial)
+            else if (mOwner.isFlareSoulLevelUpTutorial && !tRentalPlaced)
             {
                 PN_P_MonsterData tRentalData = mOwner.CreateTutorialRentalMonsterData();
                 if (tRentalData == null)
@@ -136,7 +137,7 @@ public class PN_BattlePlayer
                 }
                 monsterData[i] = tRentalData;
                 coolDownTime[i] = 0;
-                break;
+                tRentalPlaced = true;
             }
         }
         mKillUnit = new int[mDeckNum];
