@@ -42,14 +42,13 @@ public class PN_BattlePlayerAI : PN_BattlePlayer
     {
         mAiStatusData = mOwner.mWaveList[mOwner.mWaveNumber].GetAiStatusData(groupID);
         monsterData = new PN_P_MonsterData[mOwner.mEnemyDeckTable.Length];
-        // Cooldowns are sized by the number of AI entries but indexed by deck index, so every
-        // index must be below that length.
-        coolDownTime = new int[mAiStatusData.Length];
+        // Cooldowns are indexed by deck index, so they are sized by the deck length.
+        coolDownTime = new int[mOwner.mEnemyDeckTable.Length];
         mEnemySummonList = new List<int>();
         for (int i = 0; i < mOwner.mEnemyDeckTable.Length; i++)
         {
             // Only ids above 0 make a slot, and empty slots stay null. An AI entry pointing at one
-            // throws here; InitWaveMonsterData skips those instead.
+            // is skipped, as in InitWaveMonsterData.
             if (mOwner.mEnemyDeckTable[i].monsterId > 0)
             {
                 PN_P_MonsterData monsterData = new PN_P_MonsterData();
@@ -60,9 +59,12 @@ public class PN_BattlePlayerAI : PN_BattlePlayer
         mAiMonsterData = new List<PN_P_MonsterData>();
         for (int i = 0; i < mAiStatusData.Length; i++)
         {
-            // mAiMonsterData is filled in AI entry order but read by deck index in Action, so the
-            // two orders must line up.
+            // mAiMonsterData is filled in AI entry order; Action reads monsters by deck index.
             PN_P_MonsterData monsterData = this.monsterData[mAiStatusData[i].index];
+            if (monsterData == null)
+            {
+                continue;
+            }
             monsterData.level = mAiStatusData[i].statusRate.level;
             mAiMonsterData.Add(monsterData);
         }
@@ -76,7 +78,7 @@ public class PN_BattlePlayerAI : PN_BattlePlayer
         mAiStatusData = mOwner.mWaveList[mOwner.mWaveNumber].aiStatusData;
         flareSoul = 0;
         flareSoulLevel = 1;
-        coolDownTime = new int[mAiStatusData.Length];
+        coolDownTime = new int[mOwner.mEnemyDeckTable.Length];
         mEnemySummonList = new List<int>();
         
         monsterData = new PN_P_MonsterData[mOwner.mEnemyDeckTable.Length];
@@ -133,10 +135,10 @@ public class PN_BattlePlayerAI : PN_BattlePlayer
             flareSoul = tMaxFlareSoul * 100;
         }
         int i, max;
-        max = mAiStatusData.Length;
+        max = coolDownTime.Length;
         for (i = 0; i < max; i++)
         {
-            if (mAiStatusData[i] != null)
+            if (coolDownTime[i] > 0)
             {
                 if (coolDownTime[i] > 0)
                 {
@@ -180,7 +182,7 @@ public class PN_BattlePlayerAI : PN_BattlePlayer
                     // The entry is allowed only when this monster's share of past summons is at or
                     // below its rate, which keeps the spawn mix near the configured percentages.
                     // With an empty history, every entry passes.
-                    if (this.coolDownTime[index] <= 0 && (int)(flareSoul / 100.0f) >= (mAiMonsterData[index].summonCost * (aiStatusData.statusRate.summonCostRate /100.0f)) && getSummonPercent(j) <= aiStatusData.rate)
+                    if (this.monsterData[index] != null && this.coolDownTime[index] <= 0 && (int)(flareSoul / 100.0f) >= (this.monsterData[index].summonCost * (aiStatusData.statusRate.summonCostRate /100.0f)) && getSummonPercent(j) <= aiStatusData.rate)
                     {
 
                         mEnemySummonList.Add(index);
