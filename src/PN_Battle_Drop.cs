@@ -453,22 +453,23 @@ public class PN_Battle_Drop
     }
 
     /// <summary>
-    /// Null entries are left out of the weight list, but the picked index is still applied to the
-    /// full table. A null entry before a valid one therefore shifts the pick.
+    /// Null entries are left out of the weight list and of the list the picked index is applied
+    /// to.
     /// </summary>
     public PN_P_QuestData.Reward ChoisQuestRewardTableIndex( PN_P_QuestData.Reward[] tTable )
     {
         if (tTable == null) return null;
         int [] tWeightTable;
         List<int> tReunionList = new List<int>();
+        List<PN_P_QuestData.Reward> tValidList = new List<PN_P_QuestData.Reward>();
         foreach (PN_P_QuestData.Reward tValue in tTable)
         {
-            if (tValue != null)tReunionList.Add(tValue.weight);
+            if (tValue != null) { tReunionList.Add(tValue.weight); tValidList.Add(tValue); }
         }
         tWeightTable = tReunionList.ToArray();
         int tIndex = ChoisIndex(tWeightTable, 100);
 
-        return tTable[tIndex];
+        return tValidList[tIndex];
     }
 
     /// <summary>
