@@ -229,12 +229,11 @@ public partial class PN_Battle
                 {
                     // The target counts gauge widths. Finish the current bar (1 - start), add one
                     // full bar per level-up, then add the end fill. With start 0.4, end 0.3 and
-                    // one level-up that is 0.6 + 1 + 0.3 = 1.9 bars before scaling. Note that
-                    // levelupCount is itself multiplied by mMagex10 here, and the sum is scaled
-                    // again below.
+                    // one level-up that is 0.6 + 1 + 0.3 = 1.9 bars before scaling. The sum is
+                    // scaled below.
                     float sExp = mTDResultMonsterData[i].startExpState;
                     float eExp = mTDResultMonsterData[i].endExpState;
-                    float tLevel = mTDResultMonsterData[i].levelupCount * mMagex10;
+                    float tLevel = mTDResultMonsterData[i].levelupCount;
                     float tLevelExpmaxExp = 1.0f - sExp;
                     tLevelExpmaxExp = tLevelExpmaxExp + 
                         1.0f * tLevel + eExp;
