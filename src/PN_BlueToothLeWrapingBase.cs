@@ -241,6 +241,7 @@ public class PN_BlueToothLeWrapingBase
     public IEnumerator ScanProcessing()
     {
         mPeripheralData.Clear();
+        mFindDeviceCount = 0;
         mIsScanning = true;
 
         // スキャン中にキャンセルを押したときはもう一回このコールバックが帰ってくるから気をつけて
@@ -291,12 +292,16 @@ public class PN_BlueToothLeWrapingBase
             return;
         }
 
-        // The count resets to the full list on every callback, and every listed device is
-        // connected again.
-        mFindDeviceCount = mBluetoothDeviceScript.DiscoveredDeviceList.Count;
+        // The count grows by one on every callback, and only the device just found is
+        // connected.
+        mFindDeviceCount++;
 
         foreach (var tDevice in mBluetoothDeviceScript.DiscoveredDeviceList)
         {
+            if (tDevice != tId)
+            {
+                continue;
+            }
             BluetoothLEHardwareInterface.ConnectToPeripheral(tDevice, vf_OnConnectAction, vf_OnServiceAction, vf_OnCharacteristicAction);
         }
     }
@@ -334,12 +339,18 @@ public class PN_BlueToothLeWrapingBase
         // and its device is disconnected.
         if (mPeripheralData.Contains(readString) == true)
         {
-            mIsScanning = IsAllStack();
+            if (IsAllStack() == true)
+            {
+                mIsScanning = false;
+            }
             BluetoothLEHardwareInterface.DisconnectPeripheral(tDevice, null);
             return;
         }
         mPeripheralData.Add(readString);
-        mIsScanning = IsAllStack();
+        if (IsAllStack() == true)
+        {
+            mIsScanning = false;
+        }
         BluetoothLEHardwareInterface.DisconnectPeripheral(tDevice, null);
     }
 
