@@ -73,7 +73,7 @@ public class PN_Campaign_AreaList
     mBlackScreen.SetSize(mAreaListScreen.GetSize());
     mBlackScreen.SetDepth(-0.1f);
     mBlackScreen.SetColor(0x88000000);
-    mBlackScreen.interaction.enabled = false;
+    mBlackScreen.interaction.enabled = true;
     mBlackScreen.SetVisible(true);
     // A press on the dimmed area closes the menu, but only while it is open.
     mBlackScreen.SetOnPressDelegate(OnPressDelegateClose);
@@ -618,6 +618,7 @@ public class PN_Campaign_AreaList
     // 次のエリアがまだなら終了
     if (1 == tNewId)
     {
+      mAreaScrollView.scrollView.scrollingEnabled = true;
       yield break;
     }
 
@@ -626,6 +627,7 @@ public class PN_Campaign_AreaList
     // 演出記録済みなら終了
     if (tNewId <= tLastUnlockId)
     {
+      mAreaScrollView.scrollView.scrollingEnabled = true;
       yield break;
     }
 
