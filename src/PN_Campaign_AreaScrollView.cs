@@ -256,9 +256,9 @@ public class PN_Campaign_AreaScrollView : MonoBehaviour
                 // Moves 40 units per frame; the last step is clamped onto the target so it never
                 // overshoots.
                 tVec.x += 40;
-                // This test reads the location before the step is applied, so the clamp takes
-                // effect only once the target has been passed.
-                if(tGridX <= mScrollView.contentView.location.x)
+                // This test reads the stepped location, so the clamp takes effect on the step
+                // that would reach or pass the target.
+                if(tGridX <= tVec.x)
                 {
                     tVec.x = tGridX;
                 }
@@ -278,7 +278,7 @@ public class PN_Campaign_AreaScrollView : MonoBehaviour
                 ChangeRightScale();
                 Vector2 tVec = mScrollView.contentView.location;
                 tVec.x -= 40;
-                if(tGridX >= mScrollView.contentView.location.x)
+                if(tGridX >= tVec.x)
                 {
                     tVec.x = tGridX;
                 }
@@ -302,11 +302,10 @@ public class PN_Campaign_AreaScrollView : MonoBehaviour
         for(int i = 1; i < mGridSnapList.Count; i++)
         {
             if((float.Parse(mGridSnapList[i - 1].ToString()) <= tHorizontalLocation) &&
-               (tHorizontalLocation <= float.Parse(mGridSnapList[i].ToString())))
+               (tHorizontalLocation < float.Parse(mGridSnapList[i].ToString())))
             {
-                // i is the interval's right edge, so i + 1 is one past it; from the second-to-last
-                // interval this is out of range for mGridSnapList.
-                tNextGrid = i + 1;
+                // i is the interval's right edge, which is the next snap to the right.
+                tNextGrid = i;
                 break;
             }
         }
