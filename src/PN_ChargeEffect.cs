@@ -81,7 +81,8 @@ public class PN_ChargeEffect
 			Transform transform;
 			if (mAllFindObjectFlag)
 			{
-				transform = GameObject.Find("shot").transform;
+				GameObject shotObject = GameObject.Find("shot");
+				transform = (shotObject != null) ? shotObject.transform : null;
 			}
 			else
 			{
