@@ -118,13 +118,13 @@ public class PN_CommonUtility
 		//2日後以降の更新だったら無条件で更新
 		if (tNow.Day > tRebootTime.Day) {
 			// A gap of two or more calendar days reboots unconditionally; a one-day gap reboots
-			// only when both the saved and current hours lie past the configured ForceRebootHour.
+			// only when the saved hour lies before or the current hour past the configured ForceRebootHour.
 			if(tNow.Day - tRebootTime.Day > 1)
 			    return true;
 			else
 			{
-				if(tRebootTime.Hour > PN_M_GameConfigData.GetParameter(eGameConfigType.ForceRebootHour) 
-				   && tNow.Hour > PN_M_GameConfigData.GetParameter(eGameConfigType.ForceRebootHour))
+				if(tRebootTime.Hour < PN_M_GameConfigData.GetParameter(eGameConfigType.ForceRebootHour) 
+				   || tNow.Hour > PN_M_GameConfigData.GetParameter(eGameConfigType.ForceRebootHour))
 					return true;
 			}
 		}
@@ -347,7 +347,7 @@ public class PN_CommonUtility
 			}
 		}
 		
-		return nCourseValue;
+		return Mathf.Clamp(nCourseValue, 0, _tLimit);
 	}
 
 	// 浮動小数点の計算誤差対策
