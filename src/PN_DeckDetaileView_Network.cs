@@ -626,7 +626,8 @@ public class PN_DeckView
             mDeckNameTextField.text = string.Empty;
         }
 
-        // The name shown at creation is the baseline. A later save compares against it.
+        // The name shown at creation is the first baseline, and each successful save replaces it.
+        // A later save compares against it.
         mDefaultDeckName = mDeckNameTextField.text;
         mDeckNameTextField.label.SetColor(0xfffffee7);
         mDeckNameTextField.placeholder.text = string.Empty;
@@ -1064,6 +1065,7 @@ public class PN_DeckView
         // either way.
         if (PN_Network.isSuccess == true) {
             mDeckData.name = mDeckNameTextField.text;
+            mDefaultDeckName = mDeckData.name;
         }
 
         mConneckNecwork = false;
