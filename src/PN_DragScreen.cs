@@ -69,7 +69,9 @@ public class PN_DragScreen
 	{
 		// すでにスクリーンを作ったかチェック
 		if( mDragScreen != null ){
+			ZUIView tParent = mParentView;
 			DestroyScreen( );
+			mParentView = tParent;
 		}
 		
 		// 親viewの設定
