@@ -89,7 +89,7 @@ public class PN_Effect_BellyDrum : PN_Effect_SandStorm
 
 	private bool IsBeginShowckWave()
 	{
-		if (mbShockWave)
+		if (mbShockWave || mShotView == null)
 		{
 			return false;
 		}
