@@ -125,10 +125,10 @@ public class PN_Effect_Cyclone : PN_Effect_SandStorm
 			return	false;
 		}
 
-		// With fewer than two clips the phases never advance, so the column never moves and never
+		// With fewer than three clips the phases never advance, so the column never moves and never
 		// carries units. Indexes 1 and 2 are read later, so a phased skill needs at least three
 		// clips.
-		if (lArrayNum < 2)
+		if (lArrayNum < 3)
 		{
 			//イントロ無し、単体パラメータの場合
 			return	false;
