@@ -36,12 +36,25 @@ public class PN_Effect_GroundLaser : PN_Effect_FlameRadiation
 		SsUserDataKeyValue	kValue	= (SsUserDataKeyValue)value;
 		// Either this key or boss frame 30 starts the laser; mStartCollision makes sure only the
 		// first one fires.
-		if(kValue.String == "shot_start"){
+		if(kValue.String == "shot_start" && !mStartCollision){
 			PlayAnimation (mLeasrAnimation, 1, mOwner.gameSpeed, ssSprite);
 			SetCollision (5);
 
 			mStartCollision = true;
 		}
+	}
+
+	private void RemoveKeyframeCallback(){
+		if(mBossSsSPrite != null){
+			SsPart	lPart	= mBossSsSPrite.GetPart("shot");
+			if(lPart != null){
+				lPart.OnUserDataKey -= DelegateAttackKeyframeCallback;
+			}
+		}
+	}
+
+	protected override void DestroyEx(){
+		RemoveKeyframeCallback();
 	}
 
     public override bool Action(){
