@@ -202,7 +202,12 @@ public class PN_Effect_Ink : PN_Effect
 		{
 			figureView.DestroyImmediate();
 		}
+		if (null != mShotEffectObject)
+		{
+			GameObject.Destroy(mShotEffectObject);
+		}
 		mShotEffectObject = new GameObject("inc effect object");
+		mShotEffectObject.transform.parent = mShotObject.transform;
 		figureView = rootView.AddView<ZUIView>("SkillInkRook");
 		figureView.SetSize(rootView.GetSize());
 		figureView.AlignmentCenter();
