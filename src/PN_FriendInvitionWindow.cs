@@ -112,8 +112,8 @@ public class PN_FriendInvitionWindow : PN_NewsDialogBase
 		{
 			yield break;
 		}
-		if( friendApi.netFriendAllData.search_players != null ) {
-			// Reads only the first search result; an empty array would throw here.
+		if( friendApi.netFriendAllData.search_players != null && friendApi.netFriendAllData.search_players.Length > 0 ) {
+			// Reads only the first search result.
 			if( friendApi.netFriendAllData.search_players[0].player_icon != null ) {
 				mAvaterIconType	= friendApi.netFriendAllData.search_players[0].player_icon.icon_graphic_type;
 				mAvaterIconId	= friendApi.netFriendAllData.search_players[0].player_icon.icon_graphic_id;
@@ -256,11 +256,10 @@ public class PN_FriendInvitionWindow : PN_NewsDialogBase
 			switch (tReward.resource_type){
 			//種族（モンスター）
 			case 1:		//アバターアイコンの作成
-				// For this case the icon ID passed is resource_type, which is always 1 on this
-				// branch.
+				// For this case the icon ID passed is the reward content.
 				ZUIImage avater_icon = PN_CommonFactory.CreateAvaterIcon( 
 																		eAvaterIconType.Monster, 
-																		tReward.resource_type,
+																		tReward.resource_content,
 																		tParent );
 				if( avater_icon != null )
 				{
