@@ -77,7 +77,21 @@ public class PN_GameEventManager : MonoBehaviour {
 				continue;
 			}
 
-			// One entry is added per active event, so a category can appear more than once.
+			// 対象のクエストは含まれているか
+			var tHasQuest = false;
+			if (tEvent.player_event_towerdefense_lotterys != null) {
+				foreach (var tTowerDefenceLottery in tEvent.player_event_towerdefense_lotterys) {
+					if (tTowerDefenceLottery != null && tTowerDefenceLottery.quest_id == tQuestId) {
+						tHasQuest = true;
+						break;
+					}
+				}
+			}
+			if (!tHasQuest) {
+				continue;
+			}
+
+			// One entry is added per active event containing the quest, so a category can appear more than once.
 			tCategories.Add( (eEventCategory)tEvent.event_information.category );
 		}
 		return tCategories;
