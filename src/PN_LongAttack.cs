@@ -329,9 +329,10 @@ public class PN_LongAttack
                 return false;
             }
 
-            // mAngle is passed in degrees to Sin and Cos, which take radians. Abs keeps the square
+            // The flight time is worked out for the launch angle that mMoveY uses below (radian,
+            // already in radians), so the arc passes through the target point. Abs keeps the square
             // root real for any sign.
-            l = -(2f * k) * Mathf.Sin(mAngle) / (Mathf.Cos(mAngle) * tGravity * mDt) + (2f * h) / (tGravity * mDt);
+            l = -(2f * k) * Mathf.Sin(radian) / (Mathf.Cos(radian) * tGravity * mDt) + (2f * h) / (tGravity * mDt);
             l = Mathf.Sqrt(Mathf.Abs(l));
 
             if (l != 0)
