@@ -51,6 +51,7 @@ public class PN_M_CustomizeNotifyDialog :	PN_MasterDataBase
 	public static bool LoadAll(string tName)
 	{
 		// A negative count means failure and the map is not rebuilt.
+		mButtonData.Clear();
 		int rCnt = LoadAllBase<PN_M_CustomizeNotifyDialog>(tName, ref list);
 		if(rCnt < 0) return false;
 		MakeHash();
