@@ -12,8 +12,7 @@ public class PN_M_FriendInviteReward : PN_MasterDataBase
   public static Dictionary<int, PN_M_FriendInviteReward> hash;
 
   /// <summary>
-  /// Allocated fresh by MakeHash but no entries are added to it here, so lookups by invite count
-  /// find nothing.
+  /// Allocated fresh by MakeHash and filled from list, keyed by invite count.
   /// </summary>
   public static Dictionary<int, PN_M_FriendInviteReward> hashOfInviteCount;
 
@@ -82,7 +81,7 @@ public class PN_M_FriendInviteReward : PN_MasterDataBase
     {
       // Dictionary.Add throws on a repeated id, so duplicate ids in the data abort the rebuild.
       hash.Add(list[i].id, list[i]);
-
+      hashOfInviteCount[list[i].invite_count] = list[i];
     }
   }
   
