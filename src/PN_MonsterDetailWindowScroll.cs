@@ -152,9 +152,9 @@ public class PN_MonsterDetailWindowScroll
         for(int tCnt = 0; tCnt < tEntityNum; tCnt++)
         {
             PN_P_MonsterData tData = tMonsterList[tCnt];
-            if(tData == null){ continue; }
+            if(tData == null){ mMonsterList.Add(null); continue; }
             // ここで弾く
-            if(tData is PN_ItemDataToFusion) { continue; }
+            if(tData is PN_ItemDataToFusion) { mMonsterList.Add(null); continue; }
             // 最初に表示されるモンスターのIndexを知る
             if(mBeginMonster.masterId == tData.masterId) { mNowSelectIndex = tCnt; }
             PN_MonsterDetailWindowSimple tMon = new PN_MonsterDetailWindowSimple();
