@@ -79,12 +79,12 @@ public class PN_MonsterIcon
 		// --------------------------------------------
 		int lElement = lMonster.element;
 		// Out-of-range elements fall back to 1 here, while the detail window clamps them to 4. The
-		// value is not read again in this method.
+		// value selects the base background below.
 		if(lElement>4){ lElement = 1; }
 
 		//ベース
 		mBaseImage = mMonsterIconRoot.AddView<ZUIImage>("base");
-		mBaseImage.SetAtlas(mIconPartsAtlas, "base1", true);
+		mBaseImage.SetAtlas(mIconPartsAtlas, "base" + lElement.ToString(), true);
 		mBaseImage.AlignmentCenter();
 		mBaseImage.AnchorCenter();
 		mBaseImage.SetDepth(-0.1f);
