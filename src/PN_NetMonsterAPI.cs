@@ -56,7 +56,7 @@ public class PN_NetMonsterAPI
         // its old value when the single entry is missing.
         monsterList = new List<PN_NetMonsterData>();
 
-        var monsterObj = o.GetJSONObject("player_mpnster");
+        var monsterObj = o.GetJSONObject("player_monster");
         if(monsterObj != null)
         {
             monster = new PN_NetMonsterData(monsterObj);
