@@ -189,6 +189,7 @@ public class PN_NewArrivalsWindowBase
 		btn.depth					= tParent.GetDepth();
         btn.se						= (int)PN_SoundADX.SE.Button_tap_decision;
 		// Values below L_BROWN (5) pick the green folder; everything else the brown one.
+		if( btnType < 0 ) btnType = L_GREEN;
 		string folder				=	( btnType < L_BROWN )? "btn_green": "btn_brown";
 		btn.SetTexture( ( PN_Resources.Load( RESCORCE_DIR + folder, 
 		                                    btnName[ btnType ], typeof(Texture2D)) as Texture2D) );
