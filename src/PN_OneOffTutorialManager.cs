@@ -198,11 +198,11 @@ public class PN_OneOffTutorialManager : MonoBehaviour
 
 	public bool CreateOneOffTutorialWindow(OneOffTutorialOpenTiming tType)
 	{
-		return OpenOneOffTutorialWindow (tType, null, null);
+		return CreateOneOffTutorialWindow (tType, null, null);
 	}
 	public bool CreateOneOffTutorialWindow(OneOffTutorialOpenTiming tType, System.Action tCallBack)
 	{
-		return OpenOneOffTutorialWindow (tType, tCallBack, null);
+		return CreateOneOffTutorialWindow (tType, tCallBack, null);
 	}
 	public bool CreateOneOffTutorialWindow(OneOffTutorialOpenTiming tType, System.Action tCallBack, ZUIView tParent)
 	{
