@@ -309,8 +309,12 @@ public class PN_P_CastleData : PN_PlayerDataBase
 	public PN_P_CastleData.Ability GetAbilityByType( eCastleAbilityTDType tType )
 	{
 		// Uses the deduplicated list, so only the highest rank of each type held is matched.
-		// GetAbilityList can return null, and the foreach then throws when no ability is held.
+		// GetAbilityList returns null when no ability is held, and null is returned then.
 		PN_P_CastleData.Ability[] list = GetAbilityList();
+		if( list == null )
+		{
+			return null;
+		}
 
 		foreach (PN_P_CastleData.Ability model in list)
 		{
@@ -343,16 +347,15 @@ public class PN_P_CastleData : PN_PlayerDataBase
 			{
 				if (n[j].type == dAbility.type)
 				{
+					found = true;
 					if (n[j].rank < dAbility.rank)
 					{
 						// 上位があるときは上書き.
 						n[j] = dAbility;
-						found = true;
 					}
 				}
 			}
-			// A lower or equal rank of an already stored type also leaves found false and is
-			// appended, so duplicates of a type can appear when ranks arrive highest first.
+			// Only a type not yet stored is appended; any rank of a stored type sets found.
 			if( found == false )
 			{
 				n.Add( dAbility );
@@ -411,8 +414,12 @@ public class PN_P_CastleData : PN_PlayerDataBase
 		//解析しやすいように、カテゴリー、タイプ、ランクでソートする.
 		castleSpecificAbilityList.Sort( CompareAccount );
 
-		// Groups held abilities as category -> type -> list; throws if the player holds no
-		// abilities, because GetAbilityList then returns null.
+		// Groups held abilities as category -> type -> list; an empty result is returned if the
+		// player holds no abilities, because GetAbilityList then returns null.
+		if (castleAbilityList == null)
+		{
+			return returnHash;
+		}
 		foreach (PN_P_CastleData.Ability ability in castleAbilityList)
 		{
 			List<PN_P_CastleData.Ability> returnList = null;
@@ -451,6 +458,10 @@ public class PN_P_CastleData : PN_PlayerDataBase
 
 		PN_P_CastleData castle = PN_P_CastleData.GetByLevel();
 		PN_P_CastleData.Ability[] castleAbilityList = castle.GetAbilityList();
+		if (castleAbilityList == null)
+		{
+			return categoryTable;
+		}
 
 		foreach (PN_P_CastleData.Ability ability in castleAbilityList)
 		{
@@ -687,14 +698,13 @@ public class PN_P_CastleData : PN_PlayerDataBase
 		{
 			PN_M_CastleSpecificAbilityTable		dAbility	= tDataList[i];
 			
-			// Returns true as soon as any earlier entry differs in name, rank or type, so with two
-			// or more earlier entries nearly every ability counts as new.
-			if( dAbility.name != tAbility.name ){ return true; }
-			if( dAbility.rank != tAbility.rank ){ return true; }
-			if( dAbility.type != tAbility.type ){ return true; }
+			// Returns false as soon as an earlier entry matches in name, rank and type.
+			if( dAbility.name == tAbility.name &&
+			    dAbility.rank == tAbility.rank &&
+			    dAbility.type == tAbility.type ){ return false; }
 		}
 		
-		return false;
+		return true;
 	}
 	/// <summary>
 	/// 拠点特殊効果.
