@@ -201,9 +201,9 @@ public class PN_P_DeckData : PN_PlayerDataBase
 		}
 		for(int j=0; j<d.Count; ++j)
 		{
-			// Server group numbers are treated as one lower than id here, while GetNetData sends
+			// Server group numbers are treated as equal to id here, as GetNetData sends
 			// id unchanged.
-			if(d[j].group_number+1 == id)
+			if(d[j].group_number == id)
 			{
 				monsterId[d[j].display_order]		= d[j].player_monster_id;
 			}
