@@ -133,9 +133,9 @@ public class PN_P_FortressData : PN_PlayerDataBase
 	{
 		get
 		{
-			// Dictionary indexer throws KeyNotFoundException for an unknown skillId; the null
-			// check only covers a key stored with a null value.
-			PN_M_FortressSkillData	data = PN_M_FortressSkillData.hash[skillId];
+			// An unknown skillId leaves data null, so the default value is returned.
+			PN_M_FortressSkillData	data;
+			PN_M_FortressSkillData.hash.TryGetValue( skillId, out data );
 			return ( data == null ) ? string.Empty : data.name;
 		}
 	}
@@ -144,7 +144,8 @@ public class PN_P_FortressData : PN_PlayerDataBase
 	{
 		get
 		{
-			PN_M_FortressSkillData	data = PN_M_FortressSkillData.hash[skillId];
+			PN_M_FortressSkillData	data;
+			PN_M_FortressSkillData.hash.TryGetValue( skillId, out data );
 			return ( data == null ) ? ballet.balletKind.__NONE : (ballet.balletKind)data.type;
 		}
 	}
@@ -153,7 +154,8 @@ public class PN_P_FortressData : PN_PlayerDataBase
 	{
 		get
 		{
-			PN_M_FortressSkillData	data = PN_M_FortressSkillData.hash[skillId];
+			PN_M_FortressSkillData	data;
+			PN_M_FortressSkillData.hash.TryGetValue( skillId, out data );
 			return ( data == null ) ? -1 : data.attack_se;
 		}
 	}
@@ -162,7 +164,8 @@ public class PN_P_FortressData : PN_PlayerDataBase
 	{
 		get
 		{
-			PN_M_FortressSkillData	data = PN_M_FortressSkillData.hash[skillId];
+			PN_M_FortressSkillData	data;
+			PN_M_FortressSkillData.hash.TryGetValue( skillId, out data );
 			return ( data == null ) ? -1 : data.attack_hit_se;
 		}
 	}
@@ -171,7 +174,8 @@ public class PN_P_FortressData : PN_PlayerDataBase
 	{
 		get
 		{
-			PN_M_FortressSkillData	data = PN_M_FortressSkillData.hash[skillId];
+			PN_M_FortressSkillData	data;
+			PN_M_FortressSkillData.hash.TryGetValue( skillId, out data );
 			return ( data == null ) ? -1 : data.effect;
 		}
 	}
@@ -180,7 +184,8 @@ public class PN_P_FortressData : PN_PlayerDataBase
 	{
 		get
 		{
-			PN_M_FortressSkillData	data = PN_M_FortressSkillData.hash[skillId];
+			PN_M_FortressSkillData	data;
+			PN_M_FortressSkillData.hash.TryGetValue( skillId, out data );
 			return ( data == null ) ? string.Empty : data.description;
 		}
 	}
@@ -580,8 +585,7 @@ public class PN_P_FortressData : PN_PlayerDataBase
 				else if ( hashFortress.ContainsKey( tFortress.fortress_id ) ){
 				
 						// A placeholder found by fortress_id is given the server id here. The list
-						// search below looks up the new id, so it finds nothing, and the log line
-						// after it would throw.
+						// search below looks up that same entry.
 						PN_P_FortressData current = hashFortress[tFortress.fortress_id];
 			             current.id = tFortress.id;
 						 current.fortress_id = tFortress.fortress_id;
@@ -589,7 +593,7 @@ public class PN_P_FortressData : PN_PlayerDataBase
 						 current.status = tFortress.status;
 						 
 						 PN_P_FortressData listCurrent = list.Find(delegate(PN_P_FortressData s)
-						 { return s.id == tFortress.id;});
+						 { return s == current;});
 						 if (listCurrent != null) {
 							Debug.Log("〜〜〜〜〜〜NEW FORTRESS LIST〜〜〜〜〜〜〜〜");
 							 listCurrent.id = tFortress.id;
@@ -622,8 +626,9 @@ public class PN_P_FortressData : PN_PlayerDataBase
 	{
 		if ( list == null ){ list = new List<PN_P_FortressData>(); } else { list.Clear(); }
 
-		if ( tList == null || tList.Count == 0 ){ return; }
+		if ( tList == null || tList.Count == 0 ){ MakeHash(); MakeHashFortress(); return; }
 
+		hash = new Dictionary<int, PN_P_FortressData>();
 		PN_P_FortressData	server;
 		foreach ( PN_M_FortressData master in PN_M_FortressData.list )
 		{
@@ -638,6 +643,7 @@ public class PN_P_FortressData : PN_PlayerDataBase
 					server.level		= data.level;
 					server.status		= data.status;
 					list.Add( server );
+					hash.Add( server.id, server );
 					break;
 				}
 			}
@@ -656,7 +662,7 @@ public class PN_P_FortressData : PN_PlayerDataBase
 		}
 		
 		Debug.Log("list = " + list.Count);
-		MakeHash();
+		foreach ( PN_P_FortressData entry in list ){ if ( !hash.ContainsKey( entry.id ) ){ hash.Add( entry.id, entry ); } }
 		MakeHashFortress();
 	}
 	
