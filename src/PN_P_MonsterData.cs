@@ -493,18 +493,19 @@ public class PN_P_MonsterData : PN_PlayerDataBase {
 					PN_M_MonsterPassiveSkillData d = PN_M_MonsterPassiveSkillData.hash[skill.skill_id];
 					
 					// When a skill of the same type is already in the list, the higher rank
-					// replaces it there. The Add after the loop still appends d, so both entries
-					// stay in the list.
+					// replaces it there. d is only appended when no skill of its type is present.
+					bool dup = false;
 					for (int f = 0; f < skillDataList.Count; f++) {
 						//同じタイプのスキルがかぶっている場合、高いRankを採用
 						if(d.type == skillDataList[f].type){
 							if(d.rank > skillDataList[f].rank){
 								skillDataList[f] = d;
 							}
+							dup = true;
 							break;
 						}
 					}
-					skillDataList.Add(d);
+					if(!dup) skillDataList.Add(d);
 				}
 				break;
 			case eMonsterPossesionSkillType.Boost:
@@ -879,7 +880,7 @@ public class PN_P_MonsterData : PN_PlayerDataBase {
 	public static void SetNetDataAll( List<PN_NetMonsterData> tList ) {
 		if( list == null ) list = new List< PN_P_MonsterData >();
 		else list.Clear();
-		if(tList == null || tList.Count == 0)	return;
+		if(tList == null || tList.Count == 0)	{ MakeHash(); return; }
 
 		for(int i = 0; i < tList.Count; ++ i) {
 			PN_P_MonsterData monsterData = new PN_P_MonsterData();
