@@ -327,9 +327,8 @@ public static class PN_Player
 		lIntervalClock = new System.DateTime();
 		lIntervalClock = lIntervalClock.AddSeconds(tIntervalTime);
 
-		// This rejects intervals whose minute component is 0, so any interval under 60 s returns 0
-		// recovery.
-		if( lIntervalClock.Minute == 0 )
+		// This rejects an interval that is not positive, which returns 0 recovery.
+		if( tIntervalTime <= 0 )
 		{
 			Debug.LogWarning( "GetCourseMinutePoint 0 devide" );
 			return 0;
