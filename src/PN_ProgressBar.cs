@@ -686,6 +686,7 @@ public class PN_ProgressBar : ZUIView
 			}
 		}
 		this.UpdateImage(this.mState);
+		this.UpdateImageNext(this.mStateNext);
 	}
 	
 	protected internal override void OnViewStart()
