@@ -359,8 +359,8 @@ public class PN_QuestDetail
     }
     
     /// <summary>
-    /// Input is blocked while the start request is in flight. It is only unblocked on the success
-    /// path below.
+    /// Input is blocked while the start request is in flight. It is unblocked on both the failure
+    /// and the success path below.
     /// </summary>
     IEnumerator IE_CheckStartQuest()
     {
@@ -373,6 +373,7 @@ public class PN_QuestDetail
         if (!PN_Network.isSuccess)
         {
             Debug.Log("Network Error:" + PN_Network.GetStatusCode());
+            ZUIInputManager.abort = false;
             SwitchState(eQuestDetailState.QuestInfoPage);
             yield break;
         }
