@@ -107,9 +107,9 @@ public class PN_QuestSelect
             else if(PlayerPrefs.HasKey("CLEAR_QUEST_ANIM_ID_KEY"))
             {
                 int oldMasterId = PlayerPrefs.GetInt("CLEAR_QUEST_ANIM_ID_KEY");
-                // The clear animation is pending only when the last cleared quest id is below the
-                // stored one. An equal or higher id counts as already shown.
-                result = lastClearQuest.masterId < oldMasterId;
+                // The clear animation is pending only when the last cleared quest id is above the
+                // stored one. An equal or lower id counts as already shown.
+                result = lastClearQuest.masterId > oldMasterId;
             }else
             {
                 // With no stored key yet, any cleared quest means the clear animation has never
