@@ -434,6 +434,7 @@ public class PN_Resources {
 		mDone = false;
 		
 		if(string.IsNullOrEmpty(tPath)) {
+			mDone = true;
 			yield break;
 		}
 
@@ -522,6 +523,7 @@ public class PN_Resources {
 		if (tResourceList == null) {
 			Debug.LogWarning("リソースリストが存在しない:" + tPath + " " + tName);
 			// リストが無い
+			mDone = true;
 			yield break;
 		}
 		
@@ -532,6 +534,7 @@ public class PN_Resources {
 		if (!tResourceList.ContainsKey(tFullPath)) {
 			Debug.LogWarning("見つからなかった:" + tPath + " " + tName);
 			// リストから見つからない
+			mDone = true;
 			yield break;
 		}
 		
@@ -569,6 +572,7 @@ public class PN_Resources {
 
 			if (!PN_Storage.IsExist(tCachePath)) {
 				Debug.Log("F:ストレージに存在しない:" + tCachePath);
+				mDone = true;
 				yield break;
 			} else {
 				Debug.Log("F:キャッシュにないので展開:" + tCachePath);
@@ -644,6 +648,7 @@ public class PN_Resources {
 			// もしアセットバンドルファイルが存在するならキャッシュからはあってたけど取得できなかったので再度
 			if (!PN_Storage.IsExist(tCachePath)) {
 				Debug.Log("F:ストレージに存在しない:" + tCachePath);
+				mDone = true;
 				yield break;
 			} else {
 				Debug.Log("F:リソース指定でキャッシュヒットにヒットしなかった:" + tCachePath);
@@ -691,6 +696,7 @@ public class PN_Resources {
 		}
 
 		Debug.LogWarning("見つからなかった:" + tPath + " " + tName);
+		mDone = true;
 	}
 
 	/// <summary>
