@@ -17,7 +17,9 @@ public class PN_SaveManager : MonoBehaviour
 
         foreach (var tDeleteType in deleteSaveTypes)
         {
-            PlayerPrefs.DeleteKey(tDeleteType.ToString());
+            for (int tIndex = 0; DeleteKey(tDeleteType, tIndex); tIndex++)
+            {
+            }
         }
     }
 
