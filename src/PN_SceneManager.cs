@@ -1157,9 +1157,9 @@ public class PN_SceneManager : MonoBehaviour
         if( scene_manager == null ) return false;
         if( scene_manager.mFadeImage == null ) return false;
         bool    result = scene_manager.mFadeImage.transition.IsPlaying();
-        // With auto destroy set, any call tears the fade down. The current state is still
-        // returned, and later calls return false.
-        if( scene_manager.mFadeAutoDestroy == true ) DestroyFade();
+        // With auto destroy set, the first call after the fade ends tears it down, and later
+        // calls return false.
+        if( result == false && scene_manager.mFadeAutoDestroy == true ) DestroyFade();
         return result;
     }
 
