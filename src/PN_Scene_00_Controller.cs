@@ -122,7 +122,7 @@ public class	PN_Scene_00_Controller : MonoBehaviour
 				DestroyController();
 				mChangeStep++;
 			}
-			else if( mChangeStep == mChangeWait )
+			else if( mChangeStep >= mChangeWait )
 			{
 				RefreshController( nextScene );
 				currentScene	= nextScene;
