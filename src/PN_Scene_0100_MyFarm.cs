@@ -171,11 +171,9 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 
 		List<int>	tList = PN_HelpAnnounce.GetSaveIds();
 		if(0 < tList.Count) {
-			foreach(var tId in tList) {
-				for(int i=0; i<netMyPageData.supporter_request_list.Length; ++i) {
-					if(netMyPageData.supporter_request_list[i].from_player_id != tId) {
-						return true;
-					}
+			for(int i=0; i<netMyPageData.supporter_request_list.Length; ++i) {
+				if(!tList.Contains(netMyPageData.supporter_request_list[i].from_player_id)) {
+					return true;
 				}
 			}
 		}
@@ -524,10 +522,19 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		// 現在装備している中でスコアが最も高い個体を探す
 		PN_P_MonsterData tMonsterData = null;
 		// Picks the highest score. On a tie the earlier slot wins, because only a strictly greater
-		// score replaces it. At least one monster is needed, since mMonsters[0] is the target
+		// score replaces it. Empty slots are skipped, and the first filled slot is the target
 		// below.
+		PN_UI_UnitMonster tTarget = null;
 		foreach(var tData in mMonsters)
 		{
+			if(tData == null)
+			{
+				continue;
+			}
+			if(tTarget == null)
+			{
+				tTarget = tData;
+			}
 			if(tMonsterData == null)
 			{
 				tMonsterData = tData.monsterData;
@@ -536,6 +543,11 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 			{
 				tMonsterData = tData.monsterData;
 			}
+		}
+		if(tMonsterData == null)
+		{
+			SwitchState( eMyFarmPageState.MyFarm );
+			yield break;
 		}
 
 		// モンスタの表示
@@ -551,14 +563,14 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		tMonster.root.SetDepth( -400 );
 		
 		// 放物線を描きながら移動
-		yield return mRoot.StartCoroutine( tMonster.IE_PlayHighJumpMoveAnim( new Vector2( -200.0f, -400.0f ), mMonsters[0].root.location, 0.4f, 400.0f ) );
+		yield return mRoot.StartCoroutine( tMonster.IE_PlayHighJumpMoveAnim( new Vector2( -200.0f, -400.0f ), tTarget.root.location, 0.4f, 400.0f ) );
 		
 		// ゲートの外に走って出てゆくアニメーション
 		ZUIMotion tMotion = ScriptableObject.CreateInstance<ZUIMotion>();
 		tMotion.duration			= 0.8f;
 		tMotion.location.enabled	= true;
-		tMotion.location.SetStart( mMonsters[0].root.location.x, mMonsters[0].root.location.y ) ;
-		tMotion.location.SetEnd( 1200, mMonsters[0].root.location.y ) ;
+		tMotion.location.SetStart( tTarget.root.location.x, tTarget.root.location.y ) ;
+		tMotion.location.SetEnd( 1200, tTarget.root.location.y ) ;
 		tMotion.location.curve		= ZUICurve.EaseIn;
 		tMotion.location.place		= ZUIPlace.AbsoluteAndReplace;
 		tMonster.root.transition.Play( tMotion );
@@ -969,7 +981,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		
 		CreateImageResources();
 		
-		for (int i = 0 ; i < MONSTER_MAXVALUE ; i++)
+		for (int i = 0 ; i < jj ; i++)
 		{
 			if      (!PN_P_MonsterData.hash.ContainsKey(Ids[i])){ continue; }
 			PN_P_MonsterData tempData =  PN_P_MonsterData.hash[Ids[i]];
@@ -3482,6 +3494,10 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		ShowPlayerUnit();
 		foreach (PN_UI_UnitMonster tMonster in mMonsters)
 		{
+			if (tMonster == null)
+			{
+				continue;
+			}
 			// Each monster jumps from the fortress to its own slot in 0.3 s.
 			mRoot.StartCoroutine( tMonster.IE_PlayJumpMoveAnim( mFortressButton.location, tMonster.root.location, 0.3f ) );
 		}
@@ -3490,6 +3506,10 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		// ステータスの表示
 		foreach (PN_UI_UnitMonster unit in mMonsters) 
 		{
+			if (unit == null)
+			{
+				continue;
+			}
 			unit.statusPanel.SetActive (true);
 		}
 		
@@ -3911,7 +3931,10 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		}
 		
 		// 友達を更新
-		PN_Player.friend_count = netMyPageData.friend_count;
+		if(netMyPageData != null)
+		{
+			PN_Player.friend_count = netMyPageData.friend_count;
+		}
 
 		// カスタマイズダイアログ受け渡し
 		AddCustomizeDlgData();
@@ -3924,7 +3947,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		
 		// ログインボーナスのお金を算出しておく
 		int tLoginReward = 0;
-		if(netMyPageData.login_bonus != null)
+		if(netMyPageData != null && netMyPageData.login_bonus != null)
 		{
 			if( netMyPageData.login_bonus.sp != null)
 			{
@@ -4321,6 +4344,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 			
 			if(!PN_Network.isSuccess)
 			{
+				mRoot.StartCoroutine(IE_PlayCloseAnimation());
 				yield break;
 			}
 			
@@ -4800,6 +4824,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 			
 			if(!PN_Network.isSuccess)
 			{
+				tHelpAPIPlayed = false;
 				yield break;
 			}
 			
