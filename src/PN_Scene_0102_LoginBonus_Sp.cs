@@ -486,7 +486,7 @@ public class PN_Scene_0102_LoginBonus_Sp
                 mSPLabel.SetText(spNum + " SP");
             }
 
-            if (spNum > 0 && !tStartFlg)
+            if ((spNum > 0 || !tFirstFlg) && !tStartFlg)
             {
                 tStartFlg       = true;
                 mParticleAnimCount++;
