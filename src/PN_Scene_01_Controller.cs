@@ -74,7 +74,7 @@ public class PN_Scene_01_Controller : MonoBehaviour {
 			if (mChangeStep == 0) {
 				DestroyController();
 				mChangeStep++;
-			} else if (mChangeStep == mChangeWait) {
+			} else if (mChangeStep >= mChangeWait) {
 				RefreshController(nextScene);
 				currentScene = nextScene;
 				nextScene = SCENE.Unknown;
