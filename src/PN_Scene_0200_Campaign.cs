@@ -111,9 +111,9 @@ public class PN_Scene_0200_Campaign : PN_SceneController
                 {
                     // クリアしたステージを少なくともまだ一度も通常再生していない場合はプレイ
                     int clearStageId = PlayerPrefs.GetInt("CLEAR_STAGE_ANIM_ID_KEY");
-                    // This comparison is the reverse of the area and movie checks: it plays when
-                    // the saved id is greater than the target stage id.
-                    result = targetStageData.masterId < clearStageId;
+                    // This comparison matches the area and movie checks: it plays when the saved
+                    // id is less than the target stage id.
+                    result = clearStageId < targetStageData.masterId;
                 }
                 else
                 {
