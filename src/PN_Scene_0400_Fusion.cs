@@ -515,6 +515,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         SetUpBaseMonster(PN_CommonUtility.mFusionBaseMonster);
         // The chosen base is taken out of the materials, in case it was one of them.
         deleteMaterial(PN_CommonUtility.mFusionBaseMonster, true);
+        MonsterFusionExp();
         SetGrayScaleFusionMonster();
     }
     
@@ -1284,6 +1285,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         // 素材と基礎を入れ替える
         InsertMaterial(tNextMaterialMonster, _tIndex);
         SetUpBaseMonster(tBaseMonsterData);
+        MonsterFusionExp();
         
         SetGrayScaleFusionMonster();
         mDragScreen.DragTerminate();
@@ -1396,6 +1398,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         PN_P_MonsterData deletatedMateria = GetMateriaFromMaterialList(_tIndex);
         deleteMaterial(deletatedMateria, true);
         AddMaterial(mDragScreen.dragMonsterData);
+        MonsterFusionExp();
 
         return true;
     }
