@@ -88,7 +88,7 @@ public class PN_Scene_04_Controller : MonoBehaviour {
 				mChangeStep++;
 				return;
 			}
-			if(mChangeStep == mChangeWait) {
+			if(mChangeStep >= mChangeWait) {
 				RefreshController(nextScene);
 				currentScene = nextScene;
 				nextScene = SCENE.Unknown;
