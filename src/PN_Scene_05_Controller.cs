@@ -113,7 +113,7 @@ public class PN_Scene_05_Controller : MonoBehaviour
 
 				++mChangeStep;
 			}
-			else if (mChangeStep == mChangeWait)
+			else if (mChangeStep >= mChangeWait)
 			{
 				// システムの再描画の為、1フレーム空けて描画
 				RefreshController(nextScene);
