@@ -1572,12 +1572,12 @@ public class PN_Scene_0700_Friend : PN_SceneController
 		else if ((tTglStatus2==true) && (tSort02==true))
 		{
 			// ホーム設定順に設定する
-			tPN_Net.Sort ( (PN_NetFriendAllPlayerData p1, PN_NetFriendAllPlayerData p2) => { return p2.player.level - p1.player.level; } );
+			tPN_Net.Sort ( (PN_NetFriendAllPlayerData p1, PN_NetFriendAllPlayerData p2) => { return p1.player.level - p2.player.level; } );
 		}
 		else if ((tTglStatus2==true) && (tSort02==false))
 		{
 			// くっつき順に設定する
-			tPN_Net.Sort ( (PN_NetFriendAllPlayerData p1, PN_NetFriendAllPlayerData p2) => { return p1.player.level - p2.player.level; } );
+			tPN_Net.Sort ( (PN_NetFriendAllPlayerData p1, PN_NetFriendAllPlayerData p2) => { return p2.player.level - p1.player.level; } );
 		}
 
 		// 確保しおいた配列の中身をコピーする
@@ -1733,6 +1733,10 @@ public class PN_Scene_0700_Friend : PN_SceneController
 		
 		tFriendAPI.Send(PN_NetFriendOutput.selectedFriend.player.id);
 		yield return mRoot.StartCoroutine(PN_Network.IE_ConnectNetwork(mRoot));
+		if (PN_Network.isSuccess == false)
+		{
+			yield break;
+		}
 		yield return null;
 		
 		mFriendButton[(int)FRIEND_BTN.__FRIEND_BTN_APPLY].SetAtlas(mFriendToolbarAtlas, "btn_apply_1");
@@ -1843,6 +1847,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 		{
 			PN_UI_NetworkLoadingIcon.Hide();
 			mScrollView.abort = false;
+			mSearching = false;
 			ZUIInputManager.abort = false;
 			yield break;
 		}
@@ -1896,6 +1901,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 	    
 	    if (PN_Network.isSuccess == false)
 	    {
+		    mSearching = false;
 		    ZUIInputManager.abort = false;
 		    PN_UI_NetworkLoadingIcon.Hide();
 	        yield break;
@@ -1957,6 +1963,8 @@ public class PN_Scene_0700_Friend : PN_SceneController
 	    
 	    if (PN_Network.isSuccess == false)
 		{
+			mInitializeProcessingAPI = false;
+			mSearching = false;
 			ZUIInputManager.abort = false;
 			PN_UI_NetworkLoadingIcon.Hide();
 			yield break;
@@ -2000,6 +2008,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 		
 		if (PN_Network.isSuccess == false)
 		{
+			mInitializeProcessingAPI = false;
 			ZUIInputManager.abort = false;
 			PN_UI_NetworkLoadingIcon.Hide();
 			yield break;
@@ -2045,6 +2054,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 		
 		if (PN_Network.isSuccess == false)
 		{
+			mInitializeProcessingAPI = false;
 			ZUIInputManager.abort = false;
 			PN_UI_NetworkLoadingIcon.Hide();
 			yield break;
