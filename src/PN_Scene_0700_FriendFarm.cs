@@ -1996,6 +1996,19 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		PN_NetPlayerAPI tPlayer = new PN_NetPlayerAPI();
 		tPlayer.Get(PN_NetFriendOutput.selectedFriend.player.id);
 		yield return this.mRoot.StartCoroutine(PN_Network.IE_ConnectNetwork(this.mRoot));
+		if (!PN_Network.isSuccess)
+		{
+			PN_UI_NetworkLoadingIcon.Hide();
+			if (PN_SceneManager.GetInstance().prevScene == PN_SceneManager.SCENE.Game)
+			{
+				this.mRoot.StartCoroutine(this.IE_FadeOutFromBattle());
+			}
+			else
+			{
+				this.mRoot.StartCoroutine(this.IE_FadeOutByFriend());
+			}
+			yield break;
+		}
 		PN_UI_NetworkLoadingIcon.Show();
 		this.mRoot.StartCoroutine(this.IE_FriendSerch(PN_NetFriendOutput.selectedFriend.player.id));
 		this.friendBaseData = tPlayer.player;
@@ -2004,12 +2017,12 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		tAPI.GetPageInfo(PN_NetFriendOutput.selectedFriend.player.id);
 		yield return this.mRoot.StartCoroutine(PN_Network.IE_ConnectNetwork(this.mRoot));
 		PN_UI_NetworkLoadingIcon.Show();
-		// A null list means no decks came back. In that case the coroutine ends here and the state
-		// stays Network.
+		// A null list means no decks came back. In that case an empty list is used and the farm
+		// opens without monsters.
 		List<PN_NetPlayerDeckData> tList = this.CovertList(tAPI.playerDetailPageInfoData.active_player_decks);
 		if (tList == null)
 		{
-			yield break;
+			tList = new List<PN_NetPlayerDeckData>();
 		}
 		// Sorts ascending by display_order, so slot 0 is the deck entry with the lowest order
 		// value.
@@ -2018,10 +2031,10 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 			return p1.display_order - p2.display_order;
 		});
 		int nsize = tList.Count;
-		// With an empty deck list, friendDeck is not assigned here and Prepare runs with whatever
-		// value it already holds.
+		// With an empty deck list, friendDeck is set to an empty array before Prepare runs.
 		if (nsize <= 0)
 		{
+			this.friendDeck = new PN_NetPlayerMonsterData[0];
 			this.friendFortress = tAPI.playerDetailPageInfoData.active_player_fortress;
 			PN_UI_NetworkLoadingIcon.Show();
 			this.SwitchState(PN_Scene_0700_FriendFarm.eMyFarmPageState.Prepare);
@@ -2039,18 +2052,21 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 				monsterNum++;
 			}
 		}
-		// The deck has one slot per deck entry. A slot whose id is not among
-		// active_player_monsters stays null.
+		// The deck holds only the found monsters in deck order. An id that is not among
+		// active_player_monsters is skipped.
 		this.friendDeck = new PN_NetPlayerMonsterData[nsize];
+		int deckNum = 0;
 		for (int i = 0; i < nsize; i++)
 		{
 			int tId = tMonsterId[i];
 			PN_NetPlayerMonsterData tData = this.GetMonsterFromId(tId, tAPI.playerDetailPageInfoData.active_player_monsters);
 			if (tData != null)
 			{
-				this.friendDeck[i] = tData;
+				this.friendDeck[deckNum] = tData;
+				deckNum++;
 			}
 		}
+		Array.Resize<PN_NetPlayerMonsterData>(ref this.friendDeck, deckNum);
 		this.friendFortress = tAPI.playerDetailPageInfoData.active_player_fortress;
 		PN_UI_NetworkLoadingIcon.Show();
 		this.SwitchState(PN_Scene_0700_FriendFarm.eMyFarmPageState.Prepare);
