@@ -350,9 +350,8 @@ public class PN_Scene_0900_Present : PN_SceneController
     }
 
     /// <summary>
-    /// Stacks the rows 98 apart. The button identity is the index in the server array, and null
-    /// entries are skipped. After a skip the index no longer matches mArrivalsInfoList, so a lookup
-    /// by identity can hit the wrong row or none.
+    /// Stacks the rows 98 apart. Null entries are skipped, and the button identity is the row's
+    /// index in mArrivalsInfoList.
     /// </summary>
     private void CreateNewsLitNews(PN_NetNewsAPI tApiData, Vector2 tInfoSize)
     {
@@ -379,7 +378,7 @@ public class PN_Scene_0900_Present : PN_SceneController
                 if (!tInfo.AdminNewsEnable)
                 {
                     tInfo.mainButton.SetOnClickDelegate(OnClickDelegate);
-                    tInfo.mainButton.identity = i.ToString();
+                    tInfo.mainButton.identity = mArrivalsInfoList.Count.ToString();
                 }
             }
             else          //それ以外は今まで通り。
@@ -389,7 +388,7 @@ public class PN_Scene_0900_Present : PN_SceneController
                     if (!tInfo.AdminNewsEnable)
                     {
                         tInfo.mainButton.SetOnClickDelegate(OnClickDelegate);
-                        tInfo.mainButton.identity = i.ToString();
+                        tInfo.mainButton.identity = mArrivalsInfoList.Count.ToString();
                     }
                 }
             }
@@ -399,7 +398,7 @@ public class PN_Scene_0900_Present : PN_SceneController
                 if (!tInfo.AdminNewsEnable)
                 {
                     tInfo.subButton.SetOnClickDelegate(OnClickDelegate);
-                    tInfo.subButton.identity = i.ToString();
+                    tInfo.subButton.identity = mArrivalsInfoList.Count.ToString();
                 }
             }
 
