@@ -347,6 +347,7 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 			tGachaAPI.Play(tGachaIndex, 1, tPayType);
 			yield return mRoot.StartCoroutine( PN_Network.IE_ConnectNetwork() );
 			if (!PN_Network.isSuccess){ 
+				ZUIInputManager.abort = false;
 				yield break; 
 			}
 		} else {
@@ -713,7 +714,9 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 				tSsSprite.Animation = mListIdleAnim[index];
 				tSsSprite.Play();
 				tGachaButton.alpha = 0.4f;
-				tTicketButton.alpha = 0.4f;
+				if (tTicketButton != null) {
+					tTicketButton.alpha = 0.4f;
+				}
 			}
 		} else {
 			if (tSsSprite.Animation != mListAnim[index]) {
@@ -721,7 +724,9 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 				tSsSprite.Animation = mListAnim[index];
 				tSsSprite.Play();
 				tGachaButton.alpha = 1f;
-				tTicketButton.alpha = 1f;
+				if (tTicketButton != null) {
+					tTicketButton.alpha = 1f;
+				}
 			}
 		}
 	}
@@ -819,7 +824,7 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 					SetViewDarkness(i, true);
 				}
 				// ガチャのページ番号を保存しておく
-				int pageIndex = (int)((-mDeckScrollView.contentView.location.x + mRoot.size.x / 2) / mRoot.size.x);
+				int pageIndex = Mathf.RoundToInt(-mDeckScrollView.contentView.location.x / (mBannerW + 11));
 				PlayerPrefs.SetInt("GACHA_PAGE_INDEX_STORE", pageIndex);
 			}
 		}
