@@ -26,7 +26,9 @@ public class PN_Scene_1000_Shop_ItemTab : PN_Scene_1000_Shop_TabBase {
 
 	public override void Destroy(){
 		base.Destroy();
-		Object.DestroyImmediate(mRoot.gameObject);
+		if (mRoot != null) {
+			Object.DestroyImmediate(mRoot.gameObject);
+		}
 	}
 #endregion public
 }
