@@ -400,14 +400,15 @@ public class PN_Scene_1400_Privilege : PN_SceneController
 	}
 	private IEnumerator IE_CallAPI(PN_NetPrivilegeCustomizeButton tData, string tIdentity)
 	{
-		// Input is blocked while the request runs. It is turned back on only after success; on
-		// failure this coroutine exits early and leaves the flag set.
+		// Input is blocked while the request runs. It is turned back on after success and also
+		// before this coroutine exits early on failure.
 		ZUIInputManager.abort = true; // ロード中は入力を受け付けない
 		var tAPI = new PN_NetCustomDialogAPI();
 		tAPI.CallAPI(tData.action_detail, tData.campaign_id);
 		yield return mRoot.StartCoroutine(PN_Network.IE_ConnectNetwork());
 		if (!PN_Network.isSuccess)
 		{
+			ZUIInputManager.abort = false;
 			yield break;
 		}
 		mRoot.StartCoroutine(IE_End());
@@ -439,10 +440,10 @@ public class PN_Scene_1400_Privilege : PN_SceneController
 
 	private void OnMove(ZUIScrollView.ZUIEvent e)
 	{
-		// Page index is the scroll offset plus half the root width, divided by the root width, and
-		// truncated. With a root width of 1136 and an offset of -900, this gives (900+568)/1136,
-		// which truncates to page 1.
-		mPageNum = (int)((-mScrollView.contentView.location.x + mRoot.size.x / 2f) / mRoot.size.x);
+		// Page index is the scroll offset plus half the page spacing, divided by the page spacing,
+		// and truncated. With mFrameSize at 840 and an offset of -1680, this gives (1680+420)/840,
+		// which truncates to page 2.
+		mPageNum = (int)((-mScrollView.contentView.location.x + mFrameSize / 2f) / mFrameSize);
 	}
 	/// <summary>
 	/// Sends the serial code typed into the field for privilege tIndex, then shows the server's
