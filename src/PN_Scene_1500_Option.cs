@@ -150,9 +150,9 @@ public class PN_Scene_1500_Option : PN_SceneController
 		// Volumes are applied to the sliders only after both sliders exist, so scrollBar[0] and
 		// scrollBar[1] are valid here.
 		Debug.Log(PN_Player.GetBgmVolume() + " : " + PN_Player.seVolume);
-		this.scrollBar[0].SetState(PN_Player.GetBgmVolume());
+		this.scrollBar[0].SetState(PN_Player.GetBgmVolume() * (1f - this.scrollBar[0].presentRatio));
 		this.progressBar[0].SetState(this.GetScrollBarState(0));
-		this.scrollBar[1].SetState(PN_Player.seVolume);
+		this.scrollBar[1].SetState(PN_Player.seVolume * (1f - this.scrollBar[1].presentRatio));
 		this.progressBar[1].SetState(this.GetScrollBarState(1));
 		// With no saved key, local notifications count as on. A stored 0 is the only value that
 		// means off.

@@ -56,7 +56,7 @@ public class OptionTests
 			Assert.True(run.WaitFor("MailButton"), run.Screen());
 			Assert.Equal(0.5f, PN_Player.bgmVolume);
 			OpenOption(run);
-			Assert.Equal(0.5f, Host.FindActive("BGM").GetComponent<ZUIScrollBar>().state);
+			Assert.Equal(0.4f, Host.FindActive("BGM").GetComponent<ZUIScrollBar>().state);	// volume 0.5: the knob travels 1 - 0.2 of the track
 			// The switches in order (local ON, OFF, server ON, OFF); the chosen side is the disabled one.
 			string[] chosen = Regex.Matches(run.Screen(), "PN_Button\\] \\([^)]*\\) button( disabled)?\\n *Label \\[ZUILabel\\] \\([^)]*\\) \"(ON|OFF)\"")
 				.Cast<Match>().Where(m => m.Groups[1].Success).Select(m => m.Groups[2].Value).ToArray();
