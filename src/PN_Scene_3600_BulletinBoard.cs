@@ -26,11 +26,9 @@ public class PN_Scene_3600_BulletinBoard : PN_SceneController
 	protected ZUITextField  mTextField = null;
 	protected PN_NetCommunicationBoardAllData mMessageData = null;
 	/// <summary>
-	/// Field initializer, so the atlas load runs when the component is created, before OnAwake
-	/// builds any UI that uses it.
+	/// Loaded in OnAwake, before CreateBaseUI builds any UI that uses it.
 	/// </summary>
-	protected ZUIAtlas      mAtlas = PN_Resources.Load 
-		("Textures/_Scene_36_BulletinBoard/", "BulletinBoardAtlas", typeof(ZUIAtlas)) as ZUIAtlas;
+	protected ZUIAtlas      mAtlas = null;
 	
 	protected PN_SceneManager.SCENE mNextScene = PN_SceneManager.SCENE.Non;
 	
@@ -75,6 +73,8 @@ public class PN_Scene_3600_BulletinBoard : PN_SceneController
 		// finishes in IE_CreateContetns.
 		mContents.SetAlpha(0);
 		
+		mAtlas = PN_Resources.Load 
+			("Textures/_Scene_36_BulletinBoard/", "BulletinBoardAtlas", typeof(ZUIAtlas)) as ZUIAtlas;
 		CreateBaseUI();
 		
 		mRoot.StartCoroutine(IE_CreateContetns());
@@ -193,8 +193,8 @@ public class PN_Scene_3600_BulletinBoard : PN_SceneController
 			yield return null;
 		}
 
-		// On a failed fetch mMessageData can still be null here, and SetScroller reads it without
-		// a null check.
+		// On a failed fetch mMessageData can still be null here; SetScroller then reserves a
+		// single empty cell.
 		SetScroller();
 		
 		mContents.SetAlpha(1);
@@ -223,7 +223,7 @@ public class PN_Scene_3600_BulletinBoard : PN_SceneController
 			int cellNum = 1;
 			// With no messages one cell is still reserved, so the content height never drops to
 			// zero.
-			if (mMessageData.communication_messages != null)
+			if (mMessageData != null && mMessageData.communication_messages != null)
 			{
 				cellNum = mMessageData.communication_messages.Length;
 			}
@@ -328,6 +328,7 @@ public class PN_Scene_3600_BulletinBoard : PN_SceneController
 		{
 			PN_UI_NetworkLoadingIcon.Hide();
 			ZUIInputManager.abort = false;
+			mConnectingAPI = false;
 			yield break;
 		}
 		
