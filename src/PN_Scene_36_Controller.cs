@@ -103,7 +103,7 @@ public class PN_Scene_36_Controller : MonoBehaviour
 	private void RestoreController()
 	{
 		// Same stepped switch as the other sub-scene helpers: destroy at step 0, rebuild when the
-		// step count equals mChangeWait.
+		// step count reaches mChangeWait.
 		if (nextScene != SCENE.Unknown)
 		{
 			if (mChangeStep == 0)	// 切り替え前.
@@ -115,7 +115,7 @@ public class PN_Scene_36_Controller : MonoBehaviour
 				// the destroyed objects time to be released first.
 				mChangeStep++;
 			}
-			else if (mChangeStep == mChangeWait)	// 切り替え後.
+			else if (mChangeStep >= mChangeWait)	// 切り替え後.
 			{
 				// コントローラを生成.
 				RefreshController(nextScene);
