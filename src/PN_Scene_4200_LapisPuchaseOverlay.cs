@@ -117,6 +117,10 @@ public class PN_Scene_4200_LapisPuchaseOverlay : PN_SceneController {
 		// The tab is built after the shop request completes, whether or not it succeeded.
 		// netShopData is passed on in either case.
 		yield return PN_SceneManager.GetInstance().StartCoroutine(PN_Network.IE_ConnectNetwork());
+		if(mRoot == null)
+		{
+			yield break;
+		}
 		
 		mTabView = new PN_Scene_1000_Shop_ShopTab();
 		mTabView.Create(tShopAPI.netShopData, mRoot, tFooterScreen, OnClick, ()=>{});
