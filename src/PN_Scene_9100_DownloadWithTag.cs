@@ -192,7 +192,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 				mWWW.Dispose();
 				mWWW = null;
 				mStep = -1;
-				mBack = 40;
+				mBack = 70;
 			}
 			else
 			{
