@@ -290,6 +290,9 @@ public class PN_Scene_9201_MonsterView : PN_SceneController {
 				tSkillSsAnimation = LoadSkillAnimation(mImageId+1000,tMotionName);
 			}
 			if ( tSkillSsAnimation != null ){
+				if ( mMonsterView == null ) {
+					return;
+				}
 				if ( mSkillView != null ) {
 					mSkillView.Destroy();
 					mSkillView = null;
@@ -304,6 +307,9 @@ public class PN_Scene_9201_MonsterView : PN_SceneController {
 			// Toggles FilipColor between 0 and 1 on every material that uses the
 			// Ss/MulColorMixAlpha shader and has that property; other materials are left alone.
 			if ( p.name.Equals("filipcolor") ) {
+				if ( mMonsterView == null ) {
+					return;
+				}
 				Renderer tRend = mMonsterView.gameObject.renderer;
 				foreach (Material tMaterial in tRend.materials ) {
 					if (tMaterial.shader.name.Equals("Ss/MulColorMixAlpha")){
