@@ -77,7 +77,7 @@ public class PN_Scene_99_Controller : MonoBehaviour
 				DestroyController();
 				mChangeStep++;
 			}
-			else if( mChangeStep == mChangeWait )
+			else if( mChangeStep >= mChangeWait )
 			{
 				// シーンの生成
 				RefreshController(nextScene);
