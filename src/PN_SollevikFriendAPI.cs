@@ -20,8 +20,8 @@ public class PN_SollevikFriendAPI
 		IFriendService service = Service.GetService<IFriendService>();
 		if (service == null) {	return false; }
 
-		// tLimit and tOffset page through the list. The reply's TotalCount decides how many
-		// entries are copied.
+		// tLimit and tOffset page through the list. Every entry of the returned page
+		// is copied.
 		service.GetList(tGuid, tLimit, tOffset, tFilter, this.OnSuccessByGetList, this.OnError);
 		result = PN_SollevikResult.Doing;
 		return true;
@@ -75,7 +75,7 @@ public class PN_SollevikFriendAPI
 
 			List<PN_SollevikFriendData> _friendList = new List<PN_SollevikFriendData>();
 
-			for (i = 0; i < _totalCount; ++i) 
+			for (i = 0; i < _list.Length; ++i) 
 			{
 				Friend _friend = _list[i];
 				PN_SollevikFriendData _friendData = new PN_SollevikFriendData();
