@@ -139,7 +139,7 @@ public class PN_SollevikSnsAPI
 
 	/// <summary>
 	/// When TotalCount is zero, list keeps whatever an earlier call stored. It is not cleared. The
-	/// loop runs TotalCount times over List, so List must hold at least that many entries.
+	/// loop runs at most TotalCount times and stops at the end of List.
 	/// </summary>
 	private void OnSuccessByConnectedProviders(Sollevik.ModelList<Sollevik.UserSNS> tModelList)
 	{
@@ -150,7 +150,7 @@ public class PN_SollevikSnsAPI
 		{
 			UserSNS[] resultList = tModelList.List;
 			List<PN_SollevikUserSNSData> storeUserSnsList = new List<PN_SollevikUserSNSData>();
-			for (i=0;i<listCount;i++)
+			for (i=0;i<listCount && i<resultList.Length;i++)
 			{
 				UserSNS resData = resultList[i];
 				PN_SollevikUserSNSData storeUserSnsData = StoreResponseData(resData);
