@@ -410,9 +410,17 @@ public class PN_SoundADX
 			// Until OnStop runs, mBGM is null and the new track lives only in mBGM_Fade, so
 			// PauseBGM, IsPlayBGM and StopBGM do not reach it during the fade.
 			mBGM = null;
+		} else if( mBGM_Fade != null ) {
+			// A track still fading in is faded out and replaced; the pending OnStop takes the new one.
+			ADXAudioManager.StopFade( mBGM_Fade, tDuration, null );
+		} else {
+			// With no current BGM there is nothing to cross-fade, so the new track is current at once.
+			mBGMNumber = tNumber;
+			mBGM = ADXAudioManager.PlayFade( "BGM:" + tSoundADXData.fileName, tLoop, tVolume, 0.0f, tPitch, "bgm", tDuration );
+			return;
 		}
-			// mBGMNumber is not updated here, so it still holds the number from the last PlayBGM
-			// or -1.
+			// mBGMNumber is updated here so it matches the track that becomes current.
+			mBGMNumber = tNumber;
 			mBGM_Fade = ADXAudioManager.PlayFade( "BGM:" + tSoundADXData.fileName, tLoop, tVolume, 0.0f, tPitch, "bgm", tDuration );
 	}
 
