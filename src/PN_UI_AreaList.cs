@@ -522,8 +522,8 @@ public class PN_UI_AreaList {
 		
 		mAreaScrollView = tScrollList;// リストの取得
 		
-		// One scroll item per entry in PN_P_AreaData.hash. The builder callback below fills item 0
-		// with the title panel and the rest with area panels.
+		// One scroll item and one background page per entry in PN_P_AreaData.hash, plus one for the
+		// title: the builder callback below fills item 0 with the title panel and the rest with area panels.
 		int tMaxAreaNo = PN_P_AreaData.hash.Count;//取得上限メインエリア数
 		
 		Vector2 tScrollViewSize = new Vector2 (394.0f, 274.0f);
@@ -551,7 +551,7 @@ public class PN_UI_AreaList {
 
 		//ここから
 		int tPosX = 0;
-		for (int i = 0; i < tMaxAreaNo; i++) 
+		for (int i = 0; i < tMaxAreaNo + 1; i++) 
 		{
 			ZUIImage tBackImage = tPicBoard.AddView<ZUIImage>("Pic Back_"+i);
 			
@@ -562,7 +562,7 @@ public class PN_UI_AreaList {
 			tBackImage.SetLocation(tPosX, 0f);
 			tBackImage.SetDepth(-10f);
 			// Background pages are laid 30 apart. The board width is the span from the first page
-			// to the last, so with 5 areas it is 120.
+			// to the last, so with 5 pages it is 120.
 			tPosX += 30;
 		}
 		tPicBoard.SetSize ((float)(tPosX - 30), 100f);
@@ -571,7 +571,7 @@ public class PN_UI_AreaList {
 		tScrollList.Init(
 			tScrollScreen, 
 			tUpperScreen,
-			tMaxAreaNo,
+			tMaxAreaNo + 1,
 			tScrollViewSize,
 			tInterval,
 			tMinSize,
@@ -614,8 +614,7 @@ public class PN_UI_AreaList {
 	 */
 	public IEnumerator IE_PlayUnlockAreaAnim()
 	{
-		// Scrolling stays locked during the sequence. The early yield breaks below return before
-		// the unlock step, leaving it disabled.
+		// Scrolling stays locked during the sequence and is enabled again on every exit path.
 		mAreaScrollView.scrollView.scrollingEnabled = false;
 		
 		this.OpenMenu();
@@ -653,6 +652,7 @@ public class PN_UI_AreaList {
 		// is played.
 		if(tNewId == 1)
 		{
+			mAreaScrollView.scrollView.scrollingEnabled = true;
 			yield break;
 		}
 		
@@ -660,6 +660,7 @@ public class PN_UI_AreaList {
 		
 		if(tNewId <= tLastUnlockId)
 		{
+			mAreaScrollView.scrollView.scrollingEnabled = true;
 			yield break;
 		}
 		
