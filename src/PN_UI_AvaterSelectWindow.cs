@@ -433,9 +433,9 @@ public class PN_UI_AvaterSelectWindow
 			button.SetOnClickDelegate(OnAvaterIconClicked);
 
 			
-			// Marks the icon that is currently saved, not the pending choice, so a rebuild after
-			// picking another icon highlights the saved one again.
-			if (mSelectAvaterIconInfos[i].type == (eAvaterIconType)PN_Player.icon_graphic_type && mSelectAvaterIconInfos[i].id == PN_Player.icon_graphic_id)
+			// Marks the pending choice, so a rebuild after picking another icon keeps that pick
+			// highlighted.
+			if (mSelectAvaterIconInfos[i].type == (eAvaterIconType)mSelectedType && mSelectAvaterIconInfos[i].id == mSelectedId)
 			{
 				SetIconColor(ref button, true);
 			}
