@@ -296,6 +296,8 @@ public class PN_UI_Lapis
 	/// <param name="delay">Delay.</param>
 	public void HideAnimation(bool flg, float delay)
 	{
+		if(mBase == null)	return;
+
 		ZUIMotion tBaseMotion = ScriptableObject.CreateInstance<ZUIMotion>();
 		tBaseMotion.duration = 0.4f;
 		tBaseMotion.location.enabled = true;
