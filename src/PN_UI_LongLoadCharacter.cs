@@ -37,8 +37,8 @@ public class PN_UI_LongLoadCharacter
 	
 	/// <summary>
 	/// Builds the whole screen under tParent and returns the "NowLoading" view, not loadView.
-	/// Destroy removes only loadView, so the name board and tips board, which are added straight to
-	/// tParent, are not removed by it.
+	/// Destroy removes loadView, which also holds the name board and tips board, so they are
+	/// removed with it.
 	/// </summary>
 	private ZUIView Create(ZUIView tParent, float tDepth, bool bPrivate)
 	{
@@ -165,12 +165,12 @@ public class PN_UI_LongLoadCharacter
 		HpLabel.SetDepth(-1);
 
 
-		// Added to tParent rather than SubView, so its position is relative to the full parent
+		// Added to loadView rather than SubView, so its position is relative to the full-size load
 		// view.
-		CreateMonsterName(tParent, -10.0f, -16, -187, mMonseterData);
+		CreateMonsterName(loadView, -10.0f, -16, -187, mMonseterData);
 		
 		// TIPSボード追加
-		ZUIImage TipsView = tParent.AddView<ZUIImage>("Tips View");
+		ZUIImage TipsView = loadView.AddView<ZUIImage>("Tips View");
 		TipsView.AlignmentCenter();
 		TipsView.AnchorCenterTop();
 		TipsView.SetTexture(PN_Resources.LoadTexture("TextureNew/00.common/UI/dialog/","loading_long"));
