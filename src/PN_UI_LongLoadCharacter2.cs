@@ -119,7 +119,7 @@ public class PN_UI_LongLoadCharacter2
 	{
 		string tResultHint = string.Empty;
 		
-		if (PN_M_Master_Tips.list == null)
+		if (PN_M_Master_StartupTips.list == null || PN_M_Master_StartupTips.list.Count == 0)
 		{
 			tResultHint = "テスト　テキストです・・・" ;
 			return tResultHint;
