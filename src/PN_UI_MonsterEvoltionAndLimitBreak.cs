@@ -116,9 +116,9 @@ public class PN_UI_MonsterEvoltionAndLimitBreak
         mCircleLight = PN_Resources.Load("Sprites/light/", "Animations/Idle", typeof(SsAnimation)) as SsAnimation;
         mLineLight = PN_Resources.Load("Sprites/light/", "Animations/light_02", typeof(SsAnimation)) as SsAnimation;
 
-        // Set already here as well as at the end of Loop, so IsFinish is true before Loop has even
-        // started.
-        isFinish = true;
+        // Cleared here and set at the end of Loop, so IsFinish stays false until Loop has
+        // finished.
+        isFinish = false;
 
         //各Ssaのの準備
         mSsaView = mRoot.AddView<ZUIView>("ssa root");
