@@ -24,8 +24,8 @@ public class PN_UI_MyDataWindow {
 	private ZUIScreen mNameChangeScreen;
 
 	/// <summary>
-	/// This class only ever sets this flag to true. While it is true, changing the icon, renaming
-	/// and closing are all refused.
+	/// This class sets this flag back to false only when the icon request fails. While it is true,
+	/// changing the icon, renaming and closing are all refused.
 	/// </summary>
 	public bool mOpenAvaterSelectWindow;
 
@@ -350,6 +350,12 @@ public class PN_UI_MyDataWindow {
 		
 		//ネットワークコネクト
 		yield return PN_SceneManager.GetInstance().StartCoroutine(PN_Network.IE_ConnectNetwork(this.mRoot));
+		
+		if(!PN_Network.isSuccess)
+		{
+			mOpenAvaterSelectWindow = false;
+			yield break;
+		}
 		
 		PN_UI_AvaterSelectWindow tAvaterWindow = new PN_UI_AvaterSelectWindow(this.mNameChangeScreen, this);
 		tAvaterWindow.CreateAvaterSelectWindow(tAPI.getIconData.player_icons);
