@@ -220,6 +220,7 @@ public class PN_UI_PauseWindow
 	{
 		if (this.mUserClose == 0)
 		{
+			this.mUserClose = 3;
 			PN_SoundADX.PlaySE(370);
 			// Life is topped up from any natural recovery before checking whether a restart is
 			// affordable.
@@ -250,6 +251,7 @@ public class PN_UI_PauseWindow
 		}
 		if (PN_Network.errorActionType == eErrorActionType.Other2)
 		{
+			this.mUserClose = 0;
 			yield break;
 		}
 		tErrorWindow = PN_SceneManager.GetPlayScreen().AddView<PN_UI_ErrorWindow>("ErrorWindow");
@@ -260,6 +262,7 @@ public class PN_UI_PauseWindow
 		}
 		if (PN_Network.errorActionType == eErrorActionType.Other2)
 		{
+			this.mUserClose = 0;
 			yield break;
 		}
 		// With no orbs the player is sent to the lapis purchase overlay. Otherwise AP is bought
@@ -274,6 +277,7 @@ public class PN_UI_PauseWindow
 			}
 			if (PN_Network.errorActionType == eErrorActionType.Other2)
 			{
+				this.mUserClose = 0;
 				yield break;
 			}
 			PN_SceneManager.AddOverlayScene(PN_SceneManager.SCENE.LapisPuchaseOverlay, 10f, new PN_SceneManager.OnSceneFinishDelegate(this.OnLapisLapisPuchaseDelegate), new object[0]);
@@ -287,6 +291,7 @@ public class PN_UI_PauseWindow
 
 	private void OnLapisLapisPuchaseDelegate(UnityEngine.Object tObject)
 	{
+		this.mUserClose = 0;
 	}
 
 	private IEnumerator IE_NetRecoverPlayerLife()
@@ -303,10 +308,11 @@ public class PN_UI_PauseWindow
 	private IEnumerator IE_PushRestartButton()
 	{
 		// The restart begins only after the battle-start request succeeds. On failure the window
-		// stays open and mUserClose stays 0, so the player can try again.
+		// stays open and mUserClose is set back to 0, so the player can try again.
 		yield return PN_SceneManager.GetInstance().StartCoroutine(PN_Battle.GetInstance().IE_NetTDStart());
 		if (!PN_Network.isSuccess)
 		{
+			this.mUserClose = 0;
 			yield break;
 		}
 		PN_Battle.GetInstance().mBattleResultStatus = 6;
