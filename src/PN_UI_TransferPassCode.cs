@@ -285,8 +285,10 @@ public class PN_UI_TransferPassCode : ZUIScreen
         tAPI = new PN_SollevikInheritCodeAPI();
         // パスワード更新
         tAPI.UpdatePassword(mTransferCode, mPassword);
-        // Checked immediately after UpdatePassword without waiting for the request to finish,
-        // unlike the create step.
+        while (tAPI.result == PN_SollevikResult.Unknown || tAPI.result == PN_SollevikResult.Doing) {
+            yield return null;
+        }
+        // Checked after UpdatePassword once the request has finished, like the create step.
         if (tAPI.result == PN_SollevikResult.Error) {
             // Error response
             PN_UI_ErrorWindow tErrorWindow = mRoot.AddView<PN_UI_ErrorWindow>("ErrorWindow");
