@@ -41,13 +41,14 @@ public class PN_UnitHpBar {
 
     public void UpdateLife( float lifeNow, float lifeMax ){
 		// HPバーの変更
-        if (mHpBar.state <= 0.2f && mFlg == false) {
+        float tRatio = lifeNow / lifeMax;
+        if (tRatio <= 0.2f && mFlg == false) {
 			mHpBar.thumb.SetTexture(mBattle.mBarParamTexture02);
 			mHpBar.thumb.SetBorder(8, 8, 8, 8);
 			mHpBar.thumb.SetPadding(0, 0, 0, 0);
 			mFlg = true;
 
-        } else if (mHpBar.state > 0.2f && mFlg == true) {
+        } else if (tRatio > 0.2f && mFlg == true) {
 			mHpBar.thumb.SetTexture(mBattle.mBarParamTexture01);
 			mHpBar.thumb.SetBorder(8, 8, 8, 8);
 			mHpBar.thumb.SetPadding(0, 0, 0, 0);
