@@ -138,6 +138,9 @@ public class PN_UnitMonster : PN_UnitMovable
 	
 	/// <summary>凍結効果</summary>
 	private PN_Effect mFrozenEffect;
+	
+	/// <summary>地震時に縮める前のダメージアニメ終了フレーム</summary>
+	private static Dictionary<SsAnimation, int> mQuakeBaseEndFrame = new Dictionary<SsAnimation, int>();
 
 	#region 追加
 	/// <summary>尻尾切り攻撃がクリティカルだったか</summary>
@@ -1312,7 +1315,13 @@ public class PN_UnitMonster : PN_UnitMovable
 			{
 				// Halves the damage clip so the quake flinch is shorter. This changes the shared
 				// Animation object directly.
-				int ss = mSsSprite.Animation.EndFrame / 2;
+				int baseEnd;
+				if( mQuakeBaseEndFrame.TryGetValue( mSsSprite.Animation, out baseEnd ) == false )
+				{
+					baseEnd = mSsSprite.Animation.EndFrame;
+					mQuakeBaseEndFrame[mSsSprite.Animation] = baseEnd;
+				}
+				int ss = baseEnd / 2;
 				mSsSprite.Animation.EndFrame = ss;
 			}
 		}
