@@ -70,8 +70,8 @@ public class Sample_DragAndDrop : MonoBehaviour {
 	/// Shows "Unknown" when the dragged object is null or has no ZUIView.
 	/// </summary>
 	public void OnDrop( ZUIPointer p ) {
-		// This log reads p.drag.name before the null check below.
-		Debug.Log ( "ドロップされました:" + p.drag.name );
+		// This log runs before the null check below, so it checks p.drag itself.
+		Debug.Log ( "ドロップされました:" + ( p.drag != null ? p.drag.name : "null" ) );
 		GameObject go = p.drag;
 		ZUIView view;
 		string identity = "Unknown";
