@@ -27,7 +27,7 @@ public class Sample_Pinch : MonoBehaviour {
 		// ピンチイベントのハンドラを登録する
 		__screen1.SetOnPinchDelegate( OnPinch );
 
-		// Only two circles exist, so a pointer count above 2 would overrun the array.
+		// Only two circles exist, so at most two touch points are marked.
 		mCircle = new ZUICircle[2];
 		for( int __i0=0; __i0<2; __i0++ ){
 			mCircle[ __i0 ] = __screen1.AddView<ZUICircle>();
@@ -41,13 +41,13 @@ public class Sample_Pinch : MonoBehaviour {
 
 	// --------------------------------------------------------------------------
 	void OnPinch( ZUIPointer p ) {
-		// States below SingleClick hide both circles; at SingleClick or above each active touch
-		// gets a circle.
+		// States below SingleClick hide both circles; at SingleClick or above each of up to two
+		// active touches gets a circle.
 		if( p.state >= ZUIPointerStatus.SingleClick )
 		{
 			int		__i;
 			__i = 0;
-			for( ; __i<p.count; __i ++ ) {
+			for( ; __i<p.count && __i<mCircle.Length; __i ++ ) {
 				mCircle[ __i ].visible = true;
 				mCircle[ __i ].SetLocation( p.position[ __i ] );
 			}
