@@ -54,7 +54,7 @@ namespace Sollevik
                     // scene change.
                     UnityEngine.Object.DontDestroyOnLoad(gameObject);
                     gameObject.hideFlags = HideFlags.HideInHierarchy;
-                    behaviour = gameObject.AddComponent<MonoBehaviour>();
+                    behaviour = gameObject.AddComponent<CoroutineHost>();
                 }
                 else
                 {
@@ -63,6 +63,13 @@ namespace Sollevik
 
                 return behaviour;
             }
+        }
+
+        /// <summary>
+        /// Concrete component used as the coroutine host.
+        /// </summary>
+        private class CoroutineHost : MonoBehaviour
+        {
         }
 
         protected SdkConfig ConfigSdk
@@ -206,7 +213,7 @@ namespace Sollevik
             {
                 sb.Append(kv.Key);
                 sb.Append("=");
-                sb.Append(kv.Value);
+                sb.Append(WWW.EscapeURL(Convert.ToString(kv.Value)));
                 sb.Append("&");
             }
 
