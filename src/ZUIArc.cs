@@ -71,6 +71,8 @@ public class ZUIArc : ZUIRenderer
     [SerializeField]
     [HideInInspector]
     protected float mEndPosition = 0f;
+    [SerializeField]
+    [HideInInspector]
     protected ZUIDirection mDirection = ZUIDirection.Right;
     [SerializeField]
     [HideInInspector]
@@ -736,9 +738,9 @@ public class ZUIArc : ZUIRenderer
 
         pos.Add(GetPosition(startIndex, startPosition, LEFT, TOP, RIGHT, BOTTOM));
 
-        // If both ends fall in the same odd slot, the arc is a single triangle. Otherwise the walk
-        // steps slot by slot toward endIndex.
-        if (endIndex == startIndex && endPosition != startPosition && direction > 0)
+        // If both ends fall in the same odd slot with the end ahead of the start, the arc is a
+        // single triangle. Otherwise the walk steps slot by slot toward endIndex.
+        if (endIndex == startIndex && endPosition > startPosition)
         {
             pos.Add(GetPosition(endIndex, endPosition, LEFT, TOP, RIGHT, BOTTOM));
         }
