@@ -631,7 +631,7 @@ public class ZUIButton : ZUIImage {
 			commonColor = value;
 			for (int i = 0; i < mState.Length; i++)
 			{
-				mState[i].color = value;
+				mState[i].color = new Color32(255, 255, 255, 255);
 			}
 			mColor = value;
 			mColorOld = value;
