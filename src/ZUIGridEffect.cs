@@ -809,14 +809,14 @@ public class ZUIGridEffect : ZUIRenderer
 			float num22;
 			if (num9 >= num10)
 			{
-				// The radial span in cell units is scaled by the diagonal-to-side ratio of the
-				// larger grid axis, so the sweep reaches the corners as well as the edge
+				// The radial span in cell units is the centre-to-corner distance of the grid,
+				// so the sweep reaches the corners as well as the edge
 				// midpoints.
-				num22 = (float)num9 * tSize.magnitude / tSize.x;
+				num22 = new Vector2((float)num9, (float)num10).magnitude;
 			}
 			else
 			{
-				num22 = (float)num10 * tSize.magnitude / tSize.y;
+				num22 = new Vector2((float)num9, (float)num10).magnitude;
 			}
 			num17 = 1f + this.mPhase * num22;
 			num18 = num17 * this.mState;
