@@ -1066,6 +1066,7 @@ public class ZUIImage : ZUIRenderer {
 							if (tDelta >= mColorTransitionDuration) {
 								tDelta = mColorTransitionDuration;
 								mColorTransitionExecute = false;
+								color = mColorTransitionEnd;
 							}
 							tColorAnimation = true;
 							tAnimationColor = Color32.Lerp(mColorTransitionStart, mColorTransitionEnd, tDelta / mColorTransitionDuration);
@@ -1077,6 +1078,9 @@ public class ZUIImage : ZUIRenderer {
 							refreshMesh = true;
 							color = mColorTransitionEnd;
 						}
+					} else {
+						tColorAnimation = true;
+						tAnimationColor = mColorTransitionStart;
 					}
 				}
 			}
