@@ -464,6 +464,15 @@ public class ZUIInputManager : MonoBehaviour
 					mHover.SendMessage("OnViewHover",tZUIPointer,SendMessageOptions.DontRequireReceiver);
 					mHover = null;
 				}
+				if( tButton == 0 && mPress == null && mClick != null ){
+					if( mTimer.GetTotal() >= 0.25f ){ // single click complete
+						tZUIPointer.screen[0] = (Vector3)mLastPointV;
+						tZUIPointer.state = 3;
+						tZUIPointer.hitGameObject = mClick;
+						mClick.SendMessage("OnViewClick",tZUIPointer,SendMessageOptions.DontRequireReceiver);
+						mClick = null;
+					}
+				}
 			}
 			// The Delete-key pinch centre is taken again the next time simulation starts.
 			mPinchSimulate = false;
