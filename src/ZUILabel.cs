@@ -600,6 +600,7 @@ public class ZUILabel : ZUIRenderer {
                 // Turning the effect on restarts the timer. The colour snapshot is taken on the
                 // next late update.
                 if (mMessageEffect) {
+                    mModifyColor = null;
                     mTimer.Start ();
                 }
             }
@@ -2187,7 +2188,7 @@ public class ZUILabel : ZUIRenderer {
                     // over 30 glyphs gives 2 s per glyph.
                     aS = mMessageTotalTime / mExist;
                 }
-                int i = (int) (mTotalTime / aS);
+                int i = Mathf.Min ((int) (mTotalTime / aS), mExist);
                 int aChars = mCD.Count / mExist;
                 if (mCursor < i) {
                     // Glyphs whose slot has fully passed are copied at full original colour.
