@@ -990,11 +990,11 @@ public class ZUILine : ZUIRenderer
 			
 			if( tLeft > 0 )
 			{
-				tVUR.x = (tRegion.xMin + tLeft) / tWidth;
+				tVUL.x = (tRegion.xMax - tLeft) / tWidth;
 			}
 			if( tRight > 0 )
 			{
-				tVUL.x = (tRegion.xMax - tRight) / tWidth;
+				tVUR.x = (tRegion.xMin + tRight) / tWidth;
 			}
 		}
 		
