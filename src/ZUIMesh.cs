@@ -1540,7 +1540,8 @@ public class ZUIMesh : ZUIRenderer
 			float							tCullFlags = 1f;
 			for (int i=0; i<cArray.Length; i++)
 			{
-				cArray[i].a							 = (byte)(cArray[i].a*mAlpha*tOwnerAlpha);
+				if (tOwnerAlpha >= 1f)
+					cArray[i].a						 = (byte)(cArray[i].a*mAlpha*tOwnerAlpha);
 				if (cArray[i].a < 255)
 					tCullFlags						 = 0;
 			}
