@@ -50,18 +50,18 @@ public class ZUIMotion : ScriptableObject {
 	private bool mAwake = false;
 
 	/// <summary>
-	/// Replaces any serialized tween objects with new defaults. Play relies on these being
+	/// Creates default tween objects for any that are missing. Play relies on these being
 	/// non-null.
 	/// </summary>
 	void Awake() {
-		location = new ZUITweenLocation();
-		size = new ZUITweenSize();
-		center = new ZUITweenCenter();
-		scale = new ZUITweenScale();
-		rotation = new ZUITweenRotation();
-		alpha = new ZUITweenAlpha();
-		gamma = new ZUITweenGamma();
-		lerp = new ZUITweenLerp();
+		if (location == null) location = new ZUITweenLocation();
+		if (size == null) size = new ZUITweenSize();
+		if (center == null) center = new ZUITweenCenter();
+		if (scale == null) scale = new ZUITweenScale();
+		if (rotation == null) rotation = new ZUITweenRotation();
+		if (alpha == null) alpha = new ZUITweenAlpha();
+		if (gamma == null) gamma = new ZUITweenGamma();
+		if (lerp == null) lerp = new ZUITweenLerp();
 	}
 
 	/// <summary>
