@@ -419,7 +419,8 @@ public class ZUIParticle : ZUIView
 		//-------------------
 
 		if ( mViewTexture != tTexture || mViewTextureShader != tTextureShader || mViewTextureOperation != tTextureOperation ||
-			 mViewTextureGray != tTextureGray || mViewTextureAdd != tTextureAdd || mRegisteredScreen != tScreen )
+			 mViewTextureGray != tTextureGray || mViewTextureAdd != tTextureAdd || mViewClipInvalidation != tClipInvalidation ||
+			 mRegisteredScreen != tScreen )
 		{
 			renderer.sharedMaterial = null;
 
