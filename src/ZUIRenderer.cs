@@ -238,9 +238,9 @@ public class ZUIRenderer : ZUIView
         mMeshRenderer.castShadows = false;
         mMeshRenderer.receiveShadows = false;
 
-        // The clip flag is left out of this comparison, so changing only that flag keeps the old
+        // The clip flag is part of this comparison, so changing only that flag also replaces the
         // registration.
-        if (mViewTexture != tTexture || mViewTextureShader != tTextureShader || mViewTextureOperation != tTextureOperation || mViewTextureGray != tTextureGray || mViewTextureAdd != tTextureAdd || mRegisteredScreen != tScreen)
+        if (mViewTexture != tTexture || mViewTextureShader != tTextureShader || mViewTextureOperation != tTextureOperation || mViewTextureGray != tTextureGray || mViewTextureAdd != tTextureAdd || mViewClipInvalidation != tClipInvalidation || mRegisteredScreen != tScreen)
         {
             mMeshRenderer.sharedMaterial = null;
 
