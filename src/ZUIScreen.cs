@@ -423,7 +423,7 @@ public class ZUIScreen : ZUIView
 	/// </summary>
 	public void CameraTranslationReset()
 	{
-		mCameraPosition = Vector3.zero;
+		mCameraPosition = new Vector3(0.0f, 0.0f, -10.0f);
 		mCameraTranslation = Vector3.zero;
 	}
 
@@ -1773,7 +1773,8 @@ public class ZUIScreen : ZUIView
         mLightObject = new GameObject();
         mLightObject.name = "Directional Light";
         mLightObject.transform.parent = this.transform;
-        mLightObject.AddComponent<Light>();
+        mLightInstance = mLightObject.AddComponent<Light>();
+        lightDirection = direction;
         return mLightObject;
     }
 
