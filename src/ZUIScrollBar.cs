@@ -544,6 +544,9 @@ public class ZUIScrollBar : ZUIView {
 	void UpdateState( float bp0, float bm, float bl ) {
 		// This reverses the mapping in GetBarPosition, so a thumb start of 57 on the example track
 		// gives back a state of 0.375.
+		if( bm - bl <= 0.0f ) {
+			return;
+		}
 		UpdateState( ( 1.0f - mPresentRatio ) * bp0 / ( bm - bl ) );
 	}
 
