@@ -2847,7 +2847,7 @@ public class ZUIScrollView : ZUIScreen
 	private bool ProcessWheel()
 	{
 		float w = 0;
-		if(mScrollViewEnter)
+		if(mScrollViewEnter && mScrollingEnabled)
 		{
 			w = Input.GetAxis("Mouse ScrollWheel");
 		}
