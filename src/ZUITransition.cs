@@ -300,6 +300,7 @@ public class ZUITransition : MonoBehaviour {
 		public bool Play(string tMotionName) {
 				if (mIsPlaying && mIsPausing) {
 						mIsPausing	= false;
+						mActiveMotion.ReplayTimer();
 						return true;
 				}
 				ZUIMotion tMotion	= Get(tMotionName);
