@@ -39,9 +39,8 @@ public class ZUITweenCenter : ZUITween {
 			tT = this.onPrimaryCurveDelegate(tFactor);
 			this.state = (this.end - this.start) * tT + this.start;	
 		} else {
-			// A secondary delegate set without a primary one would call a null delegate here and
-			// throw.
-			tT = this.onPrimaryCurveDelegate(tFactor);
+			// A secondary delegate set without a primary one leaves x on the preset curve.
+			tT = this.onPrimaryCurveDelegate != null ? this.onPrimaryCurveDelegate(tFactor) : ZUIEasing.GetCurve(tFactor, this.curve);
 			this.state.x = (this.end.x - this.start.x) * tT + this.start.x;
 			tT = this.onSecondaryCurveDelegate(tFactor);
 			this.state.y = (this.end.y - this.start.y) * tT + this.start.y;
