@@ -60,8 +60,8 @@ public class ZUITweenLocation : ZUITween {
 			tT = this.onPrimaryCurveDelegate(tFactor);
 			this.state = (this.end - this.start) * tT + this.start;	
 		} else {
-			// Separate curves for x and y. Both delegates must be non-null here.
-			tT = this.onPrimaryCurveDelegate(tFactor);
+			// Separate curves for x and y. A missing primary delegate falls back to the preset curve.
+			tT = this.onPrimaryCurveDelegate != null ? this.onPrimaryCurveDelegate(tFactor) : ZUIEasing.GetCurve(tFactor, this.curve);
 			this.state.x = (this.end.x - this.start.x) * tT + this.start.x;
 			tT = this.onSecondaryCurveDelegate(tFactor);
 			this.state.y = (this.end.y - this.start.y) * tT + this.start.y;
