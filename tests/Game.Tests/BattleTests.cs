@@ -144,6 +144,33 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void QuestGivenUpInTheSecondWaveKeepsTheFirstWavesGold()
+	{
+		using (GameRun run = Home(GameRun.ExistingPlayer()))
+		{
+			StartQuest1(run);
+			PN_Battle battle = PN_Battle.GetInstance();
+			for (int i = 0; i < 80 && battle.mWaveNumber == 0; i++)
+			{
+				for (int b = 0; b < 4; b++) run.Host.Tap("Button_" + b);
+				PlayerLoop.RunFrames(30);
+			}
+			Assert.Equal(1, battle.mWaveNumber);
+			for (int i = 0; i < 100 && !run.Screen().Contains("Sarender Btn ["); i++)
+			{
+				run.Host.Tap("Pause");
+				PlayerLoop.RunFrames(10);
+			}
+			ShopTests.TapIdle(run, "Sarender Btn");
+			Fight(run, false);
+
+			Assert.Equal(0, (int)Quest(Server(run), 1)["clear_count"]);
+			// One wave cleared: its gold (100, data/master/master_wave.csv) is given for the lost quest.
+			Assert.Equal(100, battle.netTDEndData.wave_clear_resources.Where(r => r.resource_type == 3).Sum(r => r.resource_value));
+		}
+	}
+
+	[Fact]
 	public void InterruptedBattleResumesAtTheNextStart()
 	{
 		string dir;
