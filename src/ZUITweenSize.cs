@@ -38,8 +38,8 @@ public class ZUITweenSize : ZUITween {
 			tT = this.onPrimaryCurveDelegate(tFactor);
 			this.state = (this.end - this.start) * tT + this.start;	
 		} else {
-			// Separate axis curves. Requires the primary delegate to be set as well.
-			tT = this.onPrimaryCurveDelegate(tFactor);
+			// Separate axis curves. A missing primary delegate leaves x on the preset curve.
+			tT = this.onPrimaryCurveDelegate != null ? this.onPrimaryCurveDelegate(tFactor) : ZUIEasing.GetCurve(tFactor, this.curve);
 			this.state.x = (this.end.x - this.start.x) * tT + this.start.x;
 			tT = this.onSecondaryCurveDelegate(tFactor);
 			this.state.y = (this.end.y - this.start.y) * tT + this.start.y;
