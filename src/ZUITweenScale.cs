@@ -61,8 +61,8 @@ public class ZUITweenScale: ZUITween {
 			tT = this.onPrimaryCurveDelegate(tFactor);
 			this.state = (this.end - this.start) * tT + this.start;	
 		} else {
-			// Independent x and y curves. The primary delegate must be non-null.
-			tT = this.onPrimaryCurveDelegate(tFactor);
+			// Independent x and y curves. A missing primary delegate leaves x on the preset curve.
+			tT = this.onPrimaryCurveDelegate != null ? this.onPrimaryCurveDelegate(tFactor) : ZUIEasing.GetCurve(tFactor, this.curve);
 			this.state.x = (this.end.x - this.start.x) * tT + this.start.x;
 			tT = this.onSecondaryCurveDelegate(tFactor);
 			this.state.y = (this.end.y - this.start.y) * tT + this.start.y;
