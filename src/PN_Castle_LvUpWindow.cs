@@ -219,20 +219,12 @@ public class PN_Castle_LvUpWindow
         for (int i = 0; i < tCount; i++)
         {
             PN_M_CastleSpecificAbilityTable table = tDataList[i];
-            if (table.name != tAbility.name)
+            if (table.name == tAbility.name && table.rank == tAbility.rank && table.type == tAbility.type)
             {
-                return true;
-            }
-            if (table.rank != tAbility.rank)
-            {
-                return true;
-            }
-            if (table.type != tAbility.type)
-            {
-                return true;
+                return false;
             }
         }
-        return false;
+        return true;
     }
 
     /// <summary>
