@@ -895,7 +895,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
 
         // BonusRate
         PN_P_CastleData tCastleData = PN_P_CastleData.GetByLevel();
-        PN_P_CastleData.Ability[] tAbilityList = tCastleData.GetAbilityList();
+        PN_P_CastleData.Ability[] tAbilityList = tCastleData.GetAbilityList() ?? new PN_P_CastleData.Ability[0];
         
         // Only castle abilities of type 3 count. The one with the highest rank wins; on equal rank
         // the first one found is kept.
