@@ -48,6 +48,17 @@ public class HomeTests
 		}
 	}
 
+	// One social point, drained before a particle flies: the SP board still ends and leaves the home screen.
+	[Fact]
+	public void SpBoardOfOnePointEnds()
+	{
+		using (GameRun run = CastleTests.SeededHome(p => { p["Player"]["social_point"] = 1; p["login_date"] = ""; }))
+		{
+			Assert.True(run.WaitFor("MailButton"), run.Screen());
+			Assert.DoesNotContain("SpLabel", run.Screen());
+		}
+	}
+
 	// The help board lists both requests; help is sent to Friend A only: that request is answered and gives
 	// social points, Friend B's stays on the board.
 	[Fact]
