@@ -80,6 +80,52 @@ public class BattleTests
 		return player["Player_Quest"].Cast<JObject>().FirstOrDefault(q => (int)q["quest_id"] == id);
 	}
 
+	// Area 1 cleared and area 2 (the last one) opened: the Campaign shows area 2's unlock in its area list, and the next
+	// start opens the Campaign in area 2.
+	[Fact]
+	public void LastAreaIsUnlockedThenOpened()
+	{
+		string dir;
+		using (GameRun run = CastleTests.SeededHome(p =>
+		{
+			p["Player_Area"][0]["clear_flag"] = true;
+			JObject area = (JObject)p["Player_Area"].First.DeepClone();
+			area["id"] = 2; area["area_id"] = 2;
+			((JArray)p["Player_Area"]).Add(area);
+			p["Player_Stage"][0]["clear_flag"] = true;
+			for (int id = 2; id <= 3; id++)
+			{
+				JObject stage = (JObject)p["Player_Stage"].First.DeepClone();
+				stage["id"] = id; stage["stage_id"] = id; stage["clear_flag"] = id == 2; stage["player_area_id"] = id == 2 ? 1 : 2;
+				((JArray)p["Player_Stage"]).Add(stage);
+			}
+			p["Player_Quest"][0]["clear_count"] = 1;
+			for (int id = 2; id <= 4; id++)
+			{
+				JObject quest = (JObject)p["Player_Quest"].First.DeepClone();
+				quest["id"] = id; quest["quest_id"] = id; quest["clear_count"] = id < 4 ? 1 : 0;
+				quest["player_stage_id"] = id == 2 ? 1 : id - 1; quest["quest_index"] = id == 2 ? 2 : 1;
+				((JArray)p["Player_Quest"]).Add(quest);
+			}
+		}))
+		{
+			dir = run.DataDir;
+			foreach (int f in System.Enum.GetValues(typeof(eUnlockFactorCategory)))
+				PN_SaveManager.Instance.SetData<int>(eSaveType.UnlockInfomation, f, 1);
+			run.Tap("QuestButton");
+			for (int i = 0; i < 40 && PlayerPrefs.GetInt("UNLOCK_AREA_ANIM_ID_KEY") != 2; i++)
+				PlayerLoop.RunFrames(30);
+			Assert.Equal(2, PlayerPrefs.GetInt("UNLOCK_AREA_ANIM_ID_KEY"));
+		}
+		using (GameRun run = new GameRun(dir))
+		{
+			Assert.True(run.WaitFor("MailButton"), run.Screen());
+			ShopTests.TapIdle(run, "QuestButton");
+			Assert.True(run.WaitFor("Area Name [ZUILabel] ("), run.Screen());
+			Assert.Matches("Area Name [^\n]*\"Rocky Hills\"", run.Screen());
+		}
+	}
+
 	[Fact]
 	public void QuestWonOpensTheNextQuest()
 	{
