@@ -1211,7 +1211,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 	}
 
 	/// <summary>
-	/// After the call returns, the status becomes 1 and the button switches to withdraw, whether or
+	/// After a successful call, the status becomes 1 and the button switches to withdraw, whether or
 	/// not netFriendSendData came back. player_friend is replaced only when data was returned.
 	/// </summary>
 	private IEnumerator IE_FriendSendApplicationAPI()
@@ -1219,6 +1219,10 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		PN_NetFriendAPI tFriendAPI = new PN_NetFriendAPI();
 		tFriendAPI.Send(this.friendBaseData.id);
 		yield return this.mRoot.StartCoroutine(PN_Network.IE_ConnectNetwork(this.mRoot));
+		if (!PN_Network.isSuccess)
+		{
+			yield break;
+		}
 		if (tFriendAPI.netFriendSendData != null)
 		{
 			PN_NetFriendOutput.selectedFriend.player_friend = tFriendAPI.netFriendSendData.player_friend;
