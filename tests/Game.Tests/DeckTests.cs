@@ -114,6 +114,27 @@ public class DeckTests
 		}
 	}
 
+	// The base dragged onto a material swaps the two, and the preview follows the new base: its level is the result's.
+	[Fact]
+	public void BaseSwappedWithAMaterialIsPreviewed()
+	{
+		using (GameRun run = CastleTests.SeededHome(p => ((JArray)p["Player_Monster"]).Add(new JObject { ["id"] = 7, ["player_id"] = 1, ["monster_id"] = 1,
+			["level"] = 1, ["experience"] = 0, ["limit_break_count"] = 0, ["boost_count"] = 0, ["logical_delete_flag"] = false, ["score"] = 0 })))
+		{
+			Open(run, "Fusion", "MonsterBoad_Root_0");
+			ShopTests.TapIdle(run, "Sort get label");	// the newest first: Sprout (7), Pebble (6), in no team
+			Assert.True(run.Host.Drag("MonsterBoad_Root_0/MonsterBoard Image", "DropField Base"));
+			Assert.True(run.Host.Drag("MonsterBoad_Root_1/MonsterBoard Image", "DropField Deck0"));
+			Assert.True(run.Host.Drag("DropField Base", "DropField Deck0"));
+			Assert.Contains("BaseView [ZUIView] (-29,421 180x152)\n        Sprite Pebble", run.Screen());
+			Fuse(run, "2");
+
+			JObject p = ShopTests.ServerPlayer(run);
+			Assert.Equal(2, (int)p["Player_Monster"].First(m => (int)m["id"] == 6)["level"]);
+			Assert.DoesNotContain(p["Player_Monster"], m => (int)m["id"] == 7);
+		}
+	}
+
 	// A material of rarity 4 or more asks first; "Cancel" fuses nothing.
 	[Fact]
 	public void RareMaterialAsksFirst()
