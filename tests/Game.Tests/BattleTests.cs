@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Campaign → quest 1 (two small waves) → the battle → its result → back to the Campaign (and quest 1's next mission); a battle restarted from the pause window, and one resumed.
+// Campaign → quest 1 (two small waves) → the battle → its result → back to the Campaign (and quest 1's next mission); a battle restarted from the pause window, and one resumed; the fortress's skill.
 public class BattleTests
 {
 	// Player 1 at home, with what opens over it at the start closed (login bonuses, notices: "Later").
@@ -213,6 +213,21 @@ public class BattleTests
 			Assert.Equal(0, (int)Quest(Server(run), 1)["clear_count"]);
 			// One wave cleared: its gold (100, data/master/master_wave.csv) is given for the lost quest.
 			Assert.Equal(100, battle.netTDEndData.wave_clear_resources.Where(r => r.resource_type == 3).Sum(r => r.resource_value));
+		}
+	}
+
+	[Fact]
+	public void FortressSkillEffectEndsWithItsAnimation()
+	{
+		using (GameRun run = Home(GameRun.ExistingPlayer()))
+		{
+			StartQuest1(run);
+			Assert.True(run.WaitFor("BombMaxButton [ZUIButton] ("), run.Screen());	// the skill charged
+			PlayerLoop.RunFrames(60);
+			run.Tap("BombMaxButton");
+			Assert.True(run.WaitFor("mParticleRoot ["), run.Screen());	// the stone fort's fan blows
+			for (int i = 0; i < 30 && run.Screen().Contains("mParticleRoot ["); i++) PlayerLoop.RunFrames(10);
+			Assert.DoesNotContain("Ballet [", run.Screen());
 		}
 	}
 
