@@ -100,8 +100,8 @@ public class PN_MonsterBoard
         mBoardRoot = tParent.AddView<ZUIView>("MonsterBoad_Root_" + tIndex.ToString());
         mBoardRoot.AlignmentLeftTop();
         mBoardRoot.AnchorLeftTop();
-        mBoardRoot.SetDepth((float)(tDepth));
-        mBoardRoot.SetSize((float)__DEFAULT_MONSTER_BOARD_X, (float)__DEFAULT_MONSTER_BOARD_Y);
+        mBoardRoot.SetDepth(tDepth);
+        mBoardRoot.SetSize(__DEFAULT_MONSTER_BOARD_X, __DEFAULT_MONSTER_BOARD_Y);
         mBoardRoot.SetLocation((x), (y));
         mBoardRoot.SetScale(tScale);
 
@@ -139,7 +139,7 @@ public class PN_MonsterBoard
         mBoardButton.SetOnPressDelegate(this.DragDelegate);
         // The button is taller than the root, which is 164 high, and the collider is scaled up
         // beyond that, so the touch area is larger than the board's root size.
-        mBoardButton.SetSize((float)__DEFAULT_MONSTER_BOARD_X, 186.0f);
+        mBoardButton.SetSize(__DEFAULT_MONSTER_BOARD_X, 186.0f);
         mBoardButton.SetColliderScale(1.05f, 1.10f);
 
         // ボード背景
@@ -285,7 +285,7 @@ public class PN_MonsterBoard
         mBoardButton.SetTexture((Texture2D)(PN_Resources.Load("Sprites/99_Common/", "dummy", typeof(Texture2D))));
         mBoardButton.interaction.SetEnabled(true);
         mBoardButton.SetOnPressDelegate(this.DragDelegate);
-        mBoardButton.SetSize((float)__DEFAULT_MONSTER_BOARD_X, 186.0f);
+        mBoardButton.SetSize(__DEFAULT_MONSTER_BOARD_X, 186.0f);
         mBoardButton.SetColliderScale(1.05f, 1.10f);
 
         // ボード背景
@@ -312,14 +312,14 @@ public class PN_MonsterBoard
         mCharIcon = mMonsterIcon.Create(mBoardImage, 15f, 46f, -0.1f, 1.00f, mMonsterData.masterId, mIconPartsAtlas, mRareIconAtlas);
 
         // 名前
-        mName = PN_CommonUI.CreateNormalLabel(mBoardImage, (int)22, mMonsterData.name, "Monster Name");
+        mName = PN_CommonUI.CreateNormalLabel(mBoardImage, 22, mMonsterData.name, "Monster Name");
         mName.AlignmentLeftTop();
         mName.AnchorLeftTop();
         mName.SetDepth(-0.1f);
         mName.SetLocation(17, 20);
 
         // レベルラベル
-        mLevel = PN_CommonUI.CreateNormalLabel(mBoardImage, (int)22, "Lv.", "Level Label");
+        mLevel = PN_CommonUI.CreateNormalLabel(mBoardImage, 22, "Lv.", "Level Label");
         mLevel.AlignmentLeftTop();
         mLevel.AnchorLeftTop();
         mLevel.SetDepth(-0.1f);
@@ -330,7 +330,7 @@ public class PN_MonsterBoard
         LevelNumBase.AlignmentLeftTop();
         LevelNumBase.AnchorRightTop();
         LevelNumBase.SetLocation(276, 61);
-        mLevelNum = PN_CommonUI.CreateNormalLabel(LevelNumBase, (int)22, (mMonsterData.level).ToString(), "Level Num");
+        mLevelNum = PN_CommonUI.CreateNormalLabel(LevelNumBase, 22, (mMonsterData.level).ToString(), "Level Num");
         mLevelNum.AlignmentLeftTop();
         mLevelNum.AnchorLeftTop();
         mLevelNum.SetDepth(-0.1f);
@@ -342,7 +342,7 @@ public class PN_MonsterBoard
         }
 
         // 最大レベルラベル
-        ZUILabel LimitLevelLabel = PN_CommonUI.CreateNormalLabel(LevelNumBase, (int)22, ("/" + mMonsterData.limitMaxLevel.ToString()), "Level Num");
+        ZUILabel LimitLevelLabel = PN_CommonUI.CreateNormalLabel(LevelNumBase, 22, ("/" + mMonsterData.limitMaxLevel.ToString()), "Level Num");
         LimitLevelLabel.AlignmentRightTop();
         LimitLevelLabel.AnchorRightTop();
         LimitLevelLabel.SetDepth(-0.1f);
@@ -354,28 +354,28 @@ public class PN_MonsterBoard
         LevelNumBase.SetSize(mLevelNum.size.x + LimitLevelLabel.size.x, mLevelNum.size.y);
 
         // 戦力
-        mPower = PN_CommonUI.CreateNormalLabel(mBoardImage, (int)22, "強さ", "Power Label");
+        mPower = PN_CommonUI.CreateNormalLabel(mBoardImage, 22, "強さ", "Power Label");
         mPower.AlignmentLeftTop();
         mPower.AnchorLeftTop();
         mPower.SetDepth(-0.1f);
         mPower.SetLocation(138, 94);
         mPower.SetColor(0xFFFFD578);
 
-        mPowerNum = PN_CommonUI.CreateNumLabel(mBoardImage, (int)22, mMonsterData.GetTotalDps().ToString(), "Power Num");
+        mPowerNum = PN_CommonUI.CreateNumLabel(mBoardImage, 22, mMonsterData.GetTotalDps().ToString(), "Power Num");
         mPowerNum.AlignmentLeftTop();
         mPowerNum.AnchorRightTop();
         mPowerNum.SetDepth(-0.1f);
         mPowerNum.SetLocation(276, 94);
 
         // HP
-        mHP = PN_CommonUI.CreateNormalLabel(mBoardImage, (int)22, "HP", "HP Label");
+        mHP = PN_CommonUI.CreateNormalLabel(mBoardImage, 22, "HP", "HP Label");
         mHP.AlignmentLeftTop();
         mHP.AnchorLeftTop();
         mHP.SetDepth(-0.1f);
         mHP.SetLocation(138, 129);
         mHP.SetColor(0xFFFFD578);
 
-        mHPNum = PN_CommonUI.CreateNumLabel(mBoardImage, (int)22, mMonsterData.hp.ToString(), "HP Num");
+        mHPNum = PN_CommonUI.CreateNumLabel(mBoardImage, 22, mMonsterData.hp.ToString(), "HP Num");
         mHPNum.AlignmentLeftTop();
         mHPNum.AnchorRightTop();
         mHPNum.SetDepth(-0.1f);
@@ -389,7 +389,7 @@ public class PN_MonsterBoard
         mSoulImage.SetDepth(-5f);
         mSoulImage.SetLocation(21, 124);
 
-        mSoulCost = PN_CommonUI.CreateNumLabel(mBoardImage, (int)22, mMonsterData.summonCost.ToString(), "Soul Cost");
+        mSoulCost = PN_CommonUI.CreateNumLabel(mBoardImage, 22, mMonsterData.summonCost.ToString(), "Soul Cost");
         mSoulCost.AlignmentLeftTop();
         mSoulCost.AnchorRightTop();
         mSoulCost.SetDepth(-5f);
