@@ -101,7 +101,7 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		rev_label.AlignmentCenter();
 		rev_label.AnchorCenter();
 		rev_label.SetFontSize(26.0f);
-		rev_label.SetColor((uint)0xFFFFFEE7);
+		rev_label.SetColor(0xFFFFFEE7);
 		rev_label.SetDepth(-5.0f);
 		rev_label.SetText(PN_M_Label.Label("invite_review"));
 		rev_label.SetEffectType(ZUIRenderer.ZUIEffectType.Outline);
@@ -158,7 +158,7 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		invitedetail.AlignmentCenter();
 		invitedetail.AnchorCenter();
 		invitedetail.SetFontSize(27.0f);
-		invitedetail.SetColor((uint)0xFF390B00);
+		invitedetail.SetColor(0xFF390B00);
 		invitedetail.SetDepth(-5.0f);
 		invitedetail.SetText(PN_M_Label.Label ("invite_balloon"));
 		invitedetail.SetLineSpace(6);
@@ -217,8 +217,8 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		invitecode.SetLocation(10f, 2f);
 		invitecode.SetFontSize(20.0f);
 		invitecode.SetEffectType(ZUIRenderer.ZUIEffectType.StrongOutline);
-		invitecode.SetColor((uint)0xFFFFFEE7);
-		invitecode.SetEffectColor((uint)0xFF390B00);
+		invitecode.SetColor(0xFFFFFEE7);
+		invitecode.SetEffectColor(0xFF390B00);
 		invitecode.SetDepth(-12.0f);
 		invitecode.SetText(PN_M_Label.Label ("invite_code"));
 		invitecode.SetFont(font_2);
@@ -229,8 +229,8 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		ConsoleCodeName.SetLocation(-10f, 2f);
 		ConsoleCodeName.SetFontSize(20.0f);
 		ConsoleCodeName.SetEffectType(ZUIRenderer.ZUIEffectType.StrongOutline);
-		ConsoleCodeName.SetColor((uint)0xFFFFFEE7);
-		ConsoleCodeName.SetEffectColor((uint)0xFF390B00);
+		ConsoleCodeName.SetColor(0xFFFFFEE7);
+		ConsoleCodeName.SetEffectColor(0xFF390B00);
 		ConsoleCodeName.SetDepth(-12.0f);
 		ConsoleCodeName.SetText(string.Empty + PN_Player.invite_code);
 		ConsoleCodeName.SetTextSpace(6);
@@ -255,8 +255,8 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		text.SetFontSize(22.0f);
 		text.SetShadowOffset(1, 1);
 		text.SetEffectType( ZUIRenderer.ZUIEffectType.Outline );
-		text.SetColor((uint)0xFFFFFEE7);
-		text.SetEffectColor((uint)0xFF390B00);
+		text.SetColor(0xFFFFFEE7);
+		text.SetEffectColor(0xFF390B00);
 		text.SetDepth(-20.0f);
 		text.SetText( PN_M_Label.Label("invite_copy") );
 		
@@ -308,8 +308,8 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		txt.SetFontSize(22.0f);
 		txt.SetEffectType(ZUIRenderer.ZUIEffectType.StrongOutline);
 		txt.SetShadowOffset(1, 1);
-		txt.SetColor((uint)0xFFFFFEE7);
-		txt.SetEffectColor((uint)0xFF390B00);
+		txt.SetColor(0xFFFFFEE7);
+		txt.SetEffectColor(0xFF390B00);
 		txt.SetDepth(-20.0f);
 		txt.SetText ("OK");
 	}
@@ -343,7 +343,7 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		invitedetail.AlignmentCenter();
 		invitedetail.AnchorCenter();
 		invitedetail.SetFontSize(27.0f);
-		invitedetail.SetColor((uint)0xFF390B00);
+		invitedetail.SetColor(0xFF390B00);
 		invitedetail.SetDepth(-5.0f);
 		invitedetail.SetText(PN_M_Label.Label ("invite_sns"));
 		invitedetail.SetLineWidth(160.0f);
