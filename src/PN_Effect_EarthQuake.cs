@@ -153,7 +153,7 @@ public class PN_Effect_EarthQuake : PN_Effect
 			//兵士
 			else
 			{
-				PN_UnitMonster	lMonster	= ((PN_UnitMonster)(object)mOwner.mUnitList[i]);
+				PN_UnitMonster	lMonster	= ((PN_UnitMonster)mOwner.mUnitList[i]);
 				//自分じゃないとき
 				if (lMonster.mUnitState > (int)GameSys.Unit.unitState.__STATE_ACTION)
 				{

@@ -29,7 +29,7 @@ public class PN_Effect_Engulfment : PN_Effect_FlameRadiation
 					continue;
 				}
 				//兵士
-				PN_UnitMonster	lMonster	= ((PN_UnitMonster)(object)mOwner.mUnitList[i]);
+				PN_UnitMonster	lMonster	= ((PN_UnitMonster)mOwner.mUnitList[i]);
 
 				if (lMonster.mUnitState > (int)GameSys.Unit.unitState.__STATE_ACTION)
 				{

@@ -290,7 +290,7 @@ public class PN_Effect_FastForward : PN_Effect
 				continue;
 			}
 			//兵士
-			PN_UnitMonster	lMonster	= ((PN_UnitMonster)(object)mOwner.mUnitList[i]);
+			PN_UnitMonster	lMonster	= ((PN_UnitMonster)mOwner.mUnitList[i]);
 
 			if (lMonster.mUnitState > (int)GameSys.Unit.unitState.__STATE_ACTION)
 			{
