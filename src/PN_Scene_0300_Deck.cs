@@ -942,13 +942,13 @@ public class PN_Scene_0300_Deck : PN_SceneController {
 				}
 
 
-                PN_ItemDataToFusion tItemDataToFusion = (object)p1 as PN_ItemDataToFusion;
+                PN_ItemDataToFusion tItemDataToFusion = p1 as PN_ItemDataToFusion;
 
                 if (!(tItemDataToFusion is PN_ItemDataToFusion)) {
 					p1Cost = p1.master.summon_cost;
 				}
 				
-                tItemDataToFusion = (object)p2 as PN_ItemDataToFusion;
+                tItemDataToFusion = p2 as PN_ItemDataToFusion;
 
                 if (!(tItemDataToFusion is PN_ItemDataToFusion)) {
 					p2Cost = p2.master.summon_cost;
