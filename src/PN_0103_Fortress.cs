@@ -360,7 +360,7 @@ public class PN_0103_Fortress
 							thisView.depth = -10;
 							thisView.identity = "LockAnimView";
 
-							SsSprite tSsSprite = (SsSprite)thisView.gameObject.AddComponent<SsSprite>();
+							SsSprite tSsSprite = thisView.gameObject.AddComponent<SsSprite>();
 							tSsSprite.Animation = tUnlockAnimation;
 							tSsSprite.Speed = 1;
 							tSsSprite.PlayAtStart = true;
@@ -1647,7 +1647,7 @@ public class PN_0103_Fortress
 		tCarpenterView.SetSize(mRoot.size);
 		tCarpenterView.interaction.SetEnabled(true);
 		
-		SsSprite tEffectSprite = (SsSprite)tCarpenterView.gameObject.AddComponent<SsSprite>();
+		SsSprite tEffectSprite = tCarpenterView.gameObject.AddComponent<SsSprite>();
 		tEffectSprite.Animation = tCarpenterAnimation;
 		tEffectSprite.Speed = 1;
 		tEffectSprite.PlayAtStart = true;
@@ -1693,7 +1693,7 @@ public class PN_0103_Fortress
 		tLvUpView.SetLocation(-224,-150);
 		SsAnimation tLvUpAnimation = (SsAnimation)PN_Resources.Load("Animation/Direction/Text3","txt3_txt_levelup_ssa",typeof(SsAnimation));
 		
-		SsSprite tLvUpEffectSprite = (SsSprite)tLvUpView.gameObject.AddComponent<SsSprite>();
+		SsSprite tLvUpEffectSprite = tLvUpView.gameObject.AddComponent<SsSprite>();
 		tLvUpEffectSprite.Animation = tLvUpAnimation;
 		tLvUpEffectSprite.Speed = 1;
 		tLvUpEffectSprite.PlayAtStart = true;
@@ -1723,7 +1723,7 @@ public class PN_0103_Fortress
 			tSkillUpView.SetLocation(-224,-150);
 			SsAnimation tSkillUpAnimation = (SsAnimation)PN_Resources.Load("Animation/Direction/Text/","text_txt_kyoten_bonus_ssa",typeof(SsAnimation));
 			
-			SsSprite tSkillUpEffectSprite = (SsSprite)tSkillUpView.gameObject.AddComponent<SsSprite>();
+			SsSprite tSkillUpEffectSprite = tSkillUpView.gameObject.AddComponent<SsSprite>();
 			tSkillUpEffectSprite.Animation = tSkillUpAnimation;
 			tSkillUpEffectSprite.Speed = 1;
 			tSkillUpEffectSprite.PlayAtStart = true;
@@ -1762,7 +1762,7 @@ public class PN_0103_Fortress
 			tCastleSkillView.SetLocation(-224,-150);
 			
 			SsSprite tCastleSkillSprite;
-			tCastleSkillSprite = (SsSprite)tCastleSkillView.gameObject.AddComponent<SsSprite>();
+			tCastleSkillSprite = tCastleSkillView.gameObject.AddComponent<SsSprite>();
 			tCastleSkillSprite.PlayAtStart = true;
 			tCastleSkillSprite.DestroyAtEnd = true;
 			tCastleSkillSprite.Animation = tSkillAnimation;
@@ -1788,7 +1788,7 @@ public class PN_0103_Fortress
 		tCharView.interaction.SetEnabled(true);
 		SsAnimation tCharAnimation = PN_Resources.Load("Animation/Direction/Char","chara_kyoten_comment_ssa",typeof(SsAnimation)) as SsAnimation;
 		
-		SsSprite tCharEffectSprite = (SsSprite)tCharView.gameObject.AddComponent<SsSprite>();
+		SsSprite tCharEffectSprite = tCharView.gameObject.AddComponent<SsSprite>();
 		tCharEffectSprite.Animation = tCharAnimation;
 		tCharEffectSprite.Speed = 1;
 		tCharEffectSprite.PlayAtStart = true;
@@ -2094,7 +2094,7 @@ public class PN_0103_Fortress
 		tUnlockView.SetSize(mScreen.size);
 		tUnlockView.interaction.SetEnabled(true);
 
-		SsSprite tSprite = (SsSprite) tUnlockView.gameObject.AddComponent<SsSprite>();
+		SsSprite tSprite = tUnlockView.gameObject.AddComponent<SsSprite>();
 		tSprite.Animation = tUnlockAnimation;
 		tSprite.PlayAtStart = true;
 		tSprite.PlayCount = 1;
@@ -2183,7 +2183,7 @@ public class PN_0103_Fortress
 		tUnlockView.SetSize(mScreen.size);
 		tUnlockView.interaction.SetEnabled(true);
 		
-		SsSprite tSprite = (SsSprite) tUnlockView.gameObject.AddComponent<SsSprite>();
+		SsSprite tSprite = tUnlockView.gameObject.AddComponent<SsSprite>();
 		tSprite.Animation = tUnlockAnimation;
 		tSprite.PlayAtStart = true;
 		tSprite.PlayCount = 1;
@@ -2212,7 +2212,7 @@ public class PN_0103_Fortress
 				tFixView.SetLocation(-224,-150);
 				SsAnimation tLvUpAnimation = (SsAnimation)PN_Resources.Load("Animation/Direction/Text3","txt3_txt_kansei_ssa",typeof(SsAnimation));
 				
-				tLvUpEffectSprite = (SsSprite)tFixView.gameObject.AddComponent<SsSprite>();
+				tLvUpEffectSprite = tFixView.gameObject.AddComponent<SsSprite>();
 				tLvUpEffectSprite.Animation = tLvUpAnimation;
 				tLvUpEffectSprite.Speed = 1;
 				tLvUpEffectSprite.PlayAtStart = true;
