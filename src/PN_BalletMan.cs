@@ -58,9 +58,9 @@ public class PN_BalletMan
 		// coroutines, and the reference is dropped.
 		if ( ( mBallet != null ) && ( mBallet.Action() == false ) )
 		{
-			if ( ((Component)mBallet.rootView).gameObject != null )
+			if ( mBallet.rootView.gameObject != null )
 			{
-				GameObject.Destroy( ((Component)mBallet.rootView).gameObject );
+				GameObject.Destroy( mBallet.rootView.gameObject );
 				mBallet = null;
 			}
 		}
@@ -76,9 +76,9 @@ public class PN_BalletMan
 				mBallet.Destroy();
 			}
 
-			if ( ((Component)mBallet.rootView).gameObject != null )
+			if ( mBallet.rootView.gameObject != null )
 			{
-				GameObject.Destroy( ((Component)mBallet.rootView).gameObject );
+				GameObject.Destroy( mBallet.rootView.gameObject );
 				mBallet = null;
 			}
 		}

@@ -54,7 +54,7 @@ public class PN_Effect_FlameRadiation : PN_Effect
 		debugCollisionImage.SetColor(0xffffff00);
 
 		//以下から記述
-		ssSprite				= ((Component)figureView).gameObject.AddComponent<SsSprite>();
+		ssSprite				= figureView.gameObject.AddComponent<SsSprite>();
 		// Site 0 mirrors the flame so it faces the other side.
 		if(tSite == 0){
 			ssSprite.hFlip			= true;
