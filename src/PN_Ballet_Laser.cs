@@ -228,7 +228,7 @@ public class PN_Ballet_Laser : PN_Ballet {
 		float kX = targetY - sourceY;
 		
 		//レーザー作成
-		float radian = Mathf.Atan2( (float)kX , (float)kY );
+		float radian = Mathf.Atan2( kX , kY );
 		float angle = radian * Mathf.Rad2Deg;
 		float line = Mathf.Sqrt(Mathf.Pow(kY,2) + Mathf.Pow(kX,2));
 		

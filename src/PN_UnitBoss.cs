@@ -130,7 +130,7 @@ public class PN_UnitBoss : PN_UnitMonster
 		this.lifeMax = tMonster.hp / 1f;
 		this.lifeNow = this.lifeMax;
 		this.SetUnitState(0);
-		this.wait = (int)((float)this.mOwner.frameRate * 0.4f);
+		this.wait = (int)(this.mOwner.frameRate * 0.4f);
 		Debug.Log("~~~~~~~~~~~BOSS DEBUG~~~~~~~~~~~");
 		this.debugCollisionRect();
 		this.debugUnitPoint(this.mSsSprite);

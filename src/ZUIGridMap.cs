@@ -600,7 +600,7 @@ public class ZUIGridMap : ZUIRenderer
 				// at the top; tCenter is subtracted so the pivot lands at the origin. Example:
 				// size 100x50, grid 5x5, center (50,25) gives corner [0,0] at (-50,25) and [5,5]
 				// at (50,-25).
-				tVertice[y, x] = new Vector2(((float)tSize.x * (float)x / (float)gridX - (float)tCenter.x), -((float)tSize.y * (float)y / (float)gridY - (float)tCenter.y));
+				tVertice[y, x] = new Vector2((tSize.x * (float)x / (float)gridX - tCenter.x), -(tSize.y * (float)y / (float)gridY - tCenter.y));
 			}
 		}
 		bool tGradation = true;

@@ -1240,8 +1240,8 @@ public class ZUIInteraction : MonoBehaviour
 				{
 					i = 0;
 				}
-				tFlickStartY = (float)mFlickHistoryY[i].y;
-				tFlickEndY = (float)mFlickHistoryY[tEnd].y;
+				tFlickStartY = mFlickHistoryY[i].y;
+				tFlickEndY = mFlickHistoryY[tEnd].y;
 				tFlickMove.y = tFlickEndY - tFlickStartY;
 			}
 			float tFlickDir = tFlickMove.magnitude;
