@@ -13,7 +13,7 @@ public class PN_Battle_ResultPhaseButtonBase : ZUIView
     
     protected ZUIView mRoot
     {
-        get { return (ZUIView)this; }
+        get { return this; }
     }
     
     public bool isClicked

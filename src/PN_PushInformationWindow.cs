@@ -81,7 +81,7 @@ public void Initialize()
 	//	
 	// Cancel Button
 	//	
-	PN_Button ret = PN_CommonUI.CreateDefaultButton((ZUIView)tmpImage, "cancel", PN_M_Label.Label("push_cancel"), OnClicked);
+	PN_Button ret = PN_CommonUI.CreateDefaultButton(tmpImage, "cancel", PN_M_Label.Label("push_cancel"), OnClicked);
 	ret.AnchorLeftBottom();
 	ret.AlignmentLeftBottom();
 	// Both buttons share OnClicked and are told apart only by identity, so "close" and "push" must
@@ -91,7 +91,7 @@ public void Initialize()
 	ret.SetDepth(-30);
 	ret.SetSize(220.0f, 98.0f);
 	
-	ret = PN_CommonUI.CreateDecisionButton((ZUIView)tmpImage, "push", PN_M_Label.Label("push_ok"), OnClicked);
+	ret = PN_CommonUI.CreateDecisionButton(tmpImage, "push", PN_M_Label.Label("push_ok"), OnClicked);
 	ret.AnchorRightBottom();
 	ret.AlignmentRightBottom();
 	ret.SetIdentity("push");
