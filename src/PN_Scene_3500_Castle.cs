@@ -2305,7 +2305,7 @@ public class PN_Scene_3500_Castle
         {
             // Destroys the old badge so the count is never drawn twice. No badge is created when
             // the count is 0.
-            if ((bool)mBadgeView)
+            if (mBadgeView)
                 mBadgeView.DestroyImmediate();
 
             int tCount = 0;

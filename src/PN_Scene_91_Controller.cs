@@ -100,7 +100,7 @@ public class PN_Scene_91_Controller : MonoBehaviour
 	/// </summary>
 	private void DestroyController()
 	{
-		if ((bool)mSceneController)
+		if (mSceneController)
 		{
 			Object.DestroyImmediate(mSceneController);
 			mSceneController = null;
@@ -132,7 +132,7 @@ public class PN_Scene_91_Controller : MonoBehaviour
 	/// </summary>
 	public static void RemoveScene()
 	{
-		if ((bool)GetInstance().mSceneController)
+		if (GetInstance().mSceneController)
 		{
 			Object.DestroyImmediate(GetInstance().mSceneController);
 			GetInstance().mSceneController = null;
