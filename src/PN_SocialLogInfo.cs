@@ -83,13 +83,13 @@ public class PN_SocialLogInfo : PN_NewArrivalsWindowBase
 	{
 		switch (this.socialLogModel.category)
 		{
-		case 1:
+		case NICE:
 			this.mainButton = base.MakeButton(this.rootView, PN_NewArrivalsWindowBase.SSS_GREEN);
 			this.mainButton.AddDefaultLabel(PN_M_Label.Label("common_nice"));
 			this.mainButton.name = PN_NewArrivalsWindowBase.ACTION_NICE;
 			this.SetSendNicePlayerID(this.socialLogModel);
 			break;
-		case 2:
+		case FRIEND_ACCEPT:
 			// Reads options without a null check, so a category 2 log must carry options.
 			if (this.socialLogModel.options.player_friend != null)
 			{
@@ -112,7 +112,7 @@ public class PN_SocialLogInfo : PN_NewArrivalsWindowBase
 				this.subButton.name = PN_NewArrivalsWindowBase.ACTION_FRIEND_FARM;
 			}
 			break;
-		case 3:
+		case FRIEND_REQUEST:
 			this.mainButton = base.MakeButton(this.rootView, PN_NewArrivalsWindowBase.SSS_GREEN);
 			this.mainButton.AddDefaultLabel(PN_M_Label.Label("common_nice"));
 			this.mainButton.name = PN_NewArrivalsWindowBase.ACTION_NICE;
@@ -120,12 +120,12 @@ public class PN_SocialLogInfo : PN_NewArrivalsWindowBase
 			this.subButton.AddDefaultLabel(PN_M_Label.Label("newarrivals_visit"));
 			this.subButton.name = PN_NewArrivalsWindowBase.ACTION_FRIEND_FARM;
 			break;
-		case 4:
+		case GIFT:
 			this.mainButton = base.MakeButton(this.rootView, PN_NewArrivalsWindowBase.SSS_GREEN);
 			this.mainButton.AddDefaultLabel(PN_M_Label.Label("newarrivals_get2"));
 			this.mainButton.name = PN_NewArrivalsWindowBase.ACTION_GETPRECENT;
 			break;
-		case 5:
+		case INVITATION:
 			this.mainButton = base.MakeButton(this.rootView, PN_NewArrivalsWindowBase.SSS_GREEN);
 			this.mainButton.AddDefaultLabel(PN_M_Label.Label("newarrivals_get2"));
 			this.mainButton.name = PN_NewArrivalsWindowBase.ACTION_SCENE_NEWS;
@@ -133,7 +133,7 @@ public class PN_SocialLogInfo : PN_NewArrivalsWindowBase
 			this.subButton.AddDefaultLabel(PN_M_Label.Label("friend_invitation_friend"));
 			this.subButton.name = PN_NewArrivalsWindowBase.ACTION_FRIEND_REQUEST;
 			break;
-		case 6:
+		case PRE_RGIST:
 			this.mainButton = base.MakeButton(this.rootView, PN_NewArrivalsWindowBase.SSS_GREEN);
 			this.mainButton.AddDefaultLabel(PN_M_Label.Label("newarrivals_detail"));
 			this.mainButton.name = PN_NewArrivalsWindowBase.ACTION_PRE_REGISTRATION;
