@@ -16,7 +16,7 @@ public class PN_UI_DrumRollNumber
 	/// Per digit position, index 0 is the digit shown now and index 1 is the next digit, waiting
 	/// one digit height away.
 	/// </summary>
-	private ZUIImage[,] maNumber = new ZUIImage[8, 2];
+	private ZUIImage[,] maNumber = new ZUIImage[mDigits, 2];
 
 	private float mNumberW;
 
@@ -54,7 +54,7 @@ public class PN_UI_DrumRollNumber
 		mAtlas = tAtlas;
 		mScreen = tParent.AddView<ZUIScreen>("DNumberScreen");
 		// The counter is 8 digit widths wide, using the size of the "0" glyph for every digit.
-		mScreen.SetSize(mNumberW * 8f, mNumberH);
+		mScreen.SetSize(mNumberW * mDigits, mNumberH);
 		mScreen.AlignmentCenter();
 		mScreen.AnchorCenter();
 		mDestNumber = (mSrcNumber = tSrcNumber);
@@ -73,7 +73,7 @@ public class PN_UI_DrumRollNumber
 			num = 1;
 		}
 		int num2 = tNumber;
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < mDigits; i++)
 		{
 			int num3 = num2 % 10;
 			num2 /= 10;
@@ -129,7 +129,7 @@ public class PN_UI_DrumRollNumber
 		{
 			num5 = 1;
 		}
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < mDigits; i++)
 		{
 			int num6 = num % 10;
 			int num7 = num2 % 10;
