@@ -308,9 +308,9 @@ public class PN_P_QuestData : PN_PlayerDataBase
 		}
 		// The result is capped at 3 because there are four slots; for example, four cleared
 		// missions still give 3.
-		if(clearMission > 3)
+		if(clearMission > missionMax)
 		{	//最大ミッション数は3まで
-			clearMission = 3;
+			clearMission = missionMax;
 		}
 		
 		return clearMission;
