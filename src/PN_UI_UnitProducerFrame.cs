@@ -74,43 +74,43 @@ public class PN_UI_UnitProducerFrame
 		this.front = 0;
 		// Button count runs up to the last non-null slot, so empty slots before it still get a
 		// producer; slots past 8 are ignored.
-		int num = 0;
-		int num2 = this.player.monsterData.Length;
-		if (num2 > 8)
+		int tButtonCount = 0;
+		int tSlotCount = this.player.monsterData.Length;
+		if (tSlotCount > 8)
 		{
-			num2 = 8;
+			tSlotCount = 8;
 		}
-		for (int i = 0; i < num2; i++)
+		for (int i = 0; i < tSlotCount; i++)
 		{
 			if (this.player.monsterData[i] != null)
 			{
-				num = i + 1;
+				tButtonCount = i + 1;
 			}
 		}
-		float num3 = 120f;
-		float num4 = 9f;
+		float tSpacing = 120f;
+		float tOffset = 9f;
 		// Width ratio against eight 120-wide buttons plus margins (960+9+150+8 = 1127); a
 		// 901.6-wide parent gives 0.8, shrinking spacing to 96 and the offset to 7.2.
-		float num5 = tParent.GetSize().x / (num3 * 8f + num4 + 150f + 8f);
-		if (num5 < 1f)
+		float tScale = tParent.GetSize().x / (tSpacing * 8f + tOffset + 150f + 8f);
+		if (tScale < 1f)
 		{
-			num3 *= num5;
-			num4 *= num5;
+			tSpacing *= tScale;
+			tOffset *= tScale;
 		}
-		else if (num5 > 1f)
+		else if (tScale > 1f)
 		{
-			num5 = 1f;
+			tScale = 1f;
 		}
 		// Overwrites the ratio computed above, so only spacing and offset shrink and the buttons
 		// themselves stay at scale 1.
-		num5 = 1f;
-		this.mProducerArray = new PN_UI_UnitProducer[num];
-		for (int j = 0; j < num; j++)
+		tScale = 1f;
+		this.mProducerArray = new PN_UI_UnitProducer[tButtonCount];
+		for (int j = 0; j < tButtonCount; j++)
 		{
 			this.mProducerArray[j] = new PN_UI_UnitProducer(this);
 			// Button j sits at offset + j*spacing, e.g. the third at 9 + 2*120 = 249 when
 			// unscaled.
-			this.mProducerArray[j].Create(this.mLineView, num4 + (float)j * num3, 0f, j, 0, 0, num5);
+			this.mProducerArray[j].Create(this.mLineView, tOffset + (float)j * tSpacing, 0f, j, 0, 0, tScale);
 			// The tutorial rental slot is built but hidden until ShowRentalUnit reveals it.
 			if (j == this.owner.tutorialRentalMonsterDeckId)
 			{
@@ -141,7 +141,7 @@ public class PN_UI_UnitProducerFrame
 		// The limit in the message is read once here, so a later change to the config value is not
 		// reflected.
 		zUILabel.text = "モンスターの召還制限" + PN_M_GameConfigData.GetParameter(eGameConfigType.UnitSummonMax) + "体を\n超えちゃったみたい!";
-		return num5;
+		return tScale;
 	}
 
 	public void ForceButtonEnable()
