@@ -67,16 +67,16 @@ public class PN_UI_DrumRollNumber
 	/// </summary>
 	private void SetImageNumber(int tNumber)
 	{
-		int num = (int)UnityEngine.Mathf.Log10(tNumber) + 1;
+		int tDigitCount = (int)UnityEngine.Mathf.Log10(tNumber) + 1;
 		if (tNumber == 0)
 		{
-			num = 1;
+			tDigitCount = 1;
 		}
-		int num2 = tNumber;
+		int tRest = tNumber;
 		for (int i = 0; i < mDigits; i++)
 		{
-			int num3 = num2 % 10;
-			num2 /= 10;
+			int tDigit = tRest % 10;
+			tRest /= 10;
 			ZUIImage zUIImage = null;
 			if (maNumber[i, 0] == null)
 			{
@@ -88,7 +88,7 @@ public class PN_UI_DrumRollNumber
 			{
 				zUIImage = maNumber[i, 0];
 			}
-			zUIImage.SetAtlas(mAtlas, num3.ToString(), true);
+			zUIImage.SetAtlas(mAtlas, tDigit.ToString(), true);
 			// Digits are placed from the right edge: position i is i digit widths to the left,
 			// ones digit first.
 			zUIImage.SetLocation((float)(-i) * mNumberW, 0f);
@@ -96,7 +96,7 @@ public class PN_UI_DrumRollNumber
 			if (!zeroFill)
 			{
 				maNumber[i, 0].SetActive(isActive: true);
-				if (i >= num)
+				if (i >= tDigitCount)
 				{
 					maNumber[i, 0].SetActive(isActive: false);
 				}
@@ -110,44 +110,44 @@ public class PN_UI_DrumRollNumber
 	/// </summary>
 	private void SetNumberMotion(int tNumber)
 	{
-		int num = tNumber;
-		int num2 = tNumber + 1;
-		float num3 = 0f - mNumberH;
+		int tSrc = tNumber;
+		int tDest = tNumber + 1;
+		float tMoveY = 0f - mNumberH;
 		if (mSrcNumber > mDestNumber)
 		{
-			num3 *= -1f;
-			num2 = tNumber - 1;
-			if (num2 < 0)
+			tMoveY *= -1f;
+			tDest = tNumber - 1;
+			if (tDest < 0)
 			{
 				Debug.Log("stop 0");
 				return;
 			}
 		}
-		int num4 = (int)UnityEngine.Mathf.Log10(num) + 1;
-		int num5 = (int)UnityEngine.Mathf.Log10(num2) + 1;
-		if (num2 == 0)
+		int tSrcDigitCount = (int)UnityEngine.Mathf.Log10(tSrc) + 1;
+		int tDestDigitCount = (int)UnityEngine.Mathf.Log10(tDest) + 1;
+		if (tDest == 0)
 		{
-			num5 = 1;
+			tDestDigitCount = 1;
 		}
 		for (int i = 0; i < mDigits; i++)
 		{
-			int num6 = num % 10;
-			int num7 = num2 % 10;
-			bool flag = false;
+			int tSrcDigit = tSrc % 10;
+			int tDestDigit = tDest % 10;
+			bool tRoll = false;
 			ZUIMotion zUIMotion = null;
 			ZUIMotion zUIMotion2 = null;
 			// Only positions whose digit changes get a motion. For 19 to 20 both the ones and the
 			// tens digit roll.
-			if (num6 != num7)
+			if (tSrcDigit != tDestDigit)
 			{
-				flag = true;
+				tRoll = true;
 				zUIMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
 				zUIMotion.delay = 0f;
 				zUIMotion.duration = mMotionTime;
 				zUIMotion.repeat = 0;
 				zUIMotion.location.enabled = true;
 				zUIMotion.location.start = new UnityEngine.Vector2(0f, 0f);
-				zUIMotion.location.end = new UnityEngine.Vector2(0f, num3);
+				zUIMotion.location.end = new UnityEngine.Vector2(0f, tMoveY);
 				zUIMotion.location.place = ZUIPlace.RelativeAndReplace;
 				zUIMotion.autoAllReset = false;
 				zUIMotion2 = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
@@ -156,16 +156,16 @@ public class PN_UI_DrumRollNumber
 				zUIMotion2.repeat = 0;
 				zUIMotion2.location.enabled = true;
 				zUIMotion2.location.start = new UnityEngine.Vector2(0f, 0f);
-				zUIMotion2.location.end = new UnityEngine.Vector2(0f, num3);
+				zUIMotion2.location.end = new UnityEngine.Vector2(0f, tMoveY);
 				zUIMotion2.location.place = ZUIPlace.RelativeAndReplace;
 				zUIMotion2.autoAllReset = false;
 			}
-			if (num2 == 0)
+			if (tDest == 0)
 			{
-				flag = true;
+				tRoll = true;
 			}
-			num /= 10;
-			num2 /= 10;
+			tSrc /= 10;
+			tDest /= 10;
 			ZUIImage zUIImage = null;
 			if (maNumber[i, 0] == null)
 			{
@@ -177,10 +177,10 @@ public class PN_UI_DrumRollNumber
 			{
 				zUIImage = maNumber[i, 0];
 			}
-			zUIImage.SetAtlas(mAtlas, num6.ToString(), true);
+			zUIImage.SetAtlas(mAtlas, tSrcDigit.ToString(), true);
 			zUIImage.SetLocation((float)(-i) * mNumberW, 0f);
 			maNumber[i, 0] = zUIImage;
-			if (flag && zUIMotion != null)
+			if (tRoll && zUIMotion != null)
 			{
 				zUIImage.transition.Add("up", zUIMotion);
 				zUIImage.transition.Play("up");
@@ -195,12 +195,12 @@ public class PN_UI_DrumRollNumber
 			{
 				zUIImage = maNumber[i, 1];
 			}
-			zUIImage.SetAtlas(mAtlas, num7.ToString(), true);
+			zUIImage.SetAtlas(mAtlas, tDestDigit.ToString(), true);
 			// The next digit starts one digit height off in the opposite direction, so the slide
 			// brings it into the shown place.
-			zUIImage.SetLocation((float)(-i) * mNumberW, 0f - num3);
+			zUIImage.SetLocation((float)(-i) * mNumberW, 0f - tMoveY);
 			maNumber[i, 1] = zUIImage;
-			if (flag && zUIMotion2 != null)
+			if (tRoll && zUIMotion2 != null)
 			{
 				zUIImage.transition.Add("up", zUIMotion2);
 				zUIImage.transition.Play("up");
@@ -208,12 +208,12 @@ public class PN_UI_DrumRollNumber
 			if (!zeroFill)
 			{
 				maNumber[i, 0].SetActive(isActive: true);
-				if (i >= num4)
+				if (i >= tSrcDigitCount)
 				{
 					maNumber[i, 0].SetActive(isActive: false);
 				}
 				maNumber[i, 1].SetActive(isActive: true);
-				if ((num2 != 0 || num5 != num4) && i >= num5)
+				if ((tDest != 0 || tDestDigitCount != tSrcDigitCount) && i >= tDestDigitCount)
 				{
 					maNumber[i, 1].SetActive(isActive: false);
 				}
