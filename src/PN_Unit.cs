@@ -222,8 +222,8 @@ public class PN_Unit
 	{
 		// Adds half the root width so x counts from the left edge instead of the center.
 		float x = this.mOwner.rootOfRoot.GetSize().x * 0.5f;
-		float num = (this.rootView.location.x - this.mOwner.mLocationMoveX) * this.mOwner.mScaleMove;
-		return num + x;
+		float tLocationX = (this.rootView.location.x - this.mOwner.mLocationMoveX) * this.mOwner.mScaleMove;
+		return tLocationX + x;
 	}
 
 	public virtual Vector2 GetCollisionCenter(bool localFlg)
@@ -325,9 +325,9 @@ public class PN_Unit
 		return this.site == 0;
 	}
 
-	public void SetHidden(bool hiddne)
+	public void SetHidden(bool hidden)
 	{
-		this.rootView.SetActive(!hiddne);
+		this.rootView.SetActive(!hidden);
 	}
 
 	public SsSprite GetSprite()
@@ -343,27 +343,27 @@ public class PN_Unit
 			return Vector2.zero;
 		}
 		Transform transform = ssPart.CreateTransform();
-		float num = transform.localPosition.x;
-		float num2 = transform.localPosition.y;
+		float tPartX = transform.localPosition.x;
+		float tPartY = transform.localPosition.y;
 		// Adds the local offsets of each ancestor up to, but not including, the part named root.
 		while (ssPart._parent != null && !(ssPart._parent._res.Name == "root"))
 		{
 			Transform transform2 = ssPart._parent.CreateTransform();
-			num += transform2.localPosition.x;
-			num2 += transform2.localPosition.y;
+			tPartX += transform2.localPosition.x;
+			tPartY += transform2.localPosition.y;
 			ssPart = ssPart._parent;
 		}
-		num *= tScale;
-		num2 *= tScale;
-		float num3 = 0f;
-		float num4 = 0f;
+		tPartX *= tScale;
+		tPartY *= tScale;
+		float tRootX = 0f;
+		float tRootY = 0f;
 		if (rootFlg)
 		{
-			num3 = this.rootView.location.x;
-			num4 = this.rootView.location.y;
+			tRootX = this.rootView.location.x;
+			tRootY = this.rootView.location.y;
 		}
 		// x is mirrored by facing and y flipped, since sprite y points the other way from the
 		// view's; with rootFlg the root location is added.
-		return new Vector2(num3 + num * (this.GetAheadSign() * -1f), num4 + num2 * -1f);
+		return new Vector2(tRootX + tPartX * (this.GetAheadSign() * -1f), tRootY + tPartY * -1f);
 	}
 }
