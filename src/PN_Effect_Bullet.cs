@@ -14,12 +14,12 @@ public class PN_Effect_Bullet : PN_Effect
 		time += 1f;
 		// Height drop after t frames is vy*t + t²/2; with vy -16 the bullet rises until frame 16,
 		// then falls.
-		float num = time * moveY + time * time * 0.5f;
-		SetHeight(height - num);
+		float tDrop = time * moveY + time * time * 0.5f;
+		SetHeight(height - tDrop);
 		Move(moveX);
 		// Ends once the drop exceeds the start height, which is when the bullet reaches the
 		// ground.
-		if (num > height)
+		if (tDrop > height)
 		{
 			return false;
 		}
@@ -36,12 +36,12 @@ public class PN_Effect_Bullet : PN_Effect
 
 	public void SetCannonMotion(float cA, float cV, int tSite)
 	{
-		float num = (float)Math.PI * cA / 180f;
-		float num2 = Mathf.Cos(num);
-		float num3 = Mathf.Sin(num);
+		float tRadian = (float)Math.PI * cA / 180f;
+		float tCos = Mathf.Cos(tRadian);
+		float tSin = Mathf.Sin(tRadian);
 		// Site 1 gives a factor of +1 and site 0 gives -1; both are multiplied by GetDirectionSign
 		// (-1).
-		moveX = cV * num2 * (float)(tSite * 2 - 1) * GetDirectionSign();
-		moveY = 0f - cV * num3;
+		moveX = cV * tCos * (float)(tSite * 2 - 1) * GetDirectionSign();
+		moveY = 0f - cV * tSin;
 	}
 }
