@@ -42,8 +42,8 @@ public class PN_BallonMan
 		{
 			return false;
 		}
-		int num = Random.Range(0, 100);
-		if (ballonById.probability >= num)
+		int tRoll = Random.Range(0, 100);
+		if (ballonById.probability >= tRoll)
 		{
 			PN_BallonWork tWork = new PN_BallonWork();
 			tWork.Make(tType, tUnit, ballonById.priority);

@@ -44,8 +44,8 @@ public class PN_HomeBallonMan
 		PN_P_MonsterData.Ballon ballonById = PN_P_MonsterData.GetBallonById(tType + 1);
 		// Range(0, 100) returns 0 to 99, so probability 0 still passes on a roll of 0, and
 		// probability 99 or more always passes.
-		int num = UnityEngine.Random.Range(0, 100);
-		if (ballonById.probability >= num)
+		int tRoll = UnityEngine.Random.Range(0, 100);
+		if (ballonById.probability >= tRoll)
 		{
 			if (tLimit == -1)
 			{

@@ -182,18 +182,18 @@ public class PN_UI_PauseAndTime
 				this.mTimerGuarge.thumb.SetTexture(this.mTimerYellow);
 			}
 		}
-		float num = (float)tLimitTime / (float)this.mTimeLimitMax;
+		float tRatio = (float)tLimitTime / (float)this.mTimeLimitMax;
 		if (this.mTimeArc != null)
 		{
 			// Below 1% the arc is hidden rather than drawn as a sliver.
-			if (num < 0.01f)
+			if (tRatio < 0.01f)
 			{
 				this.mTimeArc.visible = false;
 			}
 			else
 			{
 				this.mTimeArc.visible = true;
-				this.mTimeArc.endPosition = num;
+				this.mTimeArc.endPosition = tRatio;
 			}
 		}
 		// The warning is built once per run. mTimeUpOn stays set until ResetWarning is called.

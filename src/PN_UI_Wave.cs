@@ -16,14 +16,14 @@ public class PN_UI_Wave
 	{
 		// All offsets below are multiplied by this scale so the counter keeps its layout at any UI
 		// size.
-		float num = tOwner.uiScale;
+		float tScale = tOwner.uiScale;
 		this.owner = tOwner;
 		this.CreateImageResources();
 		this.waveView = tParent.AddView<ZUIImage>("round image");
 		this.waveView.SetAtlas(this.mWaveAtlas, "round", true);
-		this.waveView.SetLocation(71f * num, 5f * num);
+		this.waveView.SetLocation(71f * tScale, 5f * tScale);
 		this.waveView.SetDepth(-1f);
-		this.waveView.SetScale(num);
+		this.waveView.SetScale(tScale);
 		this.waveView.SetCenter(0f, 0f);
 		// The round image stays hidden until the tutorial reaches the StartBattle stage; its
 		// children hide with it.
@@ -38,20 +38,20 @@ public class PN_UI_Wave
 		this.waveNumberCView.AnchorLeftCenter();
 		this.waveNumberCView.SetAtlas(this.mWaveAtlas, "0", true);
 		this.waveNumberCView.SetDepth(0f);
-		this.waveNumberCView.SetLocation(14f * num, 0f);
+		this.waveNumberCView.SetLocation(14f * tScale, 0f);
 		ZUIImage zUIImage = this.waveNumberCView.AddView<ZUIImage>("round surash");
 		zUIImage.AlignmentRightCenter();
 		zUIImage.AnchorLeftCenter();
 		zUIImage.SetAtlas(this.mWaveAtlas, "/", true);
 		zUIImage.SetDepth(0f);
 		// A negative offset pulls each part slightly over the previous one to close the gap.
-		zUIImage.SetLocation(-2f * num, 0f);
+		zUIImage.SetLocation(-2f * tScale, 0f);
 		this.waveNumberMView = zUIImage.AddView<ZUIImage>();
 		this.waveNumberMView.AlignmentRightCenter();
 		this.waveNumberMView.AnchorLeftCenter();
 		this.waveNumberMView.SetAtlas(this.mWaveAtlas, "0", true);
 		this.waveNumberMView.SetDepth(0f);
-		this.waveNumberMView.SetLocation(-2f * num, 0f);
+		this.waveNumberMView.SetLocation(-2f * tScale, 0f);
 	}
 
 	private void CreateImageResources()
