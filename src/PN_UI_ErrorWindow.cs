@@ -275,16 +275,16 @@ public class PN_UI_ErrorWindow : ZUIScreen
 		zUILabel3.SetEffectType(ZUIRenderer.ZUIEffectType.Outline);
 		zUILabel3.SetEffectColor(4281928448u);
 		zUILabel3.SetColor(4294967015u);
-		float num = 132f;
+		float tButtonY = 132f;
 		// With no second label there is one centered button; otherwise the two buttons sit 120
 		// units left and right of center.
 		if (mError.button2.Length == 0)
 		{
-			pN_Button.SetLocation(0f, num);
+			pN_Button.SetLocation(0f, tButtonY);
 		}
 		else
 		{
-			pN_Button.SetLocation(-120f, num);
+			pN_Button.SetLocation(-120f, tButtonY);
 			pN_Button = zUIImage3.AddView<PN_Button>("Button2");
 			pN_Button.SetTutorialThresold(eTutorialStatus.Start);
 			pN_Button.AnchorCenter();
@@ -292,7 +292,7 @@ public class PN_UI_ErrorWindow : ZUIScreen
 			pN_Button.SetTexture(texture);
 			pN_Button.SetIdentity("Button2");
 			pN_Button.SetOnClickDelegate(OnClicked);
-			pN_Button.SetLocation(120f, num);
+			pN_Button.SetLocation(120f, tButtonY);
 			pN_Button.SetDepth(-10f);
 			zUILabel3 = pN_Button.AddView<ZUILabel>("Label2");
 			zUILabel3.AnchorCenter();
