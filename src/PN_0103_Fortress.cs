@@ -1657,7 +1657,7 @@ public class PN_0103_Fortress
 		tEffectSprite.Play();
 		this.FrameMoveOut(tView);
 		yield return new WaitForSeconds(2f);
-		PN_SoundADX.PlaySE(780);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Fortress_Levelup);
 		while(true)
 		{
 			// A skip speeds the sprite up to 1000x instead of stopping it, so DestroyAtEnd and the
@@ -1683,7 +1683,7 @@ public class PN_0103_Fortress
 
 		//文言追加表示
 		PN_SoundADX.PlayCV(68);
-		PN_SoundADX.PlaySE(460);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Level_up);
 		ZUIView tLvUpView = mScreen.AddView<ZUIView>("LvUp");
 		tLvUpView.AlignmentCenterTop();
 		tLvUpView.AnchorCenterTop();

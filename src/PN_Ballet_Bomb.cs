@@ -181,7 +181,7 @@ public class PN_Ballet_Bomb : PN_Ballet
 		yield return new WaitForSeconds(1.0f);
 
 		// 爆発モーションに変更する
-		mSeSource = PN_SoundADX.PlaySE(140);
+		mSeSource = PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Skill_base_fire2);
 		mSpriteObj.Animation = mBurstBombSsa;
 		mSpriteObj.PlayCount = 1;
 		mSpriteObj.Play();

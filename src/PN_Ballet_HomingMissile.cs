@@ -173,7 +173,7 @@ public class PN_Ballet_HomingMissile : PN_Ballet {
 		Vector2	tOldVec	= tStartPos;
 			
 		// 発射音を再生
-		mSeSource		= PN_SoundADX.PlaySE(160);
+		mSeSource		= PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Skill_base_fire4);
 
 		// 指定時間まで座標を計算し、移動させる
 		while(true) {
@@ -215,7 +215,7 @@ public class PN_Ballet_HomingMissile : PN_Ballet {
 		if( mSeSource != null ) {
 			mSeSource.Stop();
 		}
-		mSeSource		= PN_SoundADX.PlaySE(250);
+		mSeSource		= PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Large_explosion);
 		
 		// 敵を攻撃する
 		AttackEnemy();

@@ -167,7 +167,7 @@ public class PN_Ballet_TransferMachine : PN_Ballet
 	/******************************************************************************************************/
 	IEnumerator	IE_TransferMachine()
 	{
-		mSeSource	= PN_SoundADX.PlaySE(190);
+		mSeSource	= PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Skill_base_fire8);
 		// レーザーアニメーションが終了するまで判定を出す
 		while( mSpriteObj.IsPlaying() ) {
 			yield return null;

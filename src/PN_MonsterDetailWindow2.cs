@@ -604,7 +604,7 @@ public class PN_MonsterDetailWindow
 		mDetailBoard.transition.Play( mm );
 		
 		// 効果音鳴らす
-		PN_SoundADX.PlaySE( 30 );
+		PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Window_deployment );
 	}
 	
 	// 閉じるアニメーション

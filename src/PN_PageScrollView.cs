@@ -117,7 +117,7 @@ public class PN_PageScrollView
         mScrollView.MoveContentView(mScrollPageSize, 0.0f, 0.5f, ZUICurve.EaseOut);
         mScrollMoving = true;
         
-        PN_SoundADX.PlaySE(20);//キーの動作音
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_slide);//キーの動作音
 	}
 	
 	//前のページに行く
@@ -129,7 +129,7 @@ public class PN_PageScrollView
         mScrollView.MoveContentView(-mScrollPageSize, 0.0f, 0.5f, ZUICurve.EaseOut);
         mScrollMoving = true;
         
-        PN_SoundADX.PlaySE(20);//キーの動作音
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_slide);//キーの動作音
     }
 
     private void OnFlickDelegate(ZUIPointer p)

@@ -17,7 +17,7 @@ public class PN_QuestSelectPanelList : ZUIView
 
         Dictionary<int, PN_P_QuestData> tQuestList = tOwner.stageData.GetQuestList();
         int tCounter = 0;
-        PN_SoundADX.PlaySE(690);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Stage_Appear);
 
         Texture2D tLock = PN_Resources.Load("Textures/_Scene_01_MyPage/FortressDetail/lock", typeof(Texture2D)) as Texture2D;
 

@@ -465,7 +465,7 @@ public class PN_Scene_0102_LoginBonus_Day {
         // The sound effect is delayed 0.1 s so it lands during the item pop rather than at its
         // first frame.
         yield return new WaitForSeconds(0.1f);
-        PN_SoundADX.PlaySE(570);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Emphasis);
         while(true) {
             if(mGetItemView.transition.isPlaying == false) {
                 break;

@@ -827,7 +827,7 @@ public class PN_Scene_3500_Castle
         // wait short.
         yield return new UnityEngine.WaitForSeconds(2);
 
-        PN_SoundADX.PlaySE(780);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Fortress_Levelup);
         while (true) 
         {
             // アニメーション再生中
@@ -850,7 +850,7 @@ public class PN_Scene_3500_Castle
         }
 
         PN_SoundADX.PlayCV(68);
-        PN_SoundADX.PlaySE(460);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Level_up);
         
         // 城画像を変更
         string tFileName = PN_CommonUtility.GetCastleTextureFileName( PN_Player.playerLevel );

@@ -255,7 +255,7 @@ public class PN_UI_AutoCombine : PN_UI_TDCombineBase
 					ca.addExp			-= (int)tAddExpStep;
 					tIsFinished			= false;
 					if ( isExpEffectSound == false ) {
-						ExpSeSource		= PN_SoundADX.PlaySE(50);			// EXP加算音を出す
+						ExpSeSource		= PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Count_roll);			// EXP加算音を出す
 						isExpEffectSound	= true;
 					}
 				}

@@ -204,7 +204,7 @@ public class PN_UI_BattleSkill {
 			motion.location.place = ZUIPlace.AbsoluteAndReplace;
 			mFrame.transition.Play(motion);
 			
-			PN_SoundADX.PlaySE( 280 );
+			PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Charge_completion );
 			
 			// Picks one of three voice clips with equal chance; the upper bound of the int Range
 			// is exclusive.
@@ -276,7 +276,7 @@ public class PN_UI_BattleSkill {
 			tAutoDestroy.mFunc = CutinFinish;
 			tAutoDestroy.destView = tCutIn.mRootView;
 			
-			PN_SoundADX.PlaySE( 590 );
+			PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Summons );
 			
 			mAlreadyBattleSkillPlayed = true;
 		}

@@ -242,14 +242,14 @@ public class PN_UI_ContinueBoard {
 	
 	public virtual void WindowIn() {
 		PN_Motion.WindowIn(rootView);
-		PN_SoundADX.PlaySE(30);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 		// Refreshes counts on every opening, since orbs may have changed since Create.
 		UpdateLabel(PN_Player.playerOrb);
 	}
 
 	public virtual void WindowOut() {
 		PN_Motion.WindowOut(rootView);
-		PN_SoundADX.PlaySE(20);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_slide);
 	}	
 
 	public bool IsAnimation()

@@ -964,7 +964,7 @@ public class PN_UI_MonsterDetailsPane
 	    int tLevelNow = 0;
 	    // The sound starts before the early exit, so it plays even when there is no experience to
 	    // animate.
-	    ADXAudioSource tSource = PN_SoundADX.PlaySE( 50 );
+	    ADXAudioSource tSource = PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Count_roll );
 	    PN_P_MonsterData tMonsterCopy = tMonster;
 	    // When the experience is unchanged the coroutine leaves here; the sound effect started
 	    // just above is never faded out by this coroutine on that path.

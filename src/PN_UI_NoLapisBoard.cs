@@ -140,7 +140,7 @@ public class PN_UI_NoLapisBoard
 			return;
 		}
 		this.mClayWindow.WindowIn();
-		PN_SoundADX.PlaySE(30);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 	}
 
 	public virtual void WindowOut()
@@ -153,7 +153,7 @@ public class PN_UI_NoLapisBoard
 		// screen would never be destroyed.
 		this.mClayWindow.rootView.transition.SetOnFinishDelegate(new ZUITransition.OnFinishDelegate(this.OnFinishWindowOut));
 		this.mClayWindow.WindowOut();
-		PN_SoundADX.PlaySE(20);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_slide);
 	}
 
 	public bool IsAnimation()

@@ -323,7 +323,7 @@ public class PN_UI_SlideMenu
 		float tEndTime = 0.13f;
 		float tStartPositionY = mMenuBoard.location.y;
 		float tStartRot = mMenuTab.rotation;
-		PN_SoundADX.PlaySE(30);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 		//上に開く
 		yield return mMenuBoard.StartCoroutine(IE_BoundMenu(0.08f, 10f, tStartPositionY));
 
@@ -397,7 +397,7 @@ public class PN_UI_SlideMenu
 		float tEndTime = 0.13f;
 		float tStartPositionY = mMenuBoard.location.y;
 		float tStartRot = mMenuTab.rotation;
-		PN_SoundADX.PlaySE(30);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 
 		yield return mMenuBoard.StartCoroutine(IE_BoundMenu(0.08f, -10f, tStartPositionY));
 

@@ -153,7 +153,7 @@ public class PN_UI_TDCombineBase
 		tDestView.transition.Play( tMotion );
 
 		// サウンド.
-		PN_SoundADX.PlaySE(30);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 	}
 
 	/// <summary>
@@ -228,7 +228,7 @@ public class PN_UI_TDCombineBase
         }
         // The sound plays once per call, even when mSrcIconList is empty and no particle is
         // created.
-        PN_SoundADX.PlaySE(570);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Emphasis);
     }
 
 	/// <summary>
@@ -335,7 +335,7 @@ public class PN_UI_TDCombineBase
 		tLevelLabel.transition.Play( tOpenMotion );
 
 		// サウンド.
-		PN_SoundADX.PlaySE( 460 );
+		PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Level_up );
 	}
 
 	/// <summary>
@@ -503,7 +503,7 @@ public class PN_UI_TDCombineBase
 
 	// 拡大処理終わったらすき☆ぱーんってしたい.
 	private void OnScaleInFinish( ZUITransition t ) {
-		PN_SoundADX.PlaySE( 660 );
+		PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Display );
 	}
 
 	/// <summary>

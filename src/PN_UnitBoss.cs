@@ -569,7 +569,7 @@ public class PN_UnitBoss : PN_UnitMonster
 		// plays.
 		yield return new WaitForSeconds(3.4f);
 		PN_Motion.FadeOut(this.mUnitBar.mHpBar, 0f, 0.3f);
-		PN_SoundADX.PlaySE(600);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Ascension_giant);
 		yield return null;
 		yield break;
 	}
@@ -591,7 +591,7 @@ public class PN_UnitBoss : PN_UnitMonster
 		}
 		Vector2 screenLocation = this.GetScreenLocation();
 		// Pans the sound by screen x over 480.
-		PN_SoundADX.PlaySE(680, 1f, screenLocation.x / 480f);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Giant_death, 1f, screenLocation.x / 480f);
 		if (this.mDeckIndex != -1)
 		{
 			this.mOwner.player[this.site].mKillUnit[this.mDeckIndex] += 1;

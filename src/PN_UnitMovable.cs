@@ -288,7 +288,7 @@ public class PN_UnitMovable : PN_Unit
 		Vector2 tPos = GetScreenLocation();
 		
 		// サウンド
-		PN_SoundADX.PlaySE(460, 1.0f, tPos.x/480.0f);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Level_up, 1.0f, tPos.x/480.0f);
 		
 		string petName = "SkillEffect";
         
