@@ -1682,7 +1682,7 @@ public class PN_0103_Fortress
 		}
 
 		//文言追加表示
-		PN_SoundADX.PlayCV(68);
+		PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Level_up2);
 		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Level_up);
 		ZUIView tLvUpView = mScreen.AddView<ZUIView>("LvUp");
 		tLvUpView.AlignmentCenterTop();

@@ -256,7 +256,7 @@ public partial class PN_Battle
 			int tRemainingTime = 0;
 			
 			// This voice plays once when the countdown begins, before any number is shown.
-			PN_SoundADX.PlayCV( 22 );
+			PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.Hurry_Up );
 			
 			do {
 				// The cast truncates, so 59.9 seconds shows as 59.

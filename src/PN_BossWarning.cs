@@ -30,7 +30,7 @@ public class PN_BossWarning
 	public void StartAnimation(ZUIView tBG, SsSprite.AnimationCallback endAnimation)
 	{
 		mBGView = tBG;
-		PN_SoundADX.PlayCV(60);
+		PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Boss);
 		mBaseView = tBG.AddView<ZUIView>("BossWarning");
 		mBaseView.AlignmentCenter();
 		mBaseView.AnchorCenter();

@@ -450,7 +450,7 @@ public class PN_Scene_0000_Title : PN_SceneController {
 			PN_SoundADX.StopBGM();
 			yield return PN_SceneManager.GetInstance().StartCoroutine(PN_CommonUtility.IE_PlayFlash("Movie-OP.mp4", false));
 			yield return null;
-			PN_SoundADX.PlayBGM(4, true);
+			PN_SoundADX.PlayBGM((int)PN_SoundADX.BGM.Home, true);
 			// With battle skip enabled, quest 1 is chosen and control jumps straight into the
 			// battle scene, bypassing the fade and notify dialog.
 			if (PN_M_TutorialConfig.Instance.menu_skip_battle_on) //! Skip Battle

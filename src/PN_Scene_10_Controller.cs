@@ -80,12 +80,12 @@ public class PN_Scene_10_Controller : MonoBehaviour
                 tShopController.mDefaultTab = PN_Scene_1000_Shop.__TabKind.__RAPIS_TAB;
                 break;
             case SCENE.__GACHA:
-                PN_SoundADX.PlayBGM(4);
+                PN_SoundADX.PlayBGM((int)PN_SoundADX.BGM.Home);
                 tShopController = tSceneController.AddComponent<PN_Scene_1000_Shop>();
                 tShopController.mDefaultTab = PN_Scene_1000_Shop.__TabKind.__GACHA_TAB;
                 break;
             case SCENE.__GACHA_RESULT:
-                PN_SoundADX.PlayBGM(12);
+                PN_SoundADX.PlayBGM((int)PN_SoundADX.BGM.Gacha_Fusion);
                 tSceneController.AddComponent<PN_Scene_1001_GachaResult>();
                 break;
         }

@@ -849,7 +849,7 @@ public class PN_Scene_3500_Castle
             yield return null;
         }
 
-        PN_SoundADX.PlayCV(68);
+        PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Level_up2);
         PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Level_up);
         
         // 城画像を変更

@@ -66,7 +66,7 @@ public class PN_Scene_9400_Experiment : PN_SceneController {
 			Debug.Log("BGM をミュートオフ");
 			PN_SoundADX.Mute(false, "bgm");
 		} else  if(p.identity == "SE"){
-			PN_SoundADX.PlayCV(17);
+			PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Continue);
 		}
 	}
 	

@@ -65,10 +65,10 @@ public class PN_Scene_9401_ADX2 : PN_SceneController
 			if(p.identity == "BGM PLAY"){
 				// The cue numbers are used as they stand. The second argument to PlayBGM is passed
 				// as true.
-				PN_SoundADX.PlayBGM( 3 , true );
+				PN_SoundADX.PlayBGM( (int)PN_SoundADX.BGM.Opening , true );
 			}
 			else if(p.identity == "SE PLAY"){
-				PN_SoundADX.PlayJINGLE( 2 );
+				PN_SoundADX.PlayJINGLE( (int)PN_SoundADX.JINGLE.Completion_of_the_synthesis_a_great_success );
 			}
 			else if(p.identity == "BGM STOP"){
 				PN_SoundADX.StopBGM();

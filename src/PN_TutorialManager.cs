@@ -1361,7 +1361,7 @@ public class PN_TutorialManager : MonoBehaviour
 
 	void MsgOpenHelp()
 	{
-		PN_SoundADX.PlayCV(15);
+		PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Lets_go);
 		PN_SceneManager.GetInstance().StartCoroutine(IE_FinishTutorial());
 	}
 	

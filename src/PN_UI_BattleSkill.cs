@@ -209,9 +209,9 @@ public class PN_UI_BattleSkill {
 			// Picks one of three voice clips with equal chance; the upper bound of the int Range
 			// is exclusive.
 			int tRand = Random.Range(0,3);
-			if( tRand == 0 ){ PN_SoundADX.PlayCV( 7 ); }
-			else if( tRand == 1 ){ PN_SoundADX.PlayCV( 8 ); }
-			else{ PN_SoundADX.PlayCV( 42 ); }
+			if( tRand == 0 ){ PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.Weapon_ready ); }
+			else if( tRand == 1 ){ PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.Stand_by ); }
+			else{ PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.ShotOK ); }
 		}
 	}
 	

@@ -283,7 +283,7 @@ public class PN_UI_MonsterFusionWindow
 			}
 
 			// 進化時のボイス再生
-			PN_SoundADX.PlayCV(14);
+			PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Evolution);
 
 			// 進化のテキストの再生
 			SsSprite tEvolTextssp = AddSsSpriteView( mMonsterIcon, -10.15f, new Vector2(0, 100));

@@ -189,7 +189,7 @@ public class PN_UI_NewMonsterWindow {
 		yield return new WaitForSeconds(0.2f);
 
 		//Voice play
-		PN_SoundADX.PlayCV(011);
+		PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Monster_get);
 		if (isNewMonster){
 			CreateNewTextSsaAndPlay(mMonsterIcon);
 			//wait finish new ssa
@@ -204,7 +204,7 @@ public class PN_UI_NewMonsterWindow {
 			}
 		}
 		// A temporary monster record is built only to read rarity from the master id.
-		if (new PN_P_MonsterData{masterId = monsterId}.rarity >= 5) PN_SoundADX.PlayCV(62);
+		if (new PN_P_MonsterData{masterId = monsterId}.rarity >= 5) PN_SoundADX.PlayCV((int)PN_SoundADX.CV.RareGet);
 
 
 		mDetailPane.root.SetAlpha (1f);
