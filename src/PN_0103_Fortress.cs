@@ -128,7 +128,7 @@ public class PN_0103_Fortress
 		this.mBackButton.SetLocation(6, -2);
 		this.mBackButton.SetTexture(tCharBackTexture);
 		this.mBackButton.identity = "Back";
-		this.mBackButton.se = 360;
+		this.mBackButton.se = PN_SoundADX.Cancel;
 		this.mBackButton.SetColliderScale(1.4f);
 		// The friend view shows a single read-only page, with no scrolling, Set button or arrows.
 		if(tFriendFlg == false){
@@ -142,7 +142,7 @@ public class PN_0103_Fortress
 			this.mSetButton.SetTexture(tSetTexture);
 			this.mSetButton.SetSize(tSetTexture.width,tSetTexture.height);
 			this.mSetButton.identity = "Set";
-			this.mSetButton.se = 370;
+			this.mSetButton.se = PN_SoundADX.OK;
 			this.mSetButton.SetColliderScale(1.3f,1.4f);
 			
 			this.mArrowLButton = this.mScreen.AddView<PN_Button>();
@@ -154,7 +154,7 @@ public class PN_0103_Fortress
 			this.mArrowLButton.SetLocation(-450, 0);
 			this.mArrowLButton.SetTexture(mArrowLTexture);
 			this.mArrowLButton.identity = "Left";
-			this.mArrowLButton.se = 380;
+			this.mArrowLButton.se = PN_SoundADX.Click;
 			this.mArrowLButton.SetColliderPadding(100,40,20,20);
 			
 			this.mArrowRButton = this.mScreen.AddView<PN_Button>();
@@ -167,7 +167,7 @@ public class PN_0103_Fortress
 			this.mArrowRButton.SetTexture(mArrowLTexture);
 			this.mArrowRButton.identity = "Right";
 			this.mArrowRButton.reverseX = true;
-			this.mArrowRButton.se = 380;
+			this.mArrowRButton.se = PN_SoundADX.Click;
 			this.mArrowRButton.SetColliderPadding(40,100,20,20);
 			this.HideArrow();
 			
@@ -1173,7 +1173,7 @@ public class PN_0103_Fortress
 		tLvButton.AnchorCenterTop();
 		tLvButton.SetLocation(tPos);
 		tLvButton.SetSize(200,108);
-		tLvButton.se = 370;
+		tLvButton.se = PN_SoundADX.OK;
 		tLvButton.interaction.throwToParent = false;
 
 		if(bFriendFlag){
@@ -1242,7 +1242,7 @@ public class PN_0103_Fortress
 				tPowerLabel.SetText(this.mLvUpString);
 				tLvButton.identity = "LvUp_" + tFortressData.id;
 				tLvButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(DetailOnClick));
-				tLvButton.se = 370;
+				tLvButton.se = PN_SoundADX.OK;
 
 			}
 			else{
@@ -2375,7 +2375,7 @@ public class PN_0103_Fortress
 		tCloseButton.SetTexture(tButtonTexture);
 		tCloseButton.SetSize(tButtonTexture.width, tButtonTexture.height);
 		tCloseButton.identity = "GoldShortageClose";
-		tCloseButton.se = 360;
+		tCloseButton.se = PN_SoundADX.Cancel;
 
 
 		ZUIImage tSmallTitleImageView = tGoldShortageFrame.AddView<ZUIImage>("TitleImage");
@@ -2434,7 +2434,7 @@ public class PN_0103_Fortress
 		tLvButton.AnchorLeftTop();
 		tLvButton.SetSize(200,108);
 		tLvButton.SetLocation(437, 301);
-		tLvButton.se = 370;
+		tLvButton.se = PN_SoundADX.OK;
 
 		// The premium-currency button either pays directly or opens the shop dialog, depending on
 		// whether the player's balance covers the price. The handler identity is chosen here, when
@@ -2817,7 +2817,7 @@ public class PN_0103_Fortress
 		tCloseButton.SetTexture(tButtonTexture);
 		tCloseButton.SetSize(tButtonTexture.width, tButtonTexture.height);
 		tCloseButton.identity = "RapisShortageClose";
-		tCloseButton.se = 360;
+		tCloseButton.se = PN_SoundADX.Cancel;
 		
 		
 		ZUIImage tSmallTitleImageView = tGoldShortageFrame.AddView<ZUIImage>("TitleImage");
@@ -2878,7 +2878,7 @@ public class PN_0103_Fortress
 		tLvButton.AnchorLeftTop();
 		tLvButton.SetSize(200,108);
 		tLvButton.SetLocation(437, 301);
-		tLvButton.se = 370;
+		tLvButton.se = PN_SoundADX.OK;
 		tLvButton.identity = "RapisShortage";
 		
 		ZUIView tCostView = tLvButton.AddView<ZUILabel>("CostBaseView");

@@ -25,7 +25,7 @@ public class PN_Button : ZUIButton
     /// Sound played on click. A negative value plays nothing, which the alert uses because it plays
     /// its own sounds.
     /// </summary>
-    public int se = 380;
+    public int se = PN_SoundADX.Click;
 
     /// <summary>
     /// Allows one click per press. It is cleared after a click or when the finger leaves, and set

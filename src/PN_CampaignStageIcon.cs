@@ -107,7 +107,7 @@ public class PN_CampaignStageIcon : ZUIView
 		tStageBtn.SetOnClickDelegate (tStageView.OnClicked);
 		
 		tStageBtn.name = "Stage Button";
-		tStageBtn.se = 380;
+		tStageBtn.se = PN_SoundADX.Click;
 		tStageBtn.interaction.throwToParent = false;
 		
 		// Bottom padding of 15 extends the touch area below the button.

@@ -107,7 +107,7 @@ public class PN_CommonUI
             tCloseButton.name = tBtnID;
             // Name and identity both take tBtnID, so one value finds the button by either lookup.
             tCloseButton.identity = tBtnID;
-            tCloseButton.se = 360;
+            tCloseButton.se = PN_SoundADX.Cancel;
             // Widens the touch area to 1.4 times the button image.
             tCloseButton.SetColliderScale(1.4f);
         }

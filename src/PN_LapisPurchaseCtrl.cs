@@ -288,7 +288,7 @@ public class PN_LapisPurchaseCtrl
         // OnClick matches this identity against productId.
         tShopItemBase.SetIdentity(_tProductData.productId);
         Debug.Log("_tProductData.productId = " + _tProductData.productId);
-        tShopItemBase.se = 370;
+        tShopItemBase.se = PN_SoundADX.OK;
         tShopItemBase.SetColliderScale(1.05f, 1.1f);
 
         MakeItemView(tShopItemBase, _tProductData);

@@ -71,7 +71,7 @@ public class PN_MonsterDetailWindow
 		// OnButtonDelegate branches on this name. If it is renamed, the close tap stops doing
 		// anything.
 		mButtonClose.name			= "Close";				// ボタンを押したら、デリゲートで処理を分岐するための名前を付ける
-		mButtonClose.se				= 360;
+		mButtonClose.se				= PN_SoundADX.Cancel;
 		mButtonClose.SetColliderScale( 1.5f );															// タッチ範囲をボタンより広くする
 		
 		// The unlock check overrides the caller's flag. While manual fusion is locked, no fusion
@@ -90,7 +90,7 @@ public class PN_MonsterDetailWindow
 			// OnButtonDelegate matches this exact name to run the fusion path, so keep the two
 			// strings in step.
 			mButtonFusion.name		= "Fusion";				// ボタンを押したら、デリゲートで処理を分岐するための名前を付ける
-			mButtonFusion.se		= 370;
+			mButtonFusion.se		= PN_SoundADX.OK;
 			mButtonFusion.SetColliderScale( 1.0f, 1.3f );			// タッチ範囲をボタンより広くする
 			
 			mFusionText				= mButtonFusion.AddView<ZUIImage>("FusionButtonText");

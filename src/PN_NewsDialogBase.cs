@@ -81,7 +81,7 @@ public class PN_NewsDialogBase
 		this.mCloseButton.AnchorRightTop();
 		this.mCloseButton.SetLocation(20f, -20f);
 		this.mCloseButton.name = "close btn";
-		this.mCloseButton.se = 370;
+		this.mCloseButton.se = PN_SoundADX.OK;
 	}
 
 	protected ZUIMotion GetStartAndEndMotion(bool isStart)

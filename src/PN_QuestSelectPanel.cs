@@ -63,7 +63,7 @@ public class PN_QuestSelectPanel : ZUIView
         tButton.SetTutorialThresold(eTutorialStatus.Start); 
         tButton.depth = mRoot.GetDepth(); 
         tButton.SetOnClickDelegate (this.mOwner.OnClick); 
-        tButton.se = 370; 
+        tButton.se = PN_SoundADX.OK; 
         tButton.AlignmentCenter (); 
         tButton.AnchorCenter (); 
         tButton.SetIdentity ("Quest_" + this.mQuestData.masterId + "_Button"); 

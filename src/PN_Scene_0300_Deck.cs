@@ -95,7 +95,7 @@ public class PN_Scene_0300_Deck : PN_SceneController {
 			tmpButton.SetLocation(-5 - 1.0f, 0.0f);
             tmpButton.name = "btn_set";
 			tmpButton.SetColliderScale(1.1f, 1.0f);
-            tmpButton.se = 370;
+            tmpButton.se = PN_SoundADX.OK;
 			
 			tmpButton = mRoot.AddView<PN_Button>();
             tmpButton.SetTutorialThresold(eTutorialStatus.PlayedGacha);
@@ -107,7 +107,7 @@ public class PN_Scene_0300_Deck : PN_SceneController {
 			tmpButton.SetLocation(-160 - 5 - 1.0f, 0.0f);
             tmpButton.name = "btn_recommend";
 			tmpButton.SetColliderScale(1.1f, 1.0f);
-            tmpButton.se = 370;
+            tmpButton.se = PN_SoundADX.OK;
         } // ボタン
 
 		{
@@ -120,7 +120,7 @@ public class PN_Scene_0300_Deck : PN_SceneController {
 			tmpButton.AnchorLeftBottom();
 			tmpButton.SetLocation(5.0f + 1.0f, 0.0f);
             tmpButton.name = "BackButton";
-			tmpButton.se = 360;
+			tmpButton.se = PN_SoundADX.Cancel;
 			tmpButton.SetColliderScale(1.1f);
         } // ボタン
 		

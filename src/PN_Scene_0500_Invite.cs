@@ -68,7 +68,7 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		mBackButton = mRoot.AddView<PN_Button>();
 		mBackButton.depth = -14f;
 		mBackButton.SetOnClickDelegate(OnClick);
-		mBackButton.se = 360;
+		mBackButton.se = PN_SoundADX.Cancel;
 		mBackButton.SetScale(0.9f, 0.9f);
 		mBackButton.name = "BackButton";
 		mBackButton.AlignmentLeftBottom();
@@ -85,7 +85,7 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		mReviewButton = mRoot.AddView<PN_Button>("Review Button");
 		mReviewButton.depth = -14f;
 		mReviewButton.SetOnClickDelegate(OnClick);
-		mReviewButton.se = 360;
+		mReviewButton.se = PN_SoundADX.Cancel;
 		mReviewButton.SetScale(0.9f, 0.9f);
 		mReviewButton.name = "ReviewButton";
 		mReviewButton.AlignmentRightBottom();
@@ -363,7 +363,7 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		mMailButton = mRoot.AddView<PN_Button>("Mail");
 		mMailButton.depth = -14f;
 		mMailButton.SetOnClickDelegate(OnClick);
-		mMailButton.se = 360;
+		mMailButton.se = PN_SoundADX.Cancel;
 		mMailButton.SetScale(0.9f, 0.9f);
 		mMailButton.name = "MailButton";
 		mMailButton.AlignmentCenterBottom();
@@ -376,7 +376,7 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		mLineButton = mRoot.AddView<PN_Button>("Line");
 		mLineButton.depth = -14f;
 		mLineButton.SetOnClickDelegate(OnClick);
-		mLineButton.se = 360;
+		mLineButton.se = PN_SoundADX.Cancel;
 		mLineButton.SetScale(0.9f, 0.9f);
 		mLineButton.name = "LineButton";
 		mLineButton.AlignmentCenterBottom();
@@ -389,7 +389,7 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		mTwitterButton = mRoot.AddView<PN_Button>("Twitter");
 		mTwitterButton.depth = -14f;
 		mTwitterButton.SetOnClickDelegate(OnClick);
-		mTwitterButton.se = 360;
+		mTwitterButton.se = PN_SoundADX.Cancel;
 		mTwitterButton.SetScale(0.9f, 0.9f);
 		mTwitterButton.name = "TwitterButton";
 		mTwitterButton.AlignmentCenterBottom();
@@ -402,7 +402,7 @@ public class PN_Scene_0500_Invite : PN_SceneController
 		mFacebookButton = mRoot.AddView<PN_Button>("Facebook");
 		mFacebookButton.depth = -14f;
 		mFacebookButton.SetOnClickDelegate(OnClick);
-		mFacebookButton.se = 360;
+		mFacebookButton.se = PN_SoundADX.Cancel;
 		mFacebookButton.SetScale(0.9f, 0.9f);
 		mFacebookButton.name = "FacebookButton";
 		mFacebookButton.AlignmentCenterBottom();

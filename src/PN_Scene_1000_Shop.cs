@@ -155,7 +155,7 @@ public class PN_Scene_1000_Shop : PN_SceneController
         tBackButton.SetSize(mRoot.size);
         tBackButton.SetLocation(10, 0);
         tBackButton.SetSize(tButtonTexture.width, tButtonTexture.height);
-        tBackButton.se      = 360;
+        tBackButton.se      = PN_SoundADX.Cancel;
         tBackButton.SetColliderScale(1.4f, 1.0f);
 
         MakeShopGirl();

@@ -102,7 +102,7 @@ public class PN_Scene_1000_Shop_ShopTab : PN_Scene_1000_Shop_TabBase {
 		tab02Button.SetLocationX(-12);
 		// With no texture, the button is an invisible hit area over the tab 2 header.
 		tab02Button.SetTexture(null);
-		tab02Button.se = 380;
+		tab02Button.se = PN_SoundADX.Click;
 		tab02Button.SetColliderPadding(10 , 10 ,20 , 10);
 
 		ZUILabel tab02TitleLabel = mTab02Image.AddView<ZUILabel>("Tab02TitleLabel");

@@ -93,7 +93,7 @@ public class PN_Scene_3500_Castle
         PN_Button tCloseButton = mCharExplanationFrame.AddView<PN_Button>();
         tCloseButton.depth = -12 ;
         tCloseButton.SetOnClickDelegate(OnClicked);
-        tCloseButton.se = 360;
+        tCloseButton.se = PN_SoundADX.Cancel;
         tCloseButton.name = "CloseButton";
         tCloseButton.AlignmentRightTop();
         tCloseButton.AnchorRightTop();
@@ -161,7 +161,7 @@ public class PN_Scene_3500_Castle
         tRapisButton.AnchorLeftTop();
         tRapisButton.SetSize(200, 108);
         tRapisButton.SetLocation(437, 301);
-        tRapisButton.se = 370;
+        tRapisButton.se = PN_SoundADX.OK;
         // Stone holdings decide the button identity: enough stones leads to the stone payment, too
         // few leads to the stone shortage window.
         if(tUnlock[1].parameter <= PN_Player.playerOrb) {
@@ -292,7 +292,7 @@ public class PN_Scene_3500_Castle
         PN_Button tCloseButton = mCharExplanationFrame.AddView<PN_Button>();
         tCloseButton.depth = -12 ;
         tCloseButton.SetOnClickDelegate(OnClicked);
-        tCloseButton.se = 360;
+        tCloseButton.se = PN_SoundADX.Cancel;
         tCloseButton.name = "CloseButton";
         tCloseButton.AlignmentRightTop();
         tCloseButton.AnchorRightTop();
@@ -359,7 +359,7 @@ public class PN_Scene_3500_Castle
         tRapisButton.AnchorLeftTop();
         tRapisButton.SetSize(200, 108);
         tRapisButton.SetLocation(437, 301);
-        tRapisButton.se = 370;
+        tRapisButton.se = PN_SoundADX.OK;
         // Routed in OnClicked to the shop transition.
         tRapisButton.identity = "RapisShortage";
         
@@ -479,7 +479,7 @@ public class PN_Scene_3500_Castle
         mBackButton = mRoot.AddView<PN_Button>("Back_Button_Castle");
         mBackButton.depth = -30;
         mBackButton.SetOnClickDelegate(OnClicked);
-        mBackButton.se = 360;
+        mBackButton.se = PN_SoundADX.Cancel;
         mBackButton.AlignmentLeftBottom();
         mBackButton.AnchorLeftBottom();
         mBackButton.SetTexture(back_button);
@@ -2190,7 +2190,7 @@ public class PN_Scene_3500_Castle
                 PN_Button tStatusTabButton = mRoot.AddView<PN_Button>("Tab Status");
                 tStatusTabButton.depth = mRoot.GetDepth();
                 tStatusTabButton.SetOnClickDelegate(tOnClickDelegate);
-                tStatusTabButton.se = 380;
+                tStatusTabButton.se = PN_SoundADX.Click;
                 tStatusTabButton.SetSize(190, 70);
                 tStatusTabButton.SetLocation(0, 0);
                 tStatusTabButton.SetIdentity(__TAB_STATUS);

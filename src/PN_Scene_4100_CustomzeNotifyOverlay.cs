@@ -349,7 +349,7 @@ public class PN_Scene_4100_CustomzeNotifyOverlay : PN_SceneController {
 		
 		tButton.SetLocation(tPosition,-mBtnLocationY);
 		tButton.identity = tId.ToString();
-		tButton.se = 370;
+		tButton.se = PN_SoundADX.OK;
 		
 		tButton.CustomizeData = tData;
 		PN_CommonUI.CreateNormalLabel(tButton,27, tData.name,"Btn Label");
@@ -451,7 +451,7 @@ public class PN_Scene_4100_CustomzeNotifyOverlay : PN_SceneController {
 		}
 		tCloseBtn.SetLocation(tX,tY);
 		tCloseBtn.name = "close btn";
-		tCloseBtn.se = 370;
+		tCloseBtn.se = PN_SoundADX.OK;
 
 
 		

@@ -37,7 +37,7 @@ public class PN_UI_WebViewOfFullScreen
 		tCloseButton.SetLocation(-10.0f, 10.0f);
 		tCloseButton.depth = -1.0f;
 		tCloseButton.identity = "close";
-		tCloseButton.se = 360;
+		tCloseButton.se = PN_SoundADX.Cancel;
 		tCloseButton.SetOnClickDelegate(OnClickClose);
 
 		mBrowser = new WebBrowser();
