@@ -750,12 +750,12 @@ public class PN_AlertDialog
 			// index 2 plays 360.
 			if(max == 1 || (mResult >= 0 && mResult < max - 1))
 			{
-				PN_SoundADX.PlaySE(380);
+				PN_SoundADX.PlaySE(PN_SoundADX.Click);
 			}
 			else
 			{
 				// キャンセル音。
-				PN_SoundADX.PlaySE(360);
+				PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
 			}
 			Close();
 		}

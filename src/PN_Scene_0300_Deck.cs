@@ -442,7 +442,7 @@ public class PN_Scene_0300_Deck : PN_SceneController {
             mDeckListView.GetCurrentDeckView().DrawDeckSprite(tIndex);
 
             PN_TutorialManager.Instance.OnMonsterDropFinished();
-            PN_SoundADX.PlaySE(370);
+            PN_SoundADX.PlaySE(PN_SoundADX.OK);
 			return true;
 		} else if (PN_TutorialManager.Instance.currentStatus > eTutorialStatus.PlayedGacha) {
 			if (dragIconIdentity.StartsWith("Deck") == false)
@@ -484,7 +484,7 @@ public class PN_Scene_0300_Deck : PN_SceneController {
 
             mDeckListView.GetCurrentDeckView().DrawDeckSprite(tDragIndex);
             mDeckListView.GetCurrentDeckView().DrawDeckSprite(tIndex);
-            PN_SoundADX.PlaySE(370);
+            PN_SoundADX.PlaySE(PN_SoundADX.OK);
 
             return true;
 		} // else if
@@ -528,7 +528,7 @@ public class PN_Scene_0300_Deck : PN_SceneController {
 		// -1 marks an empty slot throughout. IsNotEntry treats a deck of only -1 as empty.
 		tDeck.monsterId[tIndex] = -1;
         mDeckListView.GetCurrentDeckView().DeleteDeckSprite(tIndex);
-        PN_SoundADX.PlaySE(360);
+        PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
 
 		return true;
 	} // DropFieldMonsterListProcessing

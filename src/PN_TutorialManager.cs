@@ -903,7 +903,7 @@ public class PN_TutorialManager : MonoBehaviour
             if (mPushButtonName.Length == 0)
             {
                 mIsTutorialShowen = false;
-                PN_SoundADX.PlaySE(370);
+                PN_SoundADX.PlaySE(PN_SoundADX.OK);
             }
         }
         else
@@ -927,7 +927,7 @@ public class PN_TutorialManager : MonoBehaviour
             p.identity = mTargetButton.identity;
             p.name = mTargetButton.name;
             aInteraction.onClickDelegate(p);
-            PN_SoundADX.PlaySE(370);
+            PN_SoundADX.PlaySE(PN_SoundADX.OK);
             // Updates the input block at once rather than waiting for the next Update, so the
             // forwarded action cannot be followed by a stray tap in the same frame.
             CheckTutorialInputBlockLogic();

@@ -119,7 +119,7 @@ public class PN_UI_NameAndLevelAndExperience {
 		if (p.state == (int)ZUIClickType.Always && p.identity.Equals ("Player Name")) {
             PN_UI_MyDataWindow my = new PN_UI_MyDataWindow(mPlayerNameLabel, mRoot);
             my.CreateChangeNameWindow();
-            PN_SoundADX.PlaySE(370);
+            PN_SoundADX.PlaySE(PN_SoundADX.OK);
             
         }
 	}

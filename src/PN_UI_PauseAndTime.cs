@@ -130,7 +130,7 @@ public class PN_UI_PauseAndTime
 		// Fires on pointer state 1 only.
 		if (p.state == 1)
 		{
-			PN_SoundADX.PlaySE(370);
+			PN_SoundADX.PlaySE(PN_SoundADX.OK);
 			if (this.mOnClickDelegate != null)
 			{
 				this.mOnClickDelegate();

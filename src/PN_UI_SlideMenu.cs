@@ -471,7 +471,7 @@ public class PN_UI_SlideMenu
 		if(p.state != 0){ return; }
 		if(p.name == "CloseButton" ){
 			if(mStateOpen){
-				PN_SoundADX.PlaySE(360);
+				PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
 				CloseMenu();
 			}
 		}
@@ -501,7 +501,7 @@ public class PN_UI_SlideMenu
 				// Calls the delegate without a null check, so Create must be given a non-null
 				// delegate; the scene enum value is passed as an int.
 				mOnSlideMenuDelegate(((int)tPair.Key)); //遷移
-				PN_SoundADX.PlaySE(370);
+				PN_SoundADX.PlaySE(PN_SoundADX.OK);
 				break;
 			}
 		}
