@@ -104,7 +104,7 @@ public class PN_Ballet_BigLight : PN_Ballet
 		mSpriteObj.hFlip = true;
 		mSpriteObj.Play();
 
-		mSeSource = PN_SoundADX.PlaySE( 180 );
+		mSeSource = PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Skill_base_fire7 );
 
 
 		// 地震

@@ -43,7 +43,7 @@ public class PN_Ballet_ElectricFan : PN_Ballet
 			mParticleView.SetParticleObject( tParticlePrefab );
 		}
 		// 開始音を再生
-		mSeSource = PN_SoundADX.PlaySE(130);
+		mSeSource = PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Skill_base_fire1);
 		mElapsedTime		= 0;
 		SwitchState ( eBalletState.Prepare );
 	}

@@ -41,19 +41,19 @@ public partial class PN_Battle
 
     private void OnUI_FlareSoulLevel()
     {
-        PN_SoundADX.PlaySE(350);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Seoul_lv_flare_up);
         player[0].GainFlareSoulLevel();
         // The voice cue tells apart the step that reaches the maximum level.
         if(player[0].flareSoulLevel == player[0].flareSoulLevelMax) {
-            PN_SoundADX.PlayCV(9);
+            PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Max_level);
         } else {
-            PN_SoundADX.PlayCV(10);
+            PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Level_up);
         }
     }
 
     private void OnUI_UnitProducer(int tIndex)
     {
-        PN_SoundADX.PlaySE(410);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Ally_summons);
         // The cooldown is set before the unit is spawned.
         player[0].SetCoolDownTime(tIndex, 1.0f);
         // Flare soul is charged only once the tutorial has reached status 3. Earlier steps produce

@@ -670,7 +670,7 @@ public partial class PN_Battle
 		tSprite.PlayCount = 1;
 		tSprite.Speed = 1;
 
-		PN_SoundADX.PlaySE(340);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Full_of_light);
 		
 		ZUIView tItemView = tViewBase.AddView<ZUIView>("ItemView");
 		tItemView.AlignmentCenter();

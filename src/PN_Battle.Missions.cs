@@ -1178,9 +1178,9 @@ public partial class PN_Battle
             else if (mCharaActionPlayNum == 60)
             {
                 if (Random.Range(0, 2) == 0)
-                    PN_SoundADX.PlayCV(18);
+                    PN_SoundADX.PlayCV((int)PN_SoundADX.CV.One_minute_left);
                 else
-                    PN_SoundADX.PlayCV(19);
+                    PN_SoundADX.PlayCV((int)PN_SoundADX.CV.One_minute);
             }
         }
 

@@ -1359,7 +1359,7 @@ public partial class PN_Battle
 			}
 			else
 			{
-				PN_SoundADX.PlaySE( 310 );
+				PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Enemy_summons );
 				// The enemy fortress is used without a null check here.
 				if(!mUnitFortress[ ( int )GameSys.Game.site._ENEMY ].mInvisibleFlg){
 					mUnitFortress[ ( int )GameSys.Game.site._ENEMY ].MakePotalEffect();

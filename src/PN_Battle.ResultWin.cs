@@ -295,9 +295,9 @@ public partial class PN_Battle
                 {
                     // ジングル再生終わった
                     if(result > 0)
-                        PN_SoundADX.PlayBGM( 2, true );
+                        PN_SoundADX.PlayBGM( (int)PN_SoundADX.BGM.Win, true );
                     else
-                        PN_SoundADX.PlayBGM( 1, true );
+                        PN_SoundADX.PlayBGM( (int)PN_SoundADX.BGM.Lose, true );
                     break;
 	            }
 	            yield return null;
@@ -318,9 +318,9 @@ public partial class PN_Battle
         mStartSprite.PlayCount =1;
         mStartSprite.Play();
 
-        PN_SoundADX.PlaySE( 760 );
-		PN_SoundADX.PlayBGM( 2, true );
-        PN_SoundADX.PlayCV( 4 );
+        PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Mission_Start );
+		PN_SoundADX.PlayBGM( (int)PN_SoundADX.BGM.Win, true );
+        PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.Quest_clear );
     }
     
 
@@ -587,7 +587,7 @@ public partial class PN_Battle
                 mSSAClearSprite.Animation = mSSA_Light;
                 mSSAClearSprite.Play();
 
-                PN_SoundADX.PlaySE( 340 );
+                PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Full_of_light );
                 //新規モンスターかどうか判定
                 mRewardItemIsNEW = GetRewardIsNew(mTreasureIndex);
 
@@ -1069,7 +1069,7 @@ public partial class PN_Battle
         // The particle object removes itself after 1.3 seconds.
         tAutoDestroy.time = 1.3f;
         
-        PN_SoundADX.PlaySE( 660 );
+        PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Display );
     }
 
     void State07ResultWin_MissionLargeStamp()
@@ -1099,7 +1099,7 @@ public partial class PN_Battle
     void State07ResultWin_SmoleStampDelegate( ZUITransition t )
     {
         
-        PN_SoundADX.PlaySE( 240 );
+        PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Stamp );
     }
 
     void State07ResultWin_MissionSmoleStamp()
@@ -1151,7 +1151,7 @@ public partial class PN_Battle
 
             mNextMissionPanel.root.transition.SetOnFinishDelegate( MissionNextIn_Delegat_FinisheNextPanelIn );
 
-            PN_SoundADX.PlaySE( 20 );
+            PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Window_slide );
         }
         else if( mMissionNextStep == 1 )
         {

@@ -33,7 +33,7 @@ public partial class PN_Battle
 			panel.root.transition.SetOnFinishDelegate(null) ;
 		}
 		
-		PN_SoundADX.PlaySE(20) ;
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_slide) ;
 	}
 	
 	// ミッションを横にスライドさせるやつ
@@ -159,7 +159,7 @@ public partial class PN_Battle
 						// there. The check sits inside the loop, so with several units the sound
 						// starts once per unit on that frame.
 						if (mTime == 1) {
-							ADXAudioSource source = PN_SoundADX.PlaySE(440);
+							ADXAudioSource source = PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Unit_deployment);
 							PN_SoundADX.StopSEFade(source, 0.2f);
 						}
 						
@@ -183,7 +183,7 @@ public partial class PN_Battle
 
 			SetNextScene(RESULTWIN_STATE.FORTRESS_OUT);
 
-			ADXAudioSource source = PN_SoundADX.PlaySE(550);
+			ADXAudioSource source = PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Base_running2);
 			PN_SoundADX.StopSEFade(source, 1.7f);
 		}
 	}
@@ -260,7 +260,7 @@ public partial class PN_Battle
 		
 		// Each motion request also plays the slide sound, so calling this builds a motion and
 		// makes a noise.
-		PN_SoundADX.PlaySE(20) ;
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_slide) ;
 		
 		return motion ;
 	}

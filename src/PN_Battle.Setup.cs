@@ -824,15 +824,15 @@ public partial class PN_Battle
 			this.mStartSprite.PlayAtStart = true;
 			this.mStartSprite.PlayCount = 1;
 
-			PN_SoundADX.PlaySE(790);
+			PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Round_Start2);
 			// The final wave plays voice 1 and every other wave plays voice 2.
 			if (this.mWaveNumber + 1 < this.mWaveList.Length)
 			{
-				PN_SoundADX.PlayCV(2);
+				PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Round_start);
 			}
 			else
 			{
-				PN_SoundADX.PlayCV(1);
+				PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Last_round);
 			}
 			this.mTime = 0;
 			this.mStep = 13;

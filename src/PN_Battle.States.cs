@@ -85,8 +85,8 @@ public partial class PN_Battle
 				Debug.Log("mWave01ClearAnimation = "+mWave01ClearAnimation);
 				mUnitFortress[0].PlayAnimation((int)GameSys.Fortress.fortressAnim.__WALK,0,false);
 				
-				PN_SoundADX.PlayCV(3);
-				PN_SoundADX.PlaySE(710);
+				PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Round_clear);
+				PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Round_Clear);
 				
 				mUnitFortress[0].setHiddenHpBar(true);
 				
@@ -175,7 +175,7 @@ public partial class PN_Battle
 						// 効果音
 						if(mTime==1 && mAudioSourceUnitdeployment==null)
 						{
-							mAudioSourceUnitdeployment = PN_SoundADX.PlaySE(440); 
+							mAudioSourceUnitdeployment = PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Unit_deployment); 
 						}
 
 					 	float nx = (x-u.s_position) * d + u.s_position;
@@ -227,7 +227,7 @@ public partial class PN_Battle
 						mAudioSourceUnitdeployment = null;
 					}
 
-					ADXAudioSource se_tsgame_unitdeployment2 = PN_SoundADX.PlaySE(550); 
+					ADXAudioSource se_tsgame_unitdeployment2 = PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Base_running2); 
 					PN_SoundADX.StopSEFade(se_tsgame_unitdeployment2, 1.5f);
 				
 				}
@@ -435,7 +435,7 @@ public partial class PN_Battle
 
     private void OnFlashDelegate(UnityEngine.Object tObject)
     {
-        PN_SoundADX.PlayBGM(4);
+        PN_SoundADX.PlayBGM((int)PN_SoundADX.BGM.Home);
         PN_SceneManager.ChangeSceneAfterTagDownload(PN_Player.currentAreaNo, mTemporaryNextScene);
     }
 
@@ -534,10 +534,10 @@ public partial class PN_Battle
 			
 			// ボイス
 			if( UnityEngine.Random.Range(0,2) == 0 ) {
-				PN_SoundADX.PlayCV(17);
+				PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Continue);
 			}
 			else {
-				PN_SoundADX.PlayCV(16);
+				PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Funya);
 			}
 			
 			mStep++;
@@ -623,7 +623,7 @@ public partial class PN_Battle
 		else if(mStep==44)
 		{
 			// コンティニュー残
-			PN_SoundADX.PlaySE(490);
+			PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Billing_currency_consumption);
 			mContinueBoard.WindowOut();
 			mStep++;
 		}

@@ -216,15 +216,15 @@ public partial class PN_Battle
                     int tRand = UnityEngine.Random.Range( 0, 3 );
                     if( tRand == 0 )
                     {
-                        PN_SoundADX.PlayCV( 47 );
+                        PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.Help01 );
                     }
                     else if( tRand == 1 )
                     {
-                        PN_SoundADX.PlayCV( 48 );
+                        PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.Help02 );
                     }
                     else
                     {
-                        PN_SoundADX.PlayCV( 49 );
+                        PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.Help03 );
                     }
                     mReinforcement.Show();
                     
@@ -281,11 +281,11 @@ public partial class PN_Battle
             
             if( UnityEngine.Random.Range( 0, 2 ) == 0 )
             {
-                PN_SoundADX.PlayCV( 20 );
+                PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.Fight );
             }
             else
             {
-                PN_SoundADX.PlayCV( 43 );
+                PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.CallHelp );
             }
             
             for( int i = 0; i < mHelpStock.Count; i++ )

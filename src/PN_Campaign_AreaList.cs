@@ -180,7 +180,7 @@ public class PN_Campaign_AreaList
     PN_Button buttonBack = lowerScreen.AddView<PN_Button>("Back Button");
     buttonBack.depth = lowerScreen.GetDepth();
     buttonBack.SetOnClickDelegate(OnClick);
-    buttonBack.se = 360;
+    buttonBack.se = PN_SoundADX.Cancel;
     buttonBack.SetTexture((Texture)PN_Resources.Load("TextureNew/00.common/UI/btn/", "back_btn", typeof(Texture2D)));
     buttonBack.SetLocationX(4);
     buttonBack.AlignmentLeftBottom();
@@ -192,7 +192,7 @@ public class PN_Campaign_AreaList
     PN_Button buttonNewStage = lowerScreen.AddView<PN_Button>("NewStage Button");
     buttonNewStage.depth = lowerScreen.GetDepth();
     buttonNewStage.SetOnClickDelegate(OnClick);
-    buttonNewStage.se = 370;
+    buttonNewStage.se = PN_SoundADX.OK;
     buttonNewStage.SetTexture((Texture)PN_Resources.Load("Textures/_Scene_02_Campaign/QuestAreaSelect", "btn_lastarea", typeof(Texture2D)));
     buttonNewStage.SetLocationX(-4);
     buttonNewStage.AlignmentRightBottom();

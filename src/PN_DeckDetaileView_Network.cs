@@ -604,7 +604,7 @@ public class PN_DeckView
         mDeckNameButton.SetTutorialThresold(eTutorialStatus.PlayedGacha); 
         mDeckNameButton.depth = -0.1f;
         mDeckNameButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.ChangeDeckNameDelegate));
-        mDeckNameButton.se = 370;
+        mDeckNameButton.se = PN_SoundADX.OK;
         mDeckNameButton.SetTexture((Texture)PN_Resources.Load("Textures/_Scene_03_Deck/btn_name_change", typeof(Texture2D)) as Texture2D);
         mDeckNameButton.AlignmentRightCenter();
         mDeckNameButton.AnchorRightCenter();

@@ -89,7 +89,7 @@ public class PN_MonsterDetailWindowScroll
         mArrowLButton.SetTexture(tArrowTexture);
         mArrowLButton.identity = "Left";
         mArrowLButton.depth = -30.0f;
-        mArrowLButton.se = 380;
+        mArrowLButton.se = PN_SoundADX.Click;
         mArrowLButton.SetColliderPadding(100.0F, 30.0F, 60.0F, 60.0F);
 
         // 右矢印
@@ -103,7 +103,7 @@ public class PN_MonsterDetailWindowScroll
         mArrowRButton.identity = "Right";
         mArrowRButton.depth = -30.0f;
         mArrowRButton.reverseX = true;
-        mArrowRButton.se = 380;
+        mArrowRButton.se = PN_SoundADX.Click;
         mArrowRButton.SetColliderPadding(30.0F, 100.0F, 60.0F, 60.0F);
 
         // スクロールビュー
@@ -236,7 +236,7 @@ public class PN_MonsterDetailWindowScroll
         mDetailBoard.transition.Play(tMotion);
 
         // 効果音
-        PN_SoundADX.PlaySE(30);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 
         return true;
     }

@@ -147,7 +147,7 @@ public class PN_MonsterDetailWindowSimple
         mButtonClose.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/dialog/", "btn_close", typeof(Texture2D)) as Texture2D);
         mButtonClose.name = "Close";
         // se is set to a sound id for the button; the number stands as given.
-        mButtonClose.se = 360;
+        mButtonClose.se = PN_SoundADX.Cancel;
         mButtonClose.SetColliderScale(1.5f);
 
 
@@ -185,7 +185,7 @@ public class PN_MonsterDetailWindowSimple
 
         mButtonFusion.SetTexture(PN_Resources.Load("Textures/_Scene_Common/MonsterDetail/txt_power_up", typeof(Texture2D)) as Texture2D);
         mButtonFusion.name = "Fusion";
-        mButtonFusion.se = 370;
+        mButtonFusion.se = PN_SoundADX.OK;
         // Kept in step with the unlock check in Create: a locked feature hides the button even
         // when the caller asked for it.
         if (!PN_P_UnlockFactor.IsUnlocked(eUnlockFactorCategory.ManualFusion))

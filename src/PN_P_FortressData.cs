@@ -501,13 +501,13 @@ public class PN_P_FortressData : PN_PlayerDataBase
 		int	id = current.startSe;
 		// Ids of 1 or less count as unset and fall back to fixed cue ids; the same rule applies to
 		// the stop sound.
-		return ( 1 < id ) ? PN_SoundADX.PlaySE(id) : PN_SoundADX.PlaySE(550);
+		return ( 1 < id ) ? PN_SoundADX.PlaySE(id) : PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Base_running2);
 	}
 	
 	public static	ADXAudioSource	PlaySuddenEnd()
 	{
 		int	id = current.stopSe;
-		return ( 1 < id ) ? PN_SoundADX.PlaySE(id) : PN_SoundADX.PlaySE(540);
+		return ( 1 < id ) ? PN_SoundADX.PlaySE(id) : PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Base_sudden_acceleration5);
 	}
 	
 	//======================================================

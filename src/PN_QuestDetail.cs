@@ -202,7 +202,7 @@ public class PN_QuestDetail
 			mEnemyDetailButton.SetActive(true);
 			
 			// サウンド再生
-			PN_SoundADX.PlaySE(750);
+			PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Start_Unit_Appear);
 			
 			mRoot.StartCoroutine(IE_PlayMarchInAnim());
 			mRoot.StartCoroutine(IE_PlayMissionAnim());
@@ -231,7 +231,7 @@ public class PN_QuestDetail
 		case eQuestDetailState.PlayQuestStartAnim:
 		{
 			ZUIInputManager.abort = true;
-			PN_SoundADX.PlayCV(15);
+			PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Lets_go);
 			mSprite.Animation = mPlayAnimation02;
 			mSprite.PlayCount = 1;
 			mSprite.Play();
@@ -710,7 +710,7 @@ public class PN_QuestDetail
 		GameObject tPrefab = Resources.Load("Textures/_Scene_02_Campaign/QuestDetail/mission_particle", typeof(GameObject)) as GameObject;
 		
 		// サウンド再生
-		PN_SoundADX.PlaySE(760);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Mission_Start);
 		
 		tParticle.SetParticleObject(tPrefab);
 		yield return new WaitForSeconds(0.1f);
@@ -755,7 +755,7 @@ public class PN_QuestDetail
 		}
 		
 		int tIndex = 0;
-		PN_SoundADX.PlaySE(770);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Start_Enmey_Move);
 		foreach (PN_UI_UnitMonster tMonster in mEnemyMonsters)
 		{
 			// Enemies retreat to their off-screen start slots. This relies on the same index order
@@ -763,7 +763,7 @@ public class PN_QuestDetail
 			mRoot.StartCoroutine(tMonster.IE_PlayMoveAnim(tMonster.root.location, mEnemyStartPos[tIndex], 0.6f));
 			tIndex++;
 		}
-		ADXAudioSource AudioSourceUnitdeployment = PN_SoundADX.PlaySE(440);
+		ADXAudioSource AudioSourceUnitdeployment = PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Unit_deployment);
 		
 		if (AudioSourceUnitdeployment != null)
 		{
@@ -953,7 +953,7 @@ public class PN_QuestDetail
         mPlayButton = mRoot.AddView<PN_Button>();
         mPlayButton.depth = -200;
         mPlayButton.SetOnClickDelegate(OnClicked);
-        mPlayButton.se = 370;
+        mPlayButton.se = PN_SoundADX.OK;
         mPlayButton.name = "start";
         mPlayButton.SetTutorialThresold(eTutorialStatus.Start);
 
@@ -984,7 +984,7 @@ public class PN_QuestDetail
 		PN_Button tReturnButton = mRoot.AddView<PN_Button>("return");
         tReturnButton.depth = mRoot.GetDepth() ;
         tReturnButton.SetOnClickDelegate(OnClicked);
-        tReturnButton.se = 360;
+        tReturnButton.se = PN_SoundADX.Cancel;
         tReturnButton.AlignmentLeftBottom();
         tReturnButton.AnchorLeftBottom();
         tReturnButton.SetLocation(6.0f, -4.0f);
@@ -1104,7 +1104,7 @@ public class PN_QuestDetail
 		PN_Button tButton = tRoot.AddView<PN_Button>("button");
 		tButton.depth = 0;
 		tButton.SetOnClickDelegate(OnClicked);
-		tButton.se = 370;
+		tButton.se = PN_SoundADX.OK;
 		tButton.AlignmentCenter();
 		tButton.AnchorCenter();
 		tButton.SetIdentity("playerDetail");
@@ -1135,7 +1135,7 @@ public class PN_QuestDetail
 		PN_Button tButton = tRoot.AddView<PN_Button>("button");
 		tButton.depth = 0;
 		tButton.SetOnClickDelegate(OnClicked);
-		tButton.se = 370;
+		tButton.se = PN_SoundADX.OK;
 		tButton.AlignmentCenter();
 		tButton.AnchorCenter();
 		tButton.SetIdentity("enemyDetail");
@@ -1514,7 +1514,7 @@ public class PN_QuestDetail
 			PN_Button tButton = mRoot.AddView<PN_Button>("tButton");
 	        tButton.depth = -10;
 	        tButton.SetOnClickDelegate(tOnClicked);
-	        tButton.se = 370;
+	        tButton.se = PN_SoundADX.OK;
 	        tButton.SetSize(tScreen.GetSize());
 	        tButton.AlignmentCenter();
 	        tButton.AnchorCenter();

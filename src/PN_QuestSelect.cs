@@ -204,7 +204,7 @@ public class PN_QuestSelect
         case "Back Button":
             {
                 mButtonEnabled = false;
-                PN_SoundADX.PlaySE(360); 
+                PN_SoundADX.PlaySE(PN_SoundADX.Cancel); 
                 PN_SceneManager.GetInstance().StartCoroutine(this.IE_PlayBackAnimation());
             }
             break;
@@ -236,7 +236,7 @@ public class PN_QuestSelect
     /// </summary>
     void OnMovieFinished()
     {
-        PN_SoundADX.PlayBGM(4, true);
+        PN_SoundADX.PlayBGM((int)PN_SoundADX.BGM.Home, true);
     }
 
     /// <summary>
@@ -603,7 +603,7 @@ public class PN_QuestSelect
             PN_Button opButton = mOPEDPanel.AddView<PN_Button> ("OP Button"); 
             opButton.depth = -1; 
             opButton.SetOnClickDelegate(this.OnClick); 
-            opButton.se = 370; 
+            opButton.se = PN_SoundADX.OK; 
             opButton.SetIdentity ("OP Button"); 
             opButton.AlignmentCenter (); 
             opButton.AnchorCenter (); 
@@ -632,7 +632,7 @@ public class PN_QuestSelect
                 PN_Button edButton = mOPEDPanel.AddView<PN_Button> ("ED Button");
                 edButton.depth = -1; 
                 edButton.SetOnClickDelegate(this.OnClick); 
-                edButton.se = 370; 
+                edButton.se = PN_SoundADX.OK; 
                 edButton.SetIdentity ("ED Button"); 
                 edButton.AlignmentCenter (); 
                 edButton.AnchorCenter ();
@@ -656,7 +656,7 @@ public class PN_QuestSelect
                 PN_Button tButton = screen.AddView<PN_Button> ("New Quest Button"); 
                 tButton.depth = -1; 
                 tButton.SetOnClickDelegate (OnClick); 
-                tButton.se = 370; 
+                tButton.se = PN_SoundADX.OK; 
                 this.mNewQuestButton = tButton;
                 // Starts 150 above its anchor. The appear animation slides it 150 down into place.
                 this.mNewQuestButton.SetLocationY(150);
@@ -673,7 +673,7 @@ public class PN_QuestSelect
             PN_Button tButton = screen.AddView<PN_Button> ("Back_Button_QuestSelect"); 
             tButton.depth = -1; 
             tButton.SetOnClickDelegate (OnClick); 
-            tButton.se = 360; 
+            tButton.se = PN_SoundADX.Cancel; 
             // The back button reacts only from the ClearFirstBattle tutorial status onward.
             tButton.SetTutorialThresold(eTutorialStatus.ClearFirstBattle);
             // Starts 150 left of its anchor, offscreen. The appear animation slides it 150 right.

@@ -665,7 +665,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		iButton = mViewLeftBase.AddView<PN_Button>();
 		iButton.depth = -20.0f;
 		iButton.SetOnClickDelegate( OnClick );
-		iButton.se = 370;
+		iButton.se = PN_SoundADX.OK;
 		iButton.name = "MailButton";
 		iButton.AlignmentLeftTop();
 		iButton.AnchorLeftTop();
@@ -697,7 +697,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		iButton = mViewLeftBase.AddView<PN_Button>();
 		iButton.depth = -20.0f;
 		iButton.SetOnClickDelegate( OnClick );
-		iButton.se = 370;
+		iButton.se = PN_SoundADX.OK;
 		iButton.name = "ChatButton";
 		iButton.AlignmentLeftTop();
 		iButton.AnchorLeftTop();
@@ -744,7 +744,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 			// Gacha
 			iGachaButton.depth = -30.0f;
 			iGachaButton.SetOnClickDelegate( OnClick );
-			iGachaButton.se = 370;
+			iGachaButton.se = PN_SoundADX.OK;
 			iGachaButton.name = "GachaButton";
 			iGachaButton.AlignmentLeftBottom();
 			iGachaButton.AnchorLeftBottom();
@@ -809,7 +809,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 			{
 				tRequestButton.depth = -20.0f;
 				tRequestButton.SetOnClickDelegate( OnClick );
-				tRequestButton.se = 370;
+				tRequestButton.se = PN_SoundADX.OK;
 				tRequestButton.name = "RequestButton";
 				tRequestButton.AlignmentLeftTop();
 				tRequestButton.AnchorLeftTop();
@@ -1239,7 +1239,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		{
 			PN_UI_RaidButton	tRaidButton = new PN_UI_RaidButton( mBaseRoot, -1.0f, "Raid Button" );
 			tRaidButton.button.SetIdentity( "Raid" );
-			tRaidButton.button.se = 370;
+			tRaidButton.button.se = PN_SoundADX.OK;
 			tRaidButton.button.SetOnClickDelegate( OnClick );
 		}
 		
@@ -1251,7 +1251,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		mCastleImage.SetTutorialThresold( eTutorialStatus.Start ); // チュートリアル
 		mCastleImage.depth = -5.0f;
 		mCastleImage.SetOnClickDelegate( OnClick );
-		mCastleImage.se = 370;
+		mCastleImage.se = PN_SoundADX.OK;
 		mCastleImage.DisableModify(); // チュートリアル
 		mCastleImage.name = "Castle";
 		mCastleImage.AlignmentCenter();
@@ -1271,7 +1271,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		mFortressButton = mBaseRoot.AddView<PN_Button>();
 		mFortressButton.depth = -7.0f;
 		mFortressButton.SetOnClickDelegate( OnClick );
-		mFortressButton.se = 370;
+		mFortressButton.se = PN_SoundADX.OK;
 		mFortressButton.DisableModify(); // チュートリアル
 		mFortressButton.name = "FortressButton";
 		mFortressButton.AlignmentCenterBottom();
@@ -1856,7 +1856,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 			// index, which CreateMonsterDetailWindow reads back.
 			tMonsterDetailButton.depth = tMonster.root.GetDepth();
 			tMonsterDetailButton.SetOnClickDelegate( CreateMonsterDetailWindow );
-			tMonsterDetailButton.se = 370;
+			tMonsterDetailButton.se = PN_SoundADX.OK;
 			tMonsterDetailButton.name = "MonsterDetailWindow" + tMonster.monsterData.id;
 			tMonsterDetailButton.identity = i.ToString();
 			tMonsterDetailButton.color = Color.clear;
@@ -3224,7 +3224,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 	/// <returns></returns>
 	private IEnumerator IE_PlayCampaignAnim()
 	{
-		PN_SoundADX.PlaySE(440);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Unit_deployment);
 		
 		// キャラクタを全て1つのポイントに飛行機のように飛ばす
 		for(int i=0; i<mMonsters.Length; ++i)
@@ -3239,7 +3239,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 		}
 
 		// 砦から「ぶ〜ん」と音を再生
-		PN_SoundADX.PlayCV(15);
+		PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Lets_go);
 		
 		// キャラクタを非表示
 		yield return new WaitForSeconds( 0.3f );
@@ -3283,7 +3283,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 	{
 		ShakeFortress();
 		
-		PN_SoundADX.PlaySE(440);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Unit_deployment);
 		
 		// キャラクタを全て1つのポイントに飛行機のように飛ばす
 		for(int i=0; i<mMonsters.Length; ++i)
@@ -3301,7 +3301,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 			}
 		}
 		// 砦から「ぶ〜ん」と音を再生
-		PN_SoundADX.PlayCV(15);
+		PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Lets_go);
 		
 		// 砦の移動
 		StartCoroutine(FortressTransAnim());
@@ -4183,7 +4183,7 @@ public class PN_Scene_0100_MyFarm : PN_SceneController
 			tSosImage.SetLocation(286.0f, 84.0f);
 
 			mHelpButton = PN_CommonUI.CreateDecisionButton(tBaseView, "Button", OnClicked);
-			mHelpButton.se = 370;
+			mHelpButton.se = PN_SoundADX.OK;
 			mHelpButton.name = "HelpButton";
 			mHelpButton.SetSize(196, 64);
 			mHelpButton.SetLocation(286, 236);

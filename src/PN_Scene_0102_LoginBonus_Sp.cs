@@ -431,8 +431,8 @@ public class PN_Scene_0102_LoginBonus_Sp
         mAnimView.PlayCount     = 1;
         mAnimView.Play();
 
-        PN_SoundADX.PlaySE(230);
-        PN_SoundADX.PlaySE(230);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Score_count_up);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Score_count_up);
         tSound += 30;
 
         float tTimeDel = 1;
@@ -467,7 +467,7 @@ public class PN_Scene_0102_LoginBonus_Sp
                 if (tSound < 0)
                 {
                     //SEを鳴らす(施設効果音一時置き)
-                    PN_SoundADX.PlaySE(230);
+                    PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Score_count_up);
                     tSound += 30;
                 }
                 else

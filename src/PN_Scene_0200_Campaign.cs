@@ -435,7 +435,7 @@ public class PN_Scene_0200_Campaign : PN_SceneController
         PN_Button backButton = mRoot.AddView<PN_Button>("Back_Button_Stage");
         backButton.depth = -10;
         backButton.SetOnClickDelegate(OnClicked);
-        backButton.se = 360;
+        backButton.se = PN_SoundADX.Cancel;
         backButton.interaction.throwToParent = false;
         backButton.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/btn/", "back_btn", typeof(Texture2D)) as Texture2D);
         backButton.AlignmentLeftBottom();
@@ -448,7 +448,7 @@ public class PN_Scene_0200_Campaign : PN_SceneController
         PN_Button button = mRoot.AddView<PN_Button>("New_Stage_Button");
         button.depth = -10;
         button.SetOnClickDelegate(OnClicked);
-        button.se = 380;
+        button.se = PN_SoundADX.Click;
         button.interaction.throwToParent = false;
         mNewStageButton = button;
         button.SetTexture(PN_Resources.Load("Textures/_Scene_02_Campaign/QuestAreaAndStage", "btn_laststage", typeof(Texture2D)) as Texture2D);
@@ -734,7 +734,7 @@ public class PN_Scene_0200_Campaign : PN_SceneController
 
     public void OnOpenSlideMenuDelegate()
     {
-        PN_SoundADX.PlaySE(30);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 
         mBackButton.SetActive(false);
         mNewStageButton.SetActive(false);
@@ -743,7 +743,7 @@ public class PN_Scene_0200_Campaign : PN_SceneController
 
     public void OnCloseSlideMenuDelegate()
     {
-        PN_SoundADX.PlaySE(30);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 
         mBackButton.SetActive(true);
         mNewStageButton.SetActive(true);

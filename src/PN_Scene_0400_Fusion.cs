@@ -159,7 +159,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         fusionButton.name = "btn_fusion";
         fusionButton.grayscale = true;
         fusionButton.interaction.enabled = false;
-        fusionButton.se = 370;
+        fusionButton.se = PN_SoundADX.OK;
         fusionButton.SetColliderScale(1.1f, 1.0f);
         
         recommendButton = mRoot.AddView<PN_Button>();
@@ -172,7 +172,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         recommendButton.name = "btn_osusume";
         recommendButton.grayscale = true;
         recommendButton.interaction.enabled = false;
-        recommendButton.se = 370;
+        recommendButton.se = PN_SoundADX.OK;
         recommendButton.SetColliderScale(1.1f, 1.0f);
         
         PN_Button tBackButton = mRoot.AddView <PN_Button>();
@@ -183,7 +183,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         tBackButton.AnchorLeftBottom();
         tBackButton.SetLocation(6f, 0);
         tBackButton.name = "BackButton";
-        tBackButton.se = 360;
+        tBackButton.se = PN_SoundADX.Cancel;
         tBackButton.SetColliderScale(1.1f, 1.0f);
 
         mBaseView = mBaseImage.AddView<ZUIView>("BaseView");
@@ -959,7 +959,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         if(mBaseSprite != null)
             mBaseSprite.Destroy();
 
-        PN_SoundADX.PlaySE(370);
+        PN_SoundADX.PlaySE(PN_SoundADX.OK);
         mBaseData = tMonseterData;
         mBaseSprite.Create(mBaseView, -1.0f, tMonseterData.GetHomeFigureScale(),
                            mBaseData, "idle", true,
@@ -993,7 +993,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         if(mMaterialSpriteList == null)
             return false;
 
-        PN_SoundADX.PlaySE(370);
+        PN_SoundADX.PlaySE(PN_SoundADX.OK);
         mMaterialList.Add(tMonster);
         SetUpIcon(tMonster, mMaterialList.Count - 1);
         
@@ -1100,7 +1100,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         // Any item with the same master id can be removed, because items of one kind are
         // interchangeable in the list.
         mMaterialList.Remove(tMatedrial);
-        PN_SoundADX.PlaySE(360);
+        PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
         
         // Gives the list view back the count taken by DecrementItemCounter when the icon was made.
         AddItemCount(tMatedrial);
@@ -1129,7 +1129,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
             return false;
 
         mMaterialList.Remove(tMatedrial);
-        PN_SoundADX.PlaySE(360);
+        PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
 
         if(tReRender)
             DrawMaterialMonster();
@@ -1202,7 +1202,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
             return false;
 
         mMaterialList.Remove(tMatedrial);
-        PN_SoundADX.PlaySE(360);
+        PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
 
         if(bReRender)
             DrawMaterialMonster();
@@ -1471,7 +1471,7 @@ public class PN_Scene_0400_Fusion : PN_SceneController
         {
             mBaseSprite.Destroy();
             mBaseData = null;
-            PN_SoundADX.PlaySE(360);
+            PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
             PN_CommonUtility.mFusionBaseMonster = null;
             mResultLevelAndExp.ClearMonsterData();
             mBaseLevelAndExp.ClearMonsterData();

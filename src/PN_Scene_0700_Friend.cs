@@ -221,7 +221,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 		tRerutn.SetTexture(tRetrunTex);
 		tRerutn.SetLocation(10, 0);
 		tRerutn.SetColliderScale(1.4f, 1);
-		tRerutn.se = 360;
+		tRerutn.se = PN_SoundADX.Cancel;
 
 		//ブルートゥースボタン
 		Texture2D tRecommendTex = PN_Resources.Load("TextureNew/07.friend/UI/list", "btn_friend_list_02", typeof(Texture2D)) as Texture2D;
@@ -239,7 +239,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 		tReccomend.identity = "BlueTooth";
 		tReccomend.SetLocation(-5, 0);
 		tReccomend.SetDepth(-20);
-		tReccomend.se = 360;
+		tReccomend.se = PN_SoundADX.Cancel;
 		tReccomend.SetColliderScale(1.05f, 1);
 
 		// The flag is set here so that OnFixedUpdate cannot change scene before IE_Network has
@@ -366,7 +366,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 		tTabButton1.SetSize(170, 64);
 		tTabButton1.SetLocationX(-280);
 		tTabButton1.SetTexture(null);
-		tTabButton1.se = 380;
+		tTabButton1.se = PN_SoundADX.Click;
 
 		string tFriendRequestST = GetFriendRequestingTabImagaName();
 		tTex = PN_Resources.Load(tFriendRequestST, typeof(Texture2D)) as Texture2D;
@@ -404,7 +404,7 @@ public class PN_Scene_0700_Friend : PN_SceneController
 		tTabButton2.SetSize(170, 64);
 		tTabButton2.SetLocationX(-96);
 		tTabButton2.SetTexture(null);
-		tTabButton2.se = 380;
+		tTabButton2.se = PN_SoundADX.Click;
 		return true;
 	}
 

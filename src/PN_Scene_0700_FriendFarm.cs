@@ -321,7 +321,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		pN_Button.SetIdentity("Chat");
 		pN_Button.state[2].SetScale(1.1f, 1.1f);
 		pN_Button.SetActive(false);
-		pN_Button.se = 370;
+		pN_Button.se = PN_SoundADX.OK;
 		this.SlideInAnimation(this.mViewLeftBase, 3, 0f);
 	}
 
@@ -360,7 +360,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		default:
 			return;
 		}
-		this.mFriendButton.se = 370;
+		this.mFriendButton.se = PN_SoundADX.OK;
 		this.SlideInAnimation(this.mViewTopBase, 1, 0f);
 	}
 
@@ -752,7 +752,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 				PN_Button pN_Button = this.mRoot.AddView<PN_Button>(string.Empty);
 				pN_Button.depth = pN_UI_UnitMonster.root.GetDepth();
 				pN_Button.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.CreateMonsterDetailWindow));
-				pN_Button.se = 370;
+				pN_Button.se = PN_SoundADX.OK;
 				pN_Button.name = "MonsterDetailWindow" + pN_UI_UnitMonster.monsterData.id;
 				pN_Button.identity = i.ToString();
 				pN_Button.color = Color.clear;
@@ -848,7 +848,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		this.mCastleButton.SetIdentity("Castle");
 		this.mCastleButton.name = "Castle Button";
 		this.mCastleButton.DisableModify();
-		this.mCastleButton.se = 370;
+		this.mCastleButton.se = PN_SoundADX.OK;
 		this.mFortressData = new PN_P_FortressData();
 		this.mFortressData.fortress_id = this.friendFortress.fortress_id;
 		this.mFortressData.level = this.friendFortress.level;
@@ -866,7 +866,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		this.mFortressButton.SetDepth(-7f);
 		this.mFortressButton.name = "FortressButton";
 		this.mFortressButton.DisableModify();
-		this.mFortressButton.se = 370;
+		this.mFortressButton.se = PN_SoundADX.OK;
 		this.mFortress = new PN_UI_UnitFortress();
 		this.mFortress.SetUpFromSpriteId(this.mFortressButton, this.mFortressData.sprite, this.mFortressData.level);
 		this.mFortress.root.AlignmentCenterBottom();
@@ -1754,7 +1754,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		tMotion.scale.place = ZUIPlace.RelativeAndReplace;
 		tView.transition.Play(tMotion);
 		float tRandom = (float)UnityEngine.Random.Range(-100, -500);
-		PN_SoundADX.PlaySE(440);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Unit_deployment);
 		while (tElapsedTime < tTime)
 		{
 			Vector2 vec = Vector2.Lerp(tFrom, tTo, tElapsedTime / tTime);

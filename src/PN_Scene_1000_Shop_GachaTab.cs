@@ -99,7 +99,7 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 		tImage1Button.SetSize(170,64);
 		tImage1Button.SetLocationX(-280);
 		tImage1Button.SetTexture(null);
-		tImage1Button.se = 380;
+		tImage1Button.se = PN_SoundADX.Click;
 		tImage1Button.SetColliderPadding(5, 5, 10, 5);
 		
 		Texture2D tTabTex2 = (PN_Resources.Load(mPath+"shop_tabu_2",typeof(Texture2D))) as Texture2D;
@@ -387,7 +387,7 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 			PN_Button t_gachaTestButton = tDeckView.AddView<PN_Button>();
 			t_gachaTestButton.depth = -20;
 			t_gachaTestButton.SetOnClickDelegate(OnGachaClicked);
-			t_gachaTestButton.se = 370;
+			t_gachaTestButton.se = PN_SoundADX.OK;
 			t_gachaTestButton.AlignmentCenterTop();
 			t_gachaTestButton.AnchorCenterTop();
 			t_gachaTestButton.SetTexture(tGachaDecisionTexture);
@@ -440,7 +440,7 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 		PN_Button tGachaDecStartButton = tDeckView.AddView<PN_Button>();
 		tGachaDecStartButton.depth = -20;
 		tGachaDecStartButton.SetOnClickDelegate(OnGachaClicked);
-		tGachaDecStartButton.se = 370;
+		tGachaDecStartButton.se = PN_SoundADX.OK;
 		tGachaDecStartButton.AlignmentCenterTop();
 		tGachaDecStartButton.AnchorCenterTop();
 		tGachaDecStartButton.SetTexture(tGachaDecisionTexture);

@@ -197,7 +197,7 @@ public class PN_Scene_1400_Privilege : PN_SceneController
 		tButton.AnchorLeftCenter();
 		tButton.SetTexture(tTexture2D);
 		tButton.SetLocation(10f, 0f);
-		tButton.se = 360;
+		tButton.se = PN_SoundADX.Cancel;
 	}
 	private void MakeContents(PN_NetPrivilegeActiveData tPrivilegeActiveData)
 	{

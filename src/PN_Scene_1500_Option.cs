@@ -333,7 +333,7 @@ public class PN_Scene_1500_Option : PN_SceneController
 			// The sample effect plays only when the press ends, not on every move.
 			if (p.state == (int)ZUIPressType.End)
 			{
-				PN_SoundADX.PlaySE(360);
+				PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
 			}
 		}
 	}

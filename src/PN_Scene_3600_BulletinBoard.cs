@@ -104,7 +104,7 @@ public class PN_Scene_3600_BulletinBoard : PN_SceneController
 			closeButton.AnchorRightTop();
 			closeButton.SetLocation(10, -20);
 			closeButton.name = "close btn";
-			closeButton.se = 370;
+			closeButton.se = PN_SoundADX.OK;
 		}
 		
 		// フレーム　タイトル.

@@ -103,7 +103,7 @@ public class PN_Scene_4200_LapisPuchaseOverlay : PN_SceneController {
 		tCloseBtn.SetLocation(10,0);
 		tCloseBtn.SetSize(backBtnTex.width, backBtnTex.height);
 		tCloseBtn.name = "close btn";
-		tCloseBtn.se = 360;		
+		tCloseBtn.se = PN_SoundADX.Cancel;		
 		// This runs on the scene manager rather than on mRoot. The tab request and its creation do
 		// not depend on this overlay's views.
 		PN_SceneManager.GetInstance().StartCoroutine(IE_CreateTab(tFooterScreen));
@@ -162,7 +162,7 @@ public class PN_Scene_4200_LapisPuchaseOverlay : PN_SceneController {
 		tCloseBtn.AnchorRightCenter();
 		tCloseBtn.SetLocation(-100,-200);
 		tCloseBtn.name = "close btn";
-		tCloseBtn.se = 370;
+		tCloseBtn.se = PN_SoundADX.OK;
 	}
 	
 	public void OnClick(ZUIPointer p)

@@ -226,7 +226,7 @@ public class PN_UI_AreaList {
 		PN_Button backButton = tabScreen.AddView<PN_Button>("Back Button");
 		backButton.depth = tabScreen.GetDepth();
 		backButton.SetOnClickDelegate(OnClick);
-		backButton.se = 360;
+		backButton.se = PN_SoundADX.Cancel;
 		backButton.SetTexture((Texture)PN_Resources.Load("TextureNew/00.common/UI/btn/", "back_btn", typeof(Texture2D)) as Texture2D);
 		backButton.SetLocationX(4f);
 		backButton.AlignmentLeftBottom();
@@ -238,7 +238,7 @@ public class PN_UI_AreaList {
 		PN_Button newStageButton = tabScreen.AddView<PN_Button>("NewStage Button");
 		newStageButton.depth = tabScreen.GetDepth();
 		newStageButton.SetOnClickDelegate(OnClick);
-		newStageButton.se = 370;
+		newStageButton.se = PN_SoundADX.OK;
 		newStageButton.SetTexture((Texture)PN_Resources.Load("Textures/_Scene_02_Campaign/QuestAreaSelect", "btn_lastarea", typeof(Texture2D)) as Texture2D);
 		newStageButton.SetLocationX(-4f);
 		newStageButton.AlignmentRightBottom();
@@ -357,7 +357,7 @@ public class PN_UI_AreaList {
 		float tStartPositionY = mMenuBoard.location.y;
 		float tStartRot = mMenuTab.rotation;
 
-		PN_SoundADX.PlaySE(30);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 		
 		// First bounce: a small half-sine kick of 10 units around the start position, lasting 0.08
 		// s, before the main slide.
@@ -466,7 +466,7 @@ public class PN_UI_AreaList {
 		float tStartPositionY = mMenuBoard.location.y;
 		float tStartRot = mMenuTab.rotation;
 		
-		PN_SoundADX.PlaySE(30);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 		
 		yield return this.mMenuBoard.StartCoroutine(
 			this.IE_BoundMenu(0.08f, -10.0f, tStartPositionY));

@@ -238,7 +238,7 @@ public class PN_UI_AvaterSelectWindow
 		mCloseButton.SetLocation(6f, - 102f);
 		
 		mCloseButton.name = "BackButton";
-		mCloseButton.se = 360;
+		mCloseButton.se = PN_SoundADX.Cancel;
 
 		mCloseButton.SetColliderScale(1.4f, 1.2f);
 		
@@ -254,7 +254,7 @@ public class PN_UI_AvaterSelectWindow
 
 		mCheckButton.SetSize(153, 96);
 		mCheckButton.SetColliderScale(1.2f);
-		mCheckButton.se = 370;
+		mCheckButton.se = PN_SoundADX.OK;
 
 
 

@@ -153,7 +153,7 @@ public class PN_UI_Lapis
 			tBuyButton.SetTexture(tBuyButtonTexture);
 			tBuyButton.SetOnClickDelegate(OnClick);
 			tBuyButton.SetIdentity("OrbBuy");
-			tBuyButton.se = 370; // ボタン押した時
+			tBuyButton.se = PN_SoundADX.OK; // ボタン押した時
 			// Taps on the buy button do not go on to the parent, so the help button under it does
 			// not open too.
 			tBuyButton.interaction.throwToParent = false;
@@ -253,7 +253,7 @@ public class PN_UI_Lapis
 			tBuyButton.SetTexture(tBuyButtonTexture);
 			tBuyButton.SetOnClickDelegate(OnClick);
 			tBuyButton.SetIdentity("OrbBuy");
-			tBuyButton.se = 370; // ボタン押した時
+			tBuyButton.se = PN_SoundADX.OK; // ボタン押した時
 			tBuyButton.SetColliderScale(1.5f);
 		}
 

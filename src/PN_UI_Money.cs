@@ -228,7 +228,7 @@ public class PN_UI_Money
             tButton.SetDepth(-2f);
             tButton.SetTexture(PN_Resources.Load("Textures/_Scene_Common/UI_Player_Status/plus_icon", typeof(Texture2D)) as Texture2D);
             tButton.SetOnClickDelegate(OnClick);
-            tButton.se = 370;
+            tButton.se = PN_SoundADX.OK;
         }
 
         //アニメーション
@@ -318,7 +318,7 @@ public class PN_UI_Money
             tButton.SetDepth(-2f);
             tButton.SetTexture(PN_Resources.Load("Textures/_Scene_Common/UI_Player_Status/plus_icon", typeof(Texture2D)) as Texture2D);
             tButton.SetOnClickDelegate(OnClick);
-            tButton.se = 370;
+            tButton.se = PN_SoundADX.OK;
         }
 
         //アニメーション

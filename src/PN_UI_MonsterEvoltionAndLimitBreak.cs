@@ -291,8 +291,8 @@ public class PN_UI_MonsterEvoltionAndLimitBreak
         //モンスター突破演出
         if (isLimitBreak) {
             mSsaView.SetActive(true);
-            PN_SoundADX.PlaySE(580);
-            PN_SoundADX.PlayCV(13);
+            PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Rebirth);
+            PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Limit_break);
             Debug.Log("limit break ssa ");
             mssSprite.Animation = mLimitBreakSsa;
             mssSprite.PlayCount = 1;
@@ -311,8 +311,8 @@ public class PN_UI_MonsterEvoltionAndLimitBreak
         //モンスター進化
         if (isEvolution) {
             mSsaView.SetActive(true);
-            PN_SoundADX.PlaySE(580);
-            PN_SoundADX.PlayCV(14);
+            PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Rebirth);
+            PN_SoundADX.PlayCV((int)PN_SoundADX.CV.Evolution);
             Debug.Log("evori ssa");
             mssSprite.Animation = mEvoltionSsa;
             mssSprite.PlayCount = 1;
@@ -387,7 +387,7 @@ public class PN_UI_MonsterEvoltionAndLimitBreak
         //サイダイレベルアップ演出
         if (isLimitBreak) {
             mSsaView.SetActive(true);
-            PN_SoundADX.PlaySE(580);
+            PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Rebirth);
             mssSprite.Animation = mSaidaiLevelUpSsa;
             mssSprite.PlayCount = 1;
             mssSprite.Play();
@@ -512,6 +512,6 @@ public class PN_UI_MonsterEvoltionAndLimitBreak
 
     private void OnScaleInFinish(ZUITransition t) {
         // 進化時のpopup音を鳴らす
-        PN_SoundADX.PlaySE(660);
+        PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Display);
     }
 }

@@ -188,7 +188,7 @@ public class PN_UI_PauseWindow
 	public virtual void WindowIn()
 	{
 		PN_Motion.WindowIn(this.rootView);
-		PN_SoundADX.PlaySE(30);
+		PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Window_deployment);
 	}
 
 	public virtual void WindowOut()
@@ -212,7 +212,7 @@ public class PN_UI_PauseWindow
 		{
 			this.WindowOut();
 			this.mUserClose = 1;
-			PN_SoundADX.PlaySE(360);
+			PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
 		}
 	}
 
@@ -221,7 +221,7 @@ public class PN_UI_PauseWindow
 		if (this.mUserClose == 0)
 		{
 			this.mUserClose = 3;
-			PN_SoundADX.PlaySE(370);
+			PN_SoundADX.PlaySE(PN_SoundADX.OK);
 			// Life is topped up from any natural recovery before checking whether a restart is
 			// affordable.
 			PN_Player.RecoverLifeAndAura();
@@ -327,7 +327,7 @@ public class PN_UI_PauseWindow
 		{
 			this.WindowOut();
 			this.mUserClose = 2;
-			PN_SoundADX.PlaySE(370);
+			PN_SoundADX.PlaySE(PN_SoundADX.OK);
 		}
 	}
 
@@ -488,7 +488,7 @@ public class PN_UI_PauseWindow
 		{
 			if (p.name == "SE Cursor")
 			{
-				PN_SoundADX.PlaySE(360);
+				PN_SoundADX.PlaySE(PN_SoundADX.Cancel);
 			}
 			this.mIsPress = false;
 		}

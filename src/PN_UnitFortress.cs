@@ -178,7 +178,7 @@ public class PN_UnitFortress : PN_UnitMovable
 		}
 		Vector2 location = GetScreenLocation();
 		// Panning divides screen X by 480, which centers the pan at a half-width of 480.
-		PN_SoundADX.PlaySE( 200, fxVolume, location.x / 480.0f );
+		PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Damage_to_azcans_base, fxVolume, location.x / 480.0f );
 		
 		// HPを減らす
 		lifeNow -= tDamage;
@@ -210,7 +210,7 @@ public class PN_UnitFortress : PN_UnitMovable
 				 && ((lifeNow + tDamage) / (float)lifeMax) > 0.5f)
 			{
 				// 50％の分岐なのでダメージ受けて50％を超えたらセリフを出す
-				PN_SoundADX.PlayCV( 61 );
+				PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.HP50p );
 			}
 		} else {
 			if ((lifeNow / (float)lifeMax) <= 0.3f) 
@@ -313,7 +313,7 @@ public class PN_UnitFortress : PN_UnitMovable
 			fxVolume = 0.4F;
 		}
 		Vector2 location = GetScreenLocation();
-		PN_SoundADX.PlaySE( 200, fxVolume, location.x / 480.0f );
+		PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Damage_to_azcans_base, fxVolume, location.x / 480.0f );
 		
 		// HPを減らす
 		lifeNow -= tDamage;
@@ -344,7 +344,7 @@ public class PN_UnitFortress : PN_UnitMovable
 				 && ((lifeNow + tDamage) / (float)lifeMax) > 0.5f)
 			{
 				// 50％の分岐なのでダメージ受けて50％を超えたらセリフを出す
-				PN_SoundADX.PlayCV( 61 );
+				PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.HP50p );
 			}
 		} else {
 			if ((lifeNow / (float)lifeMax) <= 0.3f) {
@@ -393,7 +393,7 @@ public class PN_UnitFortress : PN_UnitMovable
 					{
 						Vector2 location = GetScreenLocation();
 						ZUIScreen screen = PN_SceneManager.GetPlayScreen();
-						mAudioSource.Add( PN_SoundADX.PlaySE( 740, 1.0f, location.x / (screen.size.x / 2) ) );
+						mAudioSource.Add( PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Fortress_Smoke, 1.0f, location.x / (screen.size.x / 2) ) );
 					}
 				}
 			}
@@ -1091,7 +1091,7 @@ public class PN_UnitFortress : PN_UnitMovable
 						//!SEでどかーんの音を出す
 						if( mSoundCount <= 6 )
 						{
-							PN_SoundADX.PlaySE( 650 );
+							PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Explosion );
 							mSoundCount++;
 						}
 					}
@@ -1126,7 +1126,7 @@ public class PN_UnitFortress : PN_UnitMovable
 				//!要塞破壊エフェクト
 				//!煙を出す
 				rootView.StartCoroutine(IE_Explosion());
-				PN_SoundADX.PlaySE( 700 );
+				PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Enemy_Fortress_Destory );
 			}
 			MoveSmokePos();
 		}
@@ -1163,8 +1163,8 @@ public class PN_UnitFortress : PN_UnitMovable
 		} else {
 			PlayAnimation(5, 0, false);
 		}
-		PN_SoundADX.PlaySE( 700 );
-		PN_SoundADX.PlaySE( 730 );
+		PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Enemy_Fortress_Destory );
+		PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Limit_Count );
 		while (true) {
 			if (!tExpSprite.IsPlaying()) {
 				break;

@@ -2564,11 +2564,11 @@ public class PN_UnitMonster : PN_UnitMovable
 		//クリティカル時のSE
 		if( tCriticalFlg )
 		{
-			PN_SoundADX.PlaySE( 802, tSePlayVol );
+			PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Critical, tSePlayVol );
 		}
 		else if( tTarget is PN_UnitBoss )
 		{
-			PN_SoundADX.PlaySE(200, tSePlayVol); //Boss2
+			PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Damage_to_azcans_base, tSePlayVol); //Boss2
 		}
 		else 
 		{
@@ -2577,7 +2577,7 @@ public class PN_UnitMonster : PN_UnitMovable
 			}
 			else if (this.monster.attackHitSe == 1)
 			{
-				PN_SoundADX.PlaySE(260, tSePlayVol); //kat
+				PN_SoundADX.PlaySE((int)PN_SoundADX.SE.Small_blow, tSePlayVol); //kat
 			}
 			else
 			{
@@ -2599,7 +2599,7 @@ public class PN_UnitMonster : PN_UnitMovable
 		}
 		else if(this.monster.attackSe == 1)
 		{
-			PN_SoundADX.PlaySE( 260, tSePlayVol );
+			PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Small_blow, tSePlayVol );
 		}
 		else
 		{
@@ -2899,11 +2899,11 @@ public class PN_UnitMonster : PN_UnitMovable
 		Vector2 vec = this.GetScreenLocation();
 		if( site == 0 )
 		{
-			PN_SoundADX.PlaySE( 400, 1f, vec.x / 480f );
+			PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Ally_death, 1f, vec.x / 480f );
 		}
 		else
 		{
-			PN_SoundADX.PlaySE( 300, 1f, vec.x / 480f );	
+			PN_SoundADX.PlaySE( (int)PN_SoundADX.SE.Enemy_death, 1f, vec.x / 480f );	
 		}	
 		if( mDeckIndex != -1 )
 		{
