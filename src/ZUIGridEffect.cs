@@ -467,18 +467,18 @@ public class ZUIGridEffect : ZUIRenderer
 		set
 		{
 			// Phase is kept in 0..1. A larger phase gives a steeper, narrower fade band.
-			float num = value;
-			if (num < 0f)
+			float tPhase = value;
+			if (tPhase < 0f)
 			{
-				num = 0f;
+				tPhase = 0f;
 			}
-			else if (num > 1f)
+			else if (tPhase > 1f)
 			{
-				num = 1f;
+				tPhase = 1f;
 			}
-			if (this.mPhase != num)
+			if (this.mPhase != tPhase)
 			{
-				this.mPhase = num;
+				this.mPhase = tPhase;
 				this.refreshMesh = true;
 			}
 		}
@@ -492,18 +492,18 @@ public class ZUIGridEffect : ZUIRenderer
 		set
 		{
 			// State is kept in 0..1 and only triggers a rebuild when the clamped value changes.
-			float num = value;
-			if (num < 0f)
+			float tState = value;
+			if (tState < 0f)
 			{
-				num = 0f;
+				tState = 0f;
 			}
-			else if (num > 1f)
+			else if (tState > 1f)
 			{
-				num = 1f;
+				tState = 1f;
 			}
-			if (this.mState != num)
+			if (this.mState != tState)
 			{
-				this.mState = num;
+				this.mState = tState;
 				this.refreshMesh = true;
 			}
 		}
@@ -540,12 +540,12 @@ public class ZUIGridEffect : ZUIRenderer
 		}
 		set
 		{
-			float num = value;
-			if (num < 0f)
+			float tDelay = value;
+			if (tDelay < 0f)
 			{
-				num = 0f;
+				tDelay = 0f;
 			}
-			this.mDelay = num;
+			this.mDelay = tDelay;
 		}
 	}
 	public void SetDelay(float tDelay)
@@ -560,12 +560,12 @@ public class ZUIGridEffect : ZUIRenderer
 		}
 		set
 		{
-			float num = value;
-			if (num < 0f)
+			float tDuration = value;
+			if (tDuration < 0f)
 			{
-				num = 0f;
+				tDuration = 0f;
 			}
-			this.mDuration = num;
+			this.mDuration = tDuration;
 		}
 	}
 	public void SetDuration(float tDuration)
@@ -580,16 +580,16 @@ public class ZUIGridEffect : ZUIRenderer
 		}
 		set
 		{
-			float num = value;
-			if (num < 0f)
+			float tStateStart = value;
+			if (tStateStart < 0f)
 			{
-				num = 0f;
+				tStateStart = 0f;
 			}
-			else if (num > 1f)
+			else if (tStateStart > 1f)
 			{
-				num = 1f;
+				tStateStart = 1f;
 			}
-			this.mStateStart = num;
+			this.mStateStart = tStateStart;
 		}
 	}
 	public void SetStateStart(float tStateStart)
@@ -604,16 +604,16 @@ public class ZUIGridEffect : ZUIRenderer
 		}
 		set
 		{
-			float num = value;
-			if (num < 0f)
+			float tStateEnd = value;
+			if (tStateEnd < 0f)
 			{
-				num = 0f;
+				tStateEnd = 0f;
 			}
-			else if (num > 1f)
+			else if (tStateEnd > 1f)
 			{
-				num = 1f;
+				tStateEnd = 1f;
 			}
-			this.mStateEnd = num;
+			this.mStateEnd = tStateEnd;
 		}
 	}
 	public void SetStateEnd(float tStateEnd)
