@@ -650,10 +650,10 @@ public class ZUIGridEffect : ZUIRenderer
 		// spans -center to size-center.
 		tCenter.x = tCenter.x * tSize.x;
 		tCenter.y = tCenter.y * tSize.y;
-		List<Vector3> list = new List<Vector3>();
-		List<Color32> list2 = new List<Color32>();
-		List<Vector2> list3 = new List<Vector2>();
-		List<int> list4 = new List<int>();
+		List<Vector3> tVertices = new List<Vector3>();
+		List<Color32> tColors = new List<Color32>();
+		List<Vector2> tUVs = new List<Vector2>();
+		List<int> tIndices = new List<int>();
 		Color32 color = this.mStartColor;
 		Color32 color2 = this.mEndColor;
 		if (tAlpha < 1f)
@@ -763,9 +763,9 @@ public class ZUIGridEffect : ZUIRenderer
 			{
 				for (i = 0; i <= num11; i++)
 				{
-					list.Add(new Vector3(num + num13 * (float)i, -(num2 + num14 * (float)j), 0f));
-					list2.Add(array[i]);
-					list3.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
+					tVertices.Add(new Vector3(num + num13 * (float)i, -(num2 + num14 * (float)j), 0f));
+					tColors.Add(array[i]);
+					tUVs.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
 				}
 			}
 		}
@@ -797,9 +797,9 @@ public class ZUIGridEffect : ZUIRenderer
 				Color32 color3 = Color32.Lerp(color, color2, 1f - num21);
 				for (i = 0; i <= num11; i++)
 				{
-					list.Add(new Vector3(num + num13 * (float)i, -(num2 + num14 * (float)j), 0f));
-					list2.Add(color3);
-					list3.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
+					tVertices.Add(new Vector3(num + num13 * (float)i, -(num2 + num14 * (float)j), 0f));
+					tColors.Add(color3);
+					tUVs.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
 				}
 				num19 += num20;
 			}
@@ -838,7 +838,7 @@ public class ZUIGridEffect : ZUIRenderer
 				{
 					float num25 = num + num13 * (float)i;
 					float num26 = num2 + num14 * (float)j;
-					list.Add(new Vector3(num25, -num26, 0f));
+					tVertices.Add(new Vector3(num25, -num26, 0f));
 					Vector2 vector = new Vector2(num25 - num23, num26 - num24);
 					// The distance is measured in cell units, not pixels, so on non-square cells
 					// the rings follow the grid rather than forming circles.
@@ -856,8 +856,8 @@ public class ZUIGridEffect : ZUIRenderer
 					{
 						num21 = 1f;
 					}
-					list2.Add(Color32.Lerp(color, color2, 1f - num21));
-					list3.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
+					tColors.Add(Color32.Lerp(color, color2, 1f - num21));
+					tUVs.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
 				}
 			}
 		}
@@ -871,21 +871,21 @@ public class ZUIGridEffect : ZUIRenderer
 					// Cells in the top-left and bottom-right quadrants are split along one
 					// diagonal and the other two quadrants along the other, so the triangle seams
 					// mirror around the grid centre.
-					list4.Add(num27);
-					list4.Add(num27 + 1);
-					list4.Add(num27 + num11 + 1);
-					list4.Add(num27 + 1);
-					list4.Add(num27 + num11 + 2);
-					list4.Add(num27 + num11 + 1);
+					tIndices.Add(num27);
+					tIndices.Add(num27 + 1);
+					tIndices.Add(num27 + num11 + 1);
+					tIndices.Add(num27 + 1);
+					tIndices.Add(num27 + num11 + 2);
+					tIndices.Add(num27 + num11 + 1);
 				}
 				else
 				{
-					list4.Add(num27);
-					list4.Add(num27 + 1);
-					list4.Add(num27 + num11 + 2);
-					list4.Add(num27);
-					list4.Add(num27 + num11 + 2);
-					list4.Add(num27 + num11 + 1);
+					tIndices.Add(num27);
+					tIndices.Add(num27 + 1);
+					tIndices.Add(num27 + num11 + 2);
+					tIndices.Add(num27);
+					tIndices.Add(num27 + num11 + 2);
+					tIndices.Add(num27 + num11 + 1);
 				}
 				num27++;
 			}
@@ -893,7 +893,7 @@ public class ZUIGridEffect : ZUIRenderer
 			// row and the next cell starts at the left edge of the next row.
 			num27++;
 		}
-		this.UpdateMesh(list.ToArray(), list2.ToArray(), list3.ToArray(), list4.ToArray(), this.mOperation, this.mInterpolationFactor * tLerp);
+		this.UpdateMesh(tVertices.ToArray(), tColors.ToArray(), tUVs.ToArray(), tIndices.ToArray(), this.mOperation, this.mInterpolationFactor * tLerp);
 	}
 	protected internal override void SetDefault()
 	{
