@@ -654,25 +654,25 @@ public class ZUIGridEffect : ZUIRenderer
 		List<Color32> tColors = new List<Color32>();
 		List<Vector2> tUVs = new List<Vector2>();
 		List<int> tIndices = new List<int>();
-		Color32 color = this.mStartColor;
-		Color32 color2 = this.mEndColor;
+		Color32 tStartColor = this.mStartColor;
+		Color32 tEndColor = this.mEndColor;
 		if (tAlpha < 1f)
 		{
 			// Color32 channels are bytes, so scaling truncates. For example, 255 * 0.5 gives 127.
-			color.a = (byte)((float)color.a * tAlpha);
-			color2.a = (byte)((float)color2.a * tAlpha);
+			tStartColor.a = (byte)((float)tStartColor.a * tAlpha);
+			tEndColor.a = (byte)((float)tEndColor.a * tAlpha);
 		}
 		if (tGamma < 1f)
 		{
-			color.r = (byte)((float)color.r * tGamma);
-			color.g = (byte)((float)color.g * tGamma);
-			color.b = (byte)((float)color.b * tGamma);
-			color2.r = (byte)((float)color2.r * tGamma);
-			color2.g = (byte)((float)color2.g * tGamma);
-			color2.b = (byte)((float)color2.b * tGamma);
+			tStartColor.r = (byte)((float)tStartColor.r * tGamma);
+			tStartColor.g = (byte)((float)tStartColor.g * tGamma);
+			tStartColor.b = (byte)((float)tStartColor.b * tGamma);
+			tEndColor.r = (byte)((float)tEndColor.r * tGamma);
+			tEndColor.g = (byte)((float)tEndColor.g * tGamma);
+			tEndColor.b = (byte)((float)tEndColor.b * tGamma);
 		}
-		Rect rect = default(Rect);
-		this.GetActiveUV(ref rect);
+		Rect tRegion = default(Rect);
+		this.GetActiveUV(ref tRegion);
 		float num = -tCenter.x;
 		float num2 = -tCenter.y;
 		float num3 = tSize.x - tCenter.x;
@@ -687,25 +687,25 @@ public class ZUIGridEffect : ZUIRenderer
 		{
 			// The reverse flags only swap which edge of the region maps to the first column or
 			// row, which mirrors the image without moving the vertices.
-			num5 = rect.xMin / width;
-			num7 = rect.xMax / width;
+			num5 = tRegion.xMin / width;
+			num7 = tRegion.xMax / width;
 		}
 		else
 		{
-			num7 = rect.xMin / width;
-			num5 = rect.xMax / width;
+			num7 = tRegion.xMin / width;
+			num5 = tRegion.xMax / width;
 		}
 		if (!this.mReverseY)
 		{
 			// V is flipped because the region's y counts down from the top while texture V counts
 			// up. Vertex y is also negated below for the same reason.
-			num6 = 1f - rect.yMin / height;
-			num8 = 1f - rect.yMax / height;
+			num6 = 1f - tRegion.yMin / height;
+			num8 = 1f - tRegion.yMax / height;
 		}
 		else
 		{
-			num8 = 1f - rect.yMin / height;
-			num6 = 1f - rect.yMax / height;
+			num8 = 1f - tRegion.yMin / height;
+			num6 = 1f - tRegion.yMax / height;
 		}
 		int num9 = (int)this.mGrid.x;
 		int num10 = (int)this.mGrid.y;
@@ -756,7 +756,7 @@ public class ZUIGridEffect : ZUIRenderer
 				}
 				// At t = 1 the vertex takes the start colour and at t = 0 the end colour. Values
 				// in between blend, with a soft edge about 1/phase columns wide.
-				array[i] = Color32.Lerp(color, color2, 1f - num21);
+				array[i] = Color32.Lerp(tStartColor, tEndColor, 1f - num21);
 				num19 += num20;
 			}
 			for (j = 0; j <= num12; j++)
@@ -794,7 +794,7 @@ public class ZUIGridEffect : ZUIRenderer
 				{
 					num21 = 1f;
 				}
-				Color32 color3 = Color32.Lerp(color, color2, 1f - num21);
+				Color32 color3 = Color32.Lerp(tStartColor, tEndColor, 1f - num21);
 				for (i = 0; i <= num11; i++)
 				{
 					tVertices.Add(new Vector3(num + num13 * (float)i, -(num2 + num14 * (float)j), 0f));
@@ -856,7 +856,7 @@ public class ZUIGridEffect : ZUIRenderer
 					{
 						num21 = 1f;
 					}
-					tColors.Add(Color32.Lerp(color, color2, 1f - num21));
+					tColors.Add(Color32.Lerp(tStartColor, tEndColor, 1f - num21));
 					tUVs.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
 				}
 			}
