@@ -673,39 +673,39 @@ public class ZUIGridEffect : ZUIRenderer
 		}
 		Rect tRegion = default(Rect);
 		this.GetActiveUV(ref tRegion);
-		float num = -tCenter.x;
-		float num2 = -tCenter.y;
-		float num3 = tSize.x - tCenter.x;
-		float num4 = tSize.y - tCenter.y;
-		float num5;
-		float num6;
-		float num7;
-		float num8;
+		float tLeft = -tCenter.x;
+		float tTop = -tCenter.y;
+		float tRight = tSize.x - tCenter.x;
+		float tBottom = tSize.y - tCenter.y;
+		float tUVLeft;
+		float tUVTop;
+		float tUVRight;
+		float tUVBottom;
 		float width = (float)activeTexture.width;
 		float height = (float)activeTexture.height;
 		if (!this.mReverseX)
 		{
 			// The reverse flags only swap which edge of the region maps to the first column or
 			// row, which mirrors the image without moving the vertices.
-			num5 = tRegion.xMin / width;
-			num7 = tRegion.xMax / width;
+			tUVLeft = tRegion.xMin / width;
+			tUVRight = tRegion.xMax / width;
 		}
 		else
 		{
-			num7 = tRegion.xMin / width;
-			num5 = tRegion.xMax / width;
+			tUVRight = tRegion.xMin / width;
+			tUVLeft = tRegion.xMax / width;
 		}
 		if (!this.mReverseY)
 		{
 			// V is flipped because the region's y counts down from the top while texture V counts
 			// up. Vertex y is also negated below for the same reason.
-			num6 = 1f - tRegion.yMin / height;
-			num8 = 1f - tRegion.yMax / height;
+			tUVTop = 1f - tRegion.yMin / height;
+			tUVBottom = 1f - tRegion.yMax / height;
 		}
 		else
 		{
-			num8 = 1f - tRegion.yMin / height;
-			num6 = 1f - tRegion.yMax / height;
+			tUVBottom = 1f - tRegion.yMin / height;
+			tUVTop = 1f - tRegion.yMax / height;
 		}
 		int num9 = (int)this.mGrid.x;
 		int num10 = (int)this.mGrid.y;
@@ -713,10 +713,10 @@ public class ZUIGridEffect : ZUIRenderer
 		// example, a 5x5 grid gives 10x10 cells, 121 vertices and 600 indices.
 		int num11 = num9 * 2;
 		int num12 = num10 * 2;
-		float num13 = (num3 - num) / (float)num11;
-		float num14 = (num4 - num2) / (float)num12;
-		float num15 = (num7 - num5) / (float)num11;
-		float num16 = (num8 - num6) / (float)num12;
+		float num13 = (tRight - tLeft) / (float)num11;
+		float num14 = (tBottom - tTop) / (float)num12;
+		float num15 = (tUVRight - tUVLeft) / (float)num11;
+		float num16 = (tUVBottom - tUVTop) / (float)num12;
 		int i;
 		int j;
 		float num17;
@@ -763,9 +763,9 @@ public class ZUIGridEffect : ZUIRenderer
 			{
 				for (i = 0; i <= num11; i++)
 				{
-					tVertices.Add(new Vector3(num + num13 * (float)i, -(num2 + num14 * (float)j), 0f));
+					tVertices.Add(new Vector3(tLeft + num13 * (float)i, -(tTop + num14 * (float)j), 0f));
 					tColors.Add(array[i]);
-					tUVs.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
+					tUVs.Add(new Vector2(tUVLeft + num15 * (float)i, tUVTop + num16 * (float)j));
 				}
 			}
 		}
@@ -797,9 +797,9 @@ public class ZUIGridEffect : ZUIRenderer
 				Color32 color3 = Color32.Lerp(tStartColor, tEndColor, 1f - num21);
 				for (i = 0; i <= num11; i++)
 				{
-					tVertices.Add(new Vector3(num + num13 * (float)i, -(num2 + num14 * (float)j), 0f));
+					tVertices.Add(new Vector3(tLeft + num13 * (float)i, -(tTop + num14 * (float)j), 0f));
 					tColors.Add(color3);
-					tUVs.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
+					tUVs.Add(new Vector2(tUVLeft + num15 * (float)i, tUVTop + num16 * (float)j));
 				}
 				num19 += num20;
 			}
@@ -830,14 +830,14 @@ public class ZUIGridEffect : ZUIRenderer
 				num19 = 1f;
 				num20 = this.mPhase;
 			}
-			float num23 = (num + num3) * 0.5f;
-			float num24 = (num2 + num4) * 0.5f;
+			float num23 = (tLeft + tRight) * 0.5f;
+			float num24 = (tTop + tBottom) * 0.5f;
 			for (j = 0; j <= num12; j++)
 			{
 				for (i = 0; i <= num11; i++)
 				{
-					float num25 = num + num13 * (float)i;
-					float num26 = num2 + num14 * (float)j;
+					float num25 = tLeft + num13 * (float)i;
+					float num26 = tTop + num14 * (float)j;
 					tVertices.Add(new Vector3(num25, -num26, 0f));
 					Vector2 vector = new Vector2(num25 - num23, num26 - num24);
 					// The distance is measured in cell units, not pixels, so on non-square cells
@@ -857,7 +857,7 @@ public class ZUIGridEffect : ZUIRenderer
 						num21 = 1f;
 					}
 					tColors.Add(Color32.Lerp(tStartColor, tEndColor, 1f - num21));
-					tUVs.Add(new Vector2(num5 + num15 * (float)i, num6 + num16 * (float)j));
+					tUVs.Add(new Vector2(tUVLeft + num15 * (float)i, tUVTop + num16 * (float)j));
 				}
 			}
 		}
