@@ -707,16 +707,16 @@ public class ZUIGridEffect : ZUIRenderer
 			tUVBottom = 1f - tRegion.yMin / height;
 			tUVTop = 1f - tRegion.yMax / height;
 		}
-		int num9 = (int)this.mGrid.x;
-		int num10 = (int)this.mGrid.y;
+		int tGridX = (int)this.mGrid.x;
+		int tGridY = (int)this.mGrid.y;
 		// The mesh has twice the grid count of cells per axis, giving (2x+1)*(2y+1) vertices. For
 		// example, a 5x5 grid gives 10x10 cells, 121 vertices and 600 indices.
-		int num11 = num9 * 2;
-		int num12 = num10 * 2;
-		float num13 = (tRight - tLeft) / (float)num11;
-		float num14 = (tBottom - tTop) / (float)num12;
-		float num15 = (tUVRight - tUVLeft) / (float)num11;
-		float num16 = (tUVBottom - tUVTop) / (float)num12;
+		int tCellsX = tGridX * 2;
+		int tCellsY = tGridY * 2;
+		float tCellWidth = (tRight - tLeft) / (float)tCellsX;
+		float tCellHeight = (tBottom - tTop) / (float)tCellsY;
+		float tCellUVWidth = (tUVRight - tUVLeft) / (float)tCellsX;
+		float tCellUVHeight = (tUVBottom - tUVTop) / (float)tCellsY;
 		int i;
 		int j;
 		float num17;
@@ -729,7 +729,7 @@ public class ZUIGridEffect : ZUIRenderer
 			// The sweep runs over 1 + phase*cells units, and state picks how far along it is. For
 			// example, with phase 0.1 and 10 columns this gives 2; at state 0.5 the offset is 1,
 			// so for Right column i gets t = 0.1*i.
-			num17 = 1f + this.mPhase * (float)num11;
+			num17 = 1f + this.mPhase * (float)tCellsX;
 			num18 = num17 * this.mState;
 			if (this.mType == ZUIGridEffect.ZUIType.Left)
 			{
@@ -742,8 +742,8 @@ public class ZUIGridEffect : ZUIRenderer
 				num20 = this.mPhase;
 			}
 			// Every row shares the same column colours, so they are worked out once per column.
-			Color32[] array = new Color32[num11 + 1];
-			for (i = 0; i <= num11; i++)
+			Color32[] array = new Color32[tCellsX + 1];
+			for (i = 0; i <= tCellsX; i++)
 			{
 				num21 = num19 - num18;
 				if (num21 < 0f)
@@ -759,19 +759,19 @@ public class ZUIGridEffect : ZUIRenderer
 				array[i] = Color32.Lerp(tStartColor, tEndColor, 1f - num21);
 				num19 += num20;
 			}
-			for (j = 0; j <= num12; j++)
+			for (j = 0; j <= tCellsY; j++)
 			{
-				for (i = 0; i <= num11; i++)
+				for (i = 0; i <= tCellsX; i++)
 				{
-					tVertices.Add(new Vector3(tLeft + num13 * (float)i, -(tTop + num14 * (float)j), 0f));
+					tVertices.Add(new Vector3(tLeft + tCellWidth * (float)i, -(tTop + tCellHeight * (float)j), 0f));
 					tColors.Add(array[i]);
-					tUVs.Add(new Vector2(tUVLeft + num15 * (float)i, tUVTop + num16 * (float)j));
+					tUVs.Add(new Vector2(tUVLeft + tCellUVWidth * (float)i, tUVTop + tCellUVHeight * (float)j));
 				}
 			}
 		}
 		else if (this.mType == ZUIGridEffect.ZUIType.Up || this.mType == ZUIGridEffect.ZUIType.Down)
 		{
-			num17 = 1f + this.mPhase * (float)num12;
+			num17 = 1f + this.mPhase * (float)tCellsY;
 			num18 = num17 * this.mState;
 			if (this.mType == ZUIGridEffect.ZUIType.Up)
 			{
@@ -783,7 +783,7 @@ public class ZUIGridEffect : ZUIRenderer
 				num19 = 1f;
 				num20 = this.mPhase;
 			}
-			for (j = 0; j <= num12; j++)
+			for (j = 0; j <= tCellsY; j++)
 			{
 				num21 = num19 - num18;
 				if (num21 < 0f)
@@ -795,11 +795,11 @@ public class ZUIGridEffect : ZUIRenderer
 					num21 = 1f;
 				}
 				Color32 color3 = Color32.Lerp(tStartColor, tEndColor, 1f - num21);
-				for (i = 0; i <= num11; i++)
+				for (i = 0; i <= tCellsX; i++)
 				{
-					tVertices.Add(new Vector3(tLeft + num13 * (float)i, -(tTop + num14 * (float)j), 0f));
+					tVertices.Add(new Vector3(tLeft + tCellWidth * (float)i, -(tTop + tCellHeight * (float)j), 0f));
 					tColors.Add(color3);
-					tUVs.Add(new Vector2(tUVLeft + num15 * (float)i, tUVTop + num16 * (float)j));
+					tUVs.Add(new Vector2(tUVLeft + tCellUVWidth * (float)i, tUVTop + tCellUVHeight * (float)j));
 				}
 				num19 += num20;
 			}
@@ -807,16 +807,16 @@ public class ZUIGridEffect : ZUIRenderer
 		else
 		{
 			float num22;
-			if (num9 >= num10)
+			if (tGridX >= tGridY)
 			{
 				// The radial span in cell units is the centre-to-corner distance of the grid,
 				// so the sweep reaches the corners as well as the edge
 				// midpoints.
-				num22 = new Vector2((float)num9, (float)num10).magnitude;
+				num22 = new Vector2((float)tGridX, (float)tGridY).magnitude;
 			}
 			else
 			{
-				num22 = new Vector2((float)num9, (float)num10).magnitude;
+				num22 = new Vector2((float)tGridX, (float)tGridY).magnitude;
 			}
 			num17 = 1f + this.mPhase * num22;
 			num18 = num17 * this.mState;
@@ -832,18 +832,18 @@ public class ZUIGridEffect : ZUIRenderer
 			}
 			float num23 = (tLeft + tRight) * 0.5f;
 			float num24 = (tTop + tBottom) * 0.5f;
-			for (j = 0; j <= num12; j++)
+			for (j = 0; j <= tCellsY; j++)
 			{
-				for (i = 0; i <= num11; i++)
+				for (i = 0; i <= tCellsX; i++)
 				{
-					float num25 = tLeft + num13 * (float)i;
-					float num26 = tTop + num14 * (float)j;
+					float num25 = tLeft + tCellWidth * (float)i;
+					float num26 = tTop + tCellHeight * (float)j;
 					tVertices.Add(new Vector3(num25, -num26, 0f));
 					Vector2 vector = new Vector2(num25 - num23, num26 - num24);
 					// The distance is measured in cell units, not pixels, so on non-square cells
 					// the rings follow the grid rather than forming circles.
-					vector.x /= num13;
-					vector.y /= num14;
+					vector.x /= tCellWidth;
+					vector.y /= tCellHeight;
 					float magnitude = vector.magnitude;
 					// With In, vertices further out get a smaller t. With Out, the sweep starts at
 					// 1 and grows with distance.
@@ -857,35 +857,35 @@ public class ZUIGridEffect : ZUIRenderer
 						num21 = 1f;
 					}
 					tColors.Add(Color32.Lerp(tStartColor, tEndColor, 1f - num21));
-					tUVs.Add(new Vector2(tUVLeft + num15 * (float)i, tUVTop + num16 * (float)j));
+					tUVs.Add(new Vector2(tUVLeft + tCellUVWidth * (float)i, tUVTop + tCellUVHeight * (float)j));
 				}
 			}
 		}
 		int num27 = 0;
-		for (j = 0; j < num12; j++)
+		for (j = 0; j < tCellsY; j++)
 		{
-			for (i = 0; i < num11; i++)
+			for (i = 0; i < tCellsX; i++)
 			{
-				if ((i < num9 && j < num10) || (i >= num9 && j >= num10))
+				if ((i < tGridX && j < tGridY) || (i >= tGridX && j >= tGridY))
 				{
 					// Cells in the top-left and bottom-right quadrants are split along one
 					// diagonal and the other two quadrants along the other, so the triangle seams
 					// mirror around the grid centre.
 					tIndices.Add(num27);
 					tIndices.Add(num27 + 1);
-					tIndices.Add(num27 + num11 + 1);
+					tIndices.Add(num27 + tCellsX + 1);
 					tIndices.Add(num27 + 1);
-					tIndices.Add(num27 + num11 + 2);
-					tIndices.Add(num27 + num11 + 1);
+					tIndices.Add(num27 + tCellsX + 2);
+					tIndices.Add(num27 + tCellsX + 1);
 				}
 				else
 				{
 					tIndices.Add(num27);
 					tIndices.Add(num27 + 1);
-					tIndices.Add(num27 + num11 + 2);
+					tIndices.Add(num27 + tCellsX + 2);
 					tIndices.Add(num27);
-					tIndices.Add(num27 + num11 + 2);
-					tIndices.Add(num27 + num11 + 1);
+					tIndices.Add(num27 + tCellsX + 2);
+					tIndices.Add(num27 + tCellsX + 1);
 				}
 				num27++;
 			}
