@@ -719,116 +719,116 @@ public class ZUIGridEffect : ZUIRenderer
 		float tCellUVHeight = (tUVBottom - tUVTop) / (float)tCellsY;
 		int i;
 		int j;
-		float num17;
-		float num18;
-		float num19;
-		float num20;
-		float num21;
+		float tSweepLength;
+		float tSweepOffset;
+		float tSweepPosition;
+		float tSweepStep;
+		float tBlend;
 		if (this.mType == ZUIGridEffect.ZUIType.Left || this.mType == ZUIGridEffect.ZUIType.Right)
 		{
 			// The sweep runs over 1 + phase*cells units, and state picks how far along it is. For
 			// example, with phase 0.1 and 10 columns this gives 2; at state 0.5 the offset is 1,
 			// so for Right column i gets t = 0.1*i.
-			num17 = 1f + this.mPhase * (float)tCellsX;
-			num18 = num17 * this.mState;
+			tSweepLength = 1f + this.mPhase * (float)tCellsX;
+			tSweepOffset = tSweepLength * this.mState;
 			if (this.mType == ZUIGridEffect.ZUIType.Left)
 			{
-				num19 = num17;
-				num20 = -this.mPhase;
+				tSweepPosition = tSweepLength;
+				tSweepStep = -this.mPhase;
 			}
 			else
 			{
-				num19 = 1f;
-				num20 = this.mPhase;
+				tSweepPosition = 1f;
+				tSweepStep = this.mPhase;
 			}
 			// Every row shares the same column colours, so they are worked out once per column.
-			Color32[] array = new Color32[tCellsX + 1];
+			Color32[] tColumnColors = new Color32[tCellsX + 1];
 			for (i = 0; i <= tCellsX; i++)
 			{
-				num21 = num19 - num18;
-				if (num21 < 0f)
+				tBlend = tSweepPosition - tSweepOffset;
+				if (tBlend < 0f)
 				{
-					num21 = 0f;
+					tBlend = 0f;
 				}
-				else if (num21 > 1f)
+				else if (tBlend > 1f)
 				{
-					num21 = 1f;
+					tBlend = 1f;
 				}
 				// At t = 1 the vertex takes the start colour and at t = 0 the end colour. Values
 				// in between blend, with a soft edge about 1/phase columns wide.
-				array[i] = Color32.Lerp(tStartColor, tEndColor, 1f - num21);
-				num19 += num20;
+				tColumnColors[i] = Color32.Lerp(tStartColor, tEndColor, 1f - tBlend);
+				tSweepPosition += tSweepStep;
 			}
 			for (j = 0; j <= tCellsY; j++)
 			{
 				for (i = 0; i <= tCellsX; i++)
 				{
 					tVertices.Add(new Vector3(tLeft + tCellWidth * (float)i, -(tTop + tCellHeight * (float)j), 0f));
-					tColors.Add(array[i]);
+					tColors.Add(tColumnColors[i]);
 					tUVs.Add(new Vector2(tUVLeft + tCellUVWidth * (float)i, tUVTop + tCellUVHeight * (float)j));
 				}
 			}
 		}
 		else if (this.mType == ZUIGridEffect.ZUIType.Up || this.mType == ZUIGridEffect.ZUIType.Down)
 		{
-			num17 = 1f + this.mPhase * (float)tCellsY;
-			num18 = num17 * this.mState;
+			tSweepLength = 1f + this.mPhase * (float)tCellsY;
+			tSweepOffset = tSweepLength * this.mState;
 			if (this.mType == ZUIGridEffect.ZUIType.Up)
 			{
-				num19 = num17;
-				num20 = -this.mPhase;
+				tSweepPosition = tSweepLength;
+				tSweepStep = -this.mPhase;
 			}
 			else
 			{
-				num19 = 1f;
-				num20 = this.mPhase;
+				tSweepPosition = 1f;
+				tSweepStep = this.mPhase;
 			}
 			for (j = 0; j <= tCellsY; j++)
 			{
-				num21 = num19 - num18;
-				if (num21 < 0f)
+				tBlend = tSweepPosition - tSweepOffset;
+				if (tBlend < 0f)
 				{
-					num21 = 0f;
+					tBlend = 0f;
 				}
-				else if (num21 > 1f)
+				else if (tBlend > 1f)
 				{
-					num21 = 1f;
+					tBlend = 1f;
 				}
-				Color32 color3 = Color32.Lerp(tStartColor, tEndColor, 1f - num21);
+				Color32 tRowColor = Color32.Lerp(tStartColor, tEndColor, 1f - tBlend);
 				for (i = 0; i <= tCellsX; i++)
 				{
 					tVertices.Add(new Vector3(tLeft + tCellWidth * (float)i, -(tTop + tCellHeight * (float)j), 0f));
-					tColors.Add(color3);
+					tColors.Add(tRowColor);
 					tUVs.Add(new Vector2(tUVLeft + tCellUVWidth * (float)i, tUVTop + tCellUVHeight * (float)j));
 				}
-				num19 += num20;
+				tSweepPosition += tSweepStep;
 			}
 		}
 		else
 		{
-			float num22;
+			float tRadialSpan;
 			if (tGridX >= tGridY)
 			{
 				// The radial span in cell units is the centre-to-corner distance of the grid,
 				// so the sweep reaches the corners as well as the edge
 				// midpoints.
-				num22 = new Vector2((float)tGridX, (float)tGridY).magnitude;
+				tRadialSpan = new Vector2((float)tGridX, (float)tGridY).magnitude;
 			}
 			else
 			{
-				num22 = new Vector2((float)tGridX, (float)tGridY).magnitude;
+				tRadialSpan = new Vector2((float)tGridX, (float)tGridY).magnitude;
 			}
-			num17 = 1f + this.mPhase * num22;
-			num18 = num17 * this.mState;
+			tSweepLength = 1f + this.mPhase * tRadialSpan;
+			tSweepOffset = tSweepLength * this.mState;
 			if (this.mType == ZUIGridEffect.ZUIType.In)
 			{
-				num19 = num17;
-				num20 = -this.mPhase;
+				tSweepPosition = tSweepLength;
+				tSweepStep = -this.mPhase;
 			}
 			else
 			{
-				num19 = 1f;
-				num20 = this.mPhase;
+				tSweepPosition = 1f;
+				tSweepStep = this.mPhase;
 			}
 			float num23 = (tLeft + tRight) * 0.5f;
 			float num24 = (tTop + tBottom) * 0.5f;
@@ -847,16 +847,16 @@ public class ZUIGridEffect : ZUIRenderer
 					float magnitude = vector.magnitude;
 					// With In, vertices further out get a smaller t. With Out, the sweep starts at
 					// 1 and grows with distance.
-					num21 = num19 + magnitude * num20 - num18;
-					if (num21 < 0f)
+					tBlend = tSweepPosition + magnitude * tSweepStep - tSweepOffset;
+					if (tBlend < 0f)
 					{
-						num21 = 0f;
+						tBlend = 0f;
 					}
-					else if (num21 > 1f)
+					else if (tBlend > 1f)
 					{
-						num21 = 1f;
+						tBlend = 1f;
 					}
-					tColors.Add(Color32.Lerp(tStartColor, tEndColor, 1f - num21));
+					tColors.Add(Color32.Lerp(tStartColor, tEndColor, 1f - tBlend));
 					tUVs.Add(new Vector2(tUVLeft + tCellUVWidth * (float)i, tUVTop + tCellUVHeight * (float)j));
 				}
 			}
