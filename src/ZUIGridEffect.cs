@@ -830,24 +830,24 @@ public class ZUIGridEffect : ZUIRenderer
 				tSweepPosition = 1f;
 				tSweepStep = this.mPhase;
 			}
-			float num23 = (tLeft + tRight) * 0.5f;
-			float num24 = (tTop + tBottom) * 0.5f;
+			float tMidX = (tLeft + tRight) * 0.5f;
+			float tMidY = (tTop + tBottom) * 0.5f;
 			for (j = 0; j <= tCellsY; j++)
 			{
 				for (i = 0; i <= tCellsX; i++)
 				{
-					float num25 = tLeft + tCellWidth * (float)i;
-					float num26 = tTop + tCellHeight * (float)j;
-					tVertices.Add(new Vector3(num25, -num26, 0f));
-					Vector2 vector = new Vector2(num25 - num23, num26 - num24);
+					float tVertexX = tLeft + tCellWidth * (float)i;
+					float tVertexY = tTop + tCellHeight * (float)j;
+					tVertices.Add(new Vector3(tVertexX, -tVertexY, 0f));
+					Vector2 tOffset = new Vector2(tVertexX - tMidX, tVertexY - tMidY);
 					// The distance is measured in cell units, not pixels, so on non-square cells
 					// the rings follow the grid rather than forming circles.
-					vector.x /= tCellWidth;
-					vector.y /= tCellHeight;
-					float magnitude = vector.magnitude;
+					tOffset.x /= tCellWidth;
+					tOffset.y /= tCellHeight;
+					float tDistance = tOffset.magnitude;
 					// With In, vertices further out get a smaller t. With Out, the sweep starts at
 					// 1 and grows with distance.
-					tBlend = tSweepPosition + magnitude * tSweepStep - tSweepOffset;
+					tBlend = tSweepPosition + tDistance * tSweepStep - tSweepOffset;
 					if (tBlend < 0f)
 					{
 						tBlend = 0f;
