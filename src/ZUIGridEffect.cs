@@ -861,7 +861,7 @@ public class ZUIGridEffect : ZUIRenderer
 				}
 			}
 		}
-		int num27 = 0;
+		int tVertexIndex = 0;
 		for (j = 0; j < tCellsY; j++)
 		{
 			for (i = 0; i < tCellsX; i++)
@@ -871,27 +871,27 @@ public class ZUIGridEffect : ZUIRenderer
 					// Cells in the top-left and bottom-right quadrants are split along one
 					// diagonal and the other two quadrants along the other, so the triangle seams
 					// mirror around the grid centre.
-					tIndices.Add(num27);
-					tIndices.Add(num27 + 1);
-					tIndices.Add(num27 + tCellsX + 1);
-					tIndices.Add(num27 + 1);
-					tIndices.Add(num27 + tCellsX + 2);
-					tIndices.Add(num27 + tCellsX + 1);
+					tIndices.Add(tVertexIndex);
+					tIndices.Add(tVertexIndex + 1);
+					tIndices.Add(tVertexIndex + tCellsX + 1);
+					tIndices.Add(tVertexIndex + 1);
+					tIndices.Add(tVertexIndex + tCellsX + 2);
+					tIndices.Add(tVertexIndex + tCellsX + 1);
 				}
 				else
 				{
-					tIndices.Add(num27);
-					tIndices.Add(num27 + 1);
-					tIndices.Add(num27 + tCellsX + 2);
-					tIndices.Add(num27);
-					tIndices.Add(num27 + tCellsX + 2);
-					tIndices.Add(num27 + tCellsX + 1);
+					tIndices.Add(tVertexIndex);
+					tIndices.Add(tVertexIndex + 1);
+					tIndices.Add(tVertexIndex + tCellsX + 2);
+					tIndices.Add(tVertexIndex);
+					tIndices.Add(tVertexIndex + tCellsX + 2);
+					tIndices.Add(tVertexIndex + tCellsX + 1);
 				}
-				num27++;
+				tVertexIndex++;
 			}
 			// Each row has one more vertex than it has cells, so this skips the last vertex of the
 			// row and the next cell starts at the left edge of the next row.
-			num27++;
+			tVertexIndex++;
 		}
 		this.UpdateMesh(tVertices.ToArray(), tColors.ToArray(), tUVs.ToArray(), tIndices.ToArray(), this.mOperation, this.mInterpolationFactor * tLerp);
 	}
