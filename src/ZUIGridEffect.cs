@@ -295,18 +295,18 @@ public class ZUIGridEffect : ZUIRenderer
 		// Null is stored as an empty string, so the comparison below never runs against null.
 		set
 		{
-			string text = value;
-			if (text == null)
+			string tSourceName = value;
+			if (tSourceName == null)
 			{
-				text = string.Empty;
+				tSourceName = string.Empty;
 			}
 			if (this.mSourceName == null)
 			{
 				this.mSourceName = string.Empty;
 			}
-			if (!this.mSourceName.Equals(text))
+			if (!this.mSourceName.Equals(tSourceName))
 			{
-				this.mSourceName = text;
+				this.mSourceName = tSourceName;
 				this.refreshMesh = true;
 			}
 		}
