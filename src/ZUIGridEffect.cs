@@ -940,23 +940,23 @@ public class ZUIGridEffect : ZUIRenderer
 			}
 			if (this.mAnimeState == 1)
 			{
-				float num = this.mTimer.GetTotal();
-				if (num >= this.mDelay)
+				float tElapsed = this.mTimer.GetTotal();
+				if (tElapsed >= this.mDelay)
 				{
-					num -= this.mDelay;
+					tElapsed -= this.mDelay;
 					if (this.mDuration > 0f)
 					{
-						if (num >= this.mDuration)
+						if (tElapsed >= this.mDuration)
 						{
 							// Clamping to the duration makes the last frame land exactly on
 							// stateEnd before execution stops.
-							num = this.mDuration;
+							tElapsed = this.mDuration;
 							this.mExecute = false;
 						}
 						// This is a linear blend after the delay. For example, with delay 0.2,
 						// duration 0.5 and a total of 0.45, 0.25 of the 0.5 has passed, so state
 						// sits halfway between start and end.
-						this.state = (this.mStateEnd - this.mStateStart) * (num / this.mDuration) + this.mStateStart;
+						this.state = (this.mStateEnd - this.mStateStart) * (tElapsed / this.mDuration) + this.mStateStart;
 					}
 					else
 					{
