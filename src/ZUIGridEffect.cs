@@ -1024,19 +1024,19 @@ public class ZUIGridEffect : ZUIRenderer
 		}
 		else
 		{
-			bool flag = false;
+			bool tFound = false;
 			// "No Select" and unknown names fall back to mRegion. sourceIndex is passed by ref to
 			// the atlas lookup.
 			if (this.mSourceName != null && this.mSourceName != "No Select")
 			{
-				ZUIAtlas.ZUISource zUISource = this.mAtlas.Get(this.mSourceName, ref this.sourceIndex);
-				if (zUISource != null)
+				ZUIAtlas.ZUISource tSource = this.mAtlas.Get(this.mSourceName, ref this.sourceIndex);
+				if (tSource != null)
 				{
-					rRegion = zUISource.region;
-					flag = true;
+					rRegion = tSource.region;
+					tFound = true;
 				}
 			}
-			if (!flag)
+			if (!tFound)
 			{
 				rRegion = this.mRegion;
 			}
