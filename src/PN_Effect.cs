@@ -210,7 +210,7 @@ public class PN_Effect
 	/// </summary>
 	public virtual void GetCollision()
 	{
-		int num = 0;
+		int tHitType = 0;
 		SsSprite ssSprite;
 		if (this.ssSprite == null)
 		{
@@ -224,21 +224,21 @@ public class PN_Effect
 		part = ssSprite.GetPart("hit");
 		if (part != null)
 		{
-			num = 1;
+			tHitType = 1;
 		}
 		else
 		{
 			part = ssSprite.GetPart("hit_high");
 			if (part != null)
 			{
-				num = 2;
+				tHitType = 2;
 			}
 			else
 			{
 				part = ssSprite.GetPart("hit_low");
 				if (part != null)
 				{
-					num = 3;
+					tHitType = 3;
 				}
 			}
 		}
@@ -277,13 +277,13 @@ public class PN_Effect
 			{
 				continue;
 			}
-			int num2 = 0;
+			int tOffset = 0;
 			bool isRoot = true;
-			switch (num)
+			switch (tHitType)
 			{
 			case 2:
 				// High hits test with a 600 offset and no root.
-				num2 = 600;
+				tOffset = 600;
 				isRoot = false;
 				break;
 			case 3:
@@ -294,16 +294,16 @@ public class PN_Effect
 				}
 				break;
 			}
-			Debug.Log("Hit Monster :" + pN_UnitMonster.monster.name + " hit type:" + num);
+			Debug.Log("Hit Monster :" + pN_UnitMonster.monster.name + " hit type:" + tHitType);
 			Vector2 cornerPos1;
 			Vector2 cornerPos2;
-			bool flag2 = mDefaultHitPart.IntersectsByAABB(new Vector2(pN_UnitMonster.GetCollisionCenter().x, pN_UnitMonster.GetCollisionCenter().y), new Vector2(pN_UnitMonster.monster.collision.x, pN_UnitMonster.monster.collision.y), new Vector2(rootView.location.x, rootView.location.y), num2, mAttackEffectScale, isRoot, out cornerPos1, out cornerPos2);
+			bool tHit = mDefaultHitPart.IntersectsByAABB(new Vector2(pN_UnitMonster.GetCollisionCenter().x, pN_UnitMonster.GetCollisionCenter().y), new Vector2(pN_UnitMonster.monster.collision.x, pN_UnitMonster.monster.collision.y), new Vector2(rootView.location.x, rootView.location.y), tOffset, mAttackEffectScale, isRoot, out cornerPos1, out cornerPos2);
 			// Half extents of the tested box, used to draw the debug rectangle.
-			float num3 = (cornerPos1.x - cornerPos2.x) / 2f;
-			float num4 = (cornerPos1.y - cornerPos2.y) / 2f;
-			debugCollisionImage.SetLocation(cornerPos1.x - num3, cornerPos1.y - num4);
-			debugCollisionImage.SetSize(num3 * 2f, num4 * 2f);
-			if (flag2)
+			float tHalfW = (cornerPos1.x - cornerPos2.x) / 2f;
+			float tHalfH = (cornerPos1.y - cornerPos2.y) / 2f;
+			debugCollisionImage.SetLocation(cornerPos1.x - tHalfW, cornerPos1.y - tHalfH);
+			debugCollisionImage.SetSize(tHalfW * 2f, tHalfH * 2f);
+			if (tHit)
 			{
 				// mHitEffect is 1-based here and passed 0-based; knockback frames scale inversely
 				// with game speed, e.g. 150 at speed 1 and 75 at speed 2.
@@ -461,8 +461,8 @@ public class PN_Effect
 			return new Vector2(0f, 0f);
 		}
 		Transform transform = part.CreateTransform();
-		float num = transform.localPosition.x;
-		float num2 = transform.localPosition.y;
+		float tPartX = transform.localPosition.x;
+		float tPartY = transform.localPosition.y;
 		while (part._parent != null)
 		{
 			if (part._parent._res.Name == "root")
@@ -470,19 +470,19 @@ public class PN_Effect
 				break;
 			}
 			Transform transform2 = part._parent.CreateTransform();
-			num += transform2.localPosition.x;
-			num2 += transform2.localPosition.y;
+			tPartX += transform2.localPosition.x;
+			tPartY += transform2.localPosition.y;
 			part = part._parent;
 		}
-		num *= tScale;
-		num2 *= tScale;
-		float num3 = 0f;
-		float num4 = 0f;
+		tPartX *= tScale;
+		tPartY *= tScale;
+		float tRootX = 0f;
+		float tRootY = 0f;
 		if (rootFlg)
 		{
-			num3 = rootView.location.x;
-			num4 = rootView.location.y;
+			tRootX = rootView.location.x;
+			tRootY = rootView.location.y;
 		}
-		return new Vector2(num3 + num, num4 + num2 * -1f);
+		return new Vector2(tRootX + tPartX, tRootY + tPartY * -1f);
 	}
 }
