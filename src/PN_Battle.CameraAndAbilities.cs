@@ -207,9 +207,9 @@ public partial class PN_Battle
         }
         // Converts seconds to frames, e.g. 15 s * 30 fps = 450. A new request only lengthens a
         // running pause and never shortens it.
-        int num = tSecond * (int)frameRate;
-        if (num > mDynamicCameraStopTime) {
-            mDynamicCameraStopTime = num;
+        int tStopFrames = tSecond * (int)frameRate;
+        if (tStopFrames > mDynamicCameraStopTime) {
+            mDynamicCameraStopTime = tStopFrames;
         }
     }
 
@@ -229,23 +229,23 @@ public partial class PN_Battle
         }
         if (mDynamicCameraState == 0) {
             float tDx = 0f;
-            int num = DynamicCameraCheckPlayer(ref tDx);
+            int tPlayerCheck = DynamicCameraCheckPlayer(ref tDx);
             float tDx2 = 0f;
-            int num2 = DynamicCameraCheckEnemy(ref tDx2);
+            int tEnemyCheck = DynamicCameraCheckEnemy(ref tDx2);
             // Priority order: player on screen, then enemy on screen, then a jump toward an
             // off-screen player unit, then one toward an off-screen enemy unit.
-            if (num == 1) {
+            if (tPlayerCheck == 1) {
                 mDynamicCameraState = 1;
-            } else if (num2 == 2) {
+            } else if (tEnemyCheck == 2) {
                 mDynamicCameraState = 2;
-            } else if (num == 3) {
+            } else if (tPlayerCheck == 3) {
                 mDynamicCameraState = 3;
                 mDynamicCameraLocationMoveX = tDx;
                 // Saves the start point of the jump and restarts its frame counter. Both are read
                 // by DynamicCameraJump.
                 mLocationBaseX = mLocationMoveX;
                 mDynamicCameraRestorationTime = 0;
-            } else if (num2 == 3) {
+            } else if (tEnemyCheck == 3) {
                 mDynamicCameraState = 3;
                 mDynamicCameraLocationMoveX = tDx2;
                 mLocationBaseX = mLocationMoveX;
@@ -256,10 +256,10 @@ public partial class PN_Battle
             mDynamicCameraState = DynamicCameraMovePlayer();
         } else if (mDynamicCameraState == 2) {
             float tDx3 = 0f;
-            int num3 = DynamicCameraCheckPlayer(ref tDx3);
+            int tPlayerCheck = DynamicCameraCheckPlayer(ref tDx3);
             // While the camera follows the enemy, a player front unit off screen still triggers a
             // jump toward it.
-            if (num3 == 3) {
+            if (tPlayerCheck == 3) {
                 mDynamicCameraState = 3;
                 mDynamicCameraLocationMoveX = tDx3;
                 mLocationBaseX = mLocationMoveX;
@@ -298,7 +298,7 @@ public partial class PN_Battle
         float screenLocationX = monsterScreenFrontPosition.GetScreenLocationX();
         float x = rootOfRoot.GetSize().x;
         // The player's front unit is kept at 60% of the screen width. The enemy side uses 40%.
-        float num = x * 0.6f;
+        float tKeepX = x * 0.6f;
         // A unit already on screen is followed smoothly (1). Only units off screen cause a jump
         // (3).
         if (screenLocationX >= 0f && screenLocationX <= x) {
@@ -307,20 +307,20 @@ public partial class PN_Battle
         float tFrom = 0f;
         float tTo = 0f;
         GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
-        float num2 = screenLocationX - num;
-        float num3 = mLocationMoveX + num2;
+        float tOffsetX = screenLocationX - tKeepX;
+        float tTargetX = mLocationMoveX + tOffsetX;
         // The jump target is clamped to the scroll limits for the current wave and scale.
-        if (tFrom > num3) {
-            num3 = tFrom;
+        if (tFrom > tTargetX) {
+            tTargetX = tFrom;
         }
-        if (tTo < num3) {
-            num3 = tTo;
+        if (tTo < tTargetX) {
+            tTargetX = tTo;
         }
         // If clamping leaves the camera where it is, no jump is needed and 0 is returned.
-        if (num3 == mLocationMoveX) {
+        if (tTargetX == mLocationMoveX) {
             return 0;
         }
-        rDx = num3;
+        rDx = tTargetX;
         return 3;
     }
 
@@ -333,11 +333,11 @@ public partial class PN_Battle
         PN_UnitMonster pN_UnitMonster = (PN_UnitMonster)monsterScreenFrontPosition;
         float screenLocationX = monsterScreenFrontPosition.GetScreenLocationX();
         float x = rootOfRoot.GetSize().x;
-        float num = x * 0.6f;
+        float tKeepX = x * 0.6f;
         float tFrom = 0f;
         float tTo = 0f;
         GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
-        if (screenLocationX >= num && screenLocationX <= x) {
+        if (screenLocationX >= tKeepX && screenLocationX <= x) {
             // Zooms in when the front unit is targeting a fortress or boss, or when the camera has
             // reached the far limit and cannot pan any further.
             if (pN_UnitMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX >= tTo) {
@@ -345,10 +345,10 @@ public partial class PN_Battle
             } else if (mScaleMove > 0.67f) {
                 DynamicCameraZoomOutPlayer(monsterScreenFrontPosition, screenLocationX);
             } else {
-                float num2 = screenLocationX - num;
+                float tOffsetX = screenLocationX - tKeepX;
                 // Eases 20% of the remaining offset each frame, e.g. 100 px off gives a 20 px
                 // move.
-                mLocationMoveX += num2 * 0.2f;
+                mLocationMoveX += tOffsetX * 0.2f;
                 if (tFrom > mLocationMoveX) {
                     mLocationMoveX = tFrom;
                 }
@@ -356,7 +356,7 @@ public partial class PN_Battle
                     mLocationMoveX = tTo;
                 }
             }
-        } else if (screenLocationX >= 0f && screenLocationX < num) {
+        } else if (screenLocationX >= 0f && screenLocationX < tKeepX) {
             if (pN_UnitMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX >= tTo) {
                 DynamicCameraZoomInPlayer(monsterScreenFrontPosition, screenLocationX);
             }
@@ -369,19 +369,19 @@ public partial class PN_Battle
     private void DynamicCameraZoomInPlayer(PN_UnitMovable tMovable, float tMSX)
     {
         float x = rootOfRoot.GetSize().x;
-        float num = x * 0.5f;
-        float num2 = x * 0.6f;
+        float tCenterX = x * 0.5f;
+        float tKeepX = x * 0.6f;
         float tFrom = 0f;
         float tTo = 0f;
         GetLocationLimit( mWaveNumber, mScaleMove, ref tFrom, ref tTo);
-        bool flag = false;
+        bool tAtLimit = false;
         // Whether the camera sits at the limit is decided before the zoom changes the limits. At
         // the limit it is pinned to tTo instead of easing.
         if (mLocationMoveX >= tTo) {
-            flag = true;
+            tAtLimit = true;
         }
         if (mScaleMove < 1f) {
-            float num3 = mScaleMove;
+            float tOldScale = mScaleMove;
             // Zoom-in steps are 0.004 per frame against 0.002 for zoom-out. Going from 0.67 to 1
             // takes about 83 frames.
             mScaleMove += 0.004f;
@@ -389,11 +389,11 @@ public partial class PN_Battle
                 mScaleMove = 1f;
             }
             tMSX = tMovable.GetScreenLocationX();
-            float num4 = tMSX - num;
+            float tOffsetX = tMSX - tCenterX;
             // Shifts the camera so the followed unit keeps its screen position while the scale
             // changes. With the unit 100 px right of centre, going from 0.8 to 0.804 gives 100 *
             // 0.804 / 0.8 - 100 = 0.5.
-            mLocationMoveX += num4 * mScaleMove / num3 - num4;
+            mLocationMoveX += tOffsetX * mScaleMove / tOldScale - tOffsetX;
             // The limits depend on the scale, so they are read again after the scale changes.
             GetLocationLimit( mWaveNumber, mScaleMove, ref tFrom, ref tTo);
             if (tFrom > mLocationMoveX) {
@@ -406,9 +406,9 @@ public partial class PN_Battle
             // new value.
             tMSX = tMovable.GetScreenLocationX();
         }
-        if (!flag) {
-            float num4 = tMSX - num2;
-            mLocationMoveX += num4 * 0.2f;
+        if (!tAtLimit) {
+            float tOffsetX = tMSX - tKeepX;
+            mLocationMoveX += tOffsetX * 0.2f;
             if (tFrom > mLocationMoveX) {
                 mLocationMoveX = tFrom;
             }
@@ -423,21 +423,21 @@ public partial class PN_Battle
     private void DynamicCameraZoomOutPlayer(PN_UnitMovable tMovable, float tMSX)
     {
         float x = rootOfRoot.GetSize().x;
-        float num = x * 0.5f;
-        float num2 = x * 0.6f;
+        float tCenterX = x * 0.5f;
+        float tKeepX = x * 0.6f;
         float tFrom = 0f;
         float tTo = 0f;
         GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
-        float num3 = mScaleMove;
+        float tOldScale = mScaleMove;
         mScaleMove -= 0.002f;
         if (mScaleMove < 0.67f) {
             mScaleMove = 0.67f;
         }
         tMSX = tMovable.GetScreenLocationX();
-        float num4 = tMSX - num;
+        float tOffsetX = tMSX - tCenterX;
         // Same anchor correction as in zoom-in, here for the 0.002 step down. The unit stays put
         // on screen while the view widens.
-        mLocationMoveX += num4 * mScaleMove / num3 - num4;
+        mLocationMoveX += tOffsetX * mScaleMove / tOldScale - tOffsetX;
         GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
         if (tFrom > mLocationMoveX) {
             mLocationMoveX = tFrom;
@@ -446,8 +446,8 @@ public partial class PN_Battle
             mLocationMoveX = tTo;
         }
         tMSX = tMovable.GetScreenLocationX();
-        num4 = tMSX - num2;
-        mLocationMoveX += num4 * 0.2f;
+        tOffsetX = tMSX - tKeepX;
+        mLocationMoveX += tOffsetX * 0.2f;
         if (tFrom > mLocationMoveX) {
             mLocationMoveX = tFrom;
         }
@@ -464,25 +464,25 @@ public partial class PN_Battle
         }
         float screenLocationX = monsterScreenFrontPosition.GetScreenLocationX();
         float x = rootOfRoot.GetSize().x;
-        float num = x * 0.4f;
+        float tKeepX = x * 0.4f;
         if (screenLocationX >= 0f && screenLocationX <= x) {
             return 2;
         }
         float tFrom = 0f;
         float tTo = 0f;
         GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
-        float num2 = screenLocationX - num;
-        float num3 = mLocationMoveX + num2;
-        if (tFrom > num3) {
-            num3 = tFrom;
+        float tOffsetX = screenLocationX - tKeepX;
+        float tTargetX = mLocationMoveX + tOffsetX;
+        if (tFrom > tTargetX) {
+            tTargetX = tFrom;
         }
-        if (tTo < num3) {
-            num3 = tTo;
+        if (tTo < tTargetX) {
+            tTargetX = tTo;
         }
-        if (num3 == mLocationMoveX) {
+        if (tTargetX == mLocationMoveX) {
             return 0;
         }
-        rDx = num3;
+        rDx = tTargetX;
         return 3;
     }
 
@@ -495,11 +495,11 @@ public partial class PN_Battle
         PN_UnitMonster pN_UnitMonster = (PN_UnitMonster)monsterScreenFrontPosition;
         float screenLocationX = monsterScreenFrontPosition.GetScreenLocationX();
         float x = rootOfRoot.GetSize().x;
-        float num = x * 0.4f;
+        float tKeepX = x * 0.4f;
         float tFrom = 0f;
         float tTo = 0f;
         GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
-        if (screenLocationX >= 0f && screenLocationX <= num) {
+        if (screenLocationX >= 0f && screenLocationX <= tKeepX) {
             // This mirrors the player side: the near limit here is tFrom, because enemy units come
             // from the other direction.
             if (pN_UnitMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX <= tFrom) {
@@ -507,8 +507,8 @@ public partial class PN_Battle
             } else if (mScaleMove > 0.67f) {
                 DynamicCameraZoomOutEnemy(monsterScreenFrontPosition, screenLocationX);
             } else {
-                float num2 = screenLocationX - num;
-                mLocationMoveX += num2 * 0.2f;
+                float tOffsetX = screenLocationX - tKeepX;
+                mLocationMoveX += tOffsetX * 0.2f;
                 if (tFrom > mLocationMoveX) {
                     mLocationMoveX = tFrom;
                 }
@@ -516,7 +516,7 @@ public partial class PN_Battle
                     mLocationMoveX = tTo;
                 }
             }
-        } else if (screenLocationX > num && screenLocationX <= x) {
+        } else if (screenLocationX > tKeepX && screenLocationX <= x) {
             if (pN_UnitMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX <= tFrom) {
                 DynamicCameraZoomInEnemy(monsterScreenFrontPosition, screenLocationX);
             }
@@ -529,26 +529,26 @@ public partial class PN_Battle
     private void DynamicCameraZoomInEnemy(PN_UnitMovable tMovable, float tMSX)
     {
         float x = rootOfRoot.GetSize().x;
-        float num = x * 0.5f;
-        float num2 = x * 0.4f;
+        float tCenterX = x * 0.5f;
+        float tKeepX = x * 0.4f;
         float tFrom = 0f;
         float tTo = 0f;
         GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
-        bool flag = false;
+        bool tAtLimit = false;
         if (mLocationMoveX <= tFrom) {
-            flag = true;
+            tAtLimit = true;
         }
         if (mScaleMove < 1f) {
-            float num3 = mScaleMove;
+            float tOldScale = mScaleMove;
             mScaleMove += 0.004f;
             if (mScaleMove > 1f) {
                 mScaleMove = 1f;
             }
             tMSX = tMovable.GetScreenLocationX();
-            float num4 = tMSX - num;
+            float tOffsetX = tMSX - tCenterX;
             // Anchor correction around the screen centre, so the enemy front unit does not jump
             // when the scale grows.
-            mLocationMoveX += num4 * mScaleMove / num3 - num4;
+            mLocationMoveX += tOffsetX * mScaleMove / tOldScale - tOffsetX;
             GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
             if (tFrom > mLocationMoveX) {
                 mLocationMoveX = tFrom;
@@ -558,9 +558,9 @@ public partial class PN_Battle
             }
             tMSX = tMovable.GetScreenLocationX();
         }
-        if (!flag) {
-            float num4 = tMSX - num2;
-            mLocationMoveX += num4 * 0.2f;
+        if (!tAtLimit) {
+            float tOffsetX = tMSX - tKeepX;
+            mLocationMoveX += tOffsetX * 0.2f;
             if (tFrom > mLocationMoveX) {
                 mLocationMoveX = tFrom;
             }
@@ -576,20 +576,20 @@ public partial class PN_Battle
     private void DynamicCameraZoomOutEnemy(PN_UnitMovable tMovable, float tMSX)
     {
         float x = rootOfRoot.GetSize().x;
-        float num = x * 0.5f;
-        float num2 = x * 0.4f;
+        float tCenterX = x * 0.5f;
+        float tKeepX = x * 0.4f;
         float tFrom = 0f;
         float tTo = 0f;
         GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
-        float num3 = mScaleMove;
+        float tOldScale = mScaleMove;
         mScaleMove -= 0.002f;
         if (mScaleMove < 0.67f) {
             mScaleMove = 0.67f;
         }
         tMSX = tMovable.GetScreenLocationX();
-        float num4 = tMSX - num;
+        float tOffsetX = tMSX - tCenterX;
         // Anchor correction for the zoom-out step, kept in line with the player-side version.
-        mLocationMoveX += num4 * mScaleMove / num3 - num4;
+        mLocationMoveX += tOffsetX * mScaleMove / tOldScale - tOffsetX;
         GetLocationLimit(mWaveNumber, mScaleMove, ref tFrom, ref tTo);
         if (tFrom > mLocationMoveX) {
             mLocationMoveX = tFrom;
@@ -598,8 +598,8 @@ public partial class PN_Battle
             mLocationMoveX = tTo;
         }
         tMSX = tMovable.GetScreenLocationX();
-        num4 = tMSX - num2;
-        mLocationMoveX += num4 * 0.2f;
+        tOffsetX = tMSX - tKeepX;
+        mLocationMoveX += tOffsetX * 0.2f;
         if (tFrom > mLocationMoveX) {
             mLocationMoveX = tFrom;
         }
@@ -611,19 +611,19 @@ public partial class PN_Battle
     private int DynamicCameraJump()
     {
         this.mDynamicCameraRestorationTime ++;
-        float num = mDynamicCameraRestorationTime / frameRate;
-        if (num > 0.5f) {
-            num = 0.5f;
+        float tSeconds = mDynamicCameraRestorationTime / frameRate;
+        if (tSeconds > 0.5f) {
+            tSeconds = 0.5f;
         }
         // The ratio is capped at 0.5 and doubled, so the curve input runs 0 to 1 over half a
         // second. At 30 fps that is 15 frames.
-        float curve = ZUIEasing.GetCurve(num * 2f, ZUICurve.EaseOut);
+        float curve = ZUIEasing.GetCurve(tSeconds * 2f, ZUICurve.EaseOut);
         // Eases from the position saved when the jump began to the target. mLocationBaseX must be
         // set before state 3 starts, or the jump starts from a stale point.
         mLocationMoveX = (mDynamicCameraLocationMoveX - mLocationBaseX) * curve + mLocationBaseX;
         // Once the half second is up, state 0 is returned so the next frame checks both sides
         // again.
-        if (num >= 0.5f) {
+        if (tSeconds >= 0.5f) {
             return 0;
         }
         return mDynamicCameraState;
