@@ -95,28 +95,28 @@ public class PN_Scene_1500_Option : PN_SceneController
 		// Row layout for the four setting rows. Row i sits at y = 124 + i * 68, so the rows land
 		// at 124, 192, 260 and 328. The sliders and switches below reuse the same formula so they
 		// stay aligned with their labels.
-		int num = 124;
-		int num2 = 68;
+		int tTopY = 124;
+		int tRowSpacing = 68;
 		for (int i = 0; i < array.Length; i++)
 		{
 			ZUILabel zUILabel = PN_CommonUI.CreateNormalLabel(zUIView2, 24, array[i], array[i]);
 			zUILabel.AlignmentLeftTop();
 			zUILabel.AnchorLeftCenter();
-			zUILabel.SetLocation(44f, (float)(num + i * num2));
+			zUILabel.SetLocation(44f, (float)(tTopY + i * tRowSpacing));
 		}
 		// The call order sets the list indices: BGM becomes scrollBar[0] and progressBar[0], and
 		// SE becomes index 1. VolumeChange and GetScrollBarState depend on this order.
-		this.SetSlider(zUIView2, new Vector2(138f, (float)(num + 0 * num2)), "BGM");
-		this.SetSlider(zUIView2, new Vector2(138f, (float)(num + 1 * num2)), "SE");
+		this.SetSlider(zUIView2, new Vector2(138f, (float)(tTopY + 0 * tRowSpacing)), "BGM");
+		this.SetSlider(zUIView2, new Vector2(138f, (float)(tTopY + 1 * tRowSpacing)), "SE");
 		// noticeButton holds two pairs: 0 and 1 are local notification ON and OFF, and 2 and 3 are
 		// server notification ON and OFF. Within each pair exactly one switch shows "switch_on".
-		PN_Button pN_Button2 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_off" : "switch_on", new Vector2(277f, (float)(num + 2 * num2)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		PN_Button pN_Button2 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_off" : "switch_on", new Vector2(277f, (float)(tTopY + 2 * tRowSpacing)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[0] = pN_Button2;
-		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_on" : "switch_off", new Vector2(382f, (float)(num + 2 * num2)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_on" : "switch_off", new Vector2(382f, (float)(tTopY + 2 * tRowSpacing)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[1] = pN_Button;
-		PN_Button pN_Button3 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_off" : "switch_on", new Vector2(277f, (float)(num + 3 * num2)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		PN_Button pN_Button3 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_off" : "switch_on", new Vector2(277f, (float)(tTopY + 3 * tRowSpacing)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[2] = pN_Button3;
-		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_on" : "switch_off", new Vector2(382f, (float)(num + 3 * num2)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_on" : "switch_off", new Vector2(382f, (float)(tTopY + 3 * tRowSpacing)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[3] = pN_Button;
 		// This first pass follows the initial notice[] defaults. The saved preferences read below
 		// overwrite it for every button.
@@ -313,21 +313,21 @@ public class PN_Scene_1500_Option : PN_SceneController
 	/// </summary>
 	public void VolumeChange(ZUIPointer p)
 	{
-		int num = (!(p.identity == "BGM")) ? 1 : 0;
-		if (num == 1 && p.identity != "SE")
+		int tIndex = (!(p.identity == "BGM")) ? 1 : 0;
+		if (tIndex == 1 && p.identity != "SE")
 		{
 			return;
 		}
-		float scrollBarState = this.GetScrollBarState(num);
-		this.progressBar[num].SetState(scrollBarState);
-		if (num == 0)
+		float scrollBarState = this.GetScrollBarState(tIndex);
+		this.progressBar[tIndex].SetState(scrollBarState);
+		if (tIndex == 0)
 		{
 			// Music volume is applied to the sound engine at once so the user hears the change
 			// while dragging.
 			PN_Player.bgmVolume = scrollBarState;
 			PN_SoundADX.SetBGMVolume(PN_Player.bgmVolume);
 		}
-		else if (num == 1)
+		else if (tIndex == 1)
 		{
 			PN_Player.seVolume = scrollBarState;
 			// The sample effect plays only when the press ends, not on every move.
@@ -344,8 +344,8 @@ public class PN_Scene_1500_Option : PN_SceneController
 	/// </summary>
 	private float GetScrollBarState(int index)
 	{
-		float num = 1f - this.scrollBar[index].presentRatio;
-		return this.scrollBar[index].state / num;
+		float tTrackLength = 1f - this.scrollBar[index].presentRatio;
+		return this.scrollBar[index].state / tTrackLength;
 	}
 
 	private void OnClick(ZUIPointer p)
@@ -493,7 +493,7 @@ public class PN_Scene_1500_Option : PN_SceneController
 		}
 		// Even indices, 0 and 2, are the ON buttons and odd indices are the OFF buttons, which
 		// matches the pair layout of noticeButton.
-		string text = (tIndex % 2 != 0) ? "OFF" : "ON";
+		string tOnOffText = (tIndex % 2 != 0) ? "OFF" : "ON";
 		if (tEnable)
 		{
 			pN_Button.GetLabel().SetColor(4294967015u);
@@ -502,7 +502,7 @@ public class PN_Scene_1500_Option : PN_SceneController
 		{
 			pN_Button.GetLabel().SetColor(4291162136u);
 		}
-		pN_Button.GetLabel().text = text;
+		pN_Button.GetLabel().text = tOnOffText;
 		pN_Button.GetLabel().AlignmentCenter();
 		pN_Button.GetLabel().AnchorCenter();
 		pN_Button.GetLabel().SetTextAlignment(ZUILabel.ZUITextAlignment.Center);
