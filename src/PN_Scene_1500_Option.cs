@@ -102,21 +102,21 @@ public class PN_Scene_1500_Option : PN_SceneController
 			ZUILabel zUILabel = PN_CommonUI.CreateNormalLabel(zUIView2, 24, array[i], array[i]);
 			zUILabel.AlignmentLeftTop();
 			zUILabel.AnchorLeftCenter();
-			zUILabel.SetLocation(44f, (float)(tTopY + i * tRowSpacing));
+			zUILabel.SetLocation(44f, tTopY + i * tRowSpacing);
 		}
 		// The call order sets the list indices: BGM becomes scrollBar[0] and progressBar[0], and
 		// SE becomes index 1. VolumeChange and GetScrollBarState depend on this order.
-		this.SetSlider(zUIView2, new Vector2(138f, (float)(tTopY + 0 * tRowSpacing)), "BGM");
-		this.SetSlider(zUIView2, new Vector2(138f, (float)(tTopY + 1 * tRowSpacing)), "SE");
+		this.SetSlider(zUIView2, new Vector2(138f, tTopY + 0 * tRowSpacing), "BGM");
+		this.SetSlider(zUIView2, new Vector2(138f, tTopY + 1 * tRowSpacing), "SE");
 		// noticeButton holds two pairs: 0 and 1 are local notification ON and OFF, and 2 and 3 are
 		// server notification ON and OFF. Within each pair exactly one switch shows "switch_on".
-		PN_Button pN_Button2 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_off" : "switch_on", new Vector2(277f, (float)(tTopY + 2 * tRowSpacing)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		PN_Button pN_Button2 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[0] = pN_Button2;
-		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_on" : "switch_off", new Vector2(382f, (float)(tTopY + 2 * tRowSpacing)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[1] = pN_Button;
-		PN_Button pN_Button3 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_off" : "switch_on", new Vector2(277f, (float)(tTopY + 3 * tRowSpacing)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		PN_Button pN_Button3 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[2] = pN_Button3;
-		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_on" : "switch_off", new Vector2(382f, (float)(tTopY + 3 * tRowSpacing)), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[3] = pN_Button;
 		// This first pass follows the initial notice[] defaults. The saved preferences read below
 		// overwrite it for every button.
