@@ -377,11 +377,11 @@ public class PN_UI_PauseWindow
 		zUIImage.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.SoundCursorDelegate));
 		// Gauge width is the volume times 300 px; for example, a volume of 0.5 gives 150 px, and
 		// the knob sits at that x.
-		float num = 300f * PN_Player.bgmVolume;
+		float tSliderX = 300f * PN_Player.bgmVolume;
 		this.mBgmGage = zUIImage.AddView<ZUIImage>("BgmGage");
 		this.mBgmGage.SetTexture(this.mSoundGage);
 		this.mBgmGage.SetLocation(6f, 0f);
-		this.mBgmGage.SetSize(num, 16f);
+		this.mBgmGage.SetSize(tSliderX, 16f);
 		this.mBgmGage.AlignmentLeftCenter();
 		this.mBgmGage.AnchorLeftCenter();
 		this.mBgmGage.SetDepth(-1f);
@@ -389,7 +389,7 @@ public class PN_UI_PauseWindow
 		this.mBgmCursor.SetTexture(this.mTumamiTex);
 		this.mBgmCursor.AlignmentLeftCenter();
 		this.mBgmCursor.AnchorCenter();
-		this.mBgmCursor.SetLocationX(num);
+		this.mBgmCursor.SetLocationX(tSliderX);
 		this.mBgmCursor.SetDepth(-2f);
 		this.mBgmCursor.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.CursorPressDelegate));
 	}
@@ -414,11 +414,11 @@ public class PN_UI_PauseWindow
 		zUIImage.SetDepth(-1f);
 		zUIImage.interaction.SetEnabled(true);
 		zUIImage.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.SoundCursorDelegate));
-		float num = 300f * PN_Player.seVolume;
+		float tSliderX = 300f * PN_Player.seVolume;
 		this.mSeGage = zUIImage.AddView<ZUIImage>("SeGage");
 		this.mSeGage.SetTexture(this.mSoundGage);
 		this.mSeGage.SetLocation(6f, -1f);
-		this.mSeGage.SetSize(num, 16f);
+		this.mSeGage.SetSize(tSliderX, 16f);
 		this.mSeGage.AlignmentLeftCenter();
 		this.mSeGage.AnchorLeftCenter();
 		this.mSeGage.SetDepth(-1f);
@@ -426,7 +426,7 @@ public class PN_UI_PauseWindow
 		this.mSeCursor.SetTexture(this.mTumamiTex);
 		this.mSeCursor.AlignmentLeftCenter();
 		this.mSeCursor.AnchorCenter();
-		this.mSeCursor.SetLocationX(num);
+		this.mSeCursor.SetLocationX(tSliderX);
 		this.mSeCursor.SetDepth(-2f);
 		this.mSeCursor.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.CursorPressDelegate));
 	}
@@ -441,20 +441,20 @@ public class PN_UI_PauseWindow
 		}
 		// The x position is clamped to the 300 px track and then turned into volume; for example
 		// 150 gives 0.5.
-		float num = p.location.x;
-		if (num < 0f)
+		float tSliderX = p.location.x;
+		if (tSliderX < 0f)
 		{
-			num = 0f;
+			tSliderX = 0f;
 		}
-		if (num > 300f)
+		if (tSliderX > 300f)
 		{
-			num = 300f;
+			tSliderX = 300f;
 		}
 		if (p.name == "BGMVolumeFrame")
 		{
-			this.mBgmCursor.SetLocationX(num);
-			this.mBgmGage.SetSize(num, 16f);
-			PN_Player.bgmVolume = num / 300f;
+			this.mBgmCursor.SetLocationX(tSliderX);
+			this.mBgmGage.SetSize(tSliderX, 16f);
+			PN_Player.bgmVolume = tSliderX / 300f;
 			// Values of 0.998 or more snap to 1 so the end of the track reaches full volume.
 			if (PN_Player.bgmVolume >= 0.998f)
 			{
@@ -465,9 +465,9 @@ public class PN_UI_PauseWindow
 		}
 		else if (p.name == "SEVolumeFrame")
 		{
-			this.mSeCursor.SetLocationX(num);
-			this.mSeGage.SetSize(num, 16f);
-			PN_Player.seVolume = num / 300f;
+			this.mSeCursor.SetLocationX(tSliderX);
+			this.mSeGage.SetSize(tSliderX, 16f);
+			PN_Player.seVolume = tSliderX / 300f;
 			if (PN_Player.seVolume >= 0.998f)
 			{
 				PN_Player.seVolume = 1f;
