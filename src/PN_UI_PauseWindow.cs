@@ -377,7 +377,7 @@ public class PN_UI_PauseWindow
 		zUIImage.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.SoundCursorDelegate));
 		// Gauge width is the volume times 300 px; for example, a volume of 0.5 gives 150 px, and
 		// the knob sits at that x.
-		float tSliderX = 300f * PN_Player.bgmVolume;
+		float tSliderX = mGaugeW * PN_Player.bgmVolume;
 		this.mBgmGage = zUIImage.AddView<ZUIImage>("BgmGage");
 		this.mBgmGage.SetTexture(this.mSoundGage);
 		this.mBgmGage.SetLocation(6f, 0f);
@@ -414,7 +414,7 @@ public class PN_UI_PauseWindow
 		zUIImage.SetDepth(-1f);
 		zUIImage.interaction.SetEnabled(true);
 		zUIImage.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.SoundCursorDelegate));
-		float tSliderX = 300f * PN_Player.seVolume;
+		float tSliderX = mGaugeW * PN_Player.seVolume;
 		this.mSeGage = zUIImage.AddView<ZUIImage>("SeGage");
 		this.mSeGage.SetTexture(this.mSoundGage);
 		this.mSeGage.SetLocation(6f, -1f);
@@ -446,15 +446,15 @@ public class PN_UI_PauseWindow
 		{
 			tSliderX = 0f;
 		}
-		if (tSliderX > 300f)
+		if (tSliderX > mGaugeW)
 		{
-			tSliderX = 300f;
+			tSliderX = mGaugeW;
 		}
 		if (p.name == "BGMVolumeFrame")
 		{
 			this.mBgmCursor.SetLocationX(tSliderX);
 			this.mBgmGage.SetSize(tSliderX, 16f);
-			PN_Player.bgmVolume = tSliderX / 300f;
+			PN_Player.bgmVolume = tSliderX / mGaugeW;
 			// Values of 0.998 or more snap to 1 so the end of the track reaches full volume.
 			if (PN_Player.bgmVolume >= 0.998f)
 			{
@@ -467,7 +467,7 @@ public class PN_UI_PauseWindow
 		{
 			this.mSeCursor.SetLocationX(tSliderX);
 			this.mSeGage.SetSize(tSliderX, 16f);
-			PN_Player.seVolume = tSliderX / 300f;
+			PN_Player.seVolume = tSliderX / mGaugeW;
 			if (PN_Player.seVolume >= 0.998f)
 			{
 				PN_Player.seVolume = 1f;
