@@ -434,13 +434,13 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		this.mNumberAtlas = ScriptableObject.CreateInstance<ZUIAtlas>();
 		this.mNumberAtlas.name = "Number";
 		this.mNumberAtlas.SetTexture(PN_Resources.Load("Textures/_Scene_Common/", "UI_Orb_Money_Number", typeof(Texture2D)) as Texture2D);
-		float num = 24f;
-		float num2 = (float)this.mNumberAtlas.texture.height;
+		float tGlyphW = 24f;
+		float tGlyphH = (float)this.mNumberAtlas.texture.height;
 		// Cuts the number strip into ten glyphs that are 24 wide, with 2 trimmed on each side. For
 		// example, digit 3 starts at x = 3 * 24 + 2 = 74 and is 20 wide.
 		for (int i = 0; i < 10; i++)
 		{
-			this.mNumberAtlas.Add(i.ToString(), (float)i * num + 2f, 0f, num - 4f, num2);
+			this.mNumberAtlas.Add(i.ToString(), (float)i * tGlyphW + 2f, 0f, tGlyphW - 4f, tGlyphH);
 		}
 		this.mValueBase = (PN_Resources.Load("Textures/_Scene_Common/UI_Player_Status/raid_status_back", typeof(Texture2D)) as Texture2D);
 		this.mRareAtlas = (PN_Resources.Load("TextureNew/00.common/UI/rarity/rarity_middle", "rarity_middle", typeof(ZUIAtlas)) as ZUIAtlas);
@@ -448,21 +448,21 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 
 	private void MakeUnit()
 	{
-		int num = 0;
+		int tIndex = 0;
 		PN_NetPlayerMonsterData[] array = this.friendDeck;
-		int num2 = array.Length;
-		int[] array2 = new int[num2];
+		int tCount = array.Length;
+		int[] tMonsterIds = new int[tCount];
 		foreach (PN_NetPlayerMonsterData pN_NetPlayerMonsterData in array)
 		{
-			array2[num] = pN_NetPlayerMonsterData.monster_id;
-			num++;
+			tMonsterIds[tIndex] = pN_NetPlayerMonsterData.monster_id;
+			tIndex++;
 		}
-		this.mMonsters = new PN_UI_UnitMonster[num2];
+		this.mMonsters = new PN_UI_UnitMonster[tCount];
 		this.mMonsterView = this.mBaseRoot.AddView<ZUIView>("MonsterView");
 		this.mMonsterView.AlignmentCenter();
 		this.mMonsterView.AnchorCenter();
 		this.mMonsterView.SetSize(this.mBaseRoot.size);
-		for (int j = 0; j < num2; j++)
+		for (int j = 0; j < tCount; j++)
 		{
 			PN_P_MonsterData data = PN_P_MonsterData.GetData(array[j].monster_id, array[j].level);
 			if (!(data == null))
@@ -473,8 +473,8 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 				this.mMonsters[j].root.AlignmentCenterBottom();
 				this.mMonsters[j].root.AnchorCenterBottom();
 				this.mMonsters[j].root.SetDepth(-data.GetFigureDepth(j));
-				float num3 = data.scale * this.mMonsters[j].monsterData.GetHomeFigureScale();
-				this.mMonsters[j].figureView.SetScale(-num3, num3, 0.01f);
+				float tScale = data.scale * this.mMonsters[j].monsterData.GetHomeFigureScale();
+				this.mMonsters[j].figureView.SetScale(-tScale, tScale, 0.01f);
 				this.mMonsters[j].figureView.SetLocation(0f, -data.height * 0.25f);
 				this.mMonsters[j].CreateShadow(96f, 16f, 0.7f * (data.collision.x / 96f), 0.7f);
 				ZUIView zUIView = this.mMonsters[j].root.AddView<ZUIView>("Monster status");
@@ -783,13 +783,13 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		{
 			return;
 		}
-		int num = int.Parse(p.identity);
-		int num2 = this.mMonsters.Length;
-		if (!PN_CommonUtility.RangeEqualOn(0f, (float)num, (float)(num2 - 1)))
+		int tIndex = int.Parse(p.identity);
+		int tCount = this.mMonsters.Length;
+		if (!PN_CommonUtility.RangeEqualOn(0f, (float)tIndex, (float)(tCount - 1)))
 		{
 			return;
 		}
-		if (this.mMonsters[num].monsterData == null)
+		if (this.mMonsters[tIndex].monsterData == null)
 		{
 			return;
 		}
@@ -805,7 +805,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 			}
 		}
 		PN_MonsterDetailWindowScroll pN_MonsterDetailWindowScroll = new PN_MonsterDetailWindowScroll();
-		pN_MonsterDetailWindowScroll.Create(this.mRoot, list, this.mMonsters[num].monsterData, null, true, false);
+		pN_MonsterDetailWindowScroll.Create(this.mRoot, list, this.mMonsters[tIndex].monsterData, null, true, false);
 	}
 
 	private void Prepare()
@@ -1943,8 +1943,8 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		{
 			return null;
 		}
-		int num = tMonsterArray.Length;
-		for (int i = 0; i < num; i++)
+		int tCount = tMonsterArray.Length;
+		for (int i = 0; i < tCount; i++)
 		{
 			PN_NetPlayerMonsterData pN_NetPlayerMonsterData = tMonsterArray[i];
 			if (pN_NetPlayerMonsterData != null)
@@ -1967,8 +1967,8 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		{
 			return null;
 		}
-		int num = tMonsterArray.Length;
-		if (num == 0)
+		int tCount = tMonsterArray.Length;
+		if (tCount == 0)
 		{
 			return null;
 		}
