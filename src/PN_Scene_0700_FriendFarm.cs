@@ -342,8 +342,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		this.mFriendButton.name = "Friend Button";
 		// Picks the friend button face from the status. Status 4 hides the button, but the top bar
 		// still slides in.
-		int num = this.IsFriendStatus(ref PN_NetFriendOutput.selectedFriend);
-		switch (num)
+		switch (this.IsFriendStatus(ref PN_NetFriendOutput.selectedFriend))
 		{
 		case 0:
 			this.mFriendButton.SetAtlas(this.mUIAtlas, "btn_Friend_demand", true);
@@ -1195,8 +1194,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		{
 			return;
 		}
-		int num = this.mFriendStatus;
-		switch (num)
+		switch (this.mFriendStatus)
 		{
 		case 0:
 			this.mRoot.StartCoroutine(this.IE_FriendSendApplicationAPI());
