@@ -224,13 +224,13 @@ public class PN_Ballet_Laser : PN_Ballet {
 	protected void CreateLaser( float sourceX , float sourceY , float targetX , float targetY, float laserX , float laserY )
 	{
 		//移動先と踏み台の相対位置座標の差を取る
-		float kY = targetX - sourceX;
-		float kX = targetY - sourceY;
+		float kX = targetX - sourceX;
+		float kY = targetY - sourceY;
 		
 		//レーザー作成
-		float radian = Mathf.Atan2( kX , kY );
+		float radian = Mathf.Atan2( kY , kX );
 		float angle = radian * Mathf.Rad2Deg;
-		float line = Mathf.Sqrt(Mathf.Pow(kY,2) + Mathf.Pow(kX,2));
+		float line = Mathf.Sqrt(Mathf.Pow(kX,2) + Mathf.Pow(kY,2));
 		
 		// 射程が３０以下なら生成しない
 		if( line < 30 ){
