@@ -522,7 +522,7 @@ public class CSVObject {
 		float tempFloat = 0;
 		
 		try {
-			tempFloat = (float)float.Parse(tStr, System.Globalization.CultureInfo.InvariantCulture);
+			tempFloat = float.Parse(tStr, System.Globalization.CultureInfo.InvariantCulture);
 		} catch (System.Exception e){
 			Debug.Log(e.Message);
 		}
