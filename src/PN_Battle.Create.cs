@@ -329,9 +329,9 @@ public partial class PN_Battle
         }
 
 
-        mUIUpperView = (ZUIImage)rootOfRoot.AddView<ZUIImage>("UI_UpperRoot");
+        mUIUpperView = rootOfRoot.AddView<ZUIImage>("UI_UpperRoot");
         // ここはワイド対応なので横いっぱいに広げる
-        mUIUpperView.SetSize((float)rootOfRoot.GetSize().x, (350.0f * uiScale));
+        mUIUpperView.SetSize(rootOfRoot.GetSize().x, (350.0f * uiScale));
         mUIUpperView.SetColor(0x00ffff00);
         mUIUpperView.AlignmentCenterTop();
         mUIUpperView.AnchorCenterTop();
@@ -367,7 +367,7 @@ public partial class PN_Battle
         mReinforcement = new PN_UI_Reinforcement();
         mReinforcement.Create(this, mUIUpperView);
 
-        ZUIImage mUIBottomView = (ZUIImage)rootOfRoot.AddView<ZUIImage>("UI_BottomRoot");
+        ZUIImage mUIBottomView = rootOfRoot.AddView<ZUIImage>("UI_BottomRoot");
         mUIBottomView.AlignmentCenterBottom();
         mUIBottomView.AnchorCenterBottom();
         mUIBottomView.SetColor(0x00ffff00);
@@ -397,7 +397,7 @@ public partial class PN_Battle
             string[] nameList = { "F", "X", "Z" };
             for (int i = 0; i < 3; i++)
             {
-                ZUIButton button = (ZUIButton)rootOfRoot.AddView<ZUIButton>("DEBUG_" + nameList[i]);
+                ZUIButton button = rootOfRoot.AddView<ZUIButton>("DEBUG_" + nameList[i]);
                 button.AlignmentRightTop();
                 button.AnchorRightCenter();
                 // Buttons in each row are placed 55 to the left of the previous one, leaving a
@@ -414,7 +414,7 @@ public partial class PN_Battle
             string[] nameList2 = { "S", "H", "K" };
             for (int i = 0; i < 3; i++)
             {
-                ZUIButton button = (ZUIButton)rootOfRoot.AddView<ZUIButton>("DEBUG_" + nameList2[i]);
+                ZUIButton button = rootOfRoot.AddView<ZUIButton>("DEBUG_" + nameList2[i]);
                 button.AlignmentRightTop();
                 button.AnchorRightCenter();
                 button.SetLocation(i * -55.0f, 150);
@@ -436,7 +436,7 @@ public partial class PN_Battle
             string[] nameList3 = { "C", "W", "T" };
             for (int i = 0; i < 3; i++)
             {
-                ZUIButton button = (ZUIButton)rootOfRoot.AddView<ZUIButton>("DEBUG_" + nameList3[i]);
+                ZUIButton button = rootOfRoot.AddView<ZUIButton>("DEBUG_" + nameList3[i]);
                 button.AlignmentRightTop();
                 button.AnchorRightCenter();
                 button.SetLocation(i * -55.0f, __MARGIN);
@@ -449,7 +449,7 @@ public partial class PN_Battle
 
             }
 
-            mBossOutBtn = (ZUIButton)rootOfRoot.AddView<ZUIButton>("DEBUG_samon boss Button");
+            mBossOutBtn = rootOfRoot.AddView<ZUIButton>("DEBUG_samon boss Button");
             mBossOutBtn.AlignmentRightTop();
             mBossOutBtn.AnchorRightCenter();
             mBossOutBtn.SetLocation(0, 250);
@@ -464,7 +464,7 @@ public partial class PN_Battle
             string[] skillname = { "-", "技", "+" };
             for (int i = 0; i < 3; i++)
             {
-                ZUIButton skilldebug = (ZUIButton)rootOfRoot.AddView<ZUIButton>("DEBUG_boss skill Button");
+                ZUIButton skilldebug = rootOfRoot.AddView<ZUIButton>("DEBUG_boss skill Button");
                 skilldebug.AlignmentRightTop();
                 skilldebug.AnchorRightCenter();
                 skilldebug.SetLocation(i * -55.0f, 300);
@@ -478,7 +478,7 @@ public partial class PN_Battle
 
             for (int i = 0; i < 6; i++)
             {
-                ZUIButton generate = (ZUIButton)rootOfRoot.AddView<ZUIButton>("DEBUG_generate enemy Button");
+                ZUIButton generate = rootOfRoot.AddView<ZUIButton>("DEBUG_generate enemy Button");
                 generate.AlignmentRightTop();
                 generate.AnchorRightCenter();
                 // Six half-height buttons form two rows of three: i % 3 picks the column and i / 3
@@ -496,7 +496,7 @@ public partial class PN_Battle
 
             for (int i = 0; i < 6; i++)
             {
-                ZUIButton generate = (ZUIButton)rootOfRoot.AddView<ZUIButton>("DEBUG_test_" + i);
+                ZUIButton generate = rootOfRoot.AddView<ZUIButton>("DEBUG_test_" + i);
                 generate.AlignmentRightTop();
                 generate.AnchorRightCenter();
                 // These use TestButton, whose handler does nothing, so pressing them has no
@@ -512,7 +512,7 @@ public partial class PN_Battle
                 generate.SetAlpha(alpha);
             }
 
-            ZUIButton visibleTest = (ZUIButton)rootOfRoot.AddView<ZUIButton>("visibuledebug");
+            ZUIButton visibleTest = rootOfRoot.AddView<ZUIButton>("visibuledebug");
             visibleTest.AlignmentRightTop();
             visibleTest.AnchorRightCenter();
             visibleTest.SetLocation(55, 470);
