@@ -101,7 +101,7 @@ public partial class PN_Battle
 		this.skillPowerGain = 1f;
 		// The maximum is counted in ticks. With recoveryTime 10 and frameRate 60 it is 600, filled
 		// at the gain of 1 per tick.
-		this.skillPowerMax = (float)fortressData.recoveryTime * this.frameRate;
+		this.skillPowerMax = fortressData.recoveryTime * this.frameRate;
 		this.mFortressSpritePool = new Dictionary<int, PN_FortressSprite>();
 		if (!this.mFortressSpritePool.ContainsKey(fortressData.sprite))
 		{
@@ -362,7 +362,7 @@ public partial class PN_Battle
 				this.mUnitList.Add(this.mUnitFortress[0]);
 				// The fortress starts 480 units behind its arm site and slides into place during
 				// wave start step 1.
-				this.mUnitFortress[0].SetPosition(this.GetArmSitePosition(0) - 480f * (float)this.GetAheadSign());
+				this.mUnitFortress[0].SetPosition(this.GetArmSitePosition(0) - 480f * this.GetAheadSign());
 				SetupSpecialAbility();
 				ownPlayer.ResetFlareSoul();
 				mUI_FlareSoulGauge.Refresh();
@@ -618,7 +618,7 @@ public partial class PN_Battle
 			if (mBalletMan != null) {
 				mBalletMan.BalletDestroy();
 			}
-			this.mUnitFortress[0].SetPosition(this.GetArmSitePosition(0) - 480f * (float)this.GetAheadSign());
+			this.mUnitFortress[0].SetPosition(this.GetArmSitePosition(0) - 480f * this.GetAheadSign());
 			this.mUnitFortress[0].PlayAnimation(2, 0, false);
 			PN_P_FortressData.PlaySuddenEnd();
 			this.mStep = 1;
@@ -636,7 +636,7 @@ public partial class PN_Battle
 			}
 			float a = t * 2f;
 			a = ZUIEasing.GetCurve(a, ZUICurve.EaseInOut);
-			this.mUnitFortress[0].SetPosition(this.GetArmSitePosition(0) - 480f * (float)this.GetAheadSign() + 480f * (float)this.GetAheadSign() * a);
+			this.mUnitFortress[0].SetPosition(this.GetArmSitePosition(0) - 480f * this.GetAheadSign() + 480f * this.GetAheadSign() * a);
 			if (t >= 0.5f)
 			{
 				this.mUnitFortress[0].PlayAnimation(3, 1, false);
