@@ -645,7 +645,7 @@ public partial class PN_Battle
 			rootTag010.AlignmentCenter();
 			rootTag010.AnchorCenter();
 			
-			SsSprite tagSprite010 = (SsSprite)rootTag010.AddComponent<SsSprite>();
+			SsSprite tagSprite010 = rootTag010.AddComponent<SsSprite>();
 			tagSprite010.Animation = continueSSA;
 			tagSprite010.PlayCount = 1;
 			tagSprite010.DestroyAtEnd = true;
