@@ -650,7 +650,7 @@ public partial class PN_Battle
                 mResultSSAView.AlignmentCenter();
                 mResultSSAView.AnchorCenter();
                 mResultSSAView.SetSize(400, 400);
-                mResultSSAView.SetDepth((float)0.5);
+                mResultSSAView.SetDepth(0.5f);
                 SsSprite mSSAClearSprite= mResultSSAView.gameObject.AddComponent<SsSprite>();
                 mSSAClearSprite.Animation = mSSA_Light2;
                 mSSAClearSprite.Play();
