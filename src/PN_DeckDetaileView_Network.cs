@@ -654,7 +654,7 @@ public class PN_DeckView
 
     private float GetOffsetX(int tSize)
     {
-        float tWidth = (float)mPlayScreen.GetScreenSize().x;
+        float tWidth = mPlayScreen.GetScreenSize().x;
         float tDeckWidth = 960f;
         
         // This is half of the extra screen width beyond a 960-wide layout, plus 23. On a 1136-wide
