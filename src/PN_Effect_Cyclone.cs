@@ -263,7 +263,7 @@ public class PN_Effect_Cyclone : PN_Effect_SandStorm
 
 			if (mOwner.mUnitList[i] is PN_UnitFortress)
 			{
-				PN_UnitFortress lFort	= (PN_UnitFortress)(object)mOwner.mUnitList [i];
+				PN_UnitFortress lFort	= (PN_UnitFortress)mOwner.mUnitList [i];
 				//ダメージを与える
 				var lowPos	= p.x - mColWidth;
 				var highPos	= p.x;
@@ -277,7 +277,7 @@ public class PN_Effect_Cyclone : PN_Effect_SandStorm
 			else
 			{
 				//ダメージを与える
-				PN_UnitMonster lMonster	= (PN_UnitMonster)(object)mOwner.mUnitList [i];
+				PN_UnitMonster lMonster	= (PN_UnitMonster)mOwner.mUnitList [i];
 				if (lMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_APPEAR)
 				{
 					continue;
