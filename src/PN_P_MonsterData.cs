@@ -129,8 +129,8 @@ public class PN_P_MonsterData : PN_PlayerDataBase {
 	public	float	dps{ get {return GetDPS(level);} }
 	public	float	GetDPS( int tLevel )
 	{
-		float dps_base 	= (float)master.dps_base;
-		float dps_max 	= (float)master.dps_max;
+		float dps_base 	= master.dps_base;
+		float dps_max 	= master.dps_max;
 		// The master dps_max includes the full boost bonus, so the top boost-table row's share is
 		// removed to get the level-only ceiling. Example: dps_max 1000 with max boost 20 gives 800
 		// reached at fullMaxLevel, and boost adds dps_max * BoostDPS% on top.
@@ -244,7 +244,7 @@ public class PN_P_MonsterData : PN_PlayerDataBase {
 			float level_necessary = 0.1f;
 			// Each level past 1 adds 0.1 seconds. Example: correction 3 at level 11 gives 3 + 0.1
 			// * 10 = 4.0.
-			float waitTime = (float)master.cooldown_correction + level_necessary * (level - 1);
+			float waitTime = master.cooldown_correction + level_necessary * (level - 1);
 			return waitTime;
 		} }
 	public	float	height{ get { return master.height_from_the_ground; } }
