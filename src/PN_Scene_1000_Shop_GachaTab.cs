@@ -78,7 +78,7 @@ public class PN_Scene_1000_Shop_GachaTab : PN_Scene_1000_Shop_TabBase {
 		t_tabImage.AnchorRightTop();
 		t_tabImage.SetTexture(tTabTex);
 		t_tabImage.SetLocation(0,75);
-		t_tabImage.SetSize((int)1136,(int)94);
+		t_tabImage.SetSize(1136,94);
 		t_tabImage.depth = -8;
 		
 		ZUILabel tTitleLabel = t_tabImage.AddView<ZUILabel>("Tab01TitleLabel");
