@@ -782,7 +782,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 
 	private void DeleteProgress()
 	{
-		if ((bool)mProgressFrame)
+		if (mProgressFrame)
 		{
 			mProgressFrame.DestroyImmediate();
 			mProgressFrame = null;
