@@ -198,22 +198,22 @@ public class PN_UnitFortress : PN_UnitMovable
 			wait = 0;
 		}
 		if (site == 0) {
-			if ((lifeNow / (float)lifeMax) <= 0.3f) {
+			if ((lifeNow / lifeMax) <= 0.3f) {
 				mOwner.mBallonMan.MakeBallon(4, this);
-			} else if ((lifeNow / (float)lifeMax) <= 0.5f) {
+			} else if ((lifeNow / lifeMax) <= 0.5f) {
 				mOwner.mBallonMan.MakeBallon(3, this);
 			}
 			//! セリフ 50％
 			//! ダメージによって要塞のセリフ変更
 			//! 大きい方から確かめていく
-			if ((lifeNow / (float)lifeMax) <= 0.5f
-				 && ((lifeNow + tDamage) / (float)lifeMax) > 0.5f)
+			if ((lifeNow / lifeMax) <= 0.5f
+				 && ((lifeNow + tDamage) / lifeMax) > 0.5f)
 			{
 				// 50％の分岐なのでダメージ受けて50％を超えたらセリフを出す
 				PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.HP50p );
 			}
 		} else {
-			if ((lifeNow / (float)lifeMax) <= 0.3f) 
+			if ((lifeNow / lifeMax) <= 0.3f) 
 			{
 				mOwner.mBallonMan.MakeBallon( 11, this );
 			}
@@ -331,23 +331,23 @@ public class PN_UnitFortress : PN_UnitMovable
 			wait = 0;
 		}
 		if (site == 0) {
-			if ((lifeNow / (float)lifeMax) <= 0.3f) {
+			if ((lifeNow / lifeMax) <= 0.3f) {
 				mOwner.mBallonMan.MakeBallon(4, this);
 			} else
-			if ((lifeNow / (float)lifeMax) <= 0.5f) {
+			if ((lifeNow / lifeMax) <= 0.5f) {
 				mOwner.mBallonMan.MakeBallon(3, this);
 			}
 			//! セリフ 50％
 			//! ダメージによって要塞のセリフ変更
 			//! 大きい方から確かめていく
-			if ((lifeNow / (float)lifeMax) <= 0.5f
-				 && ((lifeNow + tDamage) / (float)lifeMax) > 0.5f)
+			if ((lifeNow / lifeMax) <= 0.5f
+				 && ((lifeNow + tDamage) / lifeMax) > 0.5f)
 			{
 				// 50％の分岐なのでダメージ受けて50％を超えたらセリフを出す
 				PN_SoundADX.PlayCV( (int)PN_SoundADX.CV.HP50p );
 			}
 		} else {
-			if ((lifeNow / (float)lifeMax) <= 0.3f) {
+			if ((lifeNow / lifeMax) <= 0.3f) {
 				mOwner.mBallonMan.MakeBallon(11, this);
 			}
 		}
@@ -625,7 +625,7 @@ public class PN_UnitFortress : PN_UnitMovable
 	public override float GetCollisionFrontX()
 	{
 		float cx = position + mFortressData.offset.x * GetAheadSign();
-		float cw = (float)mFortressData.collision.x * 0.5f;
+		float cw = mFortressData.collision.x * 0.5f;
 		if (GetAheadSign() > 0) {
 			return cx + cw;
 		} else {
@@ -639,7 +639,7 @@ public class PN_UnitFortress : PN_UnitMovable
 	public override float GetCollisionBackX()
 	{
 		float cx = position + mFortressData.offset.x * GetAheadSign();
-		float cw = (float)mFortressData.collision.x * 0.5f;
+		float cw = mFortressData.collision.x * 0.5f;
 		if (GetAheadSign() > 0) {
 			return cx - cw;
 		} else {
@@ -725,16 +725,16 @@ public class PN_UnitFortress : PN_UnitMovable
 		}
 		// unit
 		float uCenter = GetCollisionCenter().x;
-		float ux0 = uCenter - ((float)mFortressData.collision.x * 0.5f + safetyRange);
-		float ux1 = uCenter + ((float)mFortressData.collision.x * 0.5f + safetyRange);
+		float ux0 = uCenter - (mFortressData.collision.x * 0.5f + safetyRange);
+		float ux1 = uCenter + (mFortressData.collision.x * 0.5f + safetyRange);
 		// unit2
 		float x0 = centerX - width * 0.5f;
 		float x1 = centerX + width * 0.5f;
 		
 		//上下判定
 		float y = GetCollisionCenter().y;
-		float uy0 = y - (float)mFortressData.collision.y * 0.5f;
-		float uy1 = y + (float)mFortressData.collision.y * 0.5f;
+		float uy0 = y - mFortressData.collision.y * 0.5f;
+		float uy1 = y + mFortressData.collision.y * 0.5f;
 		float y0 = centerY - height * 0.5f;
 		float y1 = centerY + height * 0.5f;
 		
@@ -800,7 +800,7 @@ public class PN_UnitFortress : PN_UnitMovable
 	public PN_UnitMonster[] GetAnyTargets(List<PN_Unit> tUnitList, float tRangeScale, float range)
 	{
 		float cx = position + mFortressData.offset.x * GetAheadSign() + GetCenterPosition().x;
-		float cw = (float)mFortressData.collision.x * 0.5f + range * tRangeScale;
+		float cw = mFortressData.collision.x * 0.5f + range * tRangeScale;
 		float cx0, cx1;
 		// The search window runs only forward from the fortress center, by half the collision
 		// width plus the scaled range, facing the enemy.
@@ -1033,7 +1033,7 @@ public class PN_UnitFortress : PN_UnitMovable
 	{
 		float cx = position + mFortressData.offset.x * GetAheadSign();
 		// Unlike GetAnyTargets, the center X offset is added to the width here, not to the center.
-		float cw = (float)mFortressData.collision.x * 0.5f + range + GetCenterPosition().x;
+		float cw = mFortressData.collision.x * 0.5f + range + GetCenterPosition().x;
 		float cx0, cx1;
 		if (GetAheadSign() > 0) {
 			cx0 = cx;
