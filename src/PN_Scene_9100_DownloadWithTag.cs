@@ -207,10 +207,10 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 				if (mWWW.isDone)
 				{
 					UpdateProgress(1f, 0, 0);
-					string text = mWWW.text;
+					string tResourceListText = mWWW.text;
 					mWWW.Dispose();
 					mWWW = null;
-					mResourceList = PN_ResourceList.GetComplete("ResourceList", text, true, true, "YOUR_LIST_KEY", "YOUR_LIST_SALT");
+					mResourceList = PN_ResourceList.GetComplete("ResourceList", tResourceListText, true, true, "YOUR_LIST_KEY", "YOUR_LIST_SALT");
 					mResourceIndex = PN_ResourceList.GetNeedIndexArray(mResourceList, mTag, mInvalid);
 					// A null index array means nothing from this list is needed. The list is then
 					// not saved, and steps 170/180 skip its download loop.
@@ -285,10 +285,10 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 				UpdateProgress(mProgress, 0, 0);
 				if (mWWW.isDone)
 				{
-					string text2 = mWWW.text;
+					string tFileListText = mWWW.text;
 					mWWW.Dispose();
 					mWWW = null;
-					mFileList = PN_FileList.GetComplete("FileList", text2, false, true, "YOUR_LIST_KEY", "YOUR_LIST_SALT");
+					mFileList = PN_FileList.GetComplete("FileList", tFileListText, false, true, "YOUR_LIST_KEY", "YOUR_LIST_SALT");
 					mFileIndex = PN_FileList.GetNeedIndexArray(mFileList, mTag, mInvalid);
 					if (mFileIndex != null)
 					{
@@ -355,26 +355,26 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 			UpdateProgress(0f, mDrop, mFull);
 			// Slashes in the path become hyphens to form a flat name, so "a/b.unity3d" becomes
 			// "a-b.unity3d".
-			string text3 = PN_Define.GetResourceDomainName() + mResourceList[mResourceIndex[mResourceCursor]].path.Replace("/", "-") + mTimeStamp;
+			string tUrl = PN_Define.GetResourceDomainName() + mResourceList[mResourceIndex[mResourceCursor]].path.Replace("/", "-") + mTimeStamp;
 			// Location 0 goes through Unity's versioned cache. Location 1 is fetched raw and then
 			// checked and stored through PN_Storage.
 			if (mResourceList[mResourceIndex[mResourceCursor]].location == 0)
 			{
-				if (Caching.IsVersionCached(text3, mResourceList[mResourceIndex[mResourceCursor]].version - 1))
+				if (Caching.IsVersionCached(tUrl, mResourceList[mResourceIndex[mResourceCursor]].version - 1))
 				{
-					Debug.Log("上書き：ファイルがキャッシュにあります:" + text3 + " (" + (mResourceList[mResourceIndex[mResourceCursor]].version - 1) + ")");
+					Debug.Log("上書き：ファイルがキャッシュにあります:" + tUrl + " (" + (mResourceList[mResourceIndex[mResourceCursor]].version - 1) + ")");
 				}
-				if (Caching.IsVersionCached(text3, mResourceList[mResourceIndex[mResourceCursor]].version))
+				if (Caching.IsVersionCached(tUrl, mResourceList[mResourceIndex[mResourceCursor]].version))
 				{
-					Debug.LogWarning("既にキャッシュに存在する:" + text3 + " (" + mResourceList[mResourceIndex[mResourceCursor]].version + ")");
+					Debug.LogWarning("既にキャッシュに存在する:" + tUrl + " (" + mResourceList[mResourceIndex[mResourceCursor]].version + ")");
 				}
-				Debug.Log("Aダウンロードするファイル:" + text3);
-				mWWW = WWW.LoadFromCacheOrDownload(text3, mResourceList[mResourceIndex[mResourceCursor]].version);
+				Debug.Log("Aダウンロードするファイル:" + tUrl);
+				mWWW = WWW.LoadFromCacheOrDownload(tUrl, mResourceList[mResourceIndex[mResourceCursor]].version);
 			}
 			else if (mResourceList[mResourceIndex[mResourceCursor]].location == 1)
 			{
-				Debug.Log("Dダウンロードするファイル:" + text3);
-				mWWW = new WWW(text3);
+				Debug.Log("Dダウンロードするファイル:" + tUrl);
+				mWWW = new WWW(tUrl);
 			}
 			mProgress = mWWW.progress;
 			mTime = Time.realtimeSinceStartup;
@@ -449,14 +449,14 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 					}
 					else if (mResourceList[mResourceIndex[mResourceCursor]].location == 1)
 					{
-						bool flag = false;
+						bool tValid = false;
 						// Raw data must match both the listed size and its CRC32 before it is
 						// saved.
 						if (array.Length == mResourceList[mResourceIndex[mResourceCursor]].size && ZUIUtility.GetCRC32(array) == mResourceList[mResourceIndex[mResourceCursor]].crc)
 						{
-							flag = true;
+							tValid = true;
 						}
-						if (!flag)
+						if (!tValid)
 						{
 							mRoot.StartCoroutine(IE_ShowMessageWindow(PN_Locale._w("storage_error"), PN_Locale._w("bad_data")));
 							mStep = -1;
@@ -511,9 +511,9 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 		{
 			UpdateProgress(0f, mDrop, mFull);
 			string path = mFileList[mFileIndex[mFileCursor]].path;
-			string text4 = PN_Define.GetFileDomainName() + path + mTimeStamp;
-			Debug.Log("ダウンロードするファイル:" + text4);
-			mWWW = new WWW(text4);
+			string tUrl = PN_Define.GetFileDomainName() + path + mTimeStamp;
+			Debug.Log("ダウンロードするファイル:" + tUrl);
+			mWWW = new WWW(tUrl);
 			mProgress = mWWW.progress;
 			mTime = Time.realtimeSinceStartup;
 			mBreak = false;
@@ -575,7 +575,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 						mBack = 181;
 						return;
 					}
-					bool flag2 = false;
+					bool tUnzipped = false;
 					if (array2 != null && array2.Length > 0)
 					{
 						ZIPWrapper zIPWrapper = new ZIPWrapper(array2);
@@ -585,11 +585,11 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 							array2 = zIPWrapper.GetData(list[0].name);
 							if (array2 != null && array2.Length > 0)
 							{
-								flag2 = true;
+								tUnzipped = true;
 							}
 						}
 					}
-					if (!flag2)
+					if (!tUnzipped)
 					{
 						mRoot.StartCoroutine(IE_ShowMessageWindow(PN_Locale._w("download_error"), PN_Locale._w("bad_data")));
 						mStep = -1;
@@ -758,18 +758,18 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 	/// </summary>
 	private void UpdateProgress(float tState, int tDrop, int tFull)
 	{
-		float num = mGaugeWidth * tState;
-		if (num <= 0f)
+		float tWidth = mGaugeWidth * tState;
+		if (tWidth <= 0f)
 		{
 			mProgressGauge.visible = false;
 		}
 		else
 		{
 			mProgressGauge.visible = true;
-			mProgressGauge._w = num;
+			mProgressGauge._w = tWidth;
 		}
-		int num2 = (int)(100f * tState);
-		mProgressRatio.SetText(num2 + "%");
+		int tPercent = (int)(100f * tState);
+		mProgressRatio.SetText(tPercent + "%");
 		if (tFull == 0)
 		{
 			mProgressMessage.SetText(PN_Locale._w("data_check_tag"));
