@@ -662,7 +662,7 @@ public partial class PN_Battle
 		// 共通板設定
 		CreateCommonBoard(tParent);
 		
-		int num = 0;
+		int tSlot = 0;
 		
 		int tEggMax = PN_Work.tdNetReslt.GetRewardEggNum();
 		int tBoxMax = PN_Work.tdNetReslt.GetRewardBoxNum();
@@ -671,7 +671,7 @@ public partial class PN_Battle
 		List<float> tPosxs = new List<float>();
 		List<float> tPosys = new List<float>();
 		// Grid slots are precomputed for eggs first, then boxes, and indexed by the shared counter
-		// num. For 1 to 3 items one row is used: 2 items sit at x -80 and 80, 3 items at -160, 0
+		// tSlot. For 1 to 3 items one row is used: 2 items sit at x -80 and 80, 3 items at -160, 0
 		// and 160.
 		int addnum = tEggMax + tBoxMax;
 		if(addnum <= 3) {
@@ -754,7 +754,7 @@ public partial class PN_Battle
 				Debug.Log("tType = " + tType + " tContent = " + tID);
 				
 				tTreasure.name = "Egg_" + i;	// 量が増えると悲惨な有り様になりそう
-				tTreasure.identity = num + "";
+				tTreasure.identity = tSlot + "";
 				tTreasure.SetSize(120, 120);
 				tTreasure.depth = -70;
 				mTreasureViewList.Add(tTreasure);
@@ -778,8 +778,8 @@ public partial class PN_Battle
 				tLabel.SetLineWidth(128);
 				tLabel.depth = -81;
 				
-				tView.SetLocation(tPosxs[num], tPosys[num]);
-				num++;
+				tView.SetLocation(tPosxs[tSlot], tPosys[tSlot]);
+				tSlot++;
 				mTreasureBaseList.Add(tView);
 				mTreasureLabelList.Add(tMask);
 			}
@@ -805,7 +805,7 @@ public partial class PN_Battle
 				
 				// 量が増えると悲惨な有り様になりそう
 				tTreasure.name = "Box_" + i;
-				tTreasure.identity = num + "" ;
+				tTreasure.identity = tSlot + "" ;
 				tTreasure.SetSize(120, 120);
 				tTreasure.depth = -70 ;
 				mTreasureViewList.Add(tTreasure);
@@ -829,8 +829,8 @@ public partial class PN_Battle
 				tLabel.SetLineWidth(128);
 				tLabel.depth = -82;
 				
-				tView.SetLocation(tPosxs[num], tPosys[num]);
-				num++;
+				tView.SetLocation(tPosxs[tSlot], tPosys[tSlot]);
+				tSlot++;
 				mTreasureBaseList.Add(tView);
 				mTreasureLabelList.Add(tMask);
 			}
