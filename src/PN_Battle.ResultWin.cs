@@ -116,7 +116,7 @@ public partial class PN_Battle
     int[] SetDeckMonsterId()
     {
         PN_P_DeckData d = PN_P_DeckData.current;
-        int num = 0;
+        int tCount = 0;
         // Live monster ids are packed to the front and the unused tail is left as -1. Slots with
         // ids below 1 are skipped, so the output never has gaps.
         int[] deckMonsterId = new int[] {-1, -1, -1, -1, -1, -1, -1, -1};
@@ -126,8 +126,8 @@ public partial class PN_Battle
             {
                 continue;
             }
-            deckMonsterId[num] = d.monsterId[i];
-            ++num;
+            deckMonsterId[tCount] = d.monsterId[i];
+            ++tCount;
         }
         return deckMonsterId;
     }
@@ -220,8 +220,8 @@ public partial class PN_Battle
         // small coin. For example, 1234 gives 12 large coins plus (34+9)/10 = 4 small coins, 16
         // pops in all.
         int goldRemainder = (battleDrop.get_wave_clear_gold%100+9) / 10;
-        int num = goldTotal + goldRemainder;
-        for(int i=0;i<num;++i)
+        int tPopCount = goldTotal + goldRemainder;
+        for(int i=0;i<tPopCount;++i)
         {
             PN_UI_ResultPopReward tmp_popReward = new PN_UI_ResultPopReward();
             // The fifth argument marks the first goldTotal pops as the large kind, so large coins
@@ -233,8 +233,8 @@ public partial class PN_Battle
             // 経験値をコイン用に使用している配列にいれている.
             int expTotal = battleDrop.get_quest_exp/100;
             int expRemainder = (battleDrop.get_quest_exp%100+9) / 10;
-            num = expTotal + expRemainder;
-            for(int i=0;i<num;++i)
+            tPopCount = expTotal + expRemainder;
+            for(int i=0;i<tPopCount;++i)
             {
                 PN_UI_ResultPopReward tmp_expPop = new PN_UI_ResultPopReward();
                 tmp_expPop.Create(mUnitFortress[1].rootView, mAtlas, Vector2.zero, "icon_exp", i<expTotal, 0);
