@@ -507,7 +507,7 @@ public class PN_Campaign_AreaList
 
     // Page markers are spaced 30 apart. For example, 5 areas put markers at x = 0, 30, 60, 90,
     // 120.
-    int num = 0;
+    int tMarkerX = 0;
     for (int i = 0; i < tAreaNum; i++) 
     {
       // 各エリアの背景画像
@@ -516,12 +516,12 @@ public class PN_Campaign_AreaList
       picBack.AnchorCenter();
       picBack.identity = "Pic Back_" + i;
       picBack.SetTexture(PN_Resources.Load("Textures/_Scene_02_Campaign/QuestAreaSelect", "page_base_1", typeof(Texture)) as Texture);
-      picBack.SetLocation(num, 0);
+      picBack.SetLocation(tMarkerX, 0);
       picBack.SetDepth(-10.0f);
-      num = num + 30;
+      tMarkerX = tMarkerX + 30;
     }
     //エリアごとの番号View
-    picBoard.SetSize(num - 30, 100);
+    picBoard.SetSize(tMarkerX - 30, 100);
 
     // 初期化
     int tAreaIndex = 0;
