@@ -104,14 +104,14 @@ public class PN_Effect_BellyDrum : PN_Effect_SandStorm
 
 	private bool BeginShockWave()
 	{
-		int num = mAnimation.Length;
-		int num2 = 2;
+		int tAnimationCount = mAnimation.Length;
+		int tShockWaveIndex = 2;
 		// The shock wave needs animation index 2 to exist.
-		if (!PN_CommonUtility.RangeEqualOn(0f, num2, num - 1))
+		if (!PN_CommonUtility.RangeEqualOn(0f, tShockWaveIndex, tAnimationCount - 1))
 		{
 			return false;
 		}
-		SsAnimation tAnimation = mAnimation[num2];
+		SsAnimation tAnimation = mAnimation[tShockWaveIndex];
 		// Replaces ssSprite, so later collision and play checks use the shock-wave sprite.
 		ssSprite = mShotView.gameObject.AddComponent<SsSprite>();
 		PlayAnimation(tAnimation, 1, mOwner.gameSpeed, ssSprite);
@@ -197,10 +197,10 @@ public class PN_Effect_BellyDrum : PN_Effect_SandStorm
 				if (!(pN_UnitMonster.mUnitState > 13))
 				{
 					Vector2 location = figureView.GetLocation();
-					float num = location.x - mColWidth;
+					float tLeftX = location.x - mColWidth;
 					float x = location.x;
 					// Band spans mColWidth (300) to the left of the figure, with both ends open.
-					if (num < pN_UnitMonster.GetCollisionCenterX() && pN_UnitMonster.GetCollisionCenterX() < x)
+					if (tLeftX < pN_UnitMonster.GetCollisionCenterX() && pN_UnitMonster.GetCollisionCenterX() < x)
 					{
 						// Runs every frame a monster is in the band, so the buff and scaling may
 						// be applied repeatedly.
