@@ -193,19 +193,19 @@ public class PN_Effect_BellyDrum : PN_Effect_SandStorm
 			// Targets non-fortress units on sites other than 0.
 			if (mOwner.mUnitList[i].site != 0 && !(mOwner.mUnitList[i] is PN_UnitFortress))
 			{
-				PN_UnitMonster pN_UnitMonster = (PN_UnitMonster)mOwner.mUnitList[i];
-				if (!(pN_UnitMonster.mUnitState > 13))
+				PN_UnitMonster tMonster = (PN_UnitMonster)mOwner.mUnitList[i];
+				if (!(tMonster.mUnitState > 13))
 				{
 					Vector2 location = figureView.GetLocation();
 					float tLeftX = location.x - mColWidth;
 					float x = location.x;
 					// Band spans mColWidth (300) to the left of the figure, with both ends open.
-					if (tLeftX < pN_UnitMonster.GetCollisionCenterX() && pN_UnitMonster.GetCollisionCenterX() < x)
+					if (tLeftX < tMonster.GetCollisionCenterX() && tMonster.GetCollisionCenterX() < x)
 					{
 						// Runs every frame a monster is in the band, so the buff and scaling may
 						// be applied repeatedly.
-						mShotView.StartCoroutine(ScalingMonster(pN_UnitMonster));
-						pN_UnitMonster.ReceiveBellyDorum(mTime, mBuff, GetDeckIndex(pN_UnitMonster));
+						mShotView.StartCoroutine(ScalingMonster(tMonster));
+						tMonster.ReceiveBellyDorum(mTime, mBuff, GetDeckIndex(tMonster));
 					}
 				}
 			}
