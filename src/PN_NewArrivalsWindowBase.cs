@@ -148,16 +148,16 @@ public class PN_NewArrivalsWindowBase
 	/// <param name="tParent">親ビュー</param>
 	protected void SetContentLabelLineWidth( ZUIView tParent ){
 		//ボタンの制限を越えないための定数
-		float num = 1f;
+		float tWidthRate = 1f;
 		if( mainButton != null && subButton != null ){
 			//ボタンの分だけ下げる
-			num	= 0.55f;
+			tWidthRate	= 0.55f;
 		}else{
-			num = 0.75f;
+			tWidthRate = 0.75f;
 		}
 		if( contentLabel != null ){
 			//文字がとまる幅を指定する
-			contentLabel.lineWidth	= tParent.GetSize().x * num;
+			contentLabel.lineWidth	= tParent.GetSize().x * tWidthRate;
 		}
 	}
 	
