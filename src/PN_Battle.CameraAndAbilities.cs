@@ -182,7 +182,7 @@ public partial class PN_Battle
             }
             if (tNoAppear) {
                 // With tNoAppear, units in state 0 or below, or in state 18, are skipped.
-                if (current.mUnitState <= 0 || current.mUnitState == 18) {
+                if (current.mUnitState <= 0 || current.mUnitState == PN_Unit.STATE_ROLLING_ATTACK) {
                     if (result == current) {
                         result = null;
                     }

@@ -282,7 +282,7 @@ public class PN_Effect_Cyclone : PN_Effect_SandStorm
 				{
 					continue;
 				}
-				if (lMonster.mUnitState == 18)
+				if (lMonster.mUnitState == PN_Unit.STATE_ROLLING_ATTACK)
 				{
 					continue;
 				}
@@ -290,7 +290,7 @@ public class PN_Effect_Cyclone : PN_Effect_SandStorm
 				{
 					continue;
 				}
-				if (lMonster.mUnitState == 9)
+				if (lMonster.mUnitState == PN_Unit.STATE_CYCLONE)
 				{
 					continue;
 				}

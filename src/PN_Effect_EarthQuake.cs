@@ -162,7 +162,7 @@ public class PN_Effect_EarthQuake : PN_Effect
 				if(lMonster.monster.battleType == 3){		// 攻撃ユニットでは操作できない
 					continue;
 				}
-				if (lMonster.mUnitState == 7 || lMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_APPEAR)
+				if (lMonster.mUnitState == PN_Unit.STATE_QUAKE || lMonster.mUnitState == (int)GameSys.Unit.unitState.__STATE_APPEAR)
 				{
 					continue;
 				}

@@ -300,7 +300,7 @@ public class PN_Effect_FastForward : PN_Effect
 			{
 				continue;
 			}
-			if ( lMonster.mUnitState == 8 )
+			if ( lMonster.mUnitState == PN_Unit.STATE_MOVE_STOP_STOP )
 			{
 				continue;
 			}

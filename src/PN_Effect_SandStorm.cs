@@ -145,7 +145,7 @@ public class PN_Effect_SandStorm : PN_Effect
 					// States -1 and 18 and anything above 13 are skipped.
 					if (tMonster.mUnitState != -1)
 					{
-						if (tMonster.mUnitState != 18)
+						if (tMonster.mUnitState != PN_Unit.STATE_ROLLING_ATTACK)
 						{
 							if (tMonster.mUnitState <= 13)
 							{

@@ -148,7 +148,7 @@ public class PN_Effect_Shock : PN_Effect
 					{
 						if (tMonster.mUnitState != -1)
 						{
-							if (tMonster.mUnitState != 4)
+							if (tMonster.mUnitState != PN_Unit.STATE_PARALYSIS)
 							{
 								float monsterLeft = tMonster.GetCollisionCenterX() - tMonster.monster.collision.x * 0.5f;
 								float monsterRight = tMonster.GetCollisionCenterX() + tMonster.monster.collision.x * 0.5f;

@@ -183,7 +183,7 @@ public class PN_UnitBoss : PN_UnitMonster
 			this.mSkilBeforeDamage += tDamage;
 			// Once the skill motion has begun (states 12 and 13) it can no longer be cancelled.
 			// The total must strictly exceed the threshold.
-			if (this.mSkilBeforeDamage > this.mCancelDamageNum && this.mUnitState != 12 && this.mUnitState != 13)
+			if (this.mSkilBeforeDamage > this.mCancelDamageNum && this.mUnitState != (int)GameSys.Unit.unitState.__STATE_SKILL && this.mUnitState != (int)GameSys.Unit.unitState.__STATE_SKILL_ATTACK)
 			{
 				this.PlayAnimation(3, 1);
 				this.SetUnitState(14);
@@ -248,7 +248,7 @@ public class PN_UnitBoss : PN_UnitMonster
 	{
 		Debug.Log("MakeSkillView");
 		SsUserDataKeyValue ssUserDataKeyValue = (SsUserDataKeyValue)value;
-		if (this.mUnitState == 12)
+		if (this.mUnitState == (int)GameSys.Unit.unitState.__STATE_SKILL)
 		{
 			if (ssUserDataKeyValue.String == "shot_start" || ssUserDataKeyValue.Num == 1)
 			{
@@ -266,7 +266,7 @@ public class PN_UnitBoss : PN_UnitMonster
 		this.UpdateLifeNow();
 		// BossAI runs only while walking or at stance (states 1 to 3); movement stops once x
 		// reaches the stance point.
-		if (this.mUnitState == 1 || this.mUnitState == 3 || this.mUnitState == 2)
+		if (this.mUnitState == STATE_MOVE || this.mUnitState == STATE_ATTACK || this.mUnitState == STATE_IDLE_ATTACK)
 		{
 			if (this.rootView.location.x > this.bossStancePosition)
 			{
@@ -284,7 +284,7 @@ public class PN_UnitBoss : PN_UnitMonster
 		}
 		// When the skill animation ends, power and flag reset, and the boss returns to stance
 		// state 2.
-		if (this.mUnitState == 12 || this.mUnitState == 13)
+		if (this.mUnitState == (int)GameSys.Unit.unitState.__STATE_SKILL || this.mUnitState == (int)GameSys.Unit.unitState.__STATE_SKILL_ATTACK)
 		{
 			if (!this.IsPlayAnimation())
 			{
@@ -295,7 +295,7 @@ public class PN_UnitBoss : PN_UnitMonster
 				this.mOwner.OnBossSkillPlayedByMission();
 			}
 		}
-		else if (this.mUnitState == 15)
+		else if (this.mUnitState == STATE_DEAD)
 		{
 			this.DelSkillEffect();
 			this.PlayAnimation(7, 1);
@@ -303,10 +303,10 @@ public class PN_UnitBoss : PN_UnitMonster
 			this.mOwner.DestroyEnemyFortress();
 			this.mOwner.mRoot.StartCoroutine(this.IE_BossGoast());
 		}
-		else if (this.mUnitState != 16)
+		else if (this.mUnitState != (int)GameSys.Unit.unitState.__STATE_DEATH_AFTER)
 		{
 			// State 19 walks the boss back left until it passes the stance point.
-			if (this.mUnitState == 19)
+			if (this.mUnitState == (int)GameSys.Unit.unitState.__STATE_BOSS_APPEAR)
 			{
 				this.Move(-8f);
 				if (this.rootView.location.x < this.bossStancePosition)
