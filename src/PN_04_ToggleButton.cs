@@ -106,15 +106,15 @@ public class PN_04_ToggleButton
 	//ソート用トグル変える
 	public bool ChangeSortToggle()
 	{
-		bool flag = false;
+		bool tSortSelected = false;
 		if (mToggleStatus) {
 			SortChange();//つまりボタンそのもののトグルは変化させない
 		}
 		else{
 			ToggleON(mSizeX);
-			flag = true; //ソートボタンが選択されたよ
+			tSortSelected = true; //ソートボタンが選択されたよ
 		}
-		return flag;//ソートボタンが選択されたか否かを返せ
+		return tSortSelected;//ソートボタンが選択されたか否かを返せ
 	}
 
 	//ソートトグル
