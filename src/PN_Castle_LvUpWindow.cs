@@ -699,7 +699,7 @@ public class PN_Castle_LvUpWindow
         // the range from the current count to one below the next count.
         int tSlot = mCastleDataSrc.deckSlotCount;
         int tNSlot = mCastleDataDst.deckSlotCount;
-        int num = 8;
+        int tMaxSlot = 8;
         int Margin = -3;
 
         ZUIView tSV = tSlotView.AddView<ZUIView>("Slot View Base");
@@ -709,7 +709,7 @@ public class PN_Castle_LvUpWindow
         tSV.SetLocationX(23f);
         tSV.SetScale(0.9f, 1f);
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < tMaxSlot; i++)
         {
             ZUIImage tSlotBg = tSV.AddView<ZUIImage>("Slot BG" + i);
             tSlotBg.AlignmentLeftCenter();
@@ -729,7 +729,7 @@ public class PN_Castle_LvUpWindow
                 tSlotBg.SetActive(false);
             }
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < tMaxSlot; i++)
         {
             if (i < tSlot)
             {
@@ -793,14 +793,14 @@ public class PN_Castle_LvUpWindow
         // icon is drawn.
         int tRescue = mCastleDataSrc.supporterCount;
         int tNRescue = mCastleDataDst.supporterCount;
-        int num = 3;
+        int tMaxRescue = 3;
         ZUIView RescueImageBase = tRescueView.AddView<ZUIView>("Rescue BG Base");
         RescueImageBase.AlignmentLeftTop();
         RescueImageBase.AnchorLeftTop();
         RescueImageBase.SetLocation(60, -1);
         RescueImageBase.SetSize(100, 40);
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < tMaxRescue; i++)
         {
             //---ヘルプ背景---
             ZUIImage tRescueBg = RescueImageBase.AddView<ZUIImage>("Rescue BG" + i);
