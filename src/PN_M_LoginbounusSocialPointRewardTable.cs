@@ -40,9 +40,9 @@ public class PN_M_LoginbounusSocialPointRewardTable : PN_MasterDataBase
 
   public static bool LoadAll(string tName)
   {
-    int num = PN_MasterDataBase.LoadAllBase<PN_M_LoginbounusSocialPointRewardTable>(tName, ref list);
+    int tCount = PN_MasterDataBase.LoadAllBase<PN_M_LoginbounusSocialPointRewardTable>(tName, ref list);
     // A negative count from the base loader means the load failed; the lookup is not rebuilt then.
-    if (num < 0)
+    if (tCount < 0)
     {
       return false;
     }
@@ -80,13 +80,13 @@ public class PN_M_LoginbounusSocialPointRewardTable : PN_MasterDataBase
     }
     // Requires list to be loaded; a null list throws on Count.
     hash = new Dictionary<int, PN_M_LoginbounusSocialPointRewardTable>();
-    int num = 0;
+    int i = 0;
     int count;
     count = list.Count;
-    for (int num2 = count; num < num2; num++)
+    for (int tMax = count; i < tMax; i++)
     {
       // Keyed by id; a repeated id throws and leaves the map incomplete.
-      hash.Add(list[num].id, list[num]);
+      hash.Add(list[i].id, list[i]);
     }
   }
 }
