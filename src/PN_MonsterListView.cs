@@ -240,9 +240,9 @@ public class PN_MonsterListView
     */
     private bool IsAddItem(PN_P_MonsterData tData)
     {
-    	int num = mMonsterBoardList.Count;
+    	int tBoardCount = mMonsterBoardList.Count;
 
-    	for( int i=0; i<num; i++ )
+    	for( int i=0; i<tBoardCount; i++ )
     	{
     		PN_MonsterBoard board = mMonsterBoardList[i];
     		if( board == null ){ continue; }
