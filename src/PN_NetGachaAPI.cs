@@ -36,13 +36,13 @@ public class PN_NetGachaAPI
         // saveResources is empty, not null, when "save_resources" is missing, so the call below
         // always receives an array.
         saveResources = new List<PN_NetSaveResourceData>();
-        var array = o.GetJSONArray("save_resources");
-        if(array!= null)
+        var tSaveResources = o.GetJSONArray("save_resources");
+        if(tSaveResources!= null)
         {
-            for (int i = 0; i < array.Length(); ++i)
+            for (int i = 0; i < tSaveResources.Length(); ++i)
             {
                 PN_NetSaveResourceData resource = new PN_NetSaveResourceData();
-                resource.Initialize(array[i] as JSONObject);
+                resource.Initialize(tSaveResources[i] as JSONObject);
                 saveResources.Add(resource);
             }
         }
