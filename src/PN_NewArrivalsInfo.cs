@@ -187,8 +187,8 @@ public class PN_NewArrivalsInfo : PN_NewArrivalsWindowBase
 		{
 			return false;
 		}
-		int num = tAdminNewsArry.Length;
-		for (int i = 0; i < num; i++)
+		int tNewsCount = tAdminNewsArry.Length;
+		for (int i = 0; i < tNewsCount; i++)
 		{
 			PN_NetAdminNews tAdminNews = tAdminNewsArry[i];
 			if (tAdminNews != null)
