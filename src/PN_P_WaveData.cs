@@ -165,11 +165,11 @@ public class PN_P_WaveData : PN_PlayerDataBase
 			}
 		}
 		PN_P_WaveData[] ret = list.ToArray();
-		int num = ret.Length;
+		int tWaveCount = ret.Length;
 		// Exchange sort on the wave number. For example, numbers 3,1,2 become 1,2,3. The cost is
 		// quadratic, which is fine for the few waves a group holds.
-		for( int i = 0; i < num - 1; i ++ ){
-			for( int j = i + 1; j < num; j ++ ){
+		for( int i = 0; i < tWaveCount - 1; i ++ ){
+			for( int j = i + 1; j < tWaveCount; j ++ ){
 				if( ret[j].index < ret[i].index ){
 					PN_P_WaveData temp = ret[i];
 					ret[i] = ret[j];
