@@ -95,34 +95,34 @@ public class PN_Scene_1501_MyData : PN_SceneController
 	{
 		ZUIFont zUIFont = PN_Resources.Load("Fonts/", "PNFont_Seura", typeof(ZUIFont)) as ZUIFont;
 
-		var zUITextField = _rootView.AddView<ZUITextField>(_name);
-		zUITextField.SetSize(_size);
-		zUITextField.SetLocation(_location);
-		zUITextField.placeholder.SetText(_placeholder);
-		zUITextField.placeholder.AlignmentCenter();
-		zUITextField.placeholder.AnchorCenter();
-		zUITextField.placeholder.SetFont(zUIFont);
-		zUITextField.placeholder.SetColor(4294967015u);
-		zUITextField.placeholder.SetFontSize(21f);
-		zUITextField.label.SetFontSize(21f);
-		zUITextField.label.SetColor(4294967015u);
-		zUITextField.label.AlignmentCenter();
-		zUITextField.label.AnchorCenter();
-		zUITextField.label.SetFont(zUIFont);
-		zUITextField.softwareKeyboardNoWait = true;
-		return zUITextField;
+		var tTextField = _rootView.AddView<ZUITextField>(_name);
+		tTextField.SetSize(_size);
+		tTextField.SetLocation(_location);
+		tTextField.placeholder.SetText(_placeholder);
+		tTextField.placeholder.AlignmentCenter();
+		tTextField.placeholder.AnchorCenter();
+		tTextField.placeholder.SetFont(zUIFont);
+		tTextField.placeholder.SetColor(4294967015u);
+		tTextField.placeholder.SetFontSize(21f);
+		tTextField.label.SetFontSize(21f);
+		tTextField.label.SetColor(4294967015u);
+		tTextField.label.AlignmentCenter();
+		tTextField.label.AnchorCenter();
+		tTextField.label.SetFont(zUIFont);
+		tTextField.softwareKeyboardNoWait = true;
+		return tTextField;
 	}
 
 	private PN_Button SetButton(ZUIView _rootView, string _path, string _name, Vector2 _location, Vector2 _size, float _depth, ZUIInteraction.OnClickDelegate clickEvent)
 	{
 		Texture2D texture = PN_Resources.Load(_path, _name, typeof(Texture2D)) as Texture2D;
-		PN_Button pN_Button = _rootView.AddView<PN_Button>();
-		pN_Button.depth = _depth;
-		pN_Button.SetTexture(texture);
-		pN_Button.SetOnClickDelegate(clickEvent);
-		pN_Button.SetSize(_size);
-		pN_Button.SetLocation(_location);
-		return pN_Button;
+		PN_Button tButton = _rootView.AddView<PN_Button>();
+		tButton.depth = _depth;
+		tButton.SetTexture(texture);
+		tButton.SetOnClickDelegate(clickEvent);
+		tButton.SetSize(_size);
+		tButton.SetLocation(_location);
+		return tButton;
 	}
 
 	private ZUIImage AddImageView(ZUIView _rootView, string _path, string _name, Vector2 _location, Vector2 _size, float _depth)
@@ -171,9 +171,9 @@ public class PN_Scene_1501_MyData : PN_SceneController
 		{
 			return false;
 		}
-		string text = this.playerIdText.text;
+		string tPlayerId = this.playerIdText.text;
 		Regex regex = new Regex("^[a-zA-Z0-9]+$");
-		if (!regex.IsMatch(text))
+		if (!regex.IsMatch(tPlayerId))
 		{
 			return false;
 		}
@@ -182,7 +182,7 @@ public class PN_Scene_1501_MyData : PN_SceneController
 			"PlayerName : ",
 			this.playerNameText.text,
 			", PlayerId : ",
-			text
+			tPlayerId
 		}));
 		if (!this.DateJudge(this.yearText.text, this.monthText.text, this.dayText.text))
 		{
