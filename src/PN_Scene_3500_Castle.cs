@@ -1089,19 +1089,19 @@ public class PN_Scene_3500_Castle
                     // Starts from the first entry of the group, so the lowest known entry is shown
                     // locked if the player has none of this type.
                     var ability = abilityCompList[categoryList[i]][_category][0];
-                    bool flag = true;
+                    bool tLock = true;
 
                     // Any held ability of the same type unlocks the row. The highest rank held
                     // replaces the shown entry.
                     foreach (var data in abilityList)
                         if (data.type == ability.type)
                         {
-                            flag = false;
+                            tLock = false;
                             if (data.rank > ability.rank)
                                 ability = data;
                         }
 
-                    var titleView = CreateSkillView(tFrame, 38 + j * 80, ability, j, flag);
+                    var titleView = CreateSkillView(tFrame, 38 + j * 80, ability, j, tLock);
                     ++j;
                     // A value of 1 under "CastleAbility_" + id marks an ability as new. The marker
                     // is shown once and reset to 0, which also removes it from MakeBadge's count.
