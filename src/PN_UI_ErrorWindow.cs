@@ -259,15 +259,15 @@ public class PN_UI_ErrorWindow : ZUIScreen
 		zUILabel2.textAlignment = ZUILabel.ZUITextAlignment.Center;
 		zUILabel2.encoding = true;
 		UnityEngine.Texture2D texture = PN_Resources.Load("Sprites/99_Common/", "btn_brown/btn_SS_brown", typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D;
-		PN_Button pN_Button = zUIImage3.AddView<PN_Button>("Button1");
-		pN_Button.SetTutorialThresold(eTutorialStatus.Start);
-		pN_Button.AnchorCenter();
-		pN_Button.AlignmentCenter();
-		pN_Button.SetTexture(texture);
-		pN_Button.SetIdentity("Button1");
-		pN_Button.SetOnClickDelegate(OnClicked);
-		pN_Button.SetDepth(-10f);
-		ZUILabel zUILabel3 = pN_Button.AddView<ZUILabel>("Label1");
+		PN_Button tButton = zUIImage3.AddView<PN_Button>("Button1");
+		tButton.SetTutorialThresold(eTutorialStatus.Start);
+		tButton.AnchorCenter();
+		tButton.AlignmentCenter();
+		tButton.SetTexture(texture);
+		tButton.SetIdentity("Button1");
+		tButton.SetOnClickDelegate(OnClicked);
+		tButton.SetDepth(-10f);
+		ZUILabel zUILabel3 = tButton.AddView<ZUILabel>("Label1");
 		zUILabel3.AnchorCenter();
 		zUILabel3.AlignmentCenter();
 		zUILabel3.SetDepth(-20f);
@@ -280,21 +280,21 @@ public class PN_UI_ErrorWindow : ZUIScreen
 		// units left and right of center.
 		if (mError.button2.Length == 0)
 		{
-			pN_Button.SetLocation(0f, tButtonY);
+			tButton.SetLocation(0f, tButtonY);
 		}
 		else
 		{
-			pN_Button.SetLocation(-120f, tButtonY);
-			pN_Button = zUIImage3.AddView<PN_Button>("Button2");
-			pN_Button.SetTutorialThresold(eTutorialStatus.Start);
-			pN_Button.AnchorCenter();
-			pN_Button.AlignmentCenter();
-			pN_Button.SetTexture(texture);
-			pN_Button.SetIdentity("Button2");
-			pN_Button.SetOnClickDelegate(OnClicked);
-			pN_Button.SetLocation(120f, tButtonY);
-			pN_Button.SetDepth(-10f);
-			zUILabel3 = pN_Button.AddView<ZUILabel>("Label2");
+			tButton.SetLocation(-120f, tButtonY);
+			tButton = zUIImage3.AddView<PN_Button>("Button2");
+			tButton.SetTutorialThresold(eTutorialStatus.Start);
+			tButton.AnchorCenter();
+			tButton.AlignmentCenter();
+			tButton.SetTexture(texture);
+			tButton.SetIdentity("Button2");
+			tButton.SetOnClickDelegate(OnClicked);
+			tButton.SetLocation(120f, tButtonY);
+			tButton.SetDepth(-10f);
+			zUILabel3 = tButton.AddView<ZUILabel>("Label2");
 			zUILabel3.AnchorCenter();
 			zUILabel3.AlignmentCenter();
 			zUILabel3.SetDepth(-20f);
@@ -308,8 +308,8 @@ public class PN_UI_ErrorWindow : ZUIScreen
 
 	private string RepairText(string tText, string tVariantStr)
 	{
-		string text = tText.Replace("%NUM", tVariantStr);
-		return text;
+		string tRepairedText = tText.Replace("%NUM", tVariantStr);
+		return tRepairedText;
 	}
 
 	/// <summary>
