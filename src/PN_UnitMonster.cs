@@ -2073,8 +2073,8 @@ public class PN_UnitMonster : PN_UnitMovable
 			{
 				// The dead state lasts only as long as the death animation plays. Returning false
 				// tells the caller the unit is finished.
-				bool flag = MoveUp();
-				return flag;
+				bool tPlaying = MoveUp();
+				return tPlaying;
 			}
 		}
 		else if( mUnitState == STATE_ROLLING_ATTACK )
@@ -3331,27 +3331,27 @@ public class PN_UnitMonster : PN_UnitMovable
 			{
 				if( tUnitList[i] is PN_UnitMovable )
 				{
-					bool flag;
+					bool tTargetable;
 					PN_UnitMovable tmpp = tUnitList[i] as PN_UnitMovable;
 					if( tmpp != this && tmpp.site != site )
 					{
-						flag = true;
+						tTargetable = true;
 						if( tmpp is PN_UnitMonster )
 						{
 							PN_UnitMonster tmpm = tmpp as PN_UnitMonster;
 							if( tmpp.mUnitState == PN_Unit.STATE_DISABLE )
 							{
-								flag = false;
+								tTargetable = false;
 							}
 							if( tmpp.mUnitState == PN_Unit.STATE_DEAD )
 							{
-								flag = false;
+								tTargetable = false;
 							}
 							// Battle types up to 2 cannot target type 3 monsters.
 							if( battleType <= 2
 								&& tmpm.monster.battleType == 3 )
 							{
-								flag = false;
+								tTargetable = false;
 							}
 						}
 						else if( tmpp is PN_UnitFortress )
@@ -3359,10 +3359,10 @@ public class PN_UnitMonster : PN_UnitMovable
 							PN_UnitFortress tmpm = (PN_UnitFortress)tmpp;
 							if( tmpm.mInvisibleFlg == true )
 							{
-								flag = false;
+								tTargetable = false;
 							}
 						}
-						if( flag && tmpp.IsCollisionHit( x0, x1, false ) )
+						if( tTargetable && tmpp.IsCollisionHit( x0, x1, false ) )
 						{
 							tmpList.Add( tmpp );
 						}
