@@ -310,18 +310,18 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		this.mViewLeftBase.AnchorLeftTop();
 		this.mViewLeftBase.SetSize(1f, this.mBaseRoot.size.y);
 		this.mViewLeftBase.SetLocation(10f, 0f);
-		PN_Button pN_Button = this.mViewLeftBase.AddView<PN_Button>(string.Empty);
-		pN_Button.depth = -20f;
-		pN_Button.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClick));
-		pN_Button.AlignmentLeftTop();
-		pN_Button.AnchorLeftTop();
-		pN_Button.SetLocation(10f, 110f);
-		pN_Button.SetTexture(PN_Resources.Load("Textures/_Scene_01_MyPage/message_icon", typeof(Texture2D)) as Texture2D);
-		pN_Button.SetColor(4294967295u);
-		pN_Button.SetIdentity("Chat");
-		pN_Button.state[2].SetScale(1.1f, 1.1f);
-		pN_Button.SetActive(false);
-		pN_Button.se = PN_SoundADX.OK;
+		PN_Button tChatButton = this.mViewLeftBase.AddView<PN_Button>(string.Empty);
+		tChatButton.depth = -20f;
+		tChatButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClick));
+		tChatButton.AlignmentLeftTop();
+		tChatButton.AnchorLeftTop();
+		tChatButton.SetLocation(10f, 110f);
+		tChatButton.SetTexture(PN_Resources.Load("Textures/_Scene_01_MyPage/message_icon", typeof(Texture2D)) as Texture2D);
+		tChatButton.SetColor(4294967295u);
+		tChatButton.SetIdentity("Chat");
+		tChatButton.state[2].SetScale(1.1f, 1.1f);
+		tChatButton.SetActive(false);
+		tChatButton.se = PN_SoundADX.OK;
 		this.SlideInAnimation(this.mViewLeftBase, 3, 0f);
 	}
 
@@ -370,15 +370,15 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		this.mViewBottomBase.AnchorCenterBottom();
 		this.mViewBottomBase.SetSize(this.mRoot.size.x, 1f);
 		this.mViewBottomBase.SetLocation(0f, 0f);
-		PN_Button pN_Button = this.mViewBottomBase.AddView<PN_Button>(string.Empty);
-		pN_Button.depth = -50f;
-		pN_Button.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClick));
-		pN_Button.AlignmentLeftBottom();
-		pN_Button.AnchorLeftBottom();
-		pN_Button.SetLocation(40f, -20f);
-		pN_Button.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/btn/", "back_btn", typeof(Texture2D)) as Texture2D);
-		pN_Button.SetDepth(-50f);
-		pN_Button.SetIdentity("Back");
+		PN_Button tBackButton = this.mViewBottomBase.AddView<PN_Button>(string.Empty);
+		tBackButton.depth = -50f;
+		tBackButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClick));
+		tBackButton.AlignmentLeftBottom();
+		tBackButton.AnchorLeftBottom();
+		tBackButton.SetLocation(40f, -20f);
+		tBackButton.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/btn/", "back_btn", typeof(Texture2D)) as Texture2D);
+		tBackButton.SetDepth(-50f);
+		tBackButton.SetIdentity("Back");
 		this.mLikeButton = this.mViewBottomBase.AddView<PN_Button>(string.Empty);
 		this.mLikeButton.depth = -50f;
 		this.mLikeButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClick));
@@ -748,21 +748,21 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 				PN_UI_UnitMonster pN_UI_UnitMonster = this.mMonsters[i];
 				// The hit area is invisible and 100 by 100, with its collider scaled by 1.3 and
 				// 1.7. It is parented to the monster root so it moves with the figure.
-				PN_Button pN_Button = this.mRoot.AddView<PN_Button>(string.Empty);
-				pN_Button.depth = pN_UI_UnitMonster.root.GetDepth();
-				pN_Button.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.CreateMonsterDetailWindow));
-				pN_Button.se = PN_SoundADX.OK;
-				pN_Button.name = "MonsterDetailWindow" + pN_UI_UnitMonster.monsterData.id;
-				pN_Button.identity = i.ToString();
-				pN_Button.color = Color.clear;
-				pN_Button.alignmentX = pN_UI_UnitMonster.root.alignmentX;
-				pN_Button.alignmentY = pN_UI_UnitMonster.root.alignmentY;
-				pN_Button.anchorX = pN_UI_UnitMonster.root.anchorX;
-				pN_Button.anchorY = pN_UI_UnitMonster.root.anchorY;
-				pN_Button.SetSize(100f, 100f);
-				pN_Button.SetLocation(pN_UI_UnitMonster.figureView.GetLocation());
-				pN_Button.SetParent(pN_UI_UnitMonster.root);
-				pN_Button.SetColliderScale(1.3f, 1.7f);
+				PN_Button tDetailButton = this.mRoot.AddView<PN_Button>(string.Empty);
+				tDetailButton.depth = pN_UI_UnitMonster.root.GetDepth();
+				tDetailButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.CreateMonsterDetailWindow));
+				tDetailButton.se = PN_SoundADX.OK;
+				tDetailButton.name = "MonsterDetailWindow" + pN_UI_UnitMonster.monsterData.id;
+				tDetailButton.identity = i.ToString();
+				tDetailButton.color = Color.clear;
+				tDetailButton.alignmentX = pN_UI_UnitMonster.root.alignmentX;
+				tDetailButton.alignmentY = pN_UI_UnitMonster.root.alignmentY;
+				tDetailButton.anchorX = pN_UI_UnitMonster.root.anchorX;
+				tDetailButton.anchorY = pN_UI_UnitMonster.root.anchorY;
+				tDetailButton.SetSize(100f, 100f);
+				tDetailButton.SetLocation(pN_UI_UnitMonster.figureView.GetLocation());
+				tDetailButton.SetParent(pN_UI_UnitMonster.root);
+				tDetailButton.SetColliderScale(1.3f, 1.7f);
 			}
 		}
 	}
