@@ -68,20 +68,20 @@ public class PN_Scene_1500_Option : PN_SceneController
 		ZUIImage zUIImage3 = PN_CommonUI.CreateDialogView(zUIView, new Vector2(806f, 470f), PN_M_Label.Label("option_title"), "btn_close", new ZUIInteraction.OnClickDelegate(this.OnClick));
 		zUIImage3.AlignmentCenter();
 		zUIImage3.AnchorCenter();
-		PN_Button pN_Button = PN_CommonUI.CreateDefaultButton(zUIImage3, "button 01", new ZUIInteraction.OnClickDelegate(this.OnClick));
-		pN_Button.SetLocation(516f, 216f);
-		pN_Button.SetSize(248f, 98f);
-		pN_Button.SetDepth(-10f);
-		PN_CommonUI.CreateNormalLabel(pN_Button, 24, PN_M_Label.Label("common_dataTransfer"), "Transfer");
-		pN_Button.name = "Transfer";
-		pN_Button.identity = "Transfer";
-		pN_Button = PN_CommonUI.CreateDefaultButton(zUIImage3, "button 02", new ZUIInteraction.OnClickDelegate(this.OnClick));
-		pN_Button.SetLocation(516f, 328f);
-		pN_Button.SetSize(248f, 98f);
-		pN_Button.SetDepth(-10f);
-		PN_CommonUI.CreateNormalLabel(pN_Button, 24, PN_M_Label.Label("option_download"), "DownLoad");
-		pN_Button.name = "DownLoad";
-		pN_Button.identity = "DownLoad";
+		PN_Button tButton = PN_CommonUI.CreateDefaultButton(zUIImage3, "button 01", new ZUIInteraction.OnClickDelegate(this.OnClick));
+		tButton.SetLocation(516f, 216f);
+		tButton.SetSize(248f, 98f);
+		tButton.SetDepth(-10f);
+		PN_CommonUI.CreateNormalLabel(tButton, 24, PN_M_Label.Label("common_dataTransfer"), "Transfer");
+		tButton.name = "Transfer";
+		tButton.identity = "Transfer";
+		tButton = PN_CommonUI.CreateDefaultButton(zUIImage3, "button 02", new ZUIInteraction.OnClickDelegate(this.OnClick));
+		tButton.SetLocation(516f, 328f);
+		tButton.SetSize(248f, 98f);
+		tButton.SetDepth(-10f);
+		PN_CommonUI.CreateNormalLabel(tButton, 24, PN_M_Label.Label("option_download"), "DownLoad");
+		tButton.name = "DownLoad";
+		tButton.identity = "DownLoad";
 		ZUIView zUIView2 = zUIImage3.AddView<ZUIView>("subview");
 		zUIView2.SetSize(500f, 400f);
 		zUIView2.SetLocation(0f, 0f);
@@ -110,14 +110,14 @@ public class PN_Scene_1500_Option : PN_SceneController
 		this.SetSlider(zUIView2, new Vector2(138f, tTopY + 1 * tRowSpacing), "SE");
 		// noticeButton holds two pairs: 0 and 1 are local notification ON and OFF, and 2 and 3 are
 		// server notification ON and OFF. Within each pair exactly one switch shows "switch_on".
-		PN_Button pN_Button2 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
-		this.noticeButton[0] = pN_Button2;
-		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
-		this.noticeButton[1] = pN_Button;
-		PN_Button pN_Button3 = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
-		this.noticeButton[2] = pN_Button3;
-		pN_Button = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
-		this.noticeButton[3] = pN_Button;
+		PN_Button tNoticeButton = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		this.noticeButton[0] = tNoticeButton;
+		tButton = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		this.noticeButton[1] = tButton;
+		PN_Button tSwitchOrDebugButton = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		this.noticeButton[2] = tSwitchOrDebugButton;
+		tButton = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		this.noticeButton[3] = tButton;
 		// This first pass follows the initial notice[] defaults. The saved preferences read below
 		// overwrite it for every button.
 		for (int j = 0; j < this.noticeButton.Length; j++)
@@ -134,18 +134,18 @@ public class PN_Scene_1500_Option : PN_SceneController
 		}
 		if (PN_SceneManager.GetInstance().playerServer == PN_SceneManager.PLAYER_SERVER.DEVELOPMENT || PN_SceneManager.GetInstance().playerServer == PN_SceneManager.PLAYER_SERVER.STAGING)
 		{
-			pN_Button3 = this.SetButton(this.mBase, "Sprites/99_Common/", "btn_brown/btn_M_brown", Vector2.zero, new Vector2(250f, 40f), -10f, new ZUIInteraction.OnClickDelegate(this.ChangeDebugMode));
-			pN_Button3.AlignmentLeftTop();
-			pN_Button3.AnchorLeftTop();
-			pN_Button3.AddLabel("DebugMode : " + PN_Work.debugMode.ToString());
-			pN_Button3.depth = -900f;
-			this.debugButton = pN_Button3;
-			pN_Button3 = this.SetButton(this.mBase, "Sprites/99_Common/", "btn_brown/btn_M_brown", new Vector2(270f, 0f), new Vector2(250f, 40f), -10f, new ZUIInteraction.OnClickDelegate(this.ChangePushDebug));
-			pN_Button3.AlignmentLeftTop();
-			pN_Button3.AnchorLeftTop();
-			pN_Button3.AddLabel("Push Debug");
-			pN_Button3.depth = -900f;
-			this.debugButton2 = pN_Button3;
+			tSwitchOrDebugButton = this.SetButton(this.mBase, "Sprites/99_Common/", "btn_brown/btn_M_brown", Vector2.zero, new Vector2(250f, 40f), -10f, new ZUIInteraction.OnClickDelegate(this.ChangeDebugMode));
+			tSwitchOrDebugButton.AlignmentLeftTop();
+			tSwitchOrDebugButton.AnchorLeftTop();
+			tSwitchOrDebugButton.AddLabel("DebugMode : " + PN_Work.debugMode.ToString());
+			tSwitchOrDebugButton.depth = -900f;
+			this.debugButton = tSwitchOrDebugButton;
+			tSwitchOrDebugButton = this.SetButton(this.mBase, "Sprites/99_Common/", "btn_brown/btn_M_brown", new Vector2(270f, 0f), new Vector2(250f, 40f), -10f, new ZUIInteraction.OnClickDelegate(this.ChangePushDebug));
+			tSwitchOrDebugButton.AlignmentLeftTop();
+			tSwitchOrDebugButton.AnchorLeftTop();
+			tSwitchOrDebugButton.AddLabel("Push Debug");
+			tSwitchOrDebugButton.depth = -900f;
+			this.debugButton2 = tSwitchOrDebugButton;
 		}
 		// Volumes are applied to the sliders only after both sliders exist, so scrollBar[0] and
 		// scrollBar[1] are valid here.
@@ -240,15 +240,15 @@ public class PN_Scene_1500_Option : PN_SceneController
 	private PN_Button SetButton(ZUIView _rootView, string _path, string _name, Vector2 _location, Vector2 _size, float _depth, ZUIInteraction.OnClickDelegate clickEvent)
 	{
 		Texture2D texture = PN_Resources.Load(_path, _name, typeof(Texture2D)) as Texture2D;
-		PN_Button pN_Button = _rootView.AddView<PN_Button>();
-		pN_Button.AlignmentLeftTop();
-		pN_Button.AnchorLeftCenter();
-		pN_Button.depth = _depth;
-		pN_Button.SetTexture(texture);
-		pN_Button.SetOnClickDelegate(clickEvent);
-		pN_Button.SetSize(_size);
-		pN_Button.SetLocation(_location);
-		return pN_Button;
+		PN_Button tButton = _rootView.AddView<PN_Button>();
+		tButton.AlignmentLeftTop();
+		tButton.AnchorLeftCenter();
+		tButton.depth = _depth;
+		tButton.SetTexture(texture);
+		tButton.SetOnClickDelegate(clickEvent);
+		tButton.SetSize(_size);
+		tButton.SetLocation(_location);
+		return tButton;
 	}
 
 	/// <summary>
@@ -486,26 +486,26 @@ public class PN_Scene_1500_Option : PN_SceneController
 		{
 			return;
 		}
-		PN_Button pN_Button = this.noticeButton[tIndex];
-		if (pN_Button.GetLabel() == null)
+		PN_Button tButton = this.noticeButton[tIndex];
+		if (tButton.GetLabel() == null)
 		{
-			pN_Button.AddLabel(string.Empty);
+			tButton.AddLabel(string.Empty);
 		}
 		// Even indices, 0 and 2, are the ON buttons and odd indices are the OFF buttons, which
 		// matches the pair layout of noticeButton.
 		string tOnOffText = (tIndex % 2 != 0) ? "OFF" : "ON";
 		if (tEnable)
 		{
-			pN_Button.GetLabel().SetColor(4294967015u);
+			tButton.GetLabel().SetColor(4294967015u);
 		}
 		else
 		{
-			pN_Button.GetLabel().SetColor(4291162136u);
+			tButton.GetLabel().SetColor(4291162136u);
 		}
-		pN_Button.GetLabel().text = tOnOffText;
-		pN_Button.GetLabel().AlignmentCenter();
-		pN_Button.GetLabel().AnchorCenter();
-		pN_Button.GetLabel().SetTextAlignment(ZUILabel.ZUITextAlignment.Center);
+		tButton.GetLabel().text = tOnOffText;
+		tButton.GetLabel().AlignmentCenter();
+		tButton.GetLabel().AnchorCenter();
+		tButton.GetLabel().SetTextAlignment(ZUILabel.ZUITextAlignment.Center);
 	}
 
 	protected override void OnLateUpdate()
