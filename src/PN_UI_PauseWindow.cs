@@ -112,17 +112,17 @@ public class PN_UI_PauseWindow
 		{
 			// Restart and give-up appear only after the tutorial is finished. The back button is
 			// re-positioned to match.
-			PN_Button pN_Button = PN_CommonUI.CreateDefaultButton(this.rootView, "Init Button", new ZUIInteraction.OnClickDelegate(this.OnClickRestartButton));
-			pN_Button.AlignmentLeftBottom();
-			pN_Button.SetSize(190f, 88f);
-			pN_Button.AnchorLeftBottom();
-			pN_Button.SetLocation(25f, -30f);
-			pN_Button.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickRestartButton));
-			pN_Button.SetColliderScale(1.05f, 1.5f);
-			ZUILabel zUILabel2 = PN_CommonUI.CreateNormalLabel(pN_Button, 24, PN_M_Label.Label("game_pause_redo"), "Init Label");
+			PN_Button tRestartButton = PN_CommonUI.CreateDefaultButton(this.rootView, "Init Button", new ZUIInteraction.OnClickDelegate(this.OnClickRestartButton));
+			tRestartButton.AlignmentLeftBottom();
+			tRestartButton.SetSize(190f, 88f);
+			tRestartButton.AnchorLeftBottom();
+			tRestartButton.SetLocation(25f, -30f);
+			tRestartButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickRestartButton));
+			tRestartButton.SetColliderScale(1.05f, 1.5f);
+			ZUILabel zUILabel2 = PN_CommonUI.CreateNormalLabel(tRestartButton, 24, PN_M_Label.Label("game_pause_redo"), "Init Label");
 			zUILabel2.SetFontSize(23f);
 			zUILabel2.SetLocationY(-12f);
-			ZUIView zUIView = pN_Button.AddView<ZUIView>("Heart View");
+			ZUIView zUIView = tRestartButton.AddView<ZUIView>("Heart View");
 			zUIView.AlignmentCenterBottom();
 			zUIView.AnchorCenterBottom();
 			zUIView.SetSize(70f, 40f);
@@ -138,32 +138,32 @@ public class PN_UI_PauseWindow
 			zUILabel3.SetFontSize(23f);
 			zUILabel3.SetLocationY(0f);
 			zUILabel3.depth = -2f;
-			PN_Button pN_Button2 = PN_CommonUI.CreateDefaultButton(this.rootView, "Sarender Btn", new ZUIInteraction.OnClickDelegate(this.OnClickGiveupButton));
-			pN_Button2.AlignmentCenterBottom();
-			pN_Button2.SetSize(190f, 88f);
-			pN_Button2.AnchorCenterBottom();
-			pN_Button2.SetLocation(0f, -30f);
-			pN_Button2.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickGiveupButton));
-			pN_Button2.SetColliderScale(1.05f, 1.5f);
-			ZUILabel zUILabel4 = PN_CommonUI.CreateNormalLabel(pN_Button2, 24, PN_M_Label.Label("game_pause_giveup"), "Sarender Label");
+			PN_Button tGiveupButton = PN_CommonUI.CreateDefaultButton(this.rootView, "Sarender Btn", new ZUIInteraction.OnClickDelegate(this.OnClickGiveupButton));
+			tGiveupButton.AlignmentCenterBottom();
+			tGiveupButton.SetSize(190f, 88f);
+			tGiveupButton.AnchorCenterBottom();
+			tGiveupButton.SetLocation(0f, -30f);
+			tGiveupButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickGiveupButton));
+			tGiveupButton.SetColliderScale(1.05f, 1.5f);
+			ZUILabel zUILabel4 = PN_CommonUI.CreateNormalLabel(tGiveupButton, 24, PN_M_Label.Label("game_pause_giveup"), "Sarender Label");
 			zUILabel4.SetFontSize(23f);
 		}
-		PN_Button pN_Button3 = PN_CommonUI.CreateDecisionButton(this.rootView, "Back Btn", new ZUIInteraction.OnClickDelegate(this.OnClickCloseButton));
-		pN_Button3.SetSize(190f, 88f);
-		ZUILabel zUILabel5 = PN_CommonUI.CreateNormalLabel(pN_Button3, 24, PN_M_Label.Label("game_pause_restart"), "Back Label");
+		PN_Button tBackButton = PN_CommonUI.CreateDecisionButton(this.rootView, "Back Btn", new ZUIInteraction.OnClickDelegate(this.OnClickCloseButton));
+		tBackButton.SetSize(190f, 88f);
+		ZUILabel zUILabel5 = PN_CommonUI.CreateNormalLabel(tBackButton, 24, PN_M_Label.Label("game_pause_restart"), "Back Label");
 		zUILabel5.SetFontSize(23f);
-		pN_Button3.SetColliderScale(1.05f, 1.5f);
+		tBackButton.SetColliderScale(1.05f, 1.5f);
 		if (PN_TutorialManager.Instance.isTutorialFinished)
 		{
-			pN_Button3.AlignmentRightBottom();
-			pN_Button3.AnchorRightBottom();
-			pN_Button3.SetLocation(-25f, -30f);
+			tBackButton.AlignmentRightBottom();
+			tBackButton.AnchorRightBottom();
+			tBackButton.SetLocation(-25f, -30f);
 		}
 		else
 		{
-			pN_Button3.AlignmentCenterBottom();
-			pN_Button3.AnchorCenterBottom();
-			pN_Button3.SetLocation(0f, -30f);
+			tBackButton.AlignmentCenterBottom();
+			tBackButton.AnchorCenterBottom();
+			tBackButton.SetLocation(0f, -30f);
 		}
 		ZUIButton zUIButton = this.rootView.AddView<ZUIButton>();
 		zUIButton.AlignmentRightTop();
