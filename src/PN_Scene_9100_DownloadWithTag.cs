@@ -235,8 +235,8 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 		else if (mStep == 80)
 		{
 			UpdateProgress(0f, 0, 0);
-			string url2 = PN_Define.GetFileDomainName() + "resource_list.txt?time=" + DateTime.Now.Ticks;
-			mWWW = new WWW(url2);
+			string tFileListUrl = PN_Define.GetFileDomainName() + "resource_list.txt?time=" + DateTime.Now.Ticks;
+			mWWW = new WWW(tFileListUrl);
 			mProgress = mWWW.progress;
 			mTime = Time.realtimeSinceStartup;
 			mBreak = false;
@@ -426,10 +426,10 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 				{
 					// Raw bytes are read before Dispose because the request is released right
 					// after.
-					byte[] array = null;
+					byte[] tResourceBytes = null;
 					if (mResourceList[mResourceIndex[mResourceCursor]].location == 1)
 					{
-						array = mWWW.bytes;
+						tResourceBytes = mWWW.bytes;
 					}
 					mWWW.Dispose();
 					mWWW = null;
@@ -452,7 +452,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 						bool tValid = false;
 						// Raw data must match both the listed size and its CRC32 before it is
 						// saved.
-						if (array.Length == mResourceList[mResourceIndex[mResourceCursor]].size && ZUIUtility.GetCRC32(array) == mResourceList[mResourceIndex[mResourceCursor]].crc)
+						if (tResourceBytes.Length == mResourceList[mResourceIndex[mResourceCursor]].size && ZUIUtility.GetCRC32(tResourceBytes) == mResourceList[mResourceIndex[mResourceCursor]].crc)
 						{
 							tValid = true;
 						}
@@ -464,7 +464,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 							return;
 						}
 						string tName = mResourceList[mResourceIndex[mResourceCursor]].path.Replace("/", "-");
-						if (!PN_Storage.SaveAllBytes(tName, array))
+						if (!PN_Storage.SaveAllBytes(tName, tResourceBytes))
 						{
 							mRoot.StartCoroutine(IE_ShowMessageWindow(PN_Locale._w("storage_error"), PN_Locale._w("storage_full")));
 							mStep = -1;
@@ -562,13 +562,13 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 				UpdateProgress(mProgress, mDrop, mFull);
 				if (mWWW.isDone)
 				{
-					byte[] array2 = mWWW.bytes;
+					byte[] tFileBytes = mWWW.bytes;
 					mWWW.Dispose();
 					mWWW = null;
 					System.GC.Collect();
 					// An empty body is rejected before unzipping. The archive must then hold
 					// exactly one entry with non-empty data.
-					if (array2 == null || array2.Length == 0)
+					if (tFileBytes == null || tFileBytes.Length == 0)
 					{
 						mRoot.StartCoroutine(IE_ShowMessageWindow(PN_Locale._w("download_error"), PN_Locale._w("can_not_get_data")));
 						mStep = -1;
@@ -576,14 +576,14 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 						return;
 					}
 					bool tUnzipped = false;
-					if (array2 != null && array2.Length > 0)
+					if (tFileBytes != null && tFileBytes.Length > 0)
 					{
-						ZIPWrapper zIPWrapper = new ZIPWrapper(array2);
-						ZIPWrapper.File[] list = zIPWrapper.GetList();
+						ZIPWrapper tZip = new ZIPWrapper(tFileBytes);
+						ZIPWrapper.File[] list = tZip.GetList();
 						if (list != null && list.Length == 1)
 						{
-							array2 = zIPWrapper.GetData(list[0].name);
-							if (array2 != null && array2.Length > 0)
+							tFileBytes = tZip.GetData(list[0].name);
+							if (tFileBytes != null && tFileBytes.Length > 0)
 							{
 								tUnzipped = true;
 							}
@@ -597,8 +597,8 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 						return;
 					}
 					// The unpacked data is saved under the entry's name, not its download path.
-					string path2 = mFileList[mFileIndex[mFileCursor]].name;
-					if (!PN_Storage.SaveAllBytes(path2, array2, "YOUR_LIST_KEY", "YOUR_LIST_SALT"))
+					string tFileName = mFileList[mFileIndex[mFileCursor]].name;
+					if (!PN_Storage.SaveAllBytes(tFileName, tFileBytes, "YOUR_LIST_KEY", "YOUR_LIST_SALT"))
 					{
 						mRoot.StartCoroutine(IE_ShowMessageWindow(PN_Locale._w("storage_error"), PN_Locale._w("storage_full")));
 						mStep = -1;
