@@ -185,8 +185,8 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 	{
 		for (int i = 0; i < this.mMonsters.Length; i++)
 		{
-			PN_UI_UnitMonster pN_UI_UnitMonster = this.mMonsters[i];
-			if (!(pN_UI_UnitMonster == null))
+			PN_UI_UnitMonster tMonster = this.mMonsters[i];
+			if (!(tMonster == null))
 			{
 				// Each x value is a fraction of half the screen width. With a width of 1136, a
 				// fraction of 0.22 places the monster at 568 * 0.22 = 124.96 from the centre.
@@ -195,7 +195,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 				this.mMonsters[i].root.SetLocation(x, y);
 				// Monsters with battleType 3 get 3 added to their depth, which moves them off the
 				// shared depth of their neighbours.
-				if (pN_UI_UnitMonster.monsterData.battleType == 3)
+				if (tMonster.monsterData.battleType == 3)
 				{
 					this.mMonsters[i].root.SetDepth(depth[i] + 3f);
 				}
@@ -231,10 +231,10 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 			PN_UI_UnitMonster[] array = this.mMonsters;
 			for (int i = 0; i < array.Length; i++)
 			{
-				PN_UI_UnitMonster pN_UI_UnitMonster = array[i];
-				if (!(pN_UI_UnitMonster == null))
+				PN_UI_UnitMonster tMonster = array[i];
+				if (!(tMonster == null))
 				{
-					pN_UI_UnitMonster.statusPanel.SetActive(true);
+					tMonster.statusPanel.SetActive(true);
 				}
 			}
 			this.mRoot.StartCoroutine(this.IE_FadeIn());
@@ -451,9 +451,9 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		PN_NetPlayerMonsterData[] array = this.friendDeck;
 		int tCount = array.Length;
 		int[] tMonsterIds = new int[tCount];
-		foreach (PN_NetPlayerMonsterData pN_NetPlayerMonsterData in array)
+		foreach (PN_NetPlayerMonsterData tDeckMonster in array)
 		{
-			tMonsterIds[tIndex] = pN_NetPlayerMonsterData.monster_id;
+			tMonsterIds[tIndex] = tDeckMonster.monster_id;
 			tIndex++;
 		}
 		this.mMonsters = new PN_UI_UnitMonster[tCount];
@@ -476,52 +476,52 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 				this.mMonsters[j].figureView.SetScale(-tScale, tScale, 0.01f);
 				this.mMonsters[j].figureView.SetLocation(0f, -data.height * 0.25f);
 				this.mMonsters[j].CreateShadow(96f, 16f, 0.7f * (data.collision.x / 96f), 0.7f);
-				ZUIView zUIView = this.mMonsters[j].root.AddView<ZUIView>("Monster status");
-				zUIView.AlignmentCenterBottom();
-				zUIView.AnchorCenterBottom();
-				zUIView.SetDepth(-20f);
-				zUIView.SetLocationY(15f);
-				this.mMonsters[j].statusPanel = zUIView;
-				ZUIImage zUIImage = zUIView.AddView<ZUIImage>("bg image");
-				zUIImage.AlignmentCenter();
-				zUIImage.AnchorCenter();
-				zUIImage.SetTexture(this.mValueBase);
-				zUIImage.SetColor(4278190080u);
-				zUIImage.SetBorder(8, 8, 0, 0);
-				zUIImage.SetSize(76f, 25f);
-				ZUILabel zUILabel = zUIImage.AddView<ZUILabel>("level");
-				zUILabel.AlignmentLeftCenter();
-				zUILabel.AnchorLeftCenter();
-				zUILabel.SetShadowScale(2f, 2f);
-				zUILabel.SetFontSize(19f);
-				zUILabel.SetEffectType(ZUIRenderer.ZUIEffectType.StrongOutline);
-				zUILabel.SetColor(4294967015u);
-				zUILabel.SetEffectColor(4281928448u);
-				zUILabel.SetLocation(6f, 1f);
-				zUILabel.SetColor(4294956408u);
-				zUILabel.SetText("Lv");
-				ZUILabel zUILabel2 = zUIImage.AddView<ZUILabel>("level");
-				zUILabel2.AlignmentRightCenter();
-				zUILabel2.AnchorRightCenter();
-				zUILabel2.SetShadowScale(2f, 2f);
-				zUILabel2.SetFontSize(19f);
-				zUILabel2.SetEffectType(ZUIRenderer.ZUIEffectType.StrongOutline);
+				ZUIView tStatusPanel = this.mMonsters[j].root.AddView<ZUIView>("Monster status");
+				tStatusPanel.AlignmentCenterBottom();
+				tStatusPanel.AnchorCenterBottom();
+				tStatusPanel.SetDepth(-20f);
+				tStatusPanel.SetLocationY(15f);
+				this.mMonsters[j].statusPanel = tStatusPanel;
+				ZUIImage tBgImage = tStatusPanel.AddView<ZUIImage>("bg image");
+				tBgImage.AlignmentCenter();
+				tBgImage.AnchorCenter();
+				tBgImage.SetTexture(this.mValueBase);
+				tBgImage.SetColor(4278190080u);
+				tBgImage.SetBorder(8, 8, 0, 0);
+				tBgImage.SetSize(76f, 25f);
+				ZUILabel tLvLabel = tBgImage.AddView<ZUILabel>("level");
+				tLvLabel.AlignmentLeftCenter();
+				tLvLabel.AnchorLeftCenter();
+				tLvLabel.SetShadowScale(2f, 2f);
+				tLvLabel.SetFontSize(19f);
+				tLvLabel.SetEffectType(ZUIRenderer.ZUIEffectType.StrongOutline);
+				tLvLabel.SetColor(4294967015u);
+				tLvLabel.SetEffectColor(4281928448u);
+				tLvLabel.SetLocation(6f, 1f);
+				tLvLabel.SetColor(4294956408u);
+				tLvLabel.SetText("Lv");
+				ZUILabel tLevelLabel = tBgImage.AddView<ZUILabel>("level");
+				tLevelLabel.AlignmentRightCenter();
+				tLevelLabel.AnchorRightCenter();
+				tLevelLabel.SetShadowScale(2f, 2f);
+				tLevelLabel.SetFontSize(19f);
+				tLevelLabel.SetEffectType(ZUIRenderer.ZUIEffectType.StrongOutline);
 				if (data.level != data.limitMaxLevel)
 				{
-					zUILabel2.SetColor(4294967015u);
+					tLevelLabel.SetColor(4294967015u);
 				}
 				else
 				{
-					zUILabel2.SetColor(4294955779u);
+					tLevelLabel.SetColor(4294955779u);
 				}
-				zUILabel2.SetEffectColor(4281928448u);
-				zUILabel2.SetLocation(-6f, 1f);
-				zUILabel2.SetText(string.Empty + data.level);
-				ZUIImage zUIImage2 = zUIImage.AddView<ZUIImage>("rarity");
-				zUIImage2.AlignmentCenterTop();
-				zUIImage2.AnchorCenterBottom();
-				zUIImage2.SetAtlas(this.mRareAtlas, "rarity_middle_" + string.Format("{0:D2}", data.rarity), true);
-				zUIImage2.SetLocation(0f, 0f);
+				tLevelLabel.SetEffectColor(4281928448u);
+				tLevelLabel.SetLocation(-6f, 1f);
+				tLevelLabel.SetText(string.Empty + data.level);
+				ZUIImage tRarityImage = tBgImage.AddView<ZUIImage>("rarity");
+				tRarityImage.AlignmentCenterTop();
+				tRarityImage.AnchorCenterBottom();
+				tRarityImage.SetAtlas(this.mRareAtlas, "rarity_middle_" + string.Format("{0:D2}", data.rarity), true);
+				tRarityImage.SetLocation(0f, 0f);
 				this.mMonsters[j].Hide();
 				this.mMonsters[j].statusPanel.SetActive(false);
 			}
@@ -745,23 +745,23 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		{
 			if (!(this.mMonsters[i] == null))
 			{
-				PN_UI_UnitMonster pN_UI_UnitMonster = this.mMonsters[i];
+				PN_UI_UnitMonster tMonster = this.mMonsters[i];
 				// The hit area is invisible and 100 by 100, with its collider scaled by 1.3 and
 				// 1.7. It is parented to the monster root so it moves with the figure.
 				PN_Button tDetailButton = this.mRoot.AddView<PN_Button>(string.Empty);
-				tDetailButton.depth = pN_UI_UnitMonster.root.GetDepth();
+				tDetailButton.depth = tMonster.root.GetDepth();
 				tDetailButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.CreateMonsterDetailWindow));
 				tDetailButton.se = PN_SoundADX.OK;
-				tDetailButton.name = "MonsterDetailWindow" + pN_UI_UnitMonster.monsterData.id;
+				tDetailButton.name = "MonsterDetailWindow" + tMonster.monsterData.id;
 				tDetailButton.identity = i.ToString();
 				tDetailButton.color = Color.clear;
-				tDetailButton.alignmentX = pN_UI_UnitMonster.root.alignmentX;
-				tDetailButton.alignmentY = pN_UI_UnitMonster.root.alignmentY;
-				tDetailButton.anchorX = pN_UI_UnitMonster.root.anchorX;
-				tDetailButton.anchorY = pN_UI_UnitMonster.root.anchorY;
+				tDetailButton.alignmentX = tMonster.root.alignmentX;
+				tDetailButton.alignmentY = tMonster.root.alignmentY;
+				tDetailButton.anchorX = tMonster.root.anchorX;
+				tDetailButton.anchorY = tMonster.root.anchorY;
 				tDetailButton.SetSize(100f, 100f);
-				tDetailButton.SetLocation(pN_UI_UnitMonster.figureView.GetLocation());
-				tDetailButton.SetParent(pN_UI_UnitMonster.root);
+				tDetailButton.SetLocation(tMonster.figureView.GetLocation());
+				tDetailButton.SetParent(tMonster.root);
 				tDetailButton.SetColliderScale(1.3f, 1.7f);
 			}
 		}
@@ -777,8 +777,8 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		{
 			return;
 		}
-		GameObject gameObject = GameObject.Find("DetailWindowScreen");
-		if (gameObject != null)
+		GameObject tDetailWindowScreen = GameObject.Find("DetailWindowScreen");
+		if (tDetailWindowScreen != null)
 		{
 			return;
 		}
@@ -799,22 +799,22 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		{
 			if (!(this.mMonsters[i] == null))
 			{
-				PN_UI_UnitMonster pN_UI_UnitMonster = this.mMonsters[i];
-				list.Add(pN_UI_UnitMonster.monsterData);
+				PN_UI_UnitMonster tMonster = this.mMonsters[i];
+				list.Add(tMonster.monsterData);
 			}
 		}
-		PN_MonsterDetailWindowScroll pN_MonsterDetailWindowScroll = new PN_MonsterDetailWindowScroll();
-		pN_MonsterDetailWindowScroll.Create(this.mRoot, list, this.mMonsters[tIndex].monsterData, null, true, false);
+		PN_MonsterDetailWindowScroll tDetailWindow = new PN_MonsterDetailWindowScroll();
+		tDetailWindow.Create(this.mRoot, list, this.mMonsters[tIndex].monsterData, null, true, false);
 	}
 
 	private void Prepare()
 	{
 		this.CreateImageResources();
-		ZUIView zUIView = this.mBaseRoot.AddView<ZUIView>("BG");
-		zUIView.AlignmentCenter();
-		zUIView.AnchorCenter();
-		zUIView.SetSize(this.mPlayScreen.GetSize());
-		this.SetBackground(zUIView);
+		ZUIView tBGView = this.mBaseRoot.AddView<ZUIView>("BG");
+		tBGView.AlignmentCenter();
+		tBGView.AnchorCenter();
+		tBGView.SetSize(this.mPlayScreen.GetSize());
+		this.SetBackground(tBGView);
 		this.mBGMask = this.mBaseRoot.AddView<ZUIImage>("BGMask");
 		this.mBGMask.AlignmentCenter();
 		this.mBGMask.AnchorCenter();
@@ -887,10 +887,10 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		PN_UI_UnitMonster[] array = this.mMonsters;
 		for (int i = 0; i < array.Length; i++)
 		{
-			PN_UI_UnitMonster pN_UI_UnitMonster = array[i];
-			if (!(pN_UI_UnitMonster == null))
+			PN_UI_UnitMonster tMonster = array[i];
+			if (!(tMonster == null))
 			{
-				pN_UI_UnitMonster.Show();
+				tMonster.Show();
 			}
 		}
 	}
@@ -1099,8 +1099,8 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 	{
 		if (p.state == 0)
 		{
-			PN_UI_SocialPoint pN_UI_SocialPoint = new PN_UI_SocialPoint();
-			pN_UI_SocialPoint.Create(this.mLikeButton, -100f, 0);
+			PN_UI_SocialPoint tSocialPoint = new PN_UI_SocialPoint();
+			tSocialPoint.Create(this.mLikeButton, -100f, 0);
 		}
 	}
 
@@ -1295,15 +1295,15 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		this.SlideOutAnimation(this.mViewBottomBase, 2, 0f);
 		this.SlideOutAnimation(this.mViewLeftBase, 3, 0f);
 		this.SlideOutAnimation(this.mViewTopBase, 1, 0f);
-		ZUIMotion zUIMotion = ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.duration = 0.4f;
-		zUIMotion.location.enabled = true;
-		zUIMotion.location.SetStart(0f, 0f);
-		zUIMotion.location.SetEnd(-this.mPlayScreen.size.x - 200f, 0f);
-		zUIMotion.location.delay = 0f;
-		zUIMotion.location.curve = ZUICurve.EaseOut;
-		zUIMotion.location.place = ZUIPlace.RelativeAndReplace;
-		this.mMonsterView.transition.Add("MonsterView", zUIMotion);
+		ZUIMotion tSlideOutMotion = ScriptableObject.CreateInstance<ZUIMotion>();
+		tSlideOutMotion.duration = 0.4f;
+		tSlideOutMotion.location.enabled = true;
+		tSlideOutMotion.location.SetStart(0f, 0f);
+		tSlideOutMotion.location.SetEnd(-this.mPlayScreen.size.x - 200f, 0f);
+		tSlideOutMotion.location.delay = 0f;
+		tSlideOutMotion.location.curve = ZUICurve.EaseOut;
+		tSlideOutMotion.location.place = ZUIPlace.RelativeAndReplace;
+		this.mMonsterView.transition.Add("MonsterView", tSlideOutMotion);
 		this.mMonsterView.transition.Play("MonsterView");
 		// Disappear and Appear each flip this flag, so a full open and close leaves it as it was.
 		// The Fortress click reads it to choose between opening and closing.
@@ -1516,17 +1516,17 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		this.SlideInAnimation2(this.mViewBottomBase, 2, 0.2f);
 		this.SlideInAnimation2(this.mViewLeftBase, 3, 0.2f);
 		this.SlideInAnimation2(this.mViewTopBase, 1, 0.2f);
-		ZUIMotion zUIMotion = ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.duration = 0.4f;
-		zUIMotion.location.enabled = true;
-		zUIMotion.location.SetStart(0f, 0f);
+		ZUIMotion tSlideInMotion = ScriptableObject.CreateInstance<ZUIMotion>();
+		tSlideInMotion.duration = 0.4f;
+		tSlideInMotion.location.enabled = true;
+		tSlideInMotion.location.SetStart(0f, 0f);
 		// The relative move of +width+200 undoes DisappearAnimation's -width-200, returning the
 		// monsters to their original place.
-		zUIMotion.location.SetEnd(this.mPlayScreen.size.x + 200f, 0f);
-		zUIMotion.location.delay = 0.2f;
-		zUIMotion.location.curve = ZUICurve.EaseOut;
-		zUIMotion.location.place = ZUIPlace.RelativeAndReplace;
-		this.mMonsterView.transition.Add("MonsterView", zUIMotion);
+		tSlideInMotion.location.SetEnd(this.mPlayScreen.size.x + 200f, 0f);
+		tSlideInMotion.location.delay = 0.2f;
+		tSlideInMotion.location.curve = ZUICurve.EaseOut;
+		tSlideInMotion.location.place = ZUIPlace.RelativeAndReplace;
+		this.mMonsterView.transition.Add("MonsterView", tSlideInMotion);
 		this.mMonsterView.transition.Play("MonsterView");
 		if (!flag)
 		{
@@ -1541,48 +1541,48 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 
 	private void FortressTransAnimation(ZUITransition tTransition)
 	{
-		ZUIScreen zUIScreen = this.mRoot.AddView<ZUIScreen>("AlertScreen", "2D");
-		zUIScreen.AlignmentCenter();
-		zUIScreen.AnchorCenter();
-		zUIScreen.SetSize(this.mPlayScreen.GetSize());
-		zUIScreen.colorFill = false;
-		zUIScreen.cameraDepth = -30f;
-		zUIScreen.interaction.enabled = true;
-		zUIScreen.interaction.throwToParent = false;
-		ZUIMotion zUIMotion = ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.duration = 0.5f;
-		zUIMotion.location.enabled = true;
-		zUIMotion.location.SetStart(0f, 0f);
-		zUIMotion.location.SetEnd(-15f, 0f);
-		zUIMotion.next = "Forward";
-		zUIMotion.location.place = ZUIPlace.RelativeAndReplace;
-		this.mFortressButton.transition.Add("Back", zUIMotion);
-		ZUIMotion zUIMotion2 = ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion2.duration = 1f;
-		zUIMotion2.location.enabled = true;
-		zUIMotion2.location.SetStart(0f, 0f);
-		zUIMotion2.location.SetEnd(1000f, 0f);
-		zUIMotion2.location.place = ZUIPlace.RelativeAndReplace;
-		this.mFortressButton.transition.Add("Forward", zUIMotion2);
+		ZUIScreen tAlertScreen = this.mRoot.AddView<ZUIScreen>("AlertScreen", "2D");
+		tAlertScreen.AlignmentCenter();
+		tAlertScreen.AnchorCenter();
+		tAlertScreen.SetSize(this.mPlayScreen.GetSize());
+		tAlertScreen.colorFill = false;
+		tAlertScreen.cameraDepth = -30f;
+		tAlertScreen.interaction.enabled = true;
+		tAlertScreen.interaction.throwToParent = false;
+		ZUIMotion tBackMotion = ScriptableObject.CreateInstance<ZUIMotion>();
+		tBackMotion.duration = 0.5f;
+		tBackMotion.location.enabled = true;
+		tBackMotion.location.SetStart(0f, 0f);
+		tBackMotion.location.SetEnd(-15f, 0f);
+		tBackMotion.next = "Forward";
+		tBackMotion.location.place = ZUIPlace.RelativeAndReplace;
+		this.mFortressButton.transition.Add("Back", tBackMotion);
+		ZUIMotion tForwardMotion = ScriptableObject.CreateInstance<ZUIMotion>();
+		tForwardMotion.duration = 1f;
+		tForwardMotion.location.enabled = true;
+		tForwardMotion.location.SetStart(0f, 0f);
+		tForwardMotion.location.SetEnd(1000f, 0f);
+		tForwardMotion.location.place = ZUIPlace.RelativeAndReplace;
+		this.mFortressButton.transition.Add("Forward", tForwardMotion);
 		this.mFortressButton.transition.Play("Back");
 	}
 
 	private void PopInAnimation(ZUIView view)
 	{
-		ZUIMotion zUIMotion = ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.duration = 0.4f;
-		zUIMotion.scale.enabled = true;
-		zUIMotion.scale.SetStart(0.3f);
-		zUIMotion.scale.SetEnd(1.2f);
-		zUIMotion.location.place = ZUIPlace.RelativeAndReplace;
-		view.transition.Add("First", zUIMotion);
-		ZUIMotion zUIMotion2 = ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion2.duration = 0.6f;
-		zUIMotion2.scale.enabled = true;
-		zUIMotion2.scale.SetStart(1.2f);
-		zUIMotion2.scale.SetEnd(1f);
-		zUIMotion2.location.place = ZUIPlace.RelativeAndReplace;
-		view.transition.Add("Second", zUIMotion2);
+		ZUIMotion tFirstMotion = ScriptableObject.CreateInstance<ZUIMotion>();
+		tFirstMotion.duration = 0.4f;
+		tFirstMotion.scale.enabled = true;
+		tFirstMotion.scale.SetStart(0.3f);
+		tFirstMotion.scale.SetEnd(1.2f);
+		tFirstMotion.location.place = ZUIPlace.RelativeAndReplace;
+		view.transition.Add("First", tFirstMotion);
+		ZUIMotion tSecondMotion = ScriptableObject.CreateInstance<ZUIMotion>();
+		tSecondMotion.duration = 0.6f;
+		tSecondMotion.scale.enabled = true;
+		tSecondMotion.scale.SetStart(1.2f);
+		tSecondMotion.scale.SetEnd(1f);
+		tSecondMotion.location.place = ZUIPlace.RelativeAndReplace;
+		view.transition.Add("Second", tSecondMotion);
 		view.transition.Play("First");
 	}
 
@@ -1592,33 +1592,33 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 	/// </summary>
 	private void SlideInAnimation(ZUIView button, int course, float delay)
 	{
-		ZUIMotion zUIMotion = ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.duration = 0.4f;
-		zUIMotion.location.enabled = true;
+		ZUIMotion tSlideMotion = ScriptableObject.CreateInstance<ZUIMotion>();
+		tSlideMotion.duration = 0.4f;
+		tSlideMotion.location.enabled = true;
 		if (course == 1)
 		{
-			zUIMotion.location.SetStart(0f, -300f);
-			zUIMotion.location.SetEnd(0f, 0f);
+			tSlideMotion.location.SetStart(0f, -300f);
+			tSlideMotion.location.SetEnd(0f, 0f);
 		}
 		else if (course == 2)
 		{
-			zUIMotion.location.SetStart(0f, 150f);
-			zUIMotion.location.SetEnd(0f, 0f);
+			tSlideMotion.location.SetStart(0f, 150f);
+			tSlideMotion.location.SetEnd(0f, 0f);
 		}
 		else if (course == 3)
 		{
-			zUIMotion.location.SetStart(-150f, 0f);
-			zUIMotion.location.SetEnd(0f, 0f);
-			zUIMotion.location.delay = delay;
+			tSlideMotion.location.SetStart(-150f, 0f);
+			tSlideMotion.location.SetEnd(0f, 0f);
+			tSlideMotion.location.delay = delay;
 		}
 		else if (course == 4)
 		{
-			zUIMotion.location.SetStart(300f, 0f);
-			zUIMotion.location.SetEnd(0f, 0f);
+			tSlideMotion.location.SetStart(300f, 0f);
+			tSlideMotion.location.SetEnd(0f, 0f);
 		}
-		zUIMotion.location.curve = ZUICurve.EaseOut;
-		zUIMotion.location.place = ZUIPlace.RelativeAndReplace;
-		button.transition.Play(zUIMotion);
+		tSlideMotion.location.curve = ZUICurve.EaseOut;
+		tSlideMotion.location.place = ZUIPlace.RelativeAndReplace;
+		button.transition.Play(tSlideMotion);
 	}
 
 	/// <summary>
@@ -1627,64 +1627,64 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 	/// </summary>
 	private void SlideInAnimation2(ZUIView button, int course, float delay)
 	{
-		ZUIMotion zUIMotion = ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.duration = 0.4f;
-		zUIMotion.location.enabled = true;
+		ZUIMotion tSlideMotion = ScriptableObject.CreateInstance<ZUIMotion>();
+		tSlideMotion.duration = 0.4f;
+		tSlideMotion.location.enabled = true;
 		if (course == 1)
 		{
-			zUIMotion.location.SetStart(0f, 0f);
-			zUIMotion.location.SetEnd(0f, 300f);
+			tSlideMotion.location.SetStart(0f, 0f);
+			tSlideMotion.location.SetEnd(0f, 300f);
 		}
 		else if (course == 2)
 		{
-			zUIMotion.location.SetStart(0f, 0f);
-			zUIMotion.location.SetEnd(0f, -150f);
+			tSlideMotion.location.SetStart(0f, 0f);
+			tSlideMotion.location.SetEnd(0f, -150f);
 		}
 		else if (course == 3)
 		{
-			zUIMotion.location.SetStart(0f, 0f);
-			zUIMotion.location.SetEnd(150f, 0f);
-			zUIMotion.location.delay = delay;
+			tSlideMotion.location.SetStart(0f, 0f);
+			tSlideMotion.location.SetEnd(150f, 0f);
+			tSlideMotion.location.delay = delay;
 		}
 		else if (course == 4)
 		{
-			zUIMotion.location.SetStart(0f, 0f);
-			zUIMotion.location.SetEnd(-300f, 0f);
+			tSlideMotion.location.SetStart(0f, 0f);
+			tSlideMotion.location.SetEnd(-300f, 0f);
 		}
-		zUIMotion.location.curve = ZUICurve.EaseOut;
-		zUIMotion.location.place = ZUIPlace.RelativeAndReplace;
-		button.transition.Play(zUIMotion);
+		tSlideMotion.location.curve = ZUICurve.EaseOut;
+		tSlideMotion.location.place = ZUIPlace.RelativeAndReplace;
+		button.transition.Play(tSlideMotion);
 	}
 
 	private void SlideOutAnimation(ZUIView button, int course, float delay)
 	{
-		ZUIMotion zUIMotion = ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.duration = 0.4f;
-		zUIMotion.location.enabled = true;
+		ZUIMotion tSlideMotion = ScriptableObject.CreateInstance<ZUIMotion>();
+		tSlideMotion.duration = 0.4f;
+		tSlideMotion.location.enabled = true;
 		if (course == 1)
 		{
-			zUIMotion.location.SetStart(0f, 0f);
-			zUIMotion.location.SetEnd(0f, -300f);
+			tSlideMotion.location.SetStart(0f, 0f);
+			tSlideMotion.location.SetEnd(0f, -300f);
 		}
 		else if (course == 2)
 		{
-			zUIMotion.location.SetStart(0f, 0f);
-			zUIMotion.location.SetEnd(0f, 150f);
+			tSlideMotion.location.SetStart(0f, 0f);
+			tSlideMotion.location.SetEnd(0f, 150f);
 		}
 		else if (course == 3)
 		{
-			zUIMotion.location.SetStart(0f, 0f);
-			zUIMotion.location.SetEnd(-150f, 0f);
-			zUIMotion.location.delay = delay;
+			tSlideMotion.location.SetStart(0f, 0f);
+			tSlideMotion.location.SetEnd(-150f, 0f);
+			tSlideMotion.location.delay = delay;
 		}
 		else if (course == 4)
 		{
-			zUIMotion.location.SetStart(0f, 0f);
-			zUIMotion.location.SetEnd(300f, 0f);
+			tSlideMotion.location.SetStart(0f, 0f);
+			tSlideMotion.location.SetEnd(300f, 0f);
 		}
-		zUIMotion.location.curve = ZUICurve.EaseOut;
-		zUIMotion.location.place = ZUIPlace.RelativeAndReplace;
-		button.transition.Play(zUIMotion);
+		tSlideMotion.location.curve = ZUICurve.EaseOut;
+		tSlideMotion.location.place = ZUIPlace.RelativeAndReplace;
+		button.transition.Play(tSlideMotion);
 	}
 
 	/// <summary>
@@ -1698,8 +1698,8 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 
 	private ZUIView CreateSpriteView(ZUIView tParent, float tDepth, SsAnimation tAnimation, int tRepeat, bool tHFlip, bool tVFlip)
 	{
-		ZUIView zUIView = tParent.AddView<ZUIView>("SpriteView");
-		this.mSprite = zUIView.gameObject.AddComponent<SsSprite>();
+		ZUIView tSpriteView = tParent.AddView<ZUIView>("SpriteView");
+		this.mSprite = tSpriteView.gameObject.AddComponent<SsSprite>();
 		this.mSprite.Animation = null;
 		this.mSprite.Animation = tAnimation;
 		this.mSprite.PlayAtStart = false;
@@ -1709,8 +1709,8 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		// The sprite is turned 180 degrees about y, matching the background sprites.
 		this.mSprite.Rotation.Set(0f, 180f, 0f);
 		this.mSprite.Pause();
-		zUIView.SetDepth(tDepth);
-		return zUIView;
+		tSpriteView.SetDepth(tDepth);
+		return tSpriteView;
 	}
 
 	private void SetBackground(ZUIView tParent)
@@ -1723,19 +1723,19 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		for (int i = 0; i < list.Count; i++)
 		{
 			SsAnimation tAnimation = PN_Resources.Load(list[i], typeof(SsAnimation)) as SsAnimation;
-			ZUIView zUIView = tParent.AddView<ZUIView>("SpriteView");
-			zUIView.AlignmentCenter();
-			zUIView.AnchorCenter();
-			SsSprite ssSprite = zUIView.gameObject.AddComponent<SsSprite>();
-			ssSprite.Animation = null;
-			ssSprite.Animation = tAnimation;
-			ssSprite.PlayAtStart = true;
-			ssSprite.PlayCount = 0;
-			ssSprite.hFlip = false;
-			ssSprite.vFlip = false;
-			ssSprite.Rotation.Set(0f, 180f, 0f);
+			ZUIView tSpriteView = tParent.AddView<ZUIView>("SpriteView");
+			tSpriteView.AlignmentCenter();
+			tSpriteView.AnchorCenter();
+			SsSprite tSprite = tSpriteView.gameObject.AddComponent<SsSprite>();
+			tSprite.Animation = null;
+			tSprite.Animation = tAnimation;
+			tSprite.PlayAtStart = true;
+			tSprite.PlayCount = 0;
+			tSprite.hFlip = false;
+			tSprite.vFlip = false;
+			tSprite.Rotation.Set(0f, 180f, 0f);
 			// Background layers take depths 10 to 13 in list order.
-			zUIView.SetDepth(10 + i);
+			tSpriteView.SetDepth(10 + i);
 		}
 	}
 
@@ -1835,8 +1835,8 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		PN_UI_UnitMonster[] array2 = this.mMonsters;
 		for (int j = 0; j < array2.Length; j++)
 		{
-			PN_UI_UnitMonster pN_UI_UnitMonster = array2[j];
-			pN_UI_UnitMonster.statusPanel.SetActive(true);
+			PN_UI_UnitMonster tMonster = array2[j];
+			tMonster.statusPanel.SetActive(true);
 		}
 		this.SwitchState(PN_Scene_0700_FriendFarm.eMyFarmPageState.MyFarm);
 		yield break;
@@ -1944,12 +1944,12 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		int tCount = tMonsterArray.Length;
 		for (int i = 0; i < tCount; i++)
 		{
-			PN_NetPlayerMonsterData pN_NetPlayerMonsterData = tMonsterArray[i];
-			if (pN_NetPlayerMonsterData != null)
+			PN_NetPlayerMonsterData tMonster = tMonsterArray[i];
+			if (tMonster != null)
 			{
-				if (pN_NetPlayerMonsterData.id == tId)
+				if (tMonster.id == tId)
 				{
-					return pN_NetPlayerMonsterData;
+					return tMonster;
 				}
 			}
 		}
@@ -1978,10 +1978,10 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		PN_NetPlayerDeckData[] array = tMonsterArray;
 		for (int i = 0; i < array.Length; i++)
 		{
-			PN_NetPlayerDeckData pN_NetPlayerDeckData = array[i];
-			if (pN_NetPlayerDeckData != null)
+			PN_NetPlayerDeckData tDeckData = array[i];
+			if (tDeckData != null)
 			{
-				list.Add(pN_NetPlayerDeckData);
+				list.Add(tDeckData);
 			}
 		}
 		return list;
