@@ -101,13 +101,13 @@ public class PN_UI_PauseWindow
 		this.rootView.SetSize(642f, 368f);
 		this.DrawBgmVolume(this.rootView, -5f);
 		this.DrawSeVolume(this.rootView, -5f);
-		ZUILabel zUILabel = PN_CommonUI.CreateTitleLabel(this.rootView, PN_M_Label.Label("game_pause_title"));
-		zUILabel.SetLocationY(15f);
-		ZUIImage zUIImage = this.rootView.AddView<ZUIImage>();
-		zUIImage.SetTexture(PN_Resources.Load("Textures/_Scene_30_Game/", "nav_1", typeof(Texture2D)) as Texture2D);
-		zUIImage.AlignmentRightCenter();
-		zUIImage.AnchorRightCenter();
-		zUIImage.SetLocation(150f, 26f);
+		ZUILabel tTitleLabel = PN_CommonUI.CreateTitleLabel(this.rootView, PN_M_Label.Label("game_pause_title"));
+		tTitleLabel.SetLocationY(15f);
+		ZUIImage tNavImage = this.rootView.AddView<ZUIImage>();
+		tNavImage.SetTexture(PN_Resources.Load("Textures/_Scene_30_Game/", "nav_1", typeof(Texture2D)) as Texture2D);
+		tNavImage.AlignmentRightCenter();
+		tNavImage.AnchorRightCenter();
+		tNavImage.SetLocation(150f, 26f);
 		if (PN_TutorialManager.Instance.isTutorialFinished)
 		{
 			// Restart and give-up appear only after the tutorial is finished. The back button is
@@ -119,25 +119,25 @@ public class PN_UI_PauseWindow
 			tRestartButton.SetLocation(25f, -30f);
 			tRestartButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickRestartButton));
 			tRestartButton.SetColliderScale(1.05f, 1.5f);
-			ZUILabel zUILabel2 = PN_CommonUI.CreateNormalLabel(tRestartButton, 24, PN_M_Label.Label("game_pause_redo"), "Init Label");
-			zUILabel2.SetFontSize(23f);
-			zUILabel2.SetLocationY(-12f);
-			ZUIView zUIView = tRestartButton.AddView<ZUIView>("Heart View");
-			zUIView.AlignmentCenterBottom();
-			zUIView.AnchorCenterBottom();
-			zUIView.SetSize(70f, 40f);
-			zUIView.SetLocation(-4f, -11f);
-			ZUIImage zUIImage2 = zUIView.AddView<ZUIImage>("HeartIcon");
-			zUIImage2.SetTexture(PN_Resources.LoadTexture("TextureNew/00.common/UI/icon/", "ap_icon"));
-			zUIImage2.SetLocation(0f, -1f);
-			zUIImage2.SetScale(0.7f, 0.7f);
+			ZUILabel tRestartLabel = PN_CommonUI.CreateNormalLabel(tRestartButton, 24, PN_M_Label.Label("game_pause_redo"), "Init Label");
+			tRestartLabel.SetFontSize(23f);
+			tRestartLabel.SetLocationY(-12f);
+			ZUIView tHeartView = tRestartButton.AddView<ZUIView>("Heart View");
+			tHeartView.AlignmentCenterBottom();
+			tHeartView.AnchorCenterBottom();
+			tHeartView.SetSize(70f, 40f);
+			tHeartView.SetLocation(-4f, -11f);
+			ZUIImage tHeartImage = tHeartView.AddView<ZUIImage>("HeartIcon");
+			tHeartImage.SetTexture(PN_Resources.LoadTexture("TextureNew/00.common/UI/icon/", "ap_icon"));
+			tHeartImage.SetLocation(0f, -1f);
+			tHeartImage.SetScale(0.7f, 0.7f);
 			// Restart costs one AP, shown beside the heart icon.
-			ZUILabel zUILabel3 = PN_CommonUI.CreateNormalLabel(zUIView, 24, "×1", "Num Label");
-			zUILabel3.AlignmentRightCenter();
-			zUILabel3.AnchorRightCenter();
-			zUILabel3.SetFontSize(23f);
-			zUILabel3.SetLocationY(0f);
-			zUILabel3.depth = -2f;
+			ZUILabel tCostLabel = PN_CommonUI.CreateNormalLabel(tHeartView, 24, "×1", "Num Label");
+			tCostLabel.AlignmentRightCenter();
+			tCostLabel.AnchorRightCenter();
+			tCostLabel.SetFontSize(23f);
+			tCostLabel.SetLocationY(0f);
+			tCostLabel.depth = -2f;
 			PN_Button tGiveupButton = PN_CommonUI.CreateDefaultButton(this.rootView, "Sarender Btn", new ZUIInteraction.OnClickDelegate(this.OnClickGiveupButton));
 			tGiveupButton.AlignmentCenterBottom();
 			tGiveupButton.SetSize(190f, 88f);
@@ -145,13 +145,13 @@ public class PN_UI_PauseWindow
 			tGiveupButton.SetLocation(0f, -30f);
 			tGiveupButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickGiveupButton));
 			tGiveupButton.SetColliderScale(1.05f, 1.5f);
-			ZUILabel zUILabel4 = PN_CommonUI.CreateNormalLabel(tGiveupButton, 24, PN_M_Label.Label("game_pause_giveup"), "Sarender Label");
-			zUILabel4.SetFontSize(23f);
+			ZUILabel tGiveupLabel = PN_CommonUI.CreateNormalLabel(tGiveupButton, 24, PN_M_Label.Label("game_pause_giveup"), "Sarender Label");
+			tGiveupLabel.SetFontSize(23f);
 		}
 		PN_Button tBackButton = PN_CommonUI.CreateDecisionButton(this.rootView, "Back Btn", new ZUIInteraction.OnClickDelegate(this.OnClickCloseButton));
 		tBackButton.SetSize(190f, 88f);
-		ZUILabel zUILabel5 = PN_CommonUI.CreateNormalLabel(tBackButton, 24, PN_M_Label.Label("game_pause_restart"), "Back Label");
-		zUILabel5.SetFontSize(23f);
+		ZUILabel tBackLabel = PN_CommonUI.CreateNormalLabel(tBackButton, 24, PN_M_Label.Label("game_pause_restart"), "Back Label");
+		tBackLabel.SetFontSize(23f);
 		tBackButton.SetColliderScale(1.05f, 1.5f);
 		if (PN_TutorialManager.Instance.isTutorialFinished)
 		{
@@ -165,24 +165,24 @@ public class PN_UI_PauseWindow
 			tBackButton.AnchorCenterBottom();
 			tBackButton.SetLocation(0f, -30f);
 		}
-		ZUIButton zUIButton = this.rootView.AddView<ZUIButton>();
-		zUIButton.AlignmentRightTop();
-		zUIButton.AnchorRightTop();
-		zUIButton.SetAtlas(this.mAtlas, "btn_close", true);
-		zUIButton.SetDepth(-10f);
-		zUIButton.SetLocation(20f, -20f);
-		zUIButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickCloseButton));
-		zUIButton.SetColliderScale(1.5f);
+		ZUIButton tCloseButton = this.rootView.AddView<ZUIButton>();
+		tCloseButton.AlignmentRightTop();
+		tCloseButton.AnchorRightTop();
+		tCloseButton.SetAtlas(this.mAtlas, "btn_close", true);
+		tCloseButton.SetDepth(-10f);
+		tCloseButton.SetLocation(20f, -20f);
+		tCloseButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickCloseButton));
+		tCloseButton.SetColliderScale(1.5f);
 		return this.rootView;
 	}
 
 	private ZUIImage AddButtonLabelImage(ZUIButton tBtn, string tAtlasName)
 	{
-		ZUIImage zUIImage = tBtn.AddView<ZUIImage>("BtnImage");
-		zUIImage.AlignmentCenter();
-		zUIImage.AnchorCenter();
-		zUIImage.SetAtlas(this.mAtlas, tAtlasName, true);
-		return zUIImage;
+		ZUIImage tLabelImage = tBtn.AddView<ZUIImage>("BtnImage");
+		tLabelImage.AlignmentCenter();
+		tLabelImage.AnchorCenter();
+		tLabelImage.SetAtlas(this.mAtlas, tAtlasName, true);
+		return tLabelImage;
 	}
 
 	public virtual void WindowIn()
@@ -357,35 +357,35 @@ public class PN_UI_PauseWindow
 
 	private void DrawBgmVolume(ZUIView tParent, float tDepth)
 	{
-		ZUIView zUIView = tParent.AddView<ZUIView>("BGMViewRoot");
-		zUIView.SetSize(604f, 72f);
-		zUIView.SetLocation(50f, 58f);
-		zUIView.SetDepth(tDepth);
-		ZUILabel zUILabel = PN_CommonUI.CreateNormalLabel(zUIView, 24, PN_M_Label.Label("game_pause_bgm"), "BGM_Label");
-		zUILabel.AlignmentLeftCenter();
-		zUILabel.AnchorLeftCenter();
-		zUILabel.SetLocationY(21f);
-		ZUIImage zUIImage = zUIView.AddView<ZUIImage>("BGMVolumeFrame");
-		zUIImage.SetTexture(this.mSoundFrameTex);
-		zUIImage.SetBorder(12, 12, 0, 0);
-		zUIImage.SetLocation(-50f, 0f);
-		zUIImage.SetSize(300f, 30f);
-		zUIImage.AlignmentCenterBottom();
-		zUIImage.AnchorCenterBottom();
-		zUIImage.SetDepth(-1f);
-		zUIImage.interaction.SetEnabled(true);
-		zUIImage.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.SoundCursorDelegate));
+		ZUIView tBgmView = tParent.AddView<ZUIView>("BGMViewRoot");
+		tBgmView.SetSize(604f, 72f);
+		tBgmView.SetLocation(50f, 58f);
+		tBgmView.SetDepth(tDepth);
+		ZUILabel tBgmLabel = PN_CommonUI.CreateNormalLabel(tBgmView, 24, PN_M_Label.Label("game_pause_bgm"), "BGM_Label");
+		tBgmLabel.AlignmentLeftCenter();
+		tBgmLabel.AnchorLeftCenter();
+		tBgmLabel.SetLocationY(21f);
+		ZUIImage tBgmFrameImage = tBgmView.AddView<ZUIImage>("BGMVolumeFrame");
+		tBgmFrameImage.SetTexture(this.mSoundFrameTex);
+		tBgmFrameImage.SetBorder(12, 12, 0, 0);
+		tBgmFrameImage.SetLocation(-50f, 0f);
+		tBgmFrameImage.SetSize(300f, 30f);
+		tBgmFrameImage.AlignmentCenterBottom();
+		tBgmFrameImage.AnchorCenterBottom();
+		tBgmFrameImage.SetDepth(-1f);
+		tBgmFrameImage.interaction.SetEnabled(true);
+		tBgmFrameImage.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.SoundCursorDelegate));
 		// Gauge width is the volume times 300 px; for example, a volume of 0.5 gives 150 px, and
 		// the knob sits at that x.
 		float tSliderX = mGaugeW * PN_Player.bgmVolume;
-		this.mBgmGage = zUIImage.AddView<ZUIImage>("BgmGage");
+		this.mBgmGage = tBgmFrameImage.AddView<ZUIImage>("BgmGage");
 		this.mBgmGage.SetTexture(this.mSoundGage);
 		this.mBgmGage.SetLocation(6f, 0f);
 		this.mBgmGage.SetSize(tSliderX, 16f);
 		this.mBgmGage.AlignmentLeftCenter();
 		this.mBgmGage.AnchorLeftCenter();
 		this.mBgmGage.SetDepth(-1f);
-		this.mBgmCursor = zUIImage.AddView<ZUIImage>("BGM Cursor");
+		this.mBgmCursor = tBgmFrameImage.AddView<ZUIImage>("BGM Cursor");
 		this.mBgmCursor.SetTexture(this.mTumamiTex);
 		this.mBgmCursor.AlignmentLeftCenter();
 		this.mBgmCursor.AnchorCenter();
@@ -396,33 +396,33 @@ public class PN_UI_PauseWindow
 
 	private void DrawSeVolume(ZUIView tParent, float tDepth)
 	{
-		ZUIView zUIView = tParent.AddView<ZUIView>("SEViewRoot");
-		zUIView.SetSize(604f, 72f);
-		zUIView.SetLocation(50f, 130f);
-		zUIView.SetDepth(tDepth);
-		ZUILabel zUILabel = PN_CommonUI.CreateNormalLabel(zUIView, 24, PN_M_Label.Label("game_pause_se"), "SE_Label");
-		zUILabel.AlignmentLeftCenter();
-		zUILabel.AnchorLeftCenter();
-		zUILabel.SetLocationY(21f);
-		ZUIImage zUIImage = zUIView.AddView<ZUIImage>("SEVolumeFrame");
-		zUIImage.SetTexture(this.mSoundFrameTex);
-		zUIImage.SetBorder(12, 12, 0, 0);
-		zUIImage.SetLocation(-50f, 0f);
-		zUIImage.SetSize(300f, 30f);
-		zUIImage.AlignmentCenterBottom();
-		zUIImage.AnchorCenterBottom();
-		zUIImage.SetDepth(-1f);
-		zUIImage.interaction.SetEnabled(true);
-		zUIImage.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.SoundCursorDelegate));
+		ZUIView tSeView = tParent.AddView<ZUIView>("SEViewRoot");
+		tSeView.SetSize(604f, 72f);
+		tSeView.SetLocation(50f, 130f);
+		tSeView.SetDepth(tDepth);
+		ZUILabel tSeLabel = PN_CommonUI.CreateNormalLabel(tSeView, 24, PN_M_Label.Label("game_pause_se"), "SE_Label");
+		tSeLabel.AlignmentLeftCenter();
+		tSeLabel.AnchorLeftCenter();
+		tSeLabel.SetLocationY(21f);
+		ZUIImage tSeFrameImage = tSeView.AddView<ZUIImage>("SEVolumeFrame");
+		tSeFrameImage.SetTexture(this.mSoundFrameTex);
+		tSeFrameImage.SetBorder(12, 12, 0, 0);
+		tSeFrameImage.SetLocation(-50f, 0f);
+		tSeFrameImage.SetSize(300f, 30f);
+		tSeFrameImage.AlignmentCenterBottom();
+		tSeFrameImage.AnchorCenterBottom();
+		tSeFrameImage.SetDepth(-1f);
+		tSeFrameImage.interaction.SetEnabled(true);
+		tSeFrameImage.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.SoundCursorDelegate));
 		float tSliderX = mGaugeW * PN_Player.seVolume;
-		this.mSeGage = zUIImage.AddView<ZUIImage>("SeGage");
+		this.mSeGage = tSeFrameImage.AddView<ZUIImage>("SeGage");
 		this.mSeGage.SetTexture(this.mSoundGage);
 		this.mSeGage.SetLocation(6f, -1f);
 		this.mSeGage.SetSize(tSliderX, 16f);
 		this.mSeGage.AlignmentLeftCenter();
 		this.mSeGage.AnchorLeftCenter();
 		this.mSeGage.SetDepth(-1f);
-		this.mSeCursor = zUIImage.AddView<ZUIImage>("SE Cursor");
+		this.mSeCursor = tSeFrameImage.AddView<ZUIImage>("SE Cursor");
 		this.mSeCursor.SetTexture(this.mTumamiTex);
 		this.mSeCursor.AlignmentLeftCenter();
 		this.mSeCursor.AnchorCenter();
