@@ -165,32 +165,32 @@ public class PN_UI_ErrorWindow : ZUIScreen
 		}
 		else if (PN_M_Error.hash.ContainsKey(tStatusCode))
 		{
-			PN_M_Error pN_M_Error = PN_M_Error.hash[tStatusCode];
+			PN_M_Error tTableError = PN_M_Error.hash[tStatusCode];
 			// The entry is copied so that later %NUM replacement does not change the shared table.
 			mError = new PN_M_Error();
-			mError.button1 = pN_M_Error.button1;
-			mError.button2 = pN_M_Error.button2;
-			mError.chara_id = pN_M_Error.chara_id;
-			mError.error_message = pN_M_Error.error_message;
-			mError.error_number = pN_M_Error.error_number;
-			mError.error_title = pN_M_Error.error_title;
-			mError.id = pN_M_Error.id;
-			mError.button_type1 = pN_M_Error.button_type1;
-			mError.button_type2 = pN_M_Error.button_type2;
+			mError.button1 = tTableError.button1;
+			mError.button2 = tTableError.button2;
+			mError.chara_id = tTableError.chara_id;
+			mError.error_message = tTableError.error_message;
+			mError.error_number = tTableError.error_number;
+			mError.error_title = tTableError.error_title;
+			mError.id = tTableError.id;
+			mError.button_type1 = tTableError.button_type1;
+			mError.button_type2 = tTableError.button_type2;
 		}
 		else
 		{
-			PN_M_Error pN_M_Error2 = PN_M_Error.hash[9999];
+			PN_M_Error tFallbackError = PN_M_Error.hash[9999];
 			mError = new PN_M_Error();
-			mError.button1 = pN_M_Error2.button1;
-			mError.button2 = pN_M_Error2.button2;
-			mError.chara_id = pN_M_Error2.chara_id;
-			mError.error_message = pN_M_Error2.error_message;
-			mError.error_number = pN_M_Error2.error_number;
-			mError.error_title = pN_M_Error2.error_title;
-			mError.id = pN_M_Error2.id;
-			mError.button_type1 = pN_M_Error2.button_type1;
-			mError.button_type2 = pN_M_Error2.button_type2;
+			mError.button1 = tFallbackError.button1;
+			mError.button2 = tFallbackError.button2;
+			mError.chara_id = tFallbackError.chara_id;
+			mError.error_message = tFallbackError.error_message;
+			mError.error_number = tFallbackError.error_number;
+			mError.error_title = tFallbackError.error_title;
+			mError.id = tFallbackError.id;
+			mError.button_type1 = tFallbackError.button_type1;
+			mError.button_type2 = tFallbackError.button_type2;
 		}
 		if (tVariantStr.Length > 0)
 		{
@@ -221,60 +221,60 @@ public class PN_UI_ErrorWindow : ZUIScreen
 		mErrorWindowBase.SetSize(mRoot.GetSize());
 		mErrorWindowBase.SetLocation(UnityEngine.Vector2.zero);
 		mErrorWindowBase.SetDepth(-2f);
-		ZUIImage zUIImage = mErrorWindowBase.AddView<ZUIImage>("Frame");
-		zUIImage.SetTexture(PN_Resources.Load("Sprites/99_Common/", "dialogbase", typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D);
-		zUIImage.AnchorCenter();
-		zUIImage.AlignmentCenter();
-		zUIImage.SetSize(520f, 370f);
-		zUIImage.SetBorder(30, 30, 0, 0);
-		ZUIImage zUIImage2 = PN_CommonFactory.CreateCharacterImage(mError.chara_id, mRoot);
-		zUIImage2.SetDepth(-20f);
-		zUIImage2.SetLocation(-330f, 18f);
-		zUIImage2.SetScale(-1f, 1f);
-		ZUIImage zUIImage3 = mRoot.AddView<ZUIImage>("Board");
-		zUIImage3.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/balloon/", "balloon_04", typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D);
-		zUIImage3.AlignmentCenter();
-		zUIImage3.AnchorCenter();
-		zUIImage3.SetDepth(-30f);
-		zUIImage3.SetLocationY(-20f);
-		zUIImage3.SetBorder(80, 80, 0, 0);
-		zUIImage3.SetSize(450f, 138f);
-		ZUILabel zUILabel = zUIImage3.AddView<ZUILabel>();
-		zUILabel.SetSize(400f, 330f);
-		zUILabel.AlignmentCenter();
-		zUILabel.AnchorCenter();
-		zUILabel.SetLocationY(0f);
-		zUILabel.SetColor(4281928448u);
-		zUILabel.SetDepth(-40f);
-		zUILabel.SetLineWidth(380f);
-		zUILabel.SetText(mError.error_message);
-		ZUILabel zUILabel2 = zUIImage3.AddView<ZUILabel>("Title");
-		zUILabel2.AlignmentCenter();
-		zUILabel2.AnchorCenter();
-		zUILabel2.SetLocation(0f, -100f);
-		zUILabel2.SetText(mError.error_title);
-		zUILabel2.SetFontSize(32f);
-		zUILabel2.SetEffectType(ZUIRenderer.ZUIEffectType.None);
-		zUILabel2.SetColor(4281928448u);
-		zUILabel2.textAlignment = ZUILabel.ZUITextAlignment.Center;
-		zUILabel2.encoding = true;
-		UnityEngine.Texture2D texture = PN_Resources.Load("Sprites/99_Common/", "btn_brown/btn_SS_brown", typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D;
-		PN_Button tButton = zUIImage3.AddView<PN_Button>("Button1");
+		ZUIImage tFrameImage = mErrorWindowBase.AddView<ZUIImage>("Frame");
+		tFrameImage.SetTexture(PN_Resources.Load("Sprites/99_Common/", "dialogbase", typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D);
+		tFrameImage.AnchorCenter();
+		tFrameImage.AlignmentCenter();
+		tFrameImage.SetSize(520f, 370f);
+		tFrameImage.SetBorder(30, 30, 0, 0);
+		ZUIImage tCharaImage = PN_CommonFactory.CreateCharacterImage(mError.chara_id, mRoot);
+		tCharaImage.SetDepth(-20f);
+		tCharaImage.SetLocation(-330f, 18f);
+		tCharaImage.SetScale(-1f, 1f);
+		ZUIImage tBoardImage = mRoot.AddView<ZUIImage>("Board");
+		tBoardImage.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/balloon/", "balloon_04", typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D);
+		tBoardImage.AlignmentCenter();
+		tBoardImage.AnchorCenter();
+		tBoardImage.SetDepth(-30f);
+		tBoardImage.SetLocationY(-20f);
+		tBoardImage.SetBorder(80, 80, 0, 0);
+		tBoardImage.SetSize(450f, 138f);
+		ZUILabel tMessageLabel = tBoardImage.AddView<ZUILabel>();
+		tMessageLabel.SetSize(400f, 330f);
+		tMessageLabel.AlignmentCenter();
+		tMessageLabel.AnchorCenter();
+		tMessageLabel.SetLocationY(0f);
+		tMessageLabel.SetColor(4281928448u);
+		tMessageLabel.SetDepth(-40f);
+		tMessageLabel.SetLineWidth(380f);
+		tMessageLabel.SetText(mError.error_message);
+		ZUILabel tTitleLabel = tBoardImage.AddView<ZUILabel>("Title");
+		tTitleLabel.AlignmentCenter();
+		tTitleLabel.AnchorCenter();
+		tTitleLabel.SetLocation(0f, -100f);
+		tTitleLabel.SetText(mError.error_title);
+		tTitleLabel.SetFontSize(32f);
+		tTitleLabel.SetEffectType(ZUIRenderer.ZUIEffectType.None);
+		tTitleLabel.SetColor(4281928448u);
+		tTitleLabel.textAlignment = ZUILabel.ZUITextAlignment.Center;
+		tTitleLabel.encoding = true;
+		UnityEngine.Texture2D tButtonTexture = PN_Resources.Load("Sprites/99_Common/", "btn_brown/btn_SS_brown", typeof(UnityEngine.Texture2D)) as UnityEngine.Texture2D;
+		PN_Button tButton = tBoardImage.AddView<PN_Button>("Button1");
 		tButton.SetTutorialThresold(eTutorialStatus.Start);
 		tButton.AnchorCenter();
 		tButton.AlignmentCenter();
-		tButton.SetTexture(texture);
+		tButton.SetTexture(tButtonTexture);
 		tButton.SetIdentity("Button1");
 		tButton.SetOnClickDelegate(OnClicked);
 		tButton.SetDepth(-10f);
-		ZUILabel zUILabel3 = tButton.AddView<ZUILabel>("Label1");
-		zUILabel3.AnchorCenter();
-		zUILabel3.AlignmentCenter();
-		zUILabel3.SetDepth(-20f);
-		zUILabel3.SetText(mError.button1);
-		zUILabel3.SetEffectType(ZUIRenderer.ZUIEffectType.Outline);
-		zUILabel3.SetEffectColor(4281928448u);
-		zUILabel3.SetColor(4294967015u);
+		ZUILabel tButtonLabel = tButton.AddView<ZUILabel>("Label1");
+		tButtonLabel.AnchorCenter();
+		tButtonLabel.AlignmentCenter();
+		tButtonLabel.SetDepth(-20f);
+		tButtonLabel.SetText(mError.button1);
+		tButtonLabel.SetEffectType(ZUIRenderer.ZUIEffectType.Outline);
+		tButtonLabel.SetEffectColor(4281928448u);
+		tButtonLabel.SetColor(4294967015u);
 		float tButtonY = 132f;
 		// With no second label there is one centered button; otherwise the two buttons sit 120
 		// units left and right of center.
@@ -285,23 +285,23 @@ public class PN_UI_ErrorWindow : ZUIScreen
 		else
 		{
 			tButton.SetLocation(-120f, tButtonY);
-			tButton = zUIImage3.AddView<PN_Button>("Button2");
+			tButton = tBoardImage.AddView<PN_Button>("Button2");
 			tButton.SetTutorialThresold(eTutorialStatus.Start);
 			tButton.AnchorCenter();
 			tButton.AlignmentCenter();
-			tButton.SetTexture(texture);
+			tButton.SetTexture(tButtonTexture);
 			tButton.SetIdentity("Button2");
 			tButton.SetOnClickDelegate(OnClicked);
 			tButton.SetLocation(120f, tButtonY);
 			tButton.SetDepth(-10f);
-			zUILabel3 = tButton.AddView<ZUILabel>("Label2");
-			zUILabel3.AnchorCenter();
-			zUILabel3.AlignmentCenter();
-			zUILabel3.SetDepth(-20f);
-			zUILabel3.SetText(mError.button2);
-			zUILabel3.SetEffectType(ZUIRenderer.ZUIEffectType.Outline);
-			zUILabel3.SetEffectColor(4281928448u);
-			zUILabel3.SetColor(4294967015u);
+			tButtonLabel = tButton.AddView<ZUILabel>("Label2");
+			tButtonLabel.AnchorCenter();
+			tButtonLabel.AlignmentCenter();
+			tButtonLabel.SetDepth(-20f);
+			tButtonLabel.SetText(mError.button2);
+			tButtonLabel.SetEffectType(ZUIRenderer.ZUIEffectType.Outline);
+			tButtonLabel.SetEffectColor(4281928448u);
+			tButtonLabel.SetColor(4294967015u);
 		}
 		Debug.LogWarning(tStatusCode + ":" + tErrorMessage);
 	}
