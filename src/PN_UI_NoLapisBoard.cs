@@ -48,48 +48,48 @@ public class PN_UI_NoLapisBoard
 		// The clay window owns the framed panel; every view below hangs off the panel it returns,
 		// so they go when the root screen is destroyed.
 		this.rootView = this.mClayWindow.Create(this.rootScreen, 1f, -50f, string.Empty);
-		ZUIImage zUIImage = this.rootView.AddView<ZUIImage>("top label");
-		zUIImage.AlignmentCenterTop();
-		zUIImage.AnchorCenterTop();
-		zUIImage.SetTexture(PN_Resources.Load("Textures/_Scene_30_Game/continue/title_continue_04", typeof(Texture2D)) as Texture2D);
-		zUIImage.SetLocationY(15f);
-		Texture2D texture2D = PN_Resources.Load("Textures/_Scene_30_Game/continue/nav_08", typeof(Texture2D)) as Texture2D;
-		ZUIImage zUIImage2 = this.rootView.AddView<ZUIImage>("CharaImage");
-		zUIImage2.AlignmentLeftCenter();
-		zUIImage2.AnchorLeftCenter();
-		zUIImage2.SetTexture(texture2D);
-		zUIImage2.SetLocation(8f, 23f);
-		zUIImage2.SetScale(0.9f);
-		ZUIImage zUIImage3 = zUIImage2.AddView<ZUIImage>("fukidasi");
-		zUIImage3.AlignmentCenter();
-		zUIImage3.AnchorLeftCenter();
-		zUIImage3.SetTexture(PN_Resources.Load("Textures/_Scene_30_Game/continue/balloon", typeof(Texture2D)) as Texture2D);
-		zUIImage3.SetLocation(71f, -88f);
-		ZUILabel zUILabel = zUIImage3.AddView<ZUILabel>("label");
-		zUILabel.SetFont(PN_Resources.Load("Fonts/", "PNFont_Seura", typeof(ZUIFont)) as ZUIFont);
-		zUILabel.AlignmentCenter();
-		zUILabel.AnchorCenter();
-		zUILabel.SetFontSize(25f);
-		zUILabel.SetLocationX(6f);
-		zUILabel.SetColor(4281928448u);
-		zUILabel.text = "ラピスが足りないわ…";
+		ZUIImage tTitleImage = this.rootView.AddView<ZUIImage>("top label");
+		tTitleImage.AlignmentCenterTop();
+		tTitleImage.AnchorCenterTop();
+		tTitleImage.SetTexture(PN_Resources.Load("Textures/_Scene_30_Game/continue/title_continue_04", typeof(Texture2D)) as Texture2D);
+		tTitleImage.SetLocationY(15f);
+		Texture2D tCharaTexture = PN_Resources.Load("Textures/_Scene_30_Game/continue/nav_08", typeof(Texture2D)) as Texture2D;
+		ZUIImage tCharaImage = this.rootView.AddView<ZUIImage>("CharaImage");
+		tCharaImage.AlignmentLeftCenter();
+		tCharaImage.AnchorLeftCenter();
+		tCharaImage.SetTexture(tCharaTexture);
+		tCharaImage.SetLocation(8f, 23f);
+		tCharaImage.SetScale(0.9f);
+		ZUIImage tBalloonImage = tCharaImage.AddView<ZUIImage>("fukidasi");
+		tBalloonImage.AlignmentCenter();
+		tBalloonImage.AnchorLeftCenter();
+		tBalloonImage.SetTexture(PN_Resources.Load("Textures/_Scene_30_Game/continue/balloon", typeof(Texture2D)) as Texture2D);
+		tBalloonImage.SetLocation(71f, -88f);
+		ZUILabel tBalloonLabel = tBalloonImage.AddView<ZUILabel>("label");
+		tBalloonLabel.SetFont(PN_Resources.Load("Fonts/", "PNFont_Seura", typeof(ZUIFont)) as ZUIFont);
+		tBalloonLabel.AlignmentCenter();
+		tBalloonLabel.AnchorCenter();
+		tBalloonLabel.SetFontSize(25f);
+		tBalloonLabel.SetLocationX(6f);
+		tBalloonLabel.SetColor(4281928448u);
+		tBalloonLabel.text = "ラピスが足りないわ…";
 		// The green button is labelled OK but stored as the shop button; any click not named
 		// "cancel" counts as result 1.
-		ZUIButton zUIButton = this.mClayWindow.CreateGreenBtn(this.rootView, 0);
-		zUIButton.AlignmentRightBottom();
-		zUIButton.AnchorRightBottom();
-		zUIButton.SetLocation(-60f, -60f);
-		zUIButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickDelegate));
-		zUIButton.AddLabel("OK");
-		zUIButton.name = "ContinueButton";
-		this.mShopButton = zUIButton;
-		ZUIButton zUIButton2 = this.rootView.AddView<ZUIButton>("cancell");
-		zUIButton2.AlignmentRightTop();
-		zUIButton2.AnchorRightTop();
-		zUIButton2.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/dialog/", "btn_close", typeof(Texture2D)) as Texture2D);
-		zUIButton2.name = "cancel";
-		zUIButton2.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickDelegate));
-		this.mCloseButton = zUIButton2;
+		ZUIButton tOkButton = this.mClayWindow.CreateGreenBtn(this.rootView, 0);
+		tOkButton.AlignmentRightBottom();
+		tOkButton.AnchorRightBottom();
+		tOkButton.SetLocation(-60f, -60f);
+		tOkButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickDelegate));
+		tOkButton.AddLabel("OK");
+		tOkButton.name = "ContinueButton";
+		this.mShopButton = tOkButton;
+		ZUIButton tCloseButton = this.rootView.AddView<ZUIButton>("cancell");
+		tCloseButton.AlignmentRightTop();
+		tCloseButton.AnchorRightTop();
+		tCloseButton.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/dialog/", "btn_close", typeof(Texture2D)) as Texture2D);
+		tCloseButton.name = "cancel";
+		tCloseButton.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClickDelegate));
+		this.mCloseButton = tCloseButton;
 	}
 
 	private void OnClickDelegate(ZUIPointer p)
