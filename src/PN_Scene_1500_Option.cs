@@ -46,46 +46,46 @@ public class PN_Scene_1500_Option : PN_SceneController
 		this.mBase.AlignmentCenter();
 		this.mBase.AnchorCenter();
 		this.mBase.SetSize(this.mPlayScreen.size);
-		ZUIImage zUIImage = this.mRoot.AddView<ZUIImage>("BGImage");
-		zUIImage.AlignmentCenter();
-		zUIImage.AnchorCenter();
-		zUIImage.depth = 10f;
-		zUIImage.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/bg/", "bg", typeof(Texture2D)) as Texture2D);
-		zUIImage.SetScale(1.1111112f, 1f);
-		ZUIImage zUIImage2 = this.mRoot.AddView<ZUIImage>("BGMaskImage");
-		zUIImage2.AlignmentCenter();
-		zUIImage2.AnchorCenter();
-		zUIImage2.depth = 9f;
-		zUIImage2.SetSize(this.mRoot.size);
-		zUIImage2.SetColor(2566914048u);
-		ZUIView zUIView = this.mBase.AddView<ZUIView>("main");
-		zUIView.depth = 8f;
-		zUIView.SetSize(776f, 494f);
-		zUIView.AlignmentCenter();
-		zUIView.AnchorCenter();
+		ZUIImage tBGImage = this.mRoot.AddView<ZUIImage>("BGImage");
+		tBGImage.AlignmentCenter();
+		tBGImage.AnchorCenter();
+		tBGImage.depth = 10f;
+		tBGImage.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/bg/", "bg", typeof(Texture2D)) as Texture2D);
+		tBGImage.SetScale(1.1111112f, 1f);
+		ZUIImage tBGMaskImage = this.mRoot.AddView<ZUIImage>("BGMaskImage");
+		tBGMaskImage.AlignmentCenter();
+		tBGMaskImage.AnchorCenter();
+		tBGMaskImage.depth = 9f;
+		tBGMaskImage.SetSize(this.mRoot.size);
+		tBGMaskImage.SetColor(2566914048u);
+		ZUIView tMainView = this.mBase.AddView<ZUIView>("main");
+		tMainView.depth = 8f;
+		tMainView.SetSize(776f, 494f);
+		tMainView.AlignmentCenter();
+		tMainView.AnchorCenter();
 		// Clicks on the dialog's close button come to OnClick under the name "btn_close", and
 		// OnClick uses that name to save and leave.
-		ZUIImage zUIImage3 = PN_CommonUI.CreateDialogView(zUIView, new Vector2(806f, 470f), PN_M_Label.Label("option_title"), "btn_close", new ZUIInteraction.OnClickDelegate(this.OnClick));
-		zUIImage3.AlignmentCenter();
-		zUIImage3.AnchorCenter();
-		PN_Button tButton = PN_CommonUI.CreateDefaultButton(zUIImage3, "button 01", new ZUIInteraction.OnClickDelegate(this.OnClick));
+		ZUIImage tDialogImage = PN_CommonUI.CreateDialogView(tMainView, new Vector2(806f, 470f), PN_M_Label.Label("option_title"), "btn_close", new ZUIInteraction.OnClickDelegate(this.OnClick));
+		tDialogImage.AlignmentCenter();
+		tDialogImage.AnchorCenter();
+		PN_Button tButton = PN_CommonUI.CreateDefaultButton(tDialogImage, "button 01", new ZUIInteraction.OnClickDelegate(this.OnClick));
 		tButton.SetLocation(516f, 216f);
 		tButton.SetSize(248f, 98f);
 		tButton.SetDepth(-10f);
 		PN_CommonUI.CreateNormalLabel(tButton, 24, PN_M_Label.Label("common_dataTransfer"), "Transfer");
 		tButton.name = "Transfer";
 		tButton.identity = "Transfer";
-		tButton = PN_CommonUI.CreateDefaultButton(zUIImage3, "button 02", new ZUIInteraction.OnClickDelegate(this.OnClick));
+		tButton = PN_CommonUI.CreateDefaultButton(tDialogImage, "button 02", new ZUIInteraction.OnClickDelegate(this.OnClick));
 		tButton.SetLocation(516f, 328f);
 		tButton.SetSize(248f, 98f);
 		tButton.SetDepth(-10f);
 		PN_CommonUI.CreateNormalLabel(tButton, 24, PN_M_Label.Label("option_download"), "DownLoad");
 		tButton.name = "DownLoad";
 		tButton.identity = "DownLoad";
-		ZUIView zUIView2 = zUIImage3.AddView<ZUIView>("subview");
-		zUIView2.SetSize(500f, 400f);
-		zUIView2.SetLocation(0f, 0f);
-		string[] array = new string[]
+		ZUIView tSubView = tDialogImage.AddView<ZUIView>("subview");
+		tSubView.SetSize(500f, 400f);
+		tSubView.SetLocation(0f, 0f);
+		string[] tRowTitles = new string[]
 		{
 			PN_M_Label.Label("option_bgm"),
 			PN_M_Label.Label("option_se"),
@@ -97,26 +97,26 @@ public class PN_Scene_1500_Option : PN_SceneController
 		// stay aligned with their labels.
 		int tTopY = 124;
 		int tRowSpacing = 68;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < tRowTitles.Length; i++)
 		{
-			ZUILabel zUILabel = PN_CommonUI.CreateNormalLabel(zUIView2, 24, array[i], array[i]);
-			zUILabel.AlignmentLeftTop();
-			zUILabel.AnchorLeftCenter();
-			zUILabel.SetLocation(44f, tTopY + i * tRowSpacing);
+			ZUILabel tRowLabel = PN_CommonUI.CreateNormalLabel(tSubView, 24, tRowTitles[i], tRowTitles[i]);
+			tRowLabel.AlignmentLeftTop();
+			tRowLabel.AnchorLeftCenter();
+			tRowLabel.SetLocation(44f, tTopY + i * tRowSpacing);
 		}
 		// The call order sets the list indices: BGM becomes scrollBar[0] and progressBar[0], and
 		// SE becomes index 1. VolumeChange and GetScrollBarState depend on this order.
-		this.SetSlider(zUIView2, new Vector2(138f, tTopY + 0 * tRowSpacing), "BGM");
-		this.SetSlider(zUIView2, new Vector2(138f, tTopY + 1 * tRowSpacing), "SE");
+		this.SetSlider(tSubView, new Vector2(138f, tTopY + 0 * tRowSpacing), "BGM");
+		this.SetSlider(tSubView, new Vector2(138f, tTopY + 1 * tRowSpacing), "SE");
 		// noticeButton holds two pairs: 0 and 1 are local notification ON and OFF, and 2 and 3 are
 		// server notification ON and OFF. Within each pair exactly one switch shows "switch_on".
-		PN_Button tNoticeButton = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		PN_Button tNoticeButton = this.SetButton(tSubView, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[0] = tNoticeButton;
-		tButton = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		tButton = this.SetButton(tSubView, "TextureNew/00.common/UI/switch/", (!this.notice[0]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 2 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[1] = tButton;
-		PN_Button tSwitchOrDebugButton = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		PN_Button tSwitchOrDebugButton = this.SetButton(tSubView, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_off" : "switch_on", new Vector2(277f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[2] = tSwitchOrDebugButton;
-		tButton = this.SetButton(zUIView2, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
+		tButton = this.SetButton(tSubView, "TextureNew/00.common/UI/switch/", (!this.notice[1]) ? "switch_on" : "switch_off", new Vector2(382f, tTopY + 3 * tRowSpacing), new Vector2(96f, 46f), -3f, new ZUIInteraction.OnClickDelegate(this.ClickNotice));
 		this.noticeButton[3] = tButton;
 		// This first pass follows the initial notice[] defaults. The saved preferences read below
 		// overwrite it for every button.
@@ -225,8 +225,8 @@ public class PN_Scene_1500_Option : PN_SceneController
 		{
 			return;
 		}
-		PN_SollevikPushAPI pN_SollevikPushAPI = new PN_SollevikPushAPI();
-		pN_SollevikPushAPI.Register(PN_SollevikRemoteNotificationType.Alert, delegate(string message, Hashtable payload)
+		PN_SollevikPushAPI tPushAPI = new PN_SollevikPushAPI();
+		tPushAPI.Register(PN_SollevikRemoteNotificationType.Alert, delegate(string message, Hashtable payload)
 		{
 		}, delegate(string message, Hashtable payload)
 		{
@@ -257,54 +257,54 @@ public class PN_Scene_1500_Option : PN_SceneController
 	/// </summary>
 	private ZUIScrollBar SetSlider(ZUIView _rootView, Vector2 _location, string _identity)
 	{
-		ZUIScrollBar zUIScrollBar = _rootView.AddView<ZUIScrollBar>("scrollBar");
-		zUIScrollBar.AlignmentLeftTop();
-		zUIScrollBar.AnchorLeftCenter();
-		zUIScrollBar.SetSize(346f, 66f);
-		zUIScrollBar.SetLocation(_location);
-		zUIScrollBar.SetMinimumRatio(0.1f);
+		ZUIScrollBar tScrollBar = _rootView.AddView<ZUIScrollBar>("scrollBar");
+		tScrollBar.AlignmentLeftTop();
+		tScrollBar.AnchorLeftCenter();
+		tScrollBar.SetSize(346f, 66f);
+		tScrollBar.SetLocation(_location);
+		tScrollBar.SetMinimumRatio(0.1f);
 		// The present ratio of 0.2 is the part of the track the knob takes up, so the knob can
 		// move across only 1 - 0.2 = 0.8 of the range. GetScrollBarState scales for this.
-		zUIScrollBar.SetPresentRatio(0.2f);
-		zUIScrollBar.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.VolumeChange));
-		zUIScrollBar.SetIdentity(_identity);
-		ZUIProgressBar zUIProgressBar = zUIScrollBar.AddView<ZUIProgressBar>("progress");
-		zUIProgressBar.SetSize(310f, 40f);
-		zUIProgressBar.AlignmentCenter();
-		zUIProgressBar.AnchorCenter();
-		zUIProgressBar.SetThumb(zUIProgressBar.frame.AddView<ZUIImage>("thumb"));
-		zUIProgressBar.thumb.SetTexture(PN_Resources.Load("Sprites/99_Common/", "slider/slider_bar", typeof(Texture2D)) as Texture2D);
-		zUIProgressBar.frame.SetTexture(PN_Resources.Load("Sprites/99_Common/", "slider/slider_base", typeof(Texture2D)) as Texture2D);
+		tScrollBar.SetPresentRatio(0.2f);
+		tScrollBar.SetOnPressDelegate(new ZUIInteraction.OnPressDelegate(this.VolumeChange));
+		tScrollBar.SetIdentity(_identity);
+		ZUIProgressBar tProgressBar = tScrollBar.AddView<ZUIProgressBar>("progress");
+		tProgressBar.SetSize(310f, 40f);
+		tProgressBar.AlignmentCenter();
+		tProgressBar.AnchorCenter();
+		tProgressBar.SetThumb(tProgressBar.frame.AddView<ZUIImage>("thumb"));
+		tProgressBar.thumb.SetTexture(PN_Resources.Load("Sprites/99_Common/", "slider/slider_bar", typeof(Texture2D)) as Texture2D);
+		tProgressBar.frame.SetTexture(PN_Resources.Load("Sprites/99_Common/", "slider/slider_base", typeof(Texture2D)) as Texture2D);
 		// A null ratio leaves the progress bar's fill free to be driven only through SetState.
-		zUIProgressBar.ratio = null;
-		zUIProgressBar.thumb.SetBorder(10, 10, 9, 9);
-		zUIProgressBar.frame.SetBorder(10, 10, 9, 9);
-		zUIProgressBar.thumb.SetPadding(4, 5, 5, 10);
-		zUIScrollBar.SetThumb(zUIScrollBar.frame.AddView<ZUIImage>("frame"));
-		zUIScrollBar.thumb.SetTexture(PN_Resources.Load("Sprites/99_Common/", "slider/slider_knob", typeof(Texture2D)) as Texture2D);
-		zUIScrollBar.frame.SetColor(Color.clear);
-		zUIScrollBar.thumb.SetDepth(-5f);
-		zUIScrollBar.thumb.SetSize(66f, 66f);
-		this.scrollBar.Add(zUIScrollBar);
-		this.progressBar.Add(zUIProgressBar);
-		return zUIScrollBar;
+		tProgressBar.ratio = null;
+		tProgressBar.thumb.SetBorder(10, 10, 9, 9);
+		tProgressBar.frame.SetBorder(10, 10, 9, 9);
+		tProgressBar.thumb.SetPadding(4, 5, 5, 10);
+		tScrollBar.SetThumb(tScrollBar.frame.AddView<ZUIImage>("frame"));
+		tScrollBar.thumb.SetTexture(PN_Resources.Load("Sprites/99_Common/", "slider/slider_knob", typeof(Texture2D)) as Texture2D);
+		tScrollBar.frame.SetColor(Color.clear);
+		tScrollBar.thumb.SetDepth(-5f);
+		tScrollBar.thumb.SetSize(66f, 66f);
+		this.scrollBar.Add(tScrollBar);
+		this.progressBar.Add(tProgressBar);
+		return tScrollBar;
 	}
 
 	private ZUIImage AddImageView(ZUIView _rootView, string _path, string _name, Vector2 _location, Vector2 _size, float _depth)
 	{
-		ZUIImage zUIImage = _rootView.AddView<ZUIImage>(_name);
+		ZUIImage tImage = _rootView.AddView<ZUIImage>(_name);
 		Texture2D texture = PN_Resources.Load(_path, _name, typeof(Texture2D)) as Texture2D;
-		zUIImage.AlignmentLeftTop();
-		zUIImage.AnchorLeftTop();
-		zUIImage.SetTexture(texture);
-		zUIImage.SetLocation(_location);
+		tImage.AlignmentLeftTop();
+		tImage.AnchorLeftTop();
+		tImage.SetTexture(texture);
+		tImage.SetLocation(_location);
 		// A zero size keeps whatever size the texture gives the image.
 		if (_size != Vector2.zero)
 		{
-			zUIImage.SetSize(_size);
+			tImage.SetSize(_size);
 		}
-		zUIImage.SetDepth(_depth);
-		return zUIImage;
+		tImage.SetDepth(_depth);
+		return tImage;
 	}
 
 	/// <summary>
