@@ -29,59 +29,59 @@ public class PN_Scene_1501_MyData : PN_SceneController
 		this.mRoot.AlignmentCenter();
 		this.mRoot.AnchorCenter();
 		this.mRoot.SetSize(this.mPlayScreen.size);
-		ZUIImage zUIImage = this.mRoot.AddView<ZUIImage>("BGImage");
-		zUIImage.AlignmentCenter();
-		zUIImage.AnchorCenter();
-		zUIImage.depth = 10f;
-		zUIImage.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/bg/", "bg", typeof(Texture2D)) as Texture2D);
-		zUIImage.SetScale(1.1111112f, 1f);
-		ZUIImage zUIImage2 = this.mRoot.AddView<ZUIImage>("BGMaskImage");
-		zUIImage2.AlignmentCenter();
-		zUIImage2.AnchorCenter();
-		zUIImage2.depth = 9f;
-		zUIImage2.SetSize(this.mRoot.size);
-		zUIImage2.SetColor(2566914048u);
-		ZUIView zUIView = this.mRoot.AddView<ZUIView>("main");
-		zUIView.depth = 8f;
-		zUIView.SetSize(776f, 494f);
-		zUIView.AlignmentCenter();
-		zUIView.AnchorCenter();
-		ZUIImage zUIImage3 = this.AddImageView(zUIView, "Sprites/99_Common/", "status_base_4_1", Vector2.zero, new Vector2(776f, 494f), -1f);
-		zUIImage3.AlignmentCenter();
-		zUIImage3.AnchorCenter();
-		ZUIImage zUIImage4 = this.AddImageView(zUIView, "Textures/_Scene_15_Option", "text_mydata_01", new Vector2(0f, 10f), Vector2.zero, -10f);
-		zUIImage4.AlignmentCenterTop();
-		zUIImage4.AnchorCenterTop();
-		this.SetButton(zUIView, "Sprites/99_Common/", "btn_close", new Vector2(690f, 10f), new Vector2(76f, 68f), -3f, new ZUIInteraction.OnClickDelegate(this.clickTest));
+		ZUIImage tBGImage = this.mRoot.AddView<ZUIImage>("BGImage");
+		tBGImage.AlignmentCenter();
+		tBGImage.AnchorCenter();
+		tBGImage.depth = 10f;
+		tBGImage.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/bg/", "bg", typeof(Texture2D)) as Texture2D);
+		tBGImage.SetScale(1.1111112f, 1f);
+		ZUIImage tBGMaskImage = this.mRoot.AddView<ZUIImage>("BGMaskImage");
+		tBGMaskImage.AlignmentCenter();
+		tBGMaskImage.AnchorCenter();
+		tBGMaskImage.depth = 9f;
+		tBGMaskImage.SetSize(this.mRoot.size);
+		tBGMaskImage.SetColor(2566914048u);
+		ZUIView tMainView = this.mRoot.AddView<ZUIView>("main");
+		tMainView.depth = 8f;
+		tMainView.SetSize(776f, 494f);
+		tMainView.AlignmentCenter();
+		tMainView.AnchorCenter();
+		ZUIImage tBaseImage = this.AddImageView(tMainView, "Sprites/99_Common/", "status_base_4_1", Vector2.zero, new Vector2(776f, 494f), -1f);
+		tBaseImage.AlignmentCenter();
+		tBaseImage.AnchorCenter();
+		ZUIImage tTitleImage = this.AddImageView(tMainView, "Textures/_Scene_15_Option", "text_mydata_01", new Vector2(0f, 10f), Vector2.zero, -10f);
+		tTitleImage.AlignmentCenterTop();
+		tTitleImage.AnchorCenterTop();
+		this.SetButton(tMainView, "Sprites/99_Common/", "btn_close", new Vector2(690f, 10f), new Vector2(76f, 68f), -3f, new ZUIInteraction.OnClickDelegate(this.clickTest));
 		// The sub-view starts just below the title image and takes the remaining height. For
 		// example, with a 60-pixel title it would sit at y = 60 and be 494 - 60 = 434 pixels high.
-		ZUIView zUIView2 = zUIView.AddView<ZUIView>("subView");
-		Vector2 location = new Vector2(0f, 0f);
-		location.y = zUIImage4.size.y;
-		Vector2 vector = zUIView.size;
-		vector -= new Vector2(0f, zUIImage4.size.y);
-		zUIView2.SetLocation(location);
-		zUIView2.SetSize(vector);
-		ZUIImage zUIImage5 = this.AddImageView(zUIView2, "Textures/_Scene_15_Option", "maydata", new Vector2(0f, 0f), new Vector2(648f, 226f), -3f);
-		zUIImage5.AlignmentCenter();
-		zUIImage5.AnchorCenter();
-		this.playerNameText = this.CreateTextField(zUIImage5, "playerName", new Vector2(400f, 40f), new Vector2(-15f, 5f), "ユーザー名入力");
+		ZUIView tSubView = tMainView.AddView<ZUIView>("subView");
+		Vector2 tSubViewLocation = new Vector2(0f, 0f);
+		tSubViewLocation.y = tTitleImage.size.y;
+		Vector2 tSubViewSize = tMainView.size;
+		tSubViewSize -= new Vector2(0f, tTitleImage.size.y);
+		tSubView.SetLocation(tSubViewLocation);
+		tSubView.SetSize(tSubViewSize);
+		ZUIImage tFormImage = this.AddImageView(tSubView, "Textures/_Scene_15_Option", "maydata", new Vector2(0f, 0f), new Vector2(648f, 226f), -3f);
+		tFormImage.AlignmentCenter();
+		tFormImage.AnchorCenter();
+		this.playerNameText = this.CreateTextField(tFormImage, "playerName", new Vector2(400f, 40f), new Vector2(-15f, 5f), "ユーザー名入力");
 		this.playerNameText.AlignmentRightTop();
 		this.playerNameText.AnchorRightTop();
 		this.playerNameText.keyboardType = ZUITextField.ZUIKeyboardType.Default;
-		this.playerIdText = this.CreateTextField(zUIImage5, "playerId", new Vector2(400f, 40f), new Vector2(-15f, 0f), "プレイヤーId");
+		this.playerIdText = this.CreateTextField(tFormImage, "playerId", new Vector2(400f, 40f), new Vector2(-15f, 0f), "プレイヤーId");
 		this.playerIdText.AlignmentRightCenter();
 		this.playerIdText.AnchorRightCenter();
 		this.playerIdText.keyboardType = ZUITextField.ZUIKeyboardType.NumberPad;
-		this.yearText = this.CreateTextField(zUIImage5, "yearText", new Vector2(100f, 40f), new Vector2(-305f, -3f), "1990");
+		this.yearText = this.CreateTextField(tFormImage, "yearText", new Vector2(100f, 40f), new Vector2(-305f, -3f), "1990");
 		this.yearText.AlignmentRightBottom();
 		this.yearText.AnchorRightBottom();
 		this.yearText.keyboardType = ZUITextField.ZUIKeyboardType.NumberPad;
-		this.monthText = this.CreateTextField(zUIImage5, "monthText", new Vector2(80f, 40f), new Vector2(-154f, -3f), "05");
+		this.monthText = this.CreateTextField(tFormImage, "monthText", new Vector2(80f, 40f), new Vector2(-154f, -3f), "05");
 		this.monthText.AlignmentRightBottom();
 		this.monthText.AnchorRightBottom();
 		this.monthText.keyboardType = ZUITextField.ZUIKeyboardType.NumberPad;
-		this.dayText = this.CreateTextField(zUIImage5, "dayText", new Vector2(80f, 40f), new Vector2(-14f, -3f), "19");
+		this.dayText = this.CreateTextField(tFormImage, "dayText", new Vector2(80f, 40f), new Vector2(-14f, -3f), "19");
 		this.dayText.AlignmentRightBottom();
 		this.dayText.AnchorRightBottom();
 		this.dayText.keyboardType = ZUITextField.ZUIKeyboardType.NumberPad;
@@ -93,7 +93,7 @@ public class PN_Scene_1501_MyData : PN_SceneController
 	/// </summary>
 	private ZUITextField CreateTextField(ZUIView _rootView, string _name, Vector2 _size, Vector2 _location, string _placeholder)
 	{
-		ZUIFont zUIFont = PN_Resources.Load("Fonts/", "PNFont_Seura", typeof(ZUIFont)) as ZUIFont;
+		ZUIFont tFont = PN_Resources.Load("Fonts/", "PNFont_Seura", typeof(ZUIFont)) as ZUIFont;
 
 		var tTextField = _rootView.AddView<ZUITextField>(_name);
 		tTextField.SetSize(_size);
@@ -101,14 +101,14 @@ public class PN_Scene_1501_MyData : PN_SceneController
 		tTextField.placeholder.SetText(_placeholder);
 		tTextField.placeholder.AlignmentCenter();
 		tTextField.placeholder.AnchorCenter();
-		tTextField.placeholder.SetFont(zUIFont);
+		tTextField.placeholder.SetFont(tFont);
 		tTextField.placeholder.SetColor(4294967015u);
 		tTextField.placeholder.SetFontSize(21f);
 		tTextField.label.SetFontSize(21f);
 		tTextField.label.SetColor(4294967015u);
 		tTextField.label.AlignmentCenter();
 		tTextField.label.AnchorCenter();
-		tTextField.label.SetFont(zUIFont);
+		tTextField.label.SetFont(tFont);
 		tTextField.softwareKeyboardNoWait = true;
 		return tTextField;
 	}
@@ -127,18 +127,18 @@ public class PN_Scene_1501_MyData : PN_SceneController
 
 	private ZUIImage AddImageView(ZUIView _rootView, string _path, string _name, Vector2 _location, Vector2 _size, float _depth)
 	{
-		ZUIImage zUIImage = _rootView.AddView<ZUIImage>(_name);
+		ZUIImage tImage = _rootView.AddView<ZUIImage>(_name);
 		Texture2D texture = PN_Resources.Load(_path, _name, typeof(Texture2D)) as Texture2D;
-		zUIImage.AlignmentLeftTop();
-		zUIImage.AnchorLeftTop();
-		zUIImage.SetTexture(texture);
-		zUIImage.SetLocation(_location);
+		tImage.AlignmentLeftTop();
+		tImage.AnchorLeftTop();
+		tImage.SetTexture(texture);
+		tImage.SetLocation(_location);
 		if (_size != Vector2.zero)
 		{
-			zUIImage.SetSize(_size);
+			tImage.SetSize(_size);
 		}
-		zUIImage.SetDepth(_depth);
-		return zUIImage;
+		tImage.SetDepth(_depth);
+		return tImage;
 	}
 
 	/// <summary>
