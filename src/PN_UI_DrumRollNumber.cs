@@ -77,22 +77,22 @@ public class PN_UI_DrumRollNumber
 		{
 			int tDigit = tRest % 10;
 			tRest /= 10;
-			ZUIImage zUIImage = null;
+			ZUIImage tDigitImage = null;
 			if (maNumber[i, 0] == null)
 			{
-				zUIImage = mScreen.AddView<ZUIImage>("pos0");
-				zUIImage.AlignmentRightCenter();
-				zUIImage.AnchorRightCenter();
+				tDigitImage = mScreen.AddView<ZUIImage>("pos0");
+				tDigitImage.AlignmentRightCenter();
+				tDigitImage.AnchorRightCenter();
 			}
 			else
 			{
-				zUIImage = maNumber[i, 0];
+				tDigitImage = maNumber[i, 0];
 			}
-			zUIImage.SetAtlas(mAtlas, tDigit.ToString(), true);
+			tDigitImage.SetAtlas(mAtlas, tDigit.ToString(), true);
 			// Digits are placed from the right edge: position i is i digit widths to the left,
 			// ones digit first.
-			zUIImage.SetLocation((float)(-i) * mNumberW, 0f);
-			maNumber[i, 0] = zUIImage;
+			tDigitImage.SetLocation((float)(-i) * mNumberW, 0f);
+			maNumber[i, 0] = tDigitImage;
 			if (!zeroFill)
 			{
 				maNumber[i, 0].SetActive(isActive: true);
@@ -134,31 +134,31 @@ public class PN_UI_DrumRollNumber
 			int tSrcDigit = tSrc % 10;
 			int tDestDigit = tDest % 10;
 			bool tRoll = false;
-			ZUIMotion zUIMotion = null;
-			ZUIMotion zUIMotion2 = null;
+			ZUIMotion tSrcMotion = null;
+			ZUIMotion tDestMotion = null;
 			// Only positions whose digit changes get a motion. For 19 to 20 both the ones and the
 			// tens digit roll.
 			if (tSrcDigit != tDestDigit)
 			{
 				tRoll = true;
-				zUIMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
-				zUIMotion.delay = 0f;
-				zUIMotion.duration = mMotionTime;
-				zUIMotion.repeat = 0;
-				zUIMotion.location.enabled = true;
-				zUIMotion.location.start = new UnityEngine.Vector2(0f, 0f);
-				zUIMotion.location.end = new UnityEngine.Vector2(0f, tMoveY);
-				zUIMotion.location.place = ZUIPlace.RelativeAndReplace;
-				zUIMotion.autoAllReset = false;
-				zUIMotion2 = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
-				zUIMotion2.delay = 0f;
-				zUIMotion2.duration = mMotionTime;
-				zUIMotion2.repeat = 0;
-				zUIMotion2.location.enabled = true;
-				zUIMotion2.location.start = new UnityEngine.Vector2(0f, 0f);
-				zUIMotion2.location.end = new UnityEngine.Vector2(0f, tMoveY);
-				zUIMotion2.location.place = ZUIPlace.RelativeAndReplace;
-				zUIMotion2.autoAllReset = false;
+				tSrcMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
+				tSrcMotion.delay = 0f;
+				tSrcMotion.duration = mMotionTime;
+				tSrcMotion.repeat = 0;
+				tSrcMotion.location.enabled = true;
+				tSrcMotion.location.start = new UnityEngine.Vector2(0f, 0f);
+				tSrcMotion.location.end = new UnityEngine.Vector2(0f, tMoveY);
+				tSrcMotion.location.place = ZUIPlace.RelativeAndReplace;
+				tSrcMotion.autoAllReset = false;
+				tDestMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
+				tDestMotion.delay = 0f;
+				tDestMotion.duration = mMotionTime;
+				tDestMotion.repeat = 0;
+				tDestMotion.location.enabled = true;
+				tDestMotion.location.start = new UnityEngine.Vector2(0f, 0f);
+				tDestMotion.location.end = new UnityEngine.Vector2(0f, tMoveY);
+				tDestMotion.location.place = ZUIPlace.RelativeAndReplace;
+				tDestMotion.autoAllReset = false;
 			}
 			if (tDest == 0)
 			{
@@ -166,44 +166,44 @@ public class PN_UI_DrumRollNumber
 			}
 			tSrc /= 10;
 			tDest /= 10;
-			ZUIImage zUIImage = null;
+			ZUIImage tDigitImage = null;
 			if (maNumber[i, 0] == null)
 			{
-				zUIImage = mScreen.AddView<ZUIImage>("pos0");
-				zUIImage.AlignmentRightCenter();
-				zUIImage.AnchorRightCenter();
+				tDigitImage = mScreen.AddView<ZUIImage>("pos0");
+				tDigitImage.AlignmentRightCenter();
+				tDigitImage.AnchorRightCenter();
 			}
 			else
 			{
-				zUIImage = maNumber[i, 0];
+				tDigitImage = maNumber[i, 0];
 			}
-			zUIImage.SetAtlas(mAtlas, tSrcDigit.ToString(), true);
-			zUIImage.SetLocation((float)(-i) * mNumberW, 0f);
-			maNumber[i, 0] = zUIImage;
-			if (tRoll && zUIMotion != null)
+			tDigitImage.SetAtlas(mAtlas, tSrcDigit.ToString(), true);
+			tDigitImage.SetLocation((float)(-i) * mNumberW, 0f);
+			maNumber[i, 0] = tDigitImage;
+			if (tRoll && tSrcMotion != null)
 			{
-				zUIImage.transition.Add("up", zUIMotion);
-				zUIImage.transition.Play("up");
+				tDigitImage.transition.Add("up", tSrcMotion);
+				tDigitImage.transition.Play("up");
 			}
 			if (maNumber[i, 1] == null)
 			{
-				zUIImage = mScreen.AddView<ZUIImage>("pos1");
-				zUIImage.AlignmentRightCenter();
-				zUIImage.AnchorRightCenter();
+				tDigitImage = mScreen.AddView<ZUIImage>("pos1");
+				tDigitImage.AlignmentRightCenter();
+				tDigitImage.AnchorRightCenter();
 			}
 			else
 			{
-				zUIImage = maNumber[i, 1];
+				tDigitImage = maNumber[i, 1];
 			}
-			zUIImage.SetAtlas(mAtlas, tDestDigit.ToString(), true);
+			tDigitImage.SetAtlas(mAtlas, tDestDigit.ToString(), true);
 			// The next digit starts one digit height off in the opposite direction, so the slide
 			// brings it into the shown place.
-			zUIImage.SetLocation((float)(-i) * mNumberW, 0f - tMoveY);
-			maNumber[i, 1] = zUIImage;
-			if (tRoll && zUIMotion2 != null)
+			tDigitImage.SetLocation((float)(-i) * mNumberW, 0f - tMoveY);
+			maNumber[i, 1] = tDigitImage;
+			if (tRoll && tDestMotion != null)
 			{
-				zUIImage.transition.Add("up", zUIMotion2);
-				zUIImage.transition.Play("up");
+				tDigitImage.transition.Add("up", tDestMotion);
+				tDigitImage.transition.Play("up");
 			}
 			if (!zeroFill)
 			{
