@@ -91,7 +91,7 @@ public class PN_UI_DrumRollNumber
 			tDigitImage.SetAtlas(mAtlas, tDigit.ToString(), true);
 			// Digits are placed from the right edge: position i is i digit widths to the left,
 			// ones digit first.
-			tDigitImage.SetLocation((float)(-i) * mNumberW, 0f);
+			tDigitImage.SetLocation(-i * mNumberW, 0f);
 			maNumber[i, 0] = tDigitImage;
 			if (!zeroFill)
 			{
@@ -178,7 +178,7 @@ public class PN_UI_DrumRollNumber
 				tDigitImage = maNumber[i, 0];
 			}
 			tDigitImage.SetAtlas(mAtlas, tSrcDigit.ToString(), true);
-			tDigitImage.SetLocation((float)(-i) * mNumberW, 0f);
+			tDigitImage.SetLocation(-i * mNumberW, 0f);
 			maNumber[i, 0] = tDigitImage;
 			if (tRoll && tSrcMotion != null)
 			{
@@ -198,7 +198,7 @@ public class PN_UI_DrumRollNumber
 			tDigitImage.SetAtlas(mAtlas, tDestDigit.ToString(), true);
 			// The next digit starts one digit height off in the opposite direction, so the slide
 			// brings it into the shown place.
-			tDigitImage.SetLocation((float)(-i) * mNumberW, 0f - tMoveY);
+			tDigitImage.SetLocation(-i * mNumberW, 0f - tMoveY);
 			maNumber[i, 1] = tDigitImage;
 			if (tRoll && tDestMotion != null)
 			{
