@@ -46,20 +46,20 @@ public class PN_UI_ClayWindowBase
 	/// </summary>
 	public virtual ZUIMotion WindowInForIgnoreTimeScale(bool tIgnoreTimeScale)
 	{
-		ZUIMotion zUIMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.scale.enabled = true;
-		zUIMotion.scale.start = UnityEngine.Vector2.zero;
-		zUIMotion.scale.end = new UnityEngine.Vector2(1f, 1f);
-		zUIMotion.scale.curve = ZUICurve.EaseIn;
-		zUIMotion.scale.duration = 0.4f;
-		zUIMotion.alpha.enabled = true;
-		zUIMotion.alpha.start = 0f;
-		zUIMotion.alpha.end = 1f;
-		zUIMotion.alpha.curve = ZUICurve.EaseIn;
-		zUIMotion.alpha.duration = 0.4f;
-		zUIMotion.ignoreTimeScale = tIgnoreTimeScale;
-		rootView.transition.Play(zUIMotion);
-		return zUIMotion;
+		ZUIMotion tInMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
+		tInMotion.scale.enabled = true;
+		tInMotion.scale.start = UnityEngine.Vector2.zero;
+		tInMotion.scale.end = new UnityEngine.Vector2(1f, 1f);
+		tInMotion.scale.curve = ZUICurve.EaseIn;
+		tInMotion.scale.duration = 0.4f;
+		tInMotion.alpha.enabled = true;
+		tInMotion.alpha.start = 0f;
+		tInMotion.alpha.end = 1f;
+		tInMotion.alpha.curve = ZUICurve.EaseIn;
+		tInMotion.alpha.duration = 0.4f;
+		tInMotion.ignoreTimeScale = tIgnoreTimeScale;
+		rootView.transition.Play(tInMotion);
+		return tInMotion;
 	}
 
 	/// <summary>
@@ -68,22 +68,22 @@ public class PN_UI_ClayWindowBase
 	/// </summary>
 	public virtual ZUIMotion WindowOut()
 	{
-		ZUIMotion zUIMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.scale.enabled = true;
-		zUIMotion.scale.start = new UnityEngine.Vector2(1f, 1f);
-		zUIMotion.scale.end = UnityEngine.Vector2.zero;
-		zUIMotion.scale.curve = ZUICurve.EaseIn;
-		zUIMotion.scale.duration = 0.4f;
-		zUIMotion.scale.place = ZUIPlace.RelativeAndReplace;
-		zUIMotion.alpha.enabled = true;
-		zUIMotion.alpha.start = 1f;
-		zUIMotion.alpha.end = 0f;
-		zUIMotion.alpha.curve = ZUICurve.EaseIn;
-		zUIMotion.alpha.duration = 0.4f;
-		zUIMotion.alpha.place = ZUIPlace.RelativeAndReplace;
-		rootView.transition.Play(zUIMotion);
+		ZUIMotion tOutMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
+		tOutMotion.scale.enabled = true;
+		tOutMotion.scale.start = new UnityEngine.Vector2(1f, 1f);
+		tOutMotion.scale.end = UnityEngine.Vector2.zero;
+		tOutMotion.scale.curve = ZUICurve.EaseIn;
+		tOutMotion.scale.duration = 0.4f;
+		tOutMotion.scale.place = ZUIPlace.RelativeAndReplace;
+		tOutMotion.alpha.enabled = true;
+		tOutMotion.alpha.start = 1f;
+		tOutMotion.alpha.end = 0f;
+		tOutMotion.alpha.curve = ZUICurve.EaseIn;
+		tOutMotion.alpha.duration = 0.4f;
+		tOutMotion.alpha.place = ZUIPlace.RelativeAndReplace;
+		rootView.transition.Play(tOutMotion);
 		rootView.interaction.enabled = false;
-		return zUIMotion;
+		return tOutMotion;
 	}
 
 	public bool IsAnimation()
@@ -97,13 +97,13 @@ public class PN_UI_ClayWindowBase
 	/// </summary>
 	public ZUIButton CreateGenealButton(ZUIView tParent, UnityEngine.Vector2 tSize)
 	{
-		ZUIButton zUIButton = rootView.AddView<ZUIButton>("Button");
-		zUIButton.AlignmentCenterBottom();
-		zUIButton.AnchorCenterBottom();
-		zUIButton.SetTexture(buttonTex);
-		zUIButton.SetSize(tSize);
-		zUIButton.SetBorder(23, 40, 26, 32);
-		return zUIButton;
+		ZUIButton tButton = rootView.AddView<ZUIButton>("Button");
+		tButton.AlignmentCenterBottom();
+		tButton.AnchorCenterBottom();
+		tButton.SetTexture(buttonTex);
+		tButton.SetSize(tSize);
+		tButton.SetBorder(23, 40, 26, 32);
+		return tButton;
 	}
 
 	/// <summary>
@@ -129,10 +129,10 @@ public class PN_UI_ClayWindowBase
 			}
 			tTexture = tSmallBtn;
 		}
-		ZUIButton zUIButton = tParent.AddView<ZUIButton>("Button");
-		zUIButton.AlignmentCenterBottom();
-		zUIButton.AnchorCenterBottom();
-		zUIButton.SetTexture(tTexture);
-		return zUIButton;
+		ZUIButton tButton = tParent.AddView<ZUIButton>("Button");
+		tButton.AlignmentCenterBottom();
+		tButton.AnchorCenterBottom();
+		tButton.SetTexture(tTexture);
+		return tButton;
 	}
 }
