@@ -380,7 +380,7 @@ public class PN_UnitBoss : PN_UnitMonster
 			hitEffect = this.mOwner.mBossSkillList.ToArray();
 		}
 		float scale = this.monster.scale;
-		PN_Effect pN_Effect = null;
+		PN_Effect tAttackEffect = null;
 		PN_Effect.__hitTarget hitTarget = PN_Effect.__hitTarget.__MONSTER_AND_FORTRESS;
 		// -120 is the default depth offset; full-screen skills use -600.
 		float zOffset = -120f;
@@ -389,67 +389,67 @@ public class PN_UnitBoss : PN_UnitMonster
 		switch (name)
 		{
 		case "岩投げ":
-			pN_Effect = new PN_Effect_MassiveRock();
-			pN_Effect.SetCollision(6);
+			tAttackEffect = new PN_Effect_MassiveRock();
+			tAttackEffect.SetCollision(6);
 			break;
 		case "対地レーザー":
-			pN_Effect = new PN_Effect_GroundLaser();
-			pN_Effect.SetCollision(6);
+			tAttackEffect = new PN_Effect_GroundLaser();
+			tAttackEffect.SetCollision(6);
 			break;
 		case "砂嵐":
-			pN_Effect = new PN_Effect_SandStorm();
+			tAttackEffect = new PN_Effect_SandStorm();
 			zOffset = -600f;
-			pN_Effect.SetCollision(6);
+			tAttackEffect.SetCollision(6);
 			break;
 		case "墨":
 			// Ink has no collision and is drawn on the root layer, so it covers the whole screen.
-			pN_Effect = new PN_Effect_Ink();
+			tAttackEffect = new PN_Effect_Ink();
 			zOffset = -600f;
 			callEffectLayer = this.mOwner.mRoot;
 			break;
 		case "腹太鼓":
-			pN_Effect = new PN_Effect_BellyDrum();
-			pN_Effect.SetCollision(6);
+			tAttackEffect = new PN_Effect_BellyDrum();
+			tAttackEffect.SetCollision(6);
 			break;
 		case "火炎放射":
-			pN_Effect = new PN_Effect_FlameRadiation();
-			pN_Effect.SetCollision(6);
+			tAttackEffect = new PN_Effect_FlameRadiation();
+			tAttackEffect.SetCollision(6);
 			break;
 		case "吹雪":
-			pN_Effect = new PN_Effect_SnowStorm();
+			tAttackEffect = new PN_Effect_SnowStorm();
 			zOffset = -600f;
-			pN_Effect.SetCollision(6);
+			tAttackEffect.SetCollision(6);
 			break;
 		case "飲み込み":
-			pN_Effect = new PN_Effect_Engulfment();
+			tAttackEffect = new PN_Effect_Engulfment();
 			callEffectLayer = this.mOwner.GetEffectLayer();
-			pN_Effect.SetCollision(6);
+			tAttackEffect.SetCollision(6);
 			break;
 		case "地震":
-			pN_Effect = new PN_Effect_EarthQuake();
+			tAttackEffect = new PN_Effect_EarthQuake();
 			zOffset = -600f;
-			pN_Effect.SetCollision(6);
+			tAttackEffect.SetCollision(6);
 			break;
 		case "早送り":
-			pN_Effect = new PN_Effect_FastForward();
+			tAttackEffect = new PN_Effect_FastForward();
 			// Fast-forward sets no collision, so it has no hit area of its own.
 			zOffset = -600f;
 			break;
 		case "感電":
-			pN_Effect = new PN_Effect_Shock();
+			tAttackEffect = new PN_Effect_Shock();
 			zOffset = -600f;
-			pN_Effect.SetCollision(6);
+			tAttackEffect.SetCollision(6);
 			break;
 		case "サイクロン":
-			pN_Effect = new PN_Effect_Cyclone();
+			tAttackEffect = new PN_Effect_Cyclone();
 			zOffset = -120f;
-			pN_Effect.SetCollision(6);
+			tAttackEffect.SetCollision(6);
 			break;
 		}
-		if (pN_Effect != null)
+		if (tAttackEffect != null)
 		{
-			pN_Effect.CreateAttackEffect(this.mOwner, hitEffect, callEffectLayer, this.site, shotPosition.x, shotPosition.y, zOffset, 1, boosSkill, scale, hitTarget, this);
-			this.mOwner.mEffectList.Add(pN_Effect);
+			tAttackEffect.CreateAttackEffect(this.mOwner, hitEffect, callEffectLayer, this.site, shotPosition.x, shotPosition.y, zOffset, 1, boosSkill, scale, hitTarget, this);
+			this.mOwner.mEffectList.Add(tAttackEffect);
 		}
 	}
 	private void MakeSkillEffect()
@@ -512,9 +512,9 @@ public class PN_UnitBoss : PN_UnitMonster
 		case "サイクロン":
 		{
 			this.mChaegeEffect = new PN_CHargeEffect12();
-			PN_CHargeEffect12 pN_CHargeEffect = (PN_CHargeEffect12)this.mChaegeEffect;
-			pN_CHargeEffect.loopStartFrame = 65;
-			pN_CHargeEffect.loopEndFrame = 100;
+			PN_CHargeEffect12 tCycloneCharge = (PN_CHargeEffect12)this.mChaegeEffect;
+			tCycloneCharge.loopStartFrame = 65;
+			tCycloneCharge.loopEndFrame = 100;
 			partName = "Translate/Figure/root/shot";
 			break;
 		}
