@@ -93,11 +93,11 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 		mRoot.AlignmentCenter();
 		mRoot.AnchorCenter();
 		mRoot.SetSize(mPlayScreen.GetSize());
-		ZUIImage zUIImage = mRoot.AddView<ZUIImage>("BGView");
-		zUIImage.AlignmentCenter();
-		zUIImage.AnchorCenter();
-		zUIImage.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/startup/", "loading_startup", typeof(Texture2D)) as Texture2D);
-		zUIImage.SetSize(1136f, 640f);
+		ZUIImage tBGImage = mRoot.AddView<ZUIImage>("BGView");
+		tBGImage.AlignmentCenter();
+		tBGImage.AnchorCenter();
+		tBGImage.SetTexture(PN_Resources.Load("TextureNew/00.common/UI/startup/", "loading_startup", typeof(Texture2D)) as Texture2D);
+		tBGImage.SetSize(1136f, 640f);
 		// Overrides the 60 second field default for this scene.
 		mTimeOut = 30f;
 		PN_Resources.UnloadUnusedAssets(true);
@@ -699,23 +699,23 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 	{
 		if (!mProgressFrame)
 		{
-			Texture2D texture2D = PN_Resources.Load("Textures/Scene_90_Download", "continue_gaudebase", typeof(Texture2D)) as Texture2D;
+			Texture2D tGaugeBaseTexture = PN_Resources.Load("Textures/Scene_90_Download", "continue_gaudebase", typeof(Texture2D)) as Texture2D;
 			mProgressRoot = tParent.AddView<ZUIView>("ProgressRoot");
-			mProgressRoot.SetSize(texture2D.width, texture2D.height);
+			mProgressRoot.SetSize(tGaugeBaseTexture.width, tGaugeBaseTexture.height);
 			mProgressRoot.AlignmentCenterBottom();
 			mProgressRoot.AnchorCenterBottom();
 			mProgressRoot.SetLocation(0f, 0f);
 			mProgressRoot.SetDepth(tDepth);
-			ZUIImage zUIImage = mProgressRoot.AddView<ZUIImage>("textImame");
-			zUIImage.SetTexture(PN_Resources.LoadTexture("Textures/_Scene_Common/", "lodingstartup_txt_base"));
-			zUIImage.AlignmentCenterBottom();
-			zUIImage.AnchorCenterBottom();
-			zUIImage.SetBorder(20, 20, 20, 20);
-			zUIImage.SetSize(zUIImage.size.x, 88f);
-			zUIImage.SetDepth(1f);
-			zUIImage.SetLocation(0f, -14f);
-			mProgressFrame = zUIImage.AddView<ZUIImage>("ProgressFrame");
-			mProgressFrame.SetTexture(texture2D);
+			ZUIImage tTextBaseImage = mProgressRoot.AddView<ZUIImage>("textImame");
+			tTextBaseImage.SetTexture(PN_Resources.LoadTexture("Textures/_Scene_Common/", "lodingstartup_txt_base"));
+			tTextBaseImage.AlignmentCenterBottom();
+			tTextBaseImage.AnchorCenterBottom();
+			tTextBaseImage.SetBorder(20, 20, 20, 20);
+			tTextBaseImage.SetSize(tTextBaseImage.size.x, 88f);
+			tTextBaseImage.SetDepth(1f);
+			tTextBaseImage.SetLocation(0f, -14f);
+			mProgressFrame = tTextBaseImage.AddView<ZUIImage>("ProgressFrame");
+			mProgressFrame.SetTexture(tGaugeBaseTexture);
 			mProgressFrame.SetBorder(24, 24, 0, 0);
 			mProgressFrame.SetScale(1f, 0.7f);
 			mProgressFrame.AlignmentCenterTop();
@@ -731,7 +731,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 			mProgressGauge.SetDepth(-1f);
 			mGaugeWidth = mProgressGauge._w;
 			mProgressFrame.SetSize(mGaugeWidth + 28f, mProgressFrame._h);
-			mProgressRatio = zUIImage.AddView<ZUILabel>("ProgressRatio");
+			mProgressRatio = tTextBaseImage.AddView<ZUILabel>("ProgressRatio");
 			mProgressRatio.AlignmentCenterTop();
 			mProgressRatio.AnchorCenterTop();
 			mProgressRatio.SetLocation(0f, 10f);
@@ -741,7 +741,7 @@ public class PN_Scene_9100_DownloadWithTag : PN_SceneController
 			mProgressRatio.SetText("0%");
 			mProgressRatio.SetDepth(-20f);
 			ZUIFont font = PN_Resources.Load("Fonts/", "PNFont_Seura", typeof(ZUIFont)) as ZUIFont;
-			mProgressMessage = zUIImage.AddView<ZUILabel>("ProgressMessage");
+			mProgressMessage = tTextBaseImage.AddView<ZUILabel>("ProgressMessage");
 			mProgressMessage.AlignmentCenterBottom();
 			mProgressMessage.AnchorCenterBottom();
 			mProgressMessage.SetFont(font);
