@@ -133,26 +133,26 @@ public class PN_UI_UnitProducerFrame
 		this.mBallonView.SetBorder(80, 80, 0, 0);
 		this.mBallonView.SetSize(600f, 160f);
 		this.mBallonView.SetLocation(0f, -30f);
-		ZUILabel zUILabel = this.mBallonView.AddView<ZUILabel>("Label");
-		zUILabel.AlignmentCenter();
-		zUILabel.AnchorCenter();
-		zUILabel.SetFontSize(37f);
-		zUILabel.SetColor(4281928448u);
+		ZUILabel tCautionLabel = this.mBallonView.AddView<ZUILabel>("Label");
+		tCautionLabel.AlignmentCenter();
+		tCautionLabel.AnchorCenter();
+		tCautionLabel.SetFontSize(37f);
+		tCautionLabel.SetColor(4281928448u);
 		// The limit in the message is read once here, so a later change to the config value is not
 		// reflected.
-		zUILabel.text = "モンスターの召還制限" + PN_M_GameConfigData.GetParameter(eGameConfigType.UnitSummonMax) + "体を\n超えちゃったみたい!";
+		tCautionLabel.text = "モンスターの召還制限" + PN_M_GameConfigData.GetParameter(eGameConfigType.UnitSummonMax) + "体を\n超えちゃったみたい!";
 		return tScale;
 	}
 
 	public void ForceButtonEnable()
 	{
-		PN_UI_UnitProducer[] array = this.mProducerArray;
-		for (int i = 0; i < array.Length; i++)
+		PN_UI_UnitProducer[] tProducerArray = this.mProducerArray;
+		for (int i = 0; i < tProducerArray.Length; i++)
 		{
-			PN_UI_UnitProducer pN_UI_UnitProducer = array[i];
-			if (pN_UI_UnitProducer != null)
+			PN_UI_UnitProducer tProducer = tProducerArray[i];
+			if (tProducer != null)
 			{
-				pN_UI_UnitProducer.ForceButtonEnable();
+				tProducer.ForceButtonEnable();
 			}
 		}
 	}
@@ -180,13 +180,13 @@ public class PN_UI_UnitProducerFrame
 				PN_Motion.SlideLocation(this.mCautionCharView, 0f, 125f, 0.1f);
 			}
 		}
-		PN_UI_UnitProducer[] array = this.mProducerArray;
-		for (int i = 0; i < array.Length; i++)
+		PN_UI_UnitProducer[] tProducerArray = this.mProducerArray;
+		for (int i = 0; i < tProducerArray.Length; i++)
 		{
-			PN_UI_UnitProducer pN_UI_UnitProducer = array[i];
-			if (pN_UI_UnitProducer != null)
+			PN_UI_UnitProducer tProducer = tProducerArray[i];
+			if (tProducer != null)
 			{
-				pN_UI_UnitProducer.ForceCaution(tFlg);
+				tProducer.ForceCaution(tFlg);
 			}
 		}
 		// Stored last so the comparison above sees the previous state.
@@ -195,13 +195,13 @@ public class PN_UI_UnitProducerFrame
 
 	public void RecoverButton()
 	{
-		PN_UI_UnitProducer[] array = this.mProducerArray;
-		for (int i = 0; i < array.Length; i++)
+		PN_UI_UnitProducer[] tProducerArray = this.mProducerArray;
+		for (int i = 0; i < tProducerArray.Length; i++)
 		{
-			PN_UI_UnitProducer pN_UI_UnitProducer = array[i];
-			if (pN_UI_UnitProducer != null)
+			PN_UI_UnitProducer tProducer = tProducerArray[i];
+			if (tProducer != null)
 			{
-				pN_UI_UnitProducer.RecoverButton();
+				tProducer.RecoverButton();
 			}
 		}
 	}
