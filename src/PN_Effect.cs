@@ -262,18 +262,18 @@ public class PN_Effect
 				{
 					continue;
 				}
-				PN_UnitFortress pN_UnitFortress = (PN_UnitFortress)mOwner.mUnitList[i];
+				PN_UnitFortress tFortress = (PN_UnitFortress)mOwner.mUnitList[i];
 				Debug.Log("damege boss skill for fortress");
-				pN_UnitFortress.ReceiveDamageByCannon(null, mDamage, mHitEffect - 1, true, (int)(150f / mOwner.gameSpeed));
+				tFortress.ReceiveDamageByCannon(null, mDamage, mHitEffect - 1, true, (int)(150f / mOwner.gameSpeed));
 				continue;
 			}
-			PN_UnitMonster pN_UnitMonster = (PN_UnitMonster)mOwner.mUnitList[i];
+			PN_UnitMonster tMonster = (PN_UnitMonster)mOwner.mUnitList[i];
 			// States above 13 and state -1 are skipped.
-			if (pN_UnitMonster.mUnitState > 13)
+			if (tMonster.mUnitState > 13)
 			{
 				continue;
 			}
-			if (pN_UnitMonster.mUnitState == -1)
+			if (tMonster.mUnitState == -1)
 			{
 				continue;
 			}
@@ -288,16 +288,16 @@ public class PN_Effect
 				break;
 			case 3:
 				// Low hits never reach monsters of battleType 3.
-				if (pN_UnitMonster.monster.battleType == 3)
+				if (tMonster.monster.battleType == 3)
 				{
 					continue;
 				}
 				break;
 			}
-			Debug.Log("Hit Monster :" + pN_UnitMonster.monster.name + " hit type:" + tHitType);
+			Debug.Log("Hit Monster :" + tMonster.monster.name + " hit type:" + tHitType);
 			Vector2 cornerPos1;
 			Vector2 cornerPos2;
-			bool tHit = mDefaultHitPart.IntersectsByAABB(new Vector2(pN_UnitMonster.GetCollisionCenter().x, pN_UnitMonster.GetCollisionCenter().y), new Vector2(pN_UnitMonster.monster.collision.x, pN_UnitMonster.monster.collision.y), new Vector2(rootView.location.x, rootView.location.y), tOffset, mAttackEffectScale, isRoot, out cornerPos1, out cornerPos2);
+			bool tHit = mDefaultHitPart.IntersectsByAABB(new Vector2(tMonster.GetCollisionCenter().x, tMonster.GetCollisionCenter().y), new Vector2(tMonster.monster.collision.x, tMonster.monster.collision.y), new Vector2(rootView.location.x, rootView.location.y), tOffset, mAttackEffectScale, isRoot, out cornerPos1, out cornerPos2);
 			// Half extents of the tested box, used to draw the debug rectangle.
 			float tHalfW = (cornerPos1.x - cornerPos2.x) / 2f;
 			float tHalfH = (cornerPos1.y - cornerPos2.y) / 2f;
@@ -307,7 +307,7 @@ public class PN_Effect
 			{
 				// mHitEffect is 1-based here and passed 0-based; knockback frames scale inversely
 				// with game speed, e.g. 150 at speed 1 and 75 at speed 2.
-				pN_UnitMonster.ReceiveDamageByCannon(null, mDamage, mHitEffect - 1, true, (int)(150f / mOwner.gameSpeed));
+				tMonster.ReceiveDamageByCannon(null, mDamage, mHitEffect - 1, true, (int)(150f / mOwner.gameSpeed));
 			}
 		}
 	}
@@ -400,23 +400,21 @@ public class PN_Effect
 
 	public void Move(float ax, float ay)
 	{
-		ZUIView zUIView = rootView;
-		zUIView.Move(ax, ay);
-		position = zUIView.location.x;
+		rootView.Move(ax, ay);
+		position = rootView.location.x;
 		if (shadowView != null)
 		{
-			shadowView.SetLocation(zUIView.GetLocation());
+			shadowView.SetLocation(rootView.GetLocation());
 		}
 	}
 
 	public void SetLocation(Vector2 tPos)
 	{
-		ZUIView zUIView = rootView;
-		zUIView.SetLocation(tPos);
+		rootView.SetLocation(tPos);
 		position = tPos.x;
 		if (shadowView != null)
 		{
-			shadowView.SetLocation(zUIView.GetLocation());
+			shadowView.SetLocation(rootView.GetLocation());
 		}
 	}
 
