@@ -111,17 +111,17 @@ public partial class PN_Battle
 
     private ZUIImage CreateWaitScreen(uint tColor)
     {
-        ZUIImage zUIImage = this.mRoot.AddView<ZUIImage>("WaitScreen");
-        zUIImage.AlignmentCenter();
-        zUIImage.AnchorCenter();
-        zUIImage.SetSize(this.mPlayScreen.GetSize());
-        zUIImage.SetColor(tColor);
+        ZUIImage tWaitScreen = this.mRoot.AddView<ZUIImage>("WaitScreen");
+        tWaitScreen.AlignmentCenter();
+        tWaitScreen.AnchorCenter();
+        tWaitScreen.SetSize(this.mPlayScreen.GetSize());
+        tWaitScreen.SetColor(tColor);
         // The depth and the captured input keep touches from reaching the battle while the pause
         // window is open.
-        zUIImage.depth = -520f;
-        zUIImage.interaction.enabled = true;
-        zUIImage.interaction.throwToParent = false;
-        return zUIImage;
+        tWaitScreen.depth = -520f;
+        tWaitScreen.interaction.enabled = true;
+        tWaitScreen.interaction.throwToParent = false;
+        return tWaitScreen;
     }
 
     private void PlayBattleBGM()
@@ -330,7 +330,7 @@ public partial class PN_Battle
         if (monsterScreenFrontPosition == null) {
             return 0;
         }
-        PN_UnitMonster pN_UnitMonster = (PN_UnitMonster)monsterScreenFrontPosition;
+        PN_UnitMonster tFrontMonster = (PN_UnitMonster)monsterScreenFrontPosition;
         float screenLocationX = monsterScreenFrontPosition.GetScreenLocationX();
         float x = rootOfRoot.GetSize().x;
         float tKeepX = x * 0.6f;
@@ -340,7 +340,7 @@ public partial class PN_Battle
         if (screenLocationX >= tKeepX && screenLocationX <= x) {
             // Zooms in when the front unit is targeting a fortress or boss, or when the camera has
             // reached the far limit and cannot pan any further.
-            if (pN_UnitMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX >= tTo) {
+            if (tFrontMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX >= tTo) {
                 DynamicCameraZoomInPlayer(monsterScreenFrontPosition, screenLocationX);
             } else if (mScaleMove > 0.67f) {
                 DynamicCameraZoomOutPlayer(monsterScreenFrontPosition, screenLocationX);
@@ -357,7 +357,7 @@ public partial class PN_Battle
                 }
             }
         } else if (screenLocationX >= 0f && screenLocationX < tKeepX) {
-            if (pN_UnitMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX >= tTo) {
+            if (tFrontMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX >= tTo) {
                 DynamicCameraZoomInPlayer(monsterScreenFrontPosition, screenLocationX);
             }
         } else if (screenLocationX < 0f || screenLocationX > x) {
@@ -492,7 +492,7 @@ public partial class PN_Battle
         if (monsterScreenFrontPosition == null) {
             return 0;
         }
-        PN_UnitMonster pN_UnitMonster = (PN_UnitMonster)monsterScreenFrontPosition;
+        PN_UnitMonster tFrontMonster = (PN_UnitMonster)monsterScreenFrontPosition;
         float screenLocationX = monsterScreenFrontPosition.GetScreenLocationX();
         float x = rootOfRoot.GetSize().x;
         float tKeepX = x * 0.4f;
@@ -502,7 +502,7 @@ public partial class PN_Battle
         if (screenLocationX >= 0f && screenLocationX <= tKeepX) {
             // This mirrors the player side: the near limit here is tFrom, because enemy units come
             // from the other direction.
-            if (pN_UnitMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX <= tFrom) {
+            if (tFrontMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX <= tFrom) {
                 DynamicCameraZoomInEnemy(monsterScreenFrontPosition, screenLocationX);
             } else if (mScaleMove > 0.67f) {
                 DynamicCameraZoomOutEnemy(monsterScreenFrontPosition, screenLocationX);
@@ -517,7 +517,7 @@ public partial class PN_Battle
                 }
             }
         } else if (screenLocationX > tKeepX && screenLocationX <= x) {
-            if (pN_UnitMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX <= tFrom) {
+            if (tFrontMonster.IsTargetAsFortressOrBoss( this.mUnitList ) || mLocationMoveX <= tFrom) {
                 DynamicCameraZoomInEnemy(monsterScreenFrontPosition, screenLocationX);
             }
         } else if (screenLocationX < 0f || screenLocationX > x) {
