@@ -49,15 +49,15 @@ public class PN_HomeBallonMan
 		{
 			if (tLimit == -1)
 			{
-				PN_HomeBallonWork pN_HomeBallonWork = new PN_HomeBallonWork();
-				pN_HomeBallonWork.Make(tType, tUnit, ballonById.priority);
-				mBallonForceTempList.Add(pN_HomeBallonWork);
+				PN_HomeBallonWork tForcedWork = new PN_HomeBallonWork();
+				tForcedWork.Make(tType, tUnit, ballonById.priority);
+				mBallonForceTempList.Add(tForcedWork);
 			}
 			else if (mBallonList.Count < tLimit)
 			{
-				PN_HomeBallonWork pN_HomeBallonWork2 = new PN_HomeBallonWork();
-				pN_HomeBallonWork2.Make(tType, tUnit, ballonById.priority);
-				mBallonTempList.Add(pN_HomeBallonWork2);
+				PN_HomeBallonWork tWork = new PN_HomeBallonWork();
+				tWork.Make(tType, tUnit, ballonById.priority);
+				mBallonTempList.Add(tWork);
 			}
 			return true;
 		}
@@ -77,9 +77,9 @@ public class PN_HomeBallonMan
 		{
 			if (mBallonList.Count < tLimit || tLimit == -1)
 			{
-				PN_Ballon pN_Ballon = new PN_Ballon();
-				pN_Ballon.Create(mOwner, mOwner.mRoot, item.mUnit, item.mType, item.mUnit.GetBallonPosition(true).x * -1, item.mUnit.GetBallonPosition(true).y, -120f);
-				mBallonList.Add(pN_Ballon);
+				PN_Ballon tBallon = new PN_Ballon();
+				tBallon.Create(mOwner, mOwner.mRoot, item.mUnit, item.mType, item.mUnit.GetBallonPosition(true).x * -1, item.mUnit.GetBallonPosition(true).y, -120f);
+				mBallonList.Add(tBallon);
 			}
 		}
 		tList.Clear();
@@ -90,21 +90,21 @@ public class PN_HomeBallonMan
 		// Normal balloons go first with a limit of 8, then forced ones with no limit.
 		AddBallonForList(mBallonTempList, 8);
 		AddBallonForList(mBallonForceTempList, -1);
-		List<PN_Ballon> list = new List<PN_Ballon>();
+		List<PN_Ballon> tKeptList = new List<PN_Ballon>();
 		for (int i = 0; i < mBallonList.Count; i++)
 		{
-			PN_Ballon pN_Ballon = mBallonList[i];
+			PN_Ballon tBallon = mBallonList[i];
 			// A balloon whose Action returns false is destroyed and left out of the new list.
-			if (pN_Ballon.Action())
+			if (tBallon.Action())
 			{
-				list.Add(mBallonList[i]);
+				tKeptList.Add(mBallonList[i]);
 			}
 			else
 			{
-				pN_Ballon.Destroy();
+				tBallon.Destroy();
 			}
 		}
-		mBallonList = list;
+		mBallonList = tKeptList;
 	}
 
 	public void DestoryAllBallon()
@@ -113,8 +113,7 @@ public class PN_HomeBallonMan
 		mBallonTempList.Clear();
 		for (int i = 0; i < mBallonList.Count; i++)
 		{
-			PN_Ballon pN_Ballon = mBallonList[i];
-			pN_Ballon.Destroy();
+			mBallonList[i].Destroy();
 		}
 		mBallonList.Clear();
 	}
