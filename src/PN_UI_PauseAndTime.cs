@@ -73,16 +73,16 @@ public class PN_UI_PauseAndTime
 		this.mOnClickDelegate = tOnClickDelegate;
 		this.mTimeLimitMax = tTimeLinit;
 		this.CreateImageResources();
-		ZUIImage zUIImage = tParent.AddView<ZUIImage>("PauseBase");
-		zUIImage.SetTexture(this.mBaseTex);
-		zUIImage.AlignmentLeftTop();
-		zUIImage.AnchorLeftTop();
-		zUIImage.SetLocation(5f * uIScale, 4f * uIScale);
-		zUIImage.SetDepth(-1f);
-		zUIImage.SetScale(uIScale);
-		zUIImage.SetCenter(0f, 0f);
-		this.rootView = zUIImage;
-		this.buttonView = zUIImage.AddView<ZUIButton>("Pause");
+		ZUIImage tBaseImage = tParent.AddView<ZUIImage>("PauseBase");
+		tBaseImage.SetTexture(this.mBaseTex);
+		tBaseImage.AlignmentLeftTop();
+		tBaseImage.AnchorLeftTop();
+		tBaseImage.SetLocation(5f * uIScale, 4f * uIScale);
+		tBaseImage.SetDepth(-1f);
+		tBaseImage.SetScale(uIScale);
+		tBaseImage.SetCenter(0f, 0f);
+		this.rootView = tBaseImage;
+		this.buttonView = tBaseImage.AddView<ZUIButton>("Pause");
 		this.buttonView.SetTexture(this.mPauseBtnTex);
 		this.buttonView.AlignmentCenter();
 		this.buttonView.AnchorCenter();
@@ -92,7 +92,7 @@ public class PN_UI_PauseAndTime
 		this.buttonView.SetOnClickDelegate(new ZUIInteraction.OnClickDelegate(this.OnClick));
 		this.buttonView.SetColliderScale(1f, 1.1f);
 		this.buttonView.SetColliderPadding(0f, 200f, 0f, 0f);
-		this.mTimerGuarge = zUIImage.AddView<ZUIProgressBar>("timer");
+		this.mTimerGuarge = tBaseImage.AddView<ZUIProgressBar>("timer");
 		this.mTimerGuarge.AlignmentCenterTop();
 		this.mTimerGuarge.AnchorCenterTop();
 		this.mTimerGuarge.SetLocation(28f, 53f);
@@ -120,10 +120,10 @@ public class PN_UI_PauseAndTime
 
 	public void OnClick(ZUIPointer p)
 	{
-		PN_Battle pN_Battle = PN_Battle.GetInstance();
+		PN_Battle tBattle = PN_Battle.GetInstance();
 		// The pause button does nothing on the configured wave of the flare-soul level-up
 		// tutorial.
-		if (pN_Battle.isFlareSoulLevelUpTutorial && pN_Battle.mWaveNumber == (int)PN_M_GameConfigData.GetParameter(eGameConfigType.WaveNumberByFlareSoulLvUpTutorial))
+		if (tBattle.isFlareSoulLevelUpTutorial && tBattle.mWaveNumber == (int)PN_M_GameConfigData.GetParameter(eGameConfigType.WaveNumberByFlareSoulLvUpTutorial))
 		{
 			return;
 		}
