@@ -50,16 +50,16 @@ public class PN_UI_CutOutMask : UnityEngine.MonoBehaviour
 	/// </summary>
 	public void Start()
 	{
-		ZUIMotion zUIMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
-		zUIMotion.scale.enabled = true;
-		zUIMotion.scale.start = UnityEngine.Vector2.zero;
-		zUIMotion.scale.end = lastScale;
-		zUIMotion.scale.duration = scaleTime;
-		zUIMotion.scale.place = ZUIPlace.AbsoluteAndReplace;
-		zUIMotion.scale.curve = ZUICurve.EaseIn;
+		ZUIMotion tScaleMotion = UnityEngine.ScriptableObject.CreateInstance<ZUIMotion>();
+		tScaleMotion.scale.enabled = true;
+		tScaleMotion.scale.start = UnityEngine.Vector2.zero;
+		tScaleMotion.scale.end = lastScale;
+		tScaleMotion.scale.duration = scaleTime;
+		tScaleMotion.scale.place = ZUIPlace.AbsoluteAndReplace;
+		tScaleMotion.scale.curve = ZUICurve.EaseIn;
 		if (rootImage != null)
 		{
-			rootImage.transition.Play(zUIMotion);
+			rootImage.transition.Play(tScaleMotion);
 		}
 	}
 
