@@ -18,20 +18,20 @@ public class PN_ChargeEffect3 : PN_ChargeEffect
 				// Destroy.
 				mChargeRoot.SetLocationY(80f);
 				mChargeRoot.SetDepth(-50f);
-				ZUIView zUIView = mChargeRoot.AddView<ZUIView>("front");
-				zUIView.AlignmentCenter();
-				zUIView.AnchorCenter();
-				SsSprite ssSprite = zUIView.AddComponent<SsSprite>();
-				ssSprite.Animation = tAnim[0];
-				ssSprite.PlayCount = 0;
-				ZUIView zUIView2 = mChargeRoot.AddView<ZUIView>("back");
-				zUIView2.AlignmentCenter();
-				zUIView2.AnchorCenter();
-				SsSprite ssSprite2 = zUIView2.AddComponent<SsSprite>();
-				ssSprite2.Animation = tAnim[1];
-				ssSprite2.PlayCount = 0;
-				ssSprite.Play();
-				ssSprite2.Play();
+				ZUIView tFrontView = mChargeRoot.AddView<ZUIView>("front");
+				tFrontView.AlignmentCenter();
+				tFrontView.AnchorCenter();
+				SsSprite tFrontSprite = tFrontView.AddComponent<SsSprite>();
+				tFrontSprite.Animation = tAnim[0];
+				tFrontSprite.PlayCount = 0;
+				ZUIView tBackView = mChargeRoot.AddView<ZUIView>("back");
+				tBackView.AlignmentCenter();
+				tBackView.AnchorCenter();
+				SsSprite tBackSprite = tBackView.AddComponent<SsSprite>();
+				tBackSprite.Animation = tAnim[1];
+				tBackSprite.PlayCount = 0;
+				tFrontSprite.Play();
+				tBackSprite.Play();
 			}
 		}
 	}
