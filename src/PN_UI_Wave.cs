@@ -39,14 +39,14 @@ public class PN_UI_Wave
 		this.waveNumberCView.SetAtlas(this.mWaveAtlas, "0", true);
 		this.waveNumberCView.SetDepth(0f);
 		this.waveNumberCView.SetLocation(14f * tScale, 0f);
-		ZUIImage zUIImage = this.waveNumberCView.AddView<ZUIImage>("round surash");
-		zUIImage.AlignmentRightCenter();
-		zUIImage.AnchorLeftCenter();
-		zUIImage.SetAtlas(this.mWaveAtlas, "/", true);
-		zUIImage.SetDepth(0f);
+		ZUIImage tSlashImage = this.waveNumberCView.AddView<ZUIImage>("round surash");
+		tSlashImage.AlignmentRightCenter();
+		tSlashImage.AnchorLeftCenter();
+		tSlashImage.SetAtlas(this.mWaveAtlas, "/", true);
+		tSlashImage.SetDepth(0f);
 		// A negative offset pulls each part slightly over the previous one to close the gap.
-		zUIImage.SetLocation(-2f * tScale, 0f);
-		this.waveNumberMView = zUIImage.AddView<ZUIImage>();
+		tSlashImage.SetLocation(-2f * tScale, 0f);
+		this.waveNumberMView = tSlashImage.AddView<ZUIImage>();
 		this.waveNumberMView.AlignmentRightCenter();
 		this.waveNumberMView.AnchorLeftCenter();
 		this.waveNumberMView.SetAtlas(this.mWaveAtlas, "0", true);
