@@ -72,9 +72,9 @@ public class PN_BallonMan
 			if (mBallonList.Count < tLimit || tLimit == -1)
 			{
 				Vector2 tPos = item.mUnit.GetBallonPosition(true);
-				PN_Ballon pN_Ballon = new PN_Ballon();
-				pN_Ballon.Create(mOwner, mOwner.GetCharacterLayer(), item.mUnit, item.mType, tPos.x, tPos.y, (float)GameSys.Sys.CharDepth.__BALLON_DEPTH);
-				mBallonList.Add(pN_Ballon);
+				PN_Ballon tBallon = new PN_Ballon();
+				tBallon.Create(mOwner, mOwner.GetCharacterLayer(), item.mUnit, item.mType, tPos.x, tPos.y, (float)GameSys.Sys.CharDepth.__BALLON_DEPTH);
+				mBallonList.Add(tBallon);
 			}
 		}
 		tList.Clear();
@@ -85,20 +85,20 @@ public class PN_BallonMan
 		// Normal balloons go first with a limit of 8, then forced ones with no limit.
 		AddBallonForList(mBallonTempList, 8);
 		AddBallonForList(mBallonForceTempList, -1);
-		List<PN_Ballon> list = new List<PN_Ballon>();
+		List<PN_Ballon> tKeptList = new List<PN_Ballon>();
 		for (int i = 0; i < mBallonList.Count; i++)
 		{
-			PN_Ballon pN_Ballon = mBallonList[i];
-			if (pN_Ballon.Action())
+			PN_Ballon tBallon = mBallonList[i];
+			if (tBallon.Action())
 			{
-				list.Add(pN_Ballon);
+				tKeptList.Add(tBallon);
 			}
 			else
 			{
-				pN_Ballon.Destroy();
+				tBallon.Destroy();
 			}
 		}
-		mBallonList = list;
+		mBallonList = tKeptList;
 	}
 
 	public void DestoryAllBallon()
