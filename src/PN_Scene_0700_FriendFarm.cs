@@ -228,10 +228,9 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		case PN_Scene_0700_FriendFarm.eMyFarmPageState.FadeIn:
 		{
 			this.ShowPlayerUnit();
-			PN_UI_UnitMonster[] array = this.mMonsters;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < this.mMonsters.Length; i++)
 			{
-				PN_UI_UnitMonster tMonster = array[i];
+				PN_UI_UnitMonster tMonster = this.mMonsters[i];
 				if (!(tMonster == null))
 				{
 					tMonster.statusPanel.SetActive(true);
@@ -448,10 +447,9 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 	private void MakeUnit()
 	{
 		int tIndex = 0;
-		PN_NetPlayerMonsterData[] array = this.friendDeck;
-		int tCount = array.Length;
+		int tCount = this.friendDeck.Length;
 		int[] tMonsterIds = new int[tCount];
-		foreach (PN_NetPlayerMonsterData tDeckMonster in array)
+		foreach (PN_NetPlayerMonsterData tDeckMonster in this.friendDeck)
 		{
 			tMonsterIds[tIndex] = tDeckMonster.monster_id;
 			tIndex++;
@@ -463,7 +461,7 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		this.mMonsterView.SetSize(this.mBaseRoot.size);
 		for (int j = 0; j < tCount; j++)
 		{
-			PN_P_MonsterData data = PN_P_MonsterData.GetData(array[j].monster_id, array[j].level);
+			PN_P_MonsterData data = PN_P_MonsterData.GetData(this.friendDeck[j].monster_id, this.friendDeck[j].level);
 			if (!(data == null))
 			{
 				this.mMonsters[j] = new PN_UI_UnitMonster();
@@ -884,10 +882,9 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 	private void ShowPlayerUnit()
 	{
 		this.mFortress.Show();
-		PN_UI_UnitMonster[] array = this.mMonsters;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.mMonsters.Length; i++)
 		{
-			PN_UI_UnitMonster tMonster = array[i];
+			PN_UI_UnitMonster tMonster = this.mMonsters[i];
 			if (!(tMonster == null))
 			{
 				tMonster.Show();
@@ -947,14 +944,13 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 	/// </summary>
 	private void PlayBalloonAnimation()
 	{
-		string @string = PlayerPrefs.GetString("BALLOON_DATE_KEY");
-		PN_UI_UnitMonster[] array = this.mMonsters;
-		for (int i = 0; i < array.Length; i++)
+		string tBalloonDate = PlayerPrefs.GetString("BALLOON_DATE_KEY");
+		for (int i = 0; i < this.mMonsters.Length; i++)
 		{
-			PN_UI_UnitMonster tMonster = array[i];
+			PN_UI_UnitMonster tMonster = this.mMonsters[i];
 			if (!PN_Player.isMyFarmAlreadyOpened)
 			{
-				if (@string != DateTime.Today.ToString() && UnityEngine.Random.Range(0, 100) <= 75)
+				if (tBalloonDate != DateTime.Today.ToString() && UnityEngine.Random.Range(0, 100) <= 75)
 				{
 					this.mRoot.StartCoroutine(this.IE_ShowBalloonAnimation(tMonster, PN_Scene_0700_FriendFarm.eBallonType.WelcomeBack));
 					continue;
@@ -1824,18 +1820,16 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		yield return new WaitForSeconds(tMotionForward.duration);
 		this.mFortress.PlayAnimation("Idle");
 		this.ShowPlayerUnit();
-		PN_UI_UnitMonster[] array = this.mMonsters;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.mMonsters.Length; i++)
 		{
-			PN_UI_UnitMonster monster = array[i];
+			PN_UI_UnitMonster monster = this.mMonsters[i];
 			this.mRoot.StartCoroutine(monster.IE_PlayJumpMoveAnim(this.mFortressButton.location, monster.root.location, 0.5f));
 		}
 		yield return new WaitForSeconds(0.5f);
 		this.mFortress.root.SetScale(-this.mFortressData.scale, this.mFortressData.scale, 0.1f);
-		PN_UI_UnitMonster[] array2 = this.mMonsters;
-		for (int j = 0; j < array2.Length; j++)
+		for (int j = 0; j < this.mMonsters.Length; j++)
 		{
-			PN_UI_UnitMonster tMonster = array2[j];
+			PN_UI_UnitMonster tMonster = this.mMonsters[j];
 			tMonster.statusPanel.SetActive(true);
 		}
 		this.SwitchState(PN_Scene_0700_FriendFarm.eMyFarmPageState.MyFarm);
@@ -1975,10 +1969,9 @@ public class PN_Scene_0700_FriendFarm : PN_SceneController
 		{
 			return null;
 		}
-		PN_NetPlayerDeckData[] array = tMonsterArray;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < tMonsterArray.Length; i++)
 		{
-			PN_NetPlayerDeckData tDeckData = array[i];
+			PN_NetPlayerDeckData tDeckData = tMonsterArray[i];
 			if (tDeckData != null)
 			{
 				list.Add(tDeckData);
