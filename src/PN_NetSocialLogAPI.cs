@@ -16,6 +16,7 @@ public class PN_NetSocialLogAPI
 	public void Get(int tPageNo)
 	{
 		PN_NetRequest request = new PN_NetRequest("player/sociallog/get");
+		request.parameter.PutInt("page_number", tPageNo);
 		request.responseCompletedCallback += Get_NetWorkCallBack;
 		
 		mNetwork.AddRequest(request);

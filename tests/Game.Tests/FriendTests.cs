@@ -172,4 +172,17 @@ public class FriendTests
 			Assert.DoesNotContain(Player(run, 1)["presents"], p => (string)p["title"] == "Serial code gift");
 		}
 	}
+
+	// The social log asks for the page it is given, as news and the friend search send theirs.
+	[Fact]
+	public void SocialLogAsksForItsPage()
+	{
+		using (GameRun run = Home())
+		{
+			new PN_NetSocialLogAPI().Get(2);
+			var queue = (System.Collections.Generic.Queue<PN_NetRequest>)typeof(PN_Network)
+				.GetField("mRequestQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(PN_Network.GetInstance());
+			Assert.Equal(2, queue.Last().parameter.GetInt("page_number"));
+		}
+	}
 }
