@@ -337,7 +337,7 @@ public class PN_CommonUtility
 		// -1 means no previous total is known, and the correction step below is skipped.
 		if (tOldTotalValue != -1) {
 			if (nTotalValue != tOldTotalValue) {
-				int nUnixtime = GetUnixTime(_tCmpMinute);
+				int nUnixtime = (int)_tCmpMinute.TimeOfDay.TotalSeconds;
 				nUnixtime *= nTotalValue - 1;
 				DateTime cNodeTime = GetStandardDateTimeInstance(nUnixtime);
 				if (cNodeTime.Second > absSeconds) {
