@@ -162,7 +162,7 @@ public static class PN_Player
 	//=============================================
 
 	// クエスト実行用エネルギー（ap）使用最終日時
-	public static float questEnergyLastUsedTime = 0f;
+	public static int questEnergyLastUsedTime = 0;
 
 	// 最大Apが回復する時刻までの時間（残り）
 	public static string ApFullTimeString = "MAX";

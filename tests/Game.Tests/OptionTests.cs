@@ -120,4 +120,36 @@ public class OptionTests
 			Assert.Equal(1, PN_Player.playerId);
 		}
 	}
+
+	// Recovery counts and countdowns, the notifications' times: AP last used 60 s past a multiple of 128 s (a float
+	// would round it away) shows the countdown from that second; a count that differs from the last one drops only
+	// when its interval node lies past the elapsed seconds.
+	[Fact]
+	public void RecoveryTimesFromTheLastUse()
+	{
+		int max = PN_Player.playerLifeMax, server = PN_Player.serverPlayerLife, life = PN_Player.playerLife;
+		float gain = PN_Player.playerLifeGainTime;
+		var used = PN_Player.questEnergyLastUsedTime;
+		try
+		{
+			int now = PN_CommonUtility.GetUnixTime(DateTime.Now), last = (now - 70) / 128 * 128 + 60;
+			PN_Player.playerLifeMax = 5;
+			PN_Player.serverPlayerLife = 0;
+			PN_Player.playerLifeGainTime = 300;
+			PN_Player.questEnergyLastUsedTime = last;
+			PN_Player.RecoverLifeAndAura();
+			string[] left = PN_Player.GetApRecoverIntevalTimeString().Split(':');
+			Assert.InRange(int.Parse(left[0]) * 60 + int.Parse(left[1]), 300 - (now - last) - 2, 300 - (now - last));
+		}
+		finally
+		{
+			PN_Player.playerLifeMax = max;
+			PN_Player.serverPlayerLife = server;
+			PN_Player.playerLife = life;
+			PN_Player.questEnergyLastUsedTime = used;
+			PN_Player.playerLifeGainTime = gain;
+		}
+		DateTime start = new DateTime(2024, 5, 1, 12, 0, 0);
+		Assert.Equal(3, PN_CommonUtility.GetCourseMinutePoint(start.AddSeconds(910), start, new DateTime().AddMinutes(5), 10, 1, 1));
+	}
 }
