@@ -281,7 +281,7 @@ public partial class PN_Battle
                     string[] tStrList = new string[tArrayStrData.Length];
                     for (int iDx = 0; iDx < tStrList.Length; iDx++)
                     {
-                        tStrList[iDx] = tArrayStrData[iDx];
+                        tStrList[iDx] = Uri.UnescapeDataString(tArrayStrData[iDx]);
                     }
                     tResumeDataType.GetField(tValPair[0]).SetValue(tCastedResumeData, tStrList);
                 }
@@ -486,9 +486,9 @@ public partial class PN_Battle
                         {
                             foreach (object tObje in tElementList)
                             {
-                                // A '|' or ',' inside a string element, such as a helper's user
-                                // name, would split that element wrongly when it is loaded.
-                                tSaveString += Convert.ToString(tObje, CultureInfo.InvariantCulture);
+                                // A string element, such as a helper's user name, is escaped so
+                                // that a '|', ',' or ':' inside it does not split it when loaded.
+                                tSaveString += (tObje is string) ? Uri.EscapeDataString((string)tObje) : Convert.ToString(tObje, CultureInfo.InvariantCulture);
                                 tSaveString += "|";
                             }
                         }
