@@ -204,8 +204,8 @@ public class PN_BattlePlayer
             tGain = tGain * mOwner.specialAbilityFactor.gainFlareSoulByEnemyDieUp;
         }
         flareSoul = flareSoul + tGain * 100.0f;
-        // Caps at the raw table value, without the player's max-soul ability factor.
-        int tMaxFlareSoul = mFlareSoulTable[flareSoulLevel].full * 100;
+        // Caps at maxFlareSoul, with the player's max-soul ability factor, as Action does.
+        int tMaxFlareSoul = maxFlareSoul;
         if (flareSoul > tMaxFlareSoul)
         {
             flareSoul = tMaxFlareSoul;
