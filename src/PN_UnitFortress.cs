@@ -841,9 +841,9 @@ public class PN_UnitFortress : PN_UnitMovable
 	{
 		PN_UnitMovable[] targets;
 		
-		// The two-argument GetAnyTargets passes tRangeScale as the range with scale 1.0, and it
-		// returns null when nothing is in range, which Length below does not guard against.
-		targets = GetAnyTargets(tUnitList, tRangeScale);
+		// IsTarget's range of 100, scaled by tRangeScale. GetAnyTargets returns null when nothing
+		// is in range, which Length below does not guard against.
+		targets = GetAnyTargets(tUnitList, tRangeScale, 100);
 
 		float cx1 = position + mFortressData.offset.x * GetAheadSign();
 		float cx;
