@@ -71,10 +71,17 @@ public class PN_Ballet_Hypnogenesis : PN_Ballet {
 		yield return new WaitForSeconds( 2 );
 		
 		int	tCount	= 3;
-		// At most three attempts. Each asks for the nearest enemy again; a boss is skipped but
-		// still uses up an attempt.
+		// At most three attempts. Each looks for the nearest enemy again, as GetNearestUnit( true )
+		// does, leaving bosses out.
 		for ( int i = 0 ; i < tCount ; i++ ) {
-			PN_UnitMonster	tMonster = (PN_UnitMonster)mOwner.GetNearestUnit( true );
+			PN_UnitMonster	tMonster = null;
+			foreach ( PN_Unit tUnit in mOwner.mUnitList ) {
+				PN_UnitMonster	tEnemy = tUnit as PN_UnitMonster;
+				if( tEnemy != null && tEnemy.GetType() == typeof( PN_UnitMonster ) && tEnemy.isEnemy && tEnemy.monster.master.boss_flg != 1
+					&& ( tMonster == null || tMonster.rootView.location.x >= tEnemy.rootView.location.x ) ) {
+					tMonster = tEnemy;
+				}
+			}
 			if( tMonster == null ) {
 				break;
 			}
