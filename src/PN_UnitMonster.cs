@@ -1384,10 +1384,10 @@ public class PN_UnitMonster : PN_UnitMovable
         {
             Debug.LogWarning("aiStatusData is Stack Over Flow! index is" + tIndex + "StackSize is " + index_length);
             // For an index outside aiStatusData, a fallback rate with attackRate 200 and
-            // attackSpeedRate 0.5 is used.
+            // attackSpeedRate 50 (percentages, like the table's) is used.
             rate = new PN_P_WaveData.StatusRate();
             rate.attackRate = 200;
-            rate.attackSpeedRate = 0.5f;
+            rate.attackSpeedRate = 50;
         }
         else
         {
