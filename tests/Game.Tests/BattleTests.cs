@@ -1,11 +1,12 @@
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Campaign → quest 1 (two small waves) → the battle → its result → back to the Campaign (and quest 1's next mission); a battle restarted from the pause window, and one resumed; the fortress's skill.
+// Campaign → quest 1 (two small waves) → the battle → its result → back to the Campaign (and quest 1's next mission); a battle restarted from the pause window, and one resumed; the fortress's skill; rules checked on the field.
 public class BattleTests
 {
 	// Player 1 at home, with what opens over it at the start closed (login bonuses, notices: "Later").
@@ -231,12 +232,56 @@ public class BattleTests
 		}
 	}
 
+	// On quest 1's field: the fortress's longest target within its scaled range; soul from a kill keeps a castle's
+	// raised cap; a belly drum on a deck slot past the wave's status rows (attack 200%, speed 50%: power ×4);
+	// hypnosis passing over a boss that stands nearest.
+	[Fact]
+	public void BattleRulesOnTheField()
+	{
+		using (GameRun run = Home(GameRun.ExistingPlayer()))
+		{
+			StartQuest1(run);
+			PN_Battle battle = PN_Battle.GetInstance();
+			PN_UnitMonster[] near = null;
+			for (int i = 0; i < 300 && (battle.ownFortress == null || (near = battle.ownFortress.GetAnyTargets(battle.mUnitList, 1f, 100)) == null); i++)
+				PlayerLoop.RunFrames(5);
+			Assert.NotNull(near);
+			Assert.Contains(battle.ownFortress.GetLongestTarget(battle.mUnitList, 1f), near);
+
+			PN_BattlePlayer own = battle.ownPlayer;
+			battle.specialAbilityFactor.maxFlareSoulUp = 2f;
+			own.flareSoul = own.maxFlareSoul;
+			own.GainFlareSoul(1f);
+			Assert.Equal(own.maxFlareSoul, own.flareSoul);
+
+			FieldInfo power = typeof(PN_UnitMonster).GetField("power", BindingFlags.NonPublic | BindingFlags.Instance);
+			float before = (float)power.GetValue(near[0]);
+			near[0].ReceiveBellyDorum(1f, 1f, 99);
+			Assert.Equal(before * 4, (float)power.GetValue(near[0]), 2);
+
+			for (int i = 0; i < 300 && battle.mUnitList.OfType<PN_UnitMonster>().Where(u => u.isEnemy).Select(u => u.monster.masterId).Distinct().Count() < 2; i++)
+				PlayerLoop.RunFrames(5);
+			PN_UnitMonster boss = (PN_UnitMonster)battle.GetNearestUnit(true);
+			PN_M_MonsterData master = boss.monster.master;
+			master.boss_flg = 1;
+			try
+			{
+				battle.balletMan.CreateFortressBallet(battle, battle.GetCharacterLayer(), battle.ownFortress, ballet.balletKind.__Hypnogenesis);
+				PlayerLoop.RunFrames(90);
+				Assert.True(boss.isEnemy);
+				Assert.Contains(battle.mUnitList.OfType<PN_UnitMonster>(), u => u.isBrainWashing);
+			}
+			finally { master.boss_flg = 0; }
+		}
+	}
+
 	[Fact]
 	public void InterruptedBattleResumesAtTheNextStart()
 	{
 		string dir;
 		int resultId;
-		using (GameRun run = Home(GameRun.ExistingPlayer()))
+		const string name = "Friend, A: 1|2";	// the first helper's name, with the characters the resume data splits on
+		using (GameRun run = CastleTests.SeededHome(p => p.Parent.Cast<JObject>().First(o => (int)o["Player"]["id"] == 2)["Player"]["name"] = name))
 		{
 			dir = run.DataDir;
 			StartQuest1(run);
@@ -251,6 +296,7 @@ public class BattleTests
 			ShopTests.TapIdle(run, "Board/Button1");
 			Assert.True(run.WaitFor("Button_0 [ZUIButton] ("), run.Screen());
 			Assert.Equal(resultId, (int)Server(run)["quest_result"]["id"]);	// the same play, not a new start
+			Assert.Contains(name, PN_Battle.GetInstance().resumeData.helpHistoryUserName);
 			Fight(run, true);
 			Assert.Equal(1, (int)Quest(Server(run), 1)["clear_count"]);
 			Assert.False(PlayerPrefs.HasKey("BATTLE_RESUME"));
