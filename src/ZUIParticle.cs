@@ -514,10 +514,10 @@ public class ZUIParticle : ZUIView
 
         mParticleObject = new GameObject( "- ParticleSystem" );
         mParticleObject.layer = gameObject.layer;
-        mParticleObject.transform.localPosition = Vector3.zero;
-        // localPosition is set while the object has no parent, so after parenting it keeps its
-        // world position instead of sitting at the parent's origin.
+        // localPosition is set after parenting (which keeps the world position), so the object
+        // sits at the view's origin.
         mParticleObject.transform.parent = transform;
+        mParticleObject.transform.localPosition = Vector3.zero;
 
         ParticleSystem system = mParticleObject.AddComponent<ParticleSystem>();
         // Start speed and size are large because the effect is measured in UI units, not world
@@ -575,8 +575,8 @@ public class ZUIParticle : ZUIView
 
         mParticleObject = Instantiate( tParticleObject ) as GameObject;
         mParticleObject.layer = gameObject.layer;
-        mParticleObject.transform.localPosition = Vector3.zero;
         mParticleObject.transform.parent = transform;
+        mParticleObject.transform.localPosition = Vector3.zero;
 
         // Marks the object as prefab-based, which turns off material registration in
         // UpdateMaterial and OnViewDestroy.
