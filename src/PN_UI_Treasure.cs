@@ -98,10 +98,10 @@ public class PN_UI_Treasure
 		image.SetAtlas( owner.treasureAtlas, (4+t).ToString(), true );
 		image.depth = -52f;
 		
-		// The target is the icon's location value. For icons 1 to 3 this is relative to their
-		// parent icon, not the screen.
-		float ex = mImageView[t].location.x;
-		float ey = mImageView[t].location.y;
+		// The target is the icon's top-left corner in the root's pixels (icons 1 to 3 are placed
+		// relative to their parent icon, so their location is not a root position).
+		float ex = mImageView[t].GetAbsoluteArea().x - owner.mRoot.GetAbsoluteArea().x;
+		float ey = mImageView[t].GetAbsoluteArea().y - owner.mRoot.GetAbsoluteArea().y;
 		
 		ZUITransition transition = image.transition;
 		mEffectList.Add(transition);
