@@ -117,6 +117,41 @@ public class DeveloperScenesTests
 		}
 	}
 
+	// Effects on placed views, on the particle sample's screen: a particle object made (from a texture or a
+	// prefab) sits at its view; the treasure effect flies to its counter icon (the third is the second's child);
+	// the ticket's falling number has its atlas.
+	[Fact]
+	public void EffectsSitAtTheirViews()
+	{
+		using (GameRun run = GameRun.Components("Sample_Particle"))
+		{
+			PlayerLoop.RunFrames(2);
+			ZUIParticle p = GameObject.Find("Particle").GetComponent<ZUIParticle>();
+			p.MakeParticleObject(new Texture2D());
+			Assert.True(Vector3.Distance(p.transform.position, p.system.transform.position) < 0.01f);
+			p.SetParticleObject(Resources.Load("Effect/FortressSmoke/smoke3/smoke3", typeof(GameObject)) as GameObject);
+			Assert.True(Vector3.Distance(p.transform.position, p.system.transform.position) < 0.01f);
+
+			ZUIView screen = GameObject.Find("PlayScreen2D").GetComponent<ZUIView>();
+			PN_Battle battle = new PN_Battle();
+			battle.mRoot = screen;
+			battle.uiScale = 1f;
+			PN_UI_Treasure treasure = new PN_UI_Treasure();
+			treasure.Create(battle, screen);
+			treasure.AddEffect(0f, 0f, 1f, 2);
+			Vector2 end = screen.transform.GetChild(screen.transform.childCount - 1).GetComponent<ZUIView>().transition.Get("Location").location.end;
+			Rect icon = GameObject.Find("TreasureIcon2").GetComponent<ZUIView>().GetAbsoluteArea();
+			Assert.True(Vector2.Distance(end, new Vector2(icon.x, icon.y)) < 0.01f, end + " " + icon);
+
+			if (PN_P_ItemData.list == null) PN_P_ItemData.list = new System.Collections.Generic.List<PN_P_ItemData>();
+			PN_UI_Ticket ticket = new PN_UI_Ticket();
+			ticket.Create(screen, 0f, null);
+			ticket.SetTicket(PN_Player.gachaTicketNum + 1);
+			ticket.UpdateTicket();
+			Assert.NotNull(GameObject.Find("DelTicketNumber").GetComponent<ZUINumber>().atlas);
+		}
+	}
+
 	// Attached while running (host command "component"), it removes the saved battle snapshot.
 	[Fact]
 	public void DeleteResumeDataRemovesTheBattleSnapshot()
