@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class ZUINumber : ZUIRenderer
@@ -993,10 +994,11 @@ public class ZUINumber : ZUIRenderer
             }
             // The zero count comes from the length of the float's own string before any "." rather
             // than from tNumberCode. Example: 7.5 with width 3 gives an integer length of 1, so
-            // rZK is 2. This relies on the current culture using "." as the decimal mark.
-            int tIT = tValue.ToString ().IndexOf (".");
+            // rZK is 2. The string is written in the invariant culture and never with an exponent, so
+            // "." is always the decimal mark.
+            int tIT = tValue.ToString ("0.##########", CultureInfo.InvariantCulture).IndexOf (".");
             if (tIT < 0) {
-                tIT = tValue.ToString ().Length;
+                tIT = tValue.ToString ("0.##########", CultureInfo.InvariantCulture).Length;
                 if (tIT < mDigitInteger) {
                     rZK = mDigitInteger - tIT;
                 } else {
@@ -1033,7 +1035,7 @@ public class ZUINumber : ZUIRenderer
         // 2.678 with two decimals gives "2.67". A whole value such as 3 gives "3.00".
         if (mDigitDecimal > 0) {
             tText += ".";
-            tNumberCode = tValue.ToString ();
+            tNumberCode = tValue.ToString ("0.##########", CultureInfo.InvariantCulture);
             for (i = 0; i < tNumberCode.Length; i++) {
                 if (tNumberCode [i] == '.') {
                     break;
@@ -1243,7 +1245,7 @@ public class ZUINumber : ZUIRenderer
                 }
                 // Vertical alignment places each glyph within the tallest glyph height measured in
                 // GetData.
-                if (mTextAlignmentY == ZUIView.ZUIAlignmentY.Bottom) {
+                if (mTextAlignmentY == ZUIView.ZUIAlignmentY.Top) {
                     yp1 = 0.0f;
                 } else if (mTextAlignmentY == ZUIView.ZUIAlignmentY.Center) {
                     yp1 = (tSize.y - yy) * 0.5f;

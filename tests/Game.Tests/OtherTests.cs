@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +70,37 @@ public class OtherTests
 				PlayerLoop.RunFrames(5);
 			ShopTests.TapIdle(run, "btn_close");
 			Assert.True(run.WaitFor("MailButton"), run.Screen());
+		}
+	}
+
+	// A number view takes its decimals from the value's digits, in a culture with a decimal comma too and
+	// at sizes that the default float text writes with an exponent; with the default bottom alignment a
+	// short glyph ("-") sits on the digits' baseline.
+	[Fact]
+	public void NumberShowsDecimalsAndSitsOnItsBaseline()
+	{
+		using (GameRun run = GameRun.Components("Sample_Screen"))
+		{
+			ZUINumber n = GameObject.Find("Number").GetComponent<ZUINumber>();
+			FieldInfo text = typeof(ZUINumber).GetField("mText", BindingFlags.NonPublic | BindingFlags.Instance);
+			n.comma = 0;
+			n.digitDecimal = 2;
+			n.number = 12345678f;
+			Assert.Equal("12345678.00", text.GetValue(n));
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				n.number = 1.5f;
+				Assert.Equal("1.50", text.GetValue(n));
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
+			n.digitDecimal = 0;
+			n["-"].region = new Rect(105, 0, 5, 3);
+			n.number = -5f;
+			PlayerLoop.RunFrames(2);
+			Vector3[] v = n.GetComponent<MeshFilter>().sharedMesh.vertices;
+			Assert.Equal(v[6].y, v[2].y, 3);	// the bottom edges of "5" and "-"
 		}
 	}
 }
