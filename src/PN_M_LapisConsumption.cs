@@ -45,7 +45,7 @@ public class PN_M_LapisConsumption : PN_MasterDataBase
                 }
             }
         }
-        // When no row matches, Continue and RecoverAP fall back to a cost of 100.
+        // When no row matches, Continue and RecoverAP fall back to a cost of 100; any other category costs nothing.
         if (data == null)
         {
             switch (tType)
@@ -55,6 +55,7 @@ public class PN_M_LapisConsumption : PN_MasterDataBase
                 case eLapisConsumptionCategoryType.RecoverAP:
                     return 100;
             }
+            return 0;
         }
         return data.consumption;
     }

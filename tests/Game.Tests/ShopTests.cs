@@ -66,6 +66,8 @@ public class ShopTests
 			Assert.Equal(45, (int)p["Player"]["real_money"]);
 			Assert.Contains(p["Player_Monster"], m => (int)m["monster_id"] == 5);
 			Assert.Contains(PN_P_MonsterData.list, m => m.masterId == 5);
+			Assert.Equal(5, PN_M_LapisConsumption.GetCost(eLapisConsumptionCategoryType.Continue));	// the master's row
+			Assert.Equal(0, PN_M_LapisConsumption.GetCost(eLapisConsumptionCategoryType.None));	// no row, no fallback: nothing to pay
 		}
 	}
 
