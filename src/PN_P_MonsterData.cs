@@ -314,7 +314,7 @@ public class PN_P_MonsterData : PN_PlayerDataBase {
 	public	float	maxBoostHP{ get { return PN_M_MonsterBoostTable.hash[ PN_M_MonsterBoostTable.hash.Count - 1 ].hp; } }
 	public	int		addBoostHP{ get{ float add = hp * (BoostHP / 100.0F); return Mathf.CeilToInt(add);} }
 	public	int		addBoostDps{ get{ float add = dps * (BoostDPS / 100.0F); return Mathf.CeilToInt(add);} }
-	public	int		GetTotalDps(){ return (int)dps + addBoostDps; }//※プレイヤーデータを追加して放り込まないと、ブーストの値が取れない
+	public	int		GetTotalDps(){ return (int)dps; }//※プレイヤーデータを追加して放り込まないと、ブーストの値が取れない
 	public	int		nextExperience{ get{ return GetNextExperience( level + 1 );} }
 	public	int		GetNextExperience( int tLevel )
 	{

@@ -135,6 +135,20 @@ public class DeckTests
 		}
 	}
 
+	// A boosted Sprout (level 1, +5: 12 + 25% of 60) shows on its board the strength its battle unit gets, the boost counted once.
+	[Fact]
+	public void BoostedMonsterBoardShowsItsStrength()
+	{
+		using (GameRun run = CastleTests.SeededHome(p => ((JArray)p["Player_Monster"]).Add(new JObject { ["id"] = 7, ["player_id"] = 1, ["monster_id"] = 1,
+			["level"] = 1, ["experience"] = 0, ["limit_break_count"] = 0, ["boost_count"] = 5, ["logical_delete_flag"] = false, ["score"] = 0 })))
+		{
+			Open(run, "Deck", "MonsterBoad_Root_0");
+			ShopTests.TapIdle(run, "Sort get label");	// the newest first: the boosted Sprout (7)
+			Assert.Equal(27, (int)PN_P_MonsterData.list.First(m => m.id == 7).dps);
+			Assert.Matches("Power Num [^\n]*\"27\"\n *HP Label [^\n]*\n *HP Num [^\n]*\"270\"", run.Screen());
+		}
+	}
+
 	// A material of rarity 4 or more asks first; "Cancel" fuses nothing.
 	[Fact]
 	public void RareMaterialAsksFirst()
