@@ -287,6 +287,15 @@ public class PN_UI_Lapis
 	private void CreateImageResources()
 	{
 		mValueBase	= PN_Resources.Load("Textures/_Scene_Common/", "UI_Value_Base", typeof(Texture2D)) as Texture2D;
+
+		// Number atlas for the falling lapis number: the money counter's strip, ten glyphs 24 wide.
+		mNumberAtlas	= ScriptableObject.CreateInstance<ZUIAtlas>();
+		mNumberAtlas.name	= "Number";
+		mNumberAtlas.SetTexture(PN_Resources.Load("Textures/_Scene_Common/", "UI_Orb_Money_Number", typeof(Texture2D)) as Texture2D);
+		for (int i = 0; i < 10; i++)
+		{
+			mNumberAtlas.Add(i.ToString(), 24.0f * i + 2.0f, 0.0f, 20.0f, mNumberAtlas.texture.height);
+		}
 	}
 
 	/// <summary>

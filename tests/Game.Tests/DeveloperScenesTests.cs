@@ -119,7 +119,7 @@ public class DeveloperScenesTests
 
 	// Effects on placed views, on the particle sample's screen: a particle object made (from a texture or a
 	// prefab) sits at its view; the treasure effect flies to its counter icon (the third is the second's child);
-	// the ticket's falling number has its atlas.
+	// the ticket's and the lapis counter's falling numbers have their atlas.
 	[Fact]
 	public void EffectsSitAtTheirViews()
 	{
@@ -149,6 +149,12 @@ public class DeveloperScenesTests
 			ticket.SetTicket(PN_Player.gachaTicketNum + 1);
 			ticket.UpdateTicket();
 			Assert.NotNull(GameObject.Find("DelTicketNumber").GetComponent<ZUINumber>().atlas);
+			new GameObject("Tutorial").AddComponent<PN_TutorialManager>();	// as the boot scene holds it: the lapis counter asks it
+			PN_UI_Lapis lapis = new PN_UI_Lapis();
+			lapis.Create(screen, 0f, null);
+			lapis.SetLapis(PN_Player.playerOrb + 1);
+			lapis.UpdateLapis();
+			Assert.NotNull(GameObject.Find("DelLapisNumber").GetComponent<ZUINumber>().atlas);
 		}
 	}
 
