@@ -236,7 +236,7 @@ public class PN_MonsterDetailWindowSimple
         if (lA != null)
         {
             // The castle boost is worked out on strength that already includes the extra boost.
-            float TotalDPS = mMonsterData.dps + mMonsterData.addBoostDps;
+            float TotalDPS = mMonsterData.dps;
 
             lBoostNum = lPowerManegeBase.AddView<PN_NumLabel>("Dps Boost");
             PN_CommonUI.SetNormalLabel(lBoostNum, 18);
@@ -353,7 +353,7 @@ public class PN_MonsterDetailWindowSimple
         PN_P_CastleData.Ability lA = PN_P_CastleData.GetByLevel().GetAbilityByType(eCastleAbilityTDType.HpUP);
         if (lA != null)
         {
-            float TotalHp = mMonsterData.hp + mMonsterData.addBoostHP;
+            float TotalHp = mMonsterData.hp;
 
             lBoostNum = lHpManegeBase.AddView<PN_NumLabel>("Hp Boost");
             PN_CommonUI.SetNormalLabel(lBoostNum, 18);

@@ -150,15 +150,15 @@ public class PN_UI_LongLoadCharacter
 		HpTitleLabel.SetDepth(-1);
 		HpTitleLabel.SetColor(0xFFFFE26E);
 		
-		// The displayed strength is the dps truncated to int plus the boost bonus. For example,
-		// dps 1234.9 with a boost of 100 shows 1334.
-		ZUILabel AttackLabel = PN_CommonUI.CreateNormalLabel(StatusView, 26, ((int)mMonseterData.dps + mMonseterData.addBoostDps).ToString(),"Attack Label");
+		// The displayed strength is the dps, which holds the boost bonus, truncated to int. For
+		// example, dps 1234.9 shows 1234.
+		ZUILabel AttackLabel = PN_CommonUI.CreateNormalLabel(StatusView, 26, ((int)mMonseterData.dps).ToString(),"Attack Label");
 		AttackLabel.AlignmentRightTop();
 		AttackLabel.AnchorRightTop();
 		AttackLabel.SetLocation(-72, 60);
 		AttackLabel.SetDepth(-1);
 
-		ZUILabel HpLabel = PN_CommonUI.CreateNormalLabel(StatusView, 26, (mMonseterData.hp + mMonseterData.addBoostHP).ToString(),"Hp Label");
+		ZUILabel HpLabel = PN_CommonUI.CreateNormalLabel(StatusView, 26, mMonseterData.hp.ToString(),"Hp Label");
 		HpLabel.AlignmentRightTop();
 		HpLabel.AnchorRightTop();
 		HpLabel.SetLocation(-72, 97);

@@ -712,9 +712,9 @@ public class PN_UI_MonsterDetailsPane
 	private void	MakePowerView( ZUIView tParent, PN_P_MonsterData tMonster, PN_P_MonsterData tAMonster, float tPosY )
 	{
 	    float tDiffWitdh = 260.0f;
-	    // Power is the truncated dps plus the boost bonus, computed the same way for both records.
-	    int tPower = (int)tMonster.dps + tMonster.addBoostDps;
-	    int tApower = (int)tAMonster.dps + tAMonster.addBoostDps;
+	    // Power is the truncated dps, which holds the boost bonus, computed the same way for both records.
+	    int tPower = (int)tMonster.dps;
+	    int tApower = (int)tAMonster.dps;
 	    ZUIView tPowerCoreView = tParent.AddView<ZUIView>("PowerCoreView");
 	    tPowerCoreView.AlignmentRightTop();
 	    tPowerCoreView.AnchorRightTop();
@@ -760,8 +760,8 @@ public class PN_UI_MonsterDetailsPane
 	private void	MakeHpView( ZUIView tParent, PN_P_MonsterData tMonster, PN_P_MonsterData tAMonster, float tPosY )
 	{
 	    float tDiffWitdh = 260.0f;
-	    int tHp = tMonster.hp + tMonster.addBoostHP;
-	    int tAhp = tAMonster.hp + tAMonster.addBoostHP;
+	    int tHp = tMonster.hp;
+	    int tAhp = tAMonster.hp;
 	    ZUIView tHpCoreView = tParent.AddView<ZUIView>("HpCoreView");
 	    tHpCoreView.AlignmentRightTop();
 	    tHpCoreView.AnchorRightTop();
